@@ -1,0 +1,66 @@
+using System;
+using System.Text;
+using Boomlagoon.JSON;
+using UnityEngine;
+
+public class BonusHistory
+{
+    /// <summary>
+    /// MinValue means never used. It stays MinValue when "lastUsed" is missing or cannot be parsed.
+    /// </summary>
+    public DateTime lastUsed = DateTime.MinValue;
+    public int chainedUse;
+    public bool oneTimeAllowed;
+
+    public BonusHistory() { }
+
+    public BonusHistory(DateTime lastUsed, int chainedUse)
+    {
+        this.lastUsed = lastUsed;
+        this.chainedUse = chainedUse;
+    }
+
+    public static BonusHistory Deserialize(String s)
+	{
+        return BonusHistory.DeserializeJson(JsonObject.Parse(s));
+	}
+
+	public static BonusHistory DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
+	{
+	    if (source == null) return null;
+        BonusHistory r = new BonusHistory();
+		if (!string.IsNullOrEmpty(source.GetString("lastUsed")))
+		{
+			try
+			{
+				// DateTime.Parse uses the current culture, as does ToString in SerializeJson. A
+				// round trip relies on both sides sharing that culture.
+				r.lastUsed = DateTime.Parse(source.GetString("lastUsed"));
+			}
+			catch(FormatException)
+			{
+				// A bad date is logged and skipped rather than failing the whole record.
+				Debug.Log("Wrong date format: " + source.GetString("lastUsed"));
+			}
+		}
+		// The JSON number is read as long and truncated to int.
+		r.chainedUse = (int)source.GetLong("chainedUse");
+		r.oneTimeAllowed = source.GetBoolean("oneTimeAllowed");
+		return r;
+	}
+
+	public String Serialize()
+	{
+	    return SerializeJson().ToString();
+	}
+
+	public global::Boomlagoon.JSON.JsonObject SerializeJson()
+	{
+		return new JsonObject {
+			{ "_t", "BonusHistory" },
+			{ "lastUsed", lastUsed.ToString() },
+			{ "chainedUse", chainedUse },
+            { "oneTimeAllowed", oneTimeAllowed },
+		};
+	}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class BonusPopupArtifact : IngamePopup {
+    public UILabel PopupName;
+    public UISprite ArtifactTexture;
+
+    /// <summary>
+    /// Logs a warning and shows nothing when the prefab is missing, so onClose is never called in
+    /// that case.
+    /// </summary>
+    public static void ShowPopup(BonusResponse bonusResponse, System.Action onClose = null) {
+        var gameObject = PrefabLibrary.GetPopup(typeof(BonusPopupArtifact));
+        if (gameObject == null) {
+            Debug.LogWarning("Popup not found: BonusPopupArtifact");
+
+            return;
+        }
+        var b = NGUITools.AddChild(GuiBase.GetPopupParent(), gameObject.gameObject).GetComponent<BonusPopupArtifact>();
+        b.SetBonus(bonusResponse);
+        b.onClose = onClose;
+        b.StartAnimation();
+    }
+
+    public void SetBonus(BonusResponse bonusResponse) {
+        Debug.Log(bonusResponse);
+        // The bonus name serves both as the sprite name and as the localization key.
+        ArtifactTexture.spriteName = bonusResponse.name;
+        PopupName.text = string.Format(Localization.Get("GiftGotArtifact"), Localization.Get(bonusResponse.name));
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Needs a ParticleSystem on the same object. The callback runs before the object is destroyed.
+/// </summary>
+public class CandyEffect : MonoBehaviour {
+	private System.Action OnDestory;
+
+	public void ManualStart(System.Action onDestroy) {
+		this.OnDestory = onDestroy;
+		StartCoroutine (Delete (gameObject.GetComponent<ParticleSystem>().duration));
+	}
+
+	IEnumerator Delete(float duration) {
+		yield return new WaitForSeconds (duration);
+		OnDestory ();
+		Destroy (gameObject);
+	}
+}

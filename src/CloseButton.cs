@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CloseButton : MonoBehaviour
+{
+	/// <summary>
+	/// Takes GUI settings like other widgets but changes nothing here.
+	/// </summary>
+	public void ApplyGuiSettings(GuiSettings guiSettings)
+	{
+	}
+}

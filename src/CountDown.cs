@@ -1,0 +1,153 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Counts real time through UpdateRealTimeDelta, so it keeps running when the time scale is 0.
+/// </summary>
+public class CountDown : IgnoreTimeScale
+{
+	public float myTimer = 20f;
+
+	private UILabel myLabel;
+
+	private bool timerEnabled;
+
+	private bool invisibleTimerEnabled;
+
+	private bool hideSeconds;
+
+	private UIButton errorButton;
+
+	public Action action;
+
+	private void Awake()
+	{
+		if (base.transform.GetComponent<UILabel>() != null)
+		{
+			myLabel = base.transform.GetComponent<UILabel>();
+		}
+		else
+		{
+			Debug.LogWarning("CountDown trebujet UILabel dlja raboti");
+		}
+		if (timerEnabled && myLabel != null && myTimer > 0f)
+		{
+			DisableInvisibleTimer();
+		}
+	}
+
+	private void EnableInvisibleTimer()
+	{
+		Debug.Log("EnableInvisibleTimer:" + myTimer);
+		invisibleTimerEnabled = true;
+		if (errorButton != null)
+		{
+			NGUITools.SetActive(errorButton.gameObject, true);
+		}
+	}
+
+	private void DisableInvisibleTimer()
+	{
+		Debug.Log("DisableInvisibleTimer:" + myTimer);
+		invisibleTimerEnabled = false;
+		if (errorButton != null)
+		{
+			NGUITools.SetActive(errorButton.gameObject, false);
+		}
+	}
+
+	private void Update()
+	{
+		if (timerEnabled)
+		{
+			float num = UpdateRealTimeDelta();
+			myTimer -= num;
+			int num2 = 0;
+			int num3 = 0;
+			int num4 = 0;
+			if (myTimer > 0f)
+			{
+				// 3725 seconds splits into 1 hour, 2 minutes, 5 seconds.
+				num2 = Mathf.FloorToInt(myTimer / 3600f);
+				num3 = Mathf.FloorToInt(myTimer / 60f - (float)(num2 * 60));
+				num4 = Mathf.FloorToInt(myTimer - (float)(num3 * 60) - (float)(num2 * 3600));
+			}
+			else
+			{
+				// When time runs out the action runs once here. The label then shows 0:00 this
+				// frame.
+				timerEnabled = false;
+				if (action != null)
+				{
+					action();
+				}
+			}
+			// Hours appear only when at least one remains, and hideSeconds applies only then.
+			if (num2 > 0)
+			{
+				if (hideSeconds)
+				{
+					myLabel.text = string.Format("{0:0}:{1}", num2, Utils.Format00(num3));
+				}
+				else
+				{
+					myLabel.text = string.Format("{0:0}:{1}:{2}", num2, Utils.Format00(num3), Utils.Format00(num4));
+				}
+			}
+			else
+			{
+				myLabel.text = string.Format("{0:0}:{1}", num3, Utils.Format00(num4));
+			}
+		}
+		else if (invisibleTimerEnabled)
+		{
+			float num5 = UpdateRealTimeDelta();
+			myTimer -= num5;
+			if (myTimer <= 0f)
+			{
+				timerEnabled = false;
+				if (action != null)
+				{
+					action();
+				}
+			}
+			myLabel.text = string.Format("{0:0}:{1}", 0, Utils.Format00(0));
+		}
+		else if (action != null)
+		{
+			Debug.Log("Timer finished - running action!");
+			action();
+		}
+	}
+
+	/// <summary>
+	/// A positive timer starts the visible countdown and hides errorButton. Otherwise a positive
+	/// invisibleTimeout starts the hidden countdown and shows errorButton. With neither, both modes
+	/// stop.
+	/// </summary>
+	public void SetTimer(float timer, int invisibleTimeout = 0, bool hideSeconds = false, UIButton errorButton = null)
+	{
+		this.errorButton = errorButton;
+		this.hideSeconds = hideSeconds;
+		myTimer = timer;
+		if (timer > 0f)
+		{
+			timerEnabled = true;
+			DisableInvisibleTimer();
+		}
+		else if (invisibleTimeout > 0)
+		{
+			Debug.Log("Enable invisible timer:" + invisibleTimeout);
+			myTimer = invisibleTimeout;
+			timerEnabled = false;
+			EnableInvisibleTimer();
+		}
+		else
+		{
+			Debug.Log("Disable timer:" + timer);
+			myTimer = 0f;
+			timerEnabled = false;
+			DisableInvisibleTimer();
+		}
+	}
+}

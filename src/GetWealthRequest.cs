@@ -1,0 +1,46 @@
+using System;
+using Boomlagoon.JSON;
+using UnityEngine;
+
+/// <summary>
+/// Has no fields of its own. The body is only the type tag.
+/// </summary>
+public class GetWealthRequest : AbstractRequest
+{
+    public GetWealthRequest() { }
+
+    public static GetWealthRequest Deserialize(String s)
+	 {
+	     return GetWealthRequest.DeserializeJson(JsonObject.Parse(s));
+	 }
+ 
+	 public static GetWealthRequest DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
+	 {
+	     if (source == null) return null;
+		 GetWealthRequest r = new GetWealthRequest();
+		 return r;
+	 }
+ 
+	 public override String Serialize()
+	 {
+	     return SerializeJson().ToString();
+	 }
+ 
+	 public JsonObject SerializeJson()
+	 {
+		 return new JsonObject {
+			 { "_t", "GetWealthRequest" },
+		 };
+	 }
+ 
+     public override string url { get { return "wealth/info"; } }
+	 
+	 /// <summary>
+	 /// Send the returned value. Server.WrapRequest may return something other than r.
+	 /// </summary>
+	 public static AbstractRequest CreateWealthRequest()
+     {
+		 GetWealthRequest r = new GetWealthRequest();
+		 return Server.WrapRequest(r);
+     }
+}

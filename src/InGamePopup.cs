@@ -1,0 +1,764 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Base for in-game dialogs. Every shown dialog is kept in the static popups list, last entry
+/// topmost; opening pauses the game and closing unpauses it only once no dialog is shown.
+/// </summary>
+public class IngamePopup : MonoBehaviour
+{
+	private const int PopupStartDepth = 500;
+
+	private const int PopupDepthOffset = 290;
+
+	public UIButton CloseCross;
+
+	public UIButton CloseButton;
+
+	public GameObject AutoFocusButton;
+
+	private AutoFocusButton autoFocusButtonComponent;
+
+	public bool wideScreen;
+
+	public int minWideScreenWidth;
+
+	private UIButton onEscButton;
+
+	internal Action onClose;
+
+	public bool persistent;
+
+	private bool popupShown;
+
+	private bool popupInHidingProcess;
+
+	private GameObject disableCollider;
+
+	private UIWidget disableColliderWidget;
+
+	private UIPanel mainUIPanel;
+
+	private MainPanel mainPanelForAnimation;
+
+	private SidePanel sidePanelForAnimation;
+
+	internal Progress currentPlayer;
+
+	internal IngamePopup parentPopup;
+
+	internal List<UIPanel> panels = new List<UIPanel>();
+
+	private bool wasPausedByPopup;
+
+	private UnityEngine.Object postEffect;
+
+	/// <summary>
+	/// Shared by all dialogs. Order matters: the last entry is what Back/Escape acts on and what
+	/// depth stacking starts from.
+	/// </summary>
+	internal static List<IngamePopup> popups = new List<IngamePopup>();
+
+	protected void Update()
+	{
+		// Runs in every live dialog, so one Back press calls CloseLast once per dialog instance
+		// this frame.
+		if (Utils.BackButtonWasPressed())
+		{
+			CloseLast();
+		}
+		if (popupShown)
+		{
+			ManualUpdate();
+		}
+	}
+
+	protected void OnDestroy()
+	{
+		if (persistent)
+		{
+		}
+		// Drop this instance from the stack so Back, depth and visible-count lookups never reach a
+		// destroyed dialog.
+		popups.Remove(this);
+		ManualOnDestroy();
+	}
+
+	protected void Awake()
+	{
+		mainUIPanel = GetComponent<UIPanel>();
+		mainPanelForAnimation = GetComponentInChildren<MainPanel>();
+		sidePanelForAnimation = GetComponentInChildren<SidePanel>();
+		if (CloseCross != null)
+		{
+			UIEventListener.Get(CloseCross.gameObject).onClick = delegate
+			{
+				Close();
+			};
+		}
+		if (CloseButton != null)
+		{
+			UIEventListener.Get(CloseButton.gameObject).onClick = delegate
+			{
+				Close();
+			};
+		}
+	}
+
+	/// <summary>
+	/// Subclass setup hooks run here rather than in Awake, after close handlers and panel
+	/// references are already wired.
+	/// </summary>
+	protected void Start()
+	{
+		ManualAwake();
+		ManualStart();
+	}
+
+	protected virtual void ManualUpdate()
+	{
+	}
+
+	protected virtual void ManualOnDestroy()
+	{
+	}
+
+	protected virtual void ManualAwake()
+	{
+	}
+
+	protected virtual void ManualStart()
+	{
+	}
+
+	protected void SetCollider()
+	{
+		ResetPopupPositions();
+		// Remove then add moves this dialog to the end of the stack, making it the topmost even
+		// when it was already listed.
+		if (popups.Contains(this))
+		{
+			popups.Remove(this);
+		}
+		if (!popups.Contains(this))
+		{
+			popups.Add(this);
+		}
+		if (disableCollider == null)
+		{
+			// Full-screen invisible widget that swallows clicks while an animation runs; created
+			// once and reused on later opens.
+			disableCollider = new GameObject("DisableCollider");
+			disableCollider.gameObject.layer = base.gameObject.layer;
+			disableCollider.transform.parent = base.transform;
+			disableCollider.transform.localScale = Vector3.one;
+			disableCollider.transform.localPosition = new Vector3(0f, 0f, 0f);
+			disableColliderWidget = disableCollider.AddComponent<UIWidget>();
+			disableColliderWidget.autoResizeBoxCollider = true;
+			// Depth 50000 keeps this blocker above the dialog's own widgets so clicks land on it
+			// first.
+			disableColliderWidget.depth = 50000;
+			disableColliderWidget.width = (int)GuiBase.GetUIRootWidth();
+			disableColliderWidget.height = (int)GuiBase.GetUIRootHeight();
+			// Starts inactive; DisableButtons turns it on only for the duration of a tween.
+			disableCollider.SetActive(false);
+			disableCollider.AddComponent<BoxCollider>();
+			NGUITools.UpdateWidgetCollider(disableCollider);
+		}
+		UpdatePanelsAndTextures();
+	}
+
+	protected void Pause()
+	{
+		// Pause only when the game is not already paused, so a dialog never takes ownership of a
+		// pause it did not start.
+		if (!GlobalLogic.IsPaused() && !wasPausedByPopup)
+		{
+			GlobalLogic.Pause();
+			wasPausedByPopup = true;
+		}
+		else
+		{
+		}
+	}
+
+	protected void Unpause()
+	{
+		// Only the dialog that paused may unpause, and only once no dialog is shown; otherwise
+		// closing one of two stacked dialogs would resume play.
+		if (wasPausedByPopup && GetVisiblePopupCount() == 0)
+		{
+			GlobalLogic.Unpause();
+			wasPausedByPopup = false;
+		}
+		else
+		{
+		}
+	}
+
+	protected void RestoreState()
+	{
+	}
+
+	public GameObject GetAnimationObject()
+	{
+		if (mainPanelForAnimation != null)
+		{
+			return mainPanelForAnimation.gameObject;
+		}
+		return base.gameObject;
+	}
+
+	public GameObject GetGameObject()
+	{
+		if (this == null || base.gameObject == null)
+		{
+			Debug.LogWarning("GameObject || this = null for " + base.name);
+			return null;
+		}
+		return base.gameObject;
+	}
+
+	private void UpdatePanelsAndTextures()
+	{
+		// Rebuilt from scratch each open so panels added or removed since the last open are picked
+		// up.
+		panels = new List<UIPanel>();
+		if (mainUIPanel != null)
+		{
+			panels.Add(mainUIPanel);
+		}
+		UIPanel[] componentsInChildren = base.transform.GetComponentsInChildren<UIPanel>(true);
+		UIPanel[] array = componentsInChildren;
+		foreach (UIPanel uIPanel in array)
+		{
+			if (!panels.Contains(uIPanel))
+			{
+				panels.Add(uIPanel);
+			}
+		}
+	}
+
+	internal void StartAnimation()
+	{
+		PrepareDepth();
+		StartDefaultAnimation();
+	}
+
+	private float GetStartAlpha(UIPanel uiPanel)
+	{
+		return 1f;
+	}
+
+	private float GetStartAlpha(UITexture uiTexture)
+	{
+		return 1f;
+	}
+
+	internal void SetAutoFocusButton(GameObject newAutoFocusButton)
+	{
+		if (autoFocusButtonComponent != null)
+		{
+			autoFocusButtonComponent.RemoveAutofocus();
+		}
+		AutoFocusButton = newAutoFocusButton;
+		StartAutoFocusButtonAnimation();
+	}
+
+	internal void PrepareDepth(bool calculateDepth = true)
+	{
+		int num = 0;
+		if (calculateDepth)
+		{
+			// New depth is the top shown dialog's main panel depth plus the offset, e.g. 500 + 290
+			// = 790 for the first dialog over an empty stack.
+			num = GetLastDepth() + 290;
+		}
+		UICamera.selectedObject = null;
+		if (AutoFocusButton != null)
+		{
+		}
+		StartAutoFocusButtonAnimation();
+		ButtonScaling.ResetDelay();
+		// Pause and stack registration happen before popupShown is set, so GetLastDepth above
+		// still measured the previous top dialog.
+		Pause();
+		SetCollider();
+		BeforeStartAnimation();
+		popupShown = true;
+		if (GlobalSetup.alphaAnimationsPopups)
+		{
+			foreach (UIPanel panel in panels)
+			{
+				panel.alpha = 0f;
+				TweenAlpha tweenAlpha = TweenAlpha.Begin(panel.gameObject, 0.3f, GetStartAlpha(panel));
+				tweenAlpha.from = 0f;
+			}
+		}
+		// Depth is added, not assigned; reopening an instance without a reset raises its panels by
+		// the offset again.
+		ApplyDepth(num);
+		postEffect = GuiSettings.AddPostEffect(postEffect);
+	}
+
+	private void StartAutoFocusButtonAnimation()
+	{
+		GameObject gameObject = AutoFocusButton;
+		// Falls back to the close button, then the cross, when no usable focus target is active.
+		if (gameObject == null || (gameObject != null && (!gameObject.activeSelf || !gameObject.activeInHierarchy)))
+		{
+			if (CloseButton != null)
+			{
+				gameObject = CloseButton.gameObject;
+			}
+			else if (CloseCross != null)
+			{
+				gameObject = CloseCross.gameObject;
+			}
+			else
+			{
+				gameObject = null;
+			}
+		}
+		if (gameObject != null)
+		{
+			// Adds a new AutoFocusButton every call; called on each open and for every stacked
+			// dialog when the stack changes.
+			autoFocusButtonComponent = gameObject.AddComponent<AutoFocusButton>();
+		}
+	}
+
+	internal void StartDefaultAnimation()
+	{
+		// Input stays blocked until the slide-in finishes; the onFinished handler re-enables it.
+		DisableButtons();
+		Vector3 vector = GetAnimationObject().transform.localPosition;
+		// Subtracting a negative offset places the start 520 units above the resting position,
+		// e.g. y 0 starts at y 520.
+		Vector3 vector2 = vector - new Vector3(0f, -520f, 0f);
+		GetAnimationObject().transform.localPosition = vector2;
+		TweenPosition tweenPosition = TweenPosition.Begin(GetAnimationObject(), 0.3f, vector);
+		tweenPosition.method = UITweener.Method.BubblingIn;
+		tweenPosition.animationCurve = null;
+		if (GuiSettings.HasPopupScaleAnimation())
+		{
+			TweenScale tweenScale = TweenScale.Begin(GetAnimationObject(), 0.3f, Vector3.one);
+			tweenScale.from = new Vector3(0.7f, 1f, 1f);
+			tweenScale.method = UITweener.Method.BubblingIn;
+			tweenScale.animationCurve = null;
+		}
+		tweenPosition.from = vector2;
+		Vector3 sidePanelStartScale = Vector3.one;
+		if (sidePanelForAnimation != null)
+		{
+			sidePanelStartScale = sidePanelForAnimation.transform.localScale;
+			// Side panel is collapsed now and only grows after the main slide completes.
+			sidePanelForAnimation.transform.localScale = sidePanelForAnimation.GetZeroScale();
+		}
+		EventDelegate.Set(tweenPosition.onFinished, delegate
+		{
+			if (sidePanelForAnimation != null)
+			{
+				TweenScale tweenScale2 = TweenScale.Begin(sidePanelForAnimation.gameObject, 0.3f, sidePanelStartScale);
+				tweenScale2.from = sidePanelForAnimation.GetZeroScale();
+				tweenScale2.method = UITweener.Method.BubblingIn;
+				tweenScale2.animationCurve = null;
+			}
+			EnableButtons();
+			AfterStartAnimation();
+		}, true);
+		GuiSettings.PlayOpenPopupSound();
+		EnableGameObject();
+		mainUIPanel.Refresh();
+	}
+
+	private void EnableGameObject()
+	{
+		if (GetGameObject() != null)
+		{
+		}
+	}
+
+	private void DisableGameObject()
+	{
+		if (GetGameObject() != null)
+		{
+			NGUITools.SetActive(GetGameObject(), false);
+		}
+	}
+
+	private void ApplyDepth(int depthIndex)
+	{
+		foreach (UIPanel panel in panels)
+		{
+			panel.depth += depthIndex;
+		}
+	}
+
+	public void ApplyDepth(Transform trans1)
+	{
+		UIPanel[] componentsInChildren = trans1.GetComponentsInChildren<UIPanel>();
+		UIPanel[] array = componentsInChildren;
+		foreach (UIPanel uIPanel in array)
+		{
+			if (!panels.Contains(uIPanel))
+			{
+				// Child panels added later are shifted by the main panel's depth so they sit
+				// inside this dialog's range.
+				uIPanel.depth += mainUIPanel.depth;
+				panels.Add(uIPanel);
+			}
+		}
+	}
+
+	protected virtual void AfterStartAnimation()
+	{
+	}
+
+	public static void CloseAll(IngamePopup currentPopup)
+	{
+		// Close only starts a tween here; the list is not changed during the loop because removal
+		// happens on destroy.
+		foreach (IngamePopup popup in popups)
+		{
+			if (popup != currentPopup)
+			{
+				popup.Close();
+			}
+		}
+	}
+
+	protected virtual void BeforeStartAnimation()
+	{
+	}
+
+	private void AddUIButtonKeys()
+	{
+		List<GameObject> list = new List<GameObject>();
+		UIButton[] componentsInChildren = base.transform.GetComponentsInChildren<UIButton>();
+		UIButton[] array = componentsInChildren;
+		foreach (UIButton uIButton in array)
+		{
+			// Close controls are skipped here and appended last so navigation ends on them.
+			if ((CloseCross == null || uIButton.gameObject != CloseCross.gameObject) && (CloseButton == null || uIButton.gameObject != CloseButton.gameObject) && !list.Contains(uIButton.gameObject))
+			{
+				list.Add(uIButton.gameObject);
+			}
+		}
+		UIImageButton[] componentsInChildren2 = base.transform.GetComponentsInChildren<UIImageButton>();
+		UIImageButton[] array2 = componentsInChildren2;
+		foreach (UIImageButton uIImageButton in array2)
+		{
+			if ((CloseCross == null || uIImageButton.gameObject != CloseCross.gameObject) && (CloseButton == null || uIImageButton.gameObject != CloseButton.gameObject) && !list.Contains(uIImageButton.gameObject))
+			{
+				list.Add(uIImageButton.gameObject);
+			}
+		}
+		if (CloseButton != null)
+		{
+			list.Add(CloseButton.gameObject);
+		}
+		if (CloseCross != null)
+		{
+			list.Add(CloseCross.gameObject);
+		}
+		GameObject gameObject = null;
+		foreach (GameObject item in list)
+		{
+			Debug.Log(item.name);
+			UIButtonKeys uIButtonKeys = item.GetComponent<UIButtonKeys>() ?? item.AddComponent<UIButtonKeys>();
+			if (gameObject != null)
+			{
+				UIButtonKeys component = gameObject.GetComponent<UIButtonKeys>();
+				// Chains each button to the previous one for keyboard navigation without
+				// overwriting links already set by hand.
+				if (uIButtonKeys.selectOnRight == null && uIButtonKeys.selectOnDown == null)
+				{
+					uIButtonKeys.selectOnRight = component;
+					uIButtonKeys.selectOnDown = component;
+				}
+				if (component.selectOnLeft == null && component.selectOnUp == null)
+				{
+					component.selectOnLeft = item.GetComponent<UIButtonKeys>();
+					component.selectOnUp = item.GetComponent<UIButtonKeys>();
+				}
+			}
+			gameObject = item;
+		}
+		foreach (GameObject item2 in list)
+		{
+			// Only the first button whose collider is enabled gets focus; the break stops after
+			// it.
+			if (item2.GetComponent<Collider>().enabled)
+			{
+				Debug.Log("Activew: " + item2.name);
+				item2.GetComponent<UIButtonKeys>().startsSelected = true;
+				// Toggling enabled makes UIButtonKeys re-run its enable logic so startsSelected
+				// takes effect.
+				item2.GetComponent<UIButtonKeys>().enabled = false;
+				item2.GetComponent<UIButtonKeys>().enabled = true;
+				if (!NGUITools.GetActive(UICamera.selectedObject))
+				{
+					UICamera.selectedObject = item2;
+				}
+				else
+				{
+					UICamera.Notify(item2, "OnHover", true);
+				}
+				break;
+			}
+		}
+	}
+
+	protected virtual void BeforeClose()
+	{
+	}
+
+	public bool IsActive()
+	{
+		return base.gameObject.activeSelf && popupShown;
+	}
+
+	public void SlowHide(bool close = false)
+	{
+		if (this == null)
+		{
+			Debug.LogWarning("Popup already terminated! Cannot slowHide");
+			return;
+		}
+		// Runs the popup queue before this dialog is marked hidden.
+		CheckInvisiblePopups(mainUIPanel.depth);
+		GuiBase.RunPopupQueue();
+		BeforeClose();
+		GuiSettings.RemovePostEffect(postEffect);
+		// When the dialog was never shown, the else branch skips the animation and hides or
+		// destroys it at once.
+		if (popupShown || popupInHidingProcess)
+		{
+			popupShown = false;
+			popupInHidingProcess = true;
+			DisableButtons();
+			if (GlobalSetup.alphaAnimationsPopups)
+			{
+				TweenAlpha.Begin(GetGameObject(), 0.3f, 0f).from = 1f;
+				foreach (UIPanel panel in panels)
+				{
+					TweenAlpha.Begin(panel.gameObject, 0.3f, 0f);
+				}
+			}
+			Vector3 vector = GetAnimationObject().transform.localPosition;
+			Vector3 vector2 = vector + new Vector3(0f, 520f, 0f);
+			// Slide-out target is 520 units up, clamped to the UI root height so the tween never
+			// leaves far off screen.
+			vector2.y = Mathf.Min(vector2.y, GuiBase.GetUIRootHeight());
+			if (sidePanelForAnimation != null)
+			{
+				TweenScale tweenScale = TweenScale.Begin(sidePanelForAnimation.gameObject, 0.3f, sidePanelForAnimation.GetZeroScale());
+				tweenScale.from = sidePanelForAnimation.transform.localScale;
+				tweenScale.method = UITweener.Method.BubblingOut;
+				tweenScale.animationCurve = null;
+			}
+			TweenPosition tweenPosition = TweenPosition.Begin(GetAnimationObject(), 0.3f, vector2);
+			tweenPosition.from = vector;
+			tweenPosition.method = UITweener.Method.BubblingOut;
+			tweenPosition.animationCurve = null;
+			if (GuiSettings.HasPopupScaleAnimation())
+			{
+				TweenScale tweenScale2 = TweenScale.Begin(GetAnimationObject(), 0.3f, new Vector3(0.7f, 1f, 1f));
+				tweenScale2.method = UITweener.Method.BubblingOut;
+				tweenScale2.animationCurve = null;
+			}
+			EventDelegate.Set(tweenPosition.onFinished, delegate
+			{
+				GameObject gameObject = GetGameObject();
+				// Cleared before Unpause so this dialog no longer counts as hiding when the stack
+				// is checked.
+				popupInHidingProcess = false;
+				if (close && onClose != null)
+				{
+					onClose();
+				}
+				Unpause();
+				if (gameObject == null)
+				{
+					Debug.LogError("Game object already is null!");
+				}
+				else
+				{
+					NGUITools.SetActive(gameObject, false);
+					// Persistent dialogs are only deactivated so they can be reopened; others are
+					// destroyed.
+					if (close && !persistent)
+					{
+						NGUITools.Destroy(gameObject);
+					}
+					ResetPopupPositions();
+				}
+			}, true);
+			GuiSettings.PlayClosePopupSound();
+		}
+		else
+		{
+			DisableGameObject();
+			if (close)
+			{
+				if (onClose != null)
+				{
+					onClose();
+				}
+				if (!persistent)
+				{
+					NGUITools.Destroy(GetGameObject());
+				}
+			}
+		}
+	}
+
+	public void Close()
+	{
+		SlowHide(true);
+	}
+
+	protected void DisableButtons()
+	{
+		if (disableCollider != null)
+		{
+			disableCollider.SetActive(true);
+			disableColliderWidget.width = (int)GuiBase.GetUIRootWidth();
+			disableColliderWidget.height = (int)GuiBase.GetUIRootHeight();
+		}
+		else
+		{
+			Debug.LogWarning("disable collider not found!");
+		}
+	}
+
+	protected void EnableButtons()
+	{
+		if (disableCollider != null)
+		{
+			disableCollider.SetActive(false);
+		}
+		else
+		{
+			Debug.LogWarning("disable collider not found!");
+		}
+	}
+
+	private int GetLastDepth()
+	{
+		if (GetVisiblePopupCount() > 0)
+		{
+			// Starts from the last entry, then takes the last shown, not-hiding dialog; falls back
+			// to the base depth if none qualify.
+			IngamePopup ingamePopup = popups[popups.Count - 1];
+			foreach (IngamePopup popup in popups)
+			{
+				if (popup.popupShown && !popup.popupInHidingProcess)
+				{
+					ingamePopup = popup;
+				}
+			}
+			if (!ingamePopup.popupShown || ingamePopup.popupInHidingProcess)
+			{
+				return 500;
+			}
+			return ingamePopup.mainUIPanel.depth;
+		}
+		return 500;
+	}
+
+	private static void CloseLast()
+	{
+		if (popups.Count > 0)
+		{
+			IngamePopup lastVisiblePopup = GetLastVisiblePopup();
+			if (lastVisiblePopup != null && lastVisiblePopup.popupShown)
+			{
+				lastVisiblePopup.OnEscape();
+			}
+			else
+			{
+			}
+		}
+		else
+		{
+			Debug.Log("No popups found!");
+		}
+	}
+
+	internal void SetEscButton(UIButton toMapButton)
+	{
+		onEscButton = toMapButton;
+	}
+
+	private void OnEscape()
+	{
+		if (onEscButton != null)
+		{
+			Debug.Log("Executing on ESC command for " + base.name + ": " + onEscButton.name);
+			EventDelegate.Execute(onEscButton.onClick);
+		}
+		else if (CloseCross != null || CloseButton != null || onClose != null)
+		{
+			Close();
+		}
+		else
+		{
+			Debug.Log("Unable to close via-Esc");
+		}
+	}
+
+	public static int GetVisiblePopupCount()
+	{
+		if (popups.Count == 0)
+		{
+			return 0;
+		}
+		int num = 0;
+		foreach (IngamePopup popup in popups)
+		{
+			if (popup.popupShown)
+			{
+				num++;
+			}
+		}
+		return num;
+	}
+
+	public static IngamePopup GetLastVisiblePopup()
+	{
+		// Returns the last registered entry whether or not it is shown; throws on an empty list.
+		return popups[popups.Count - 1];
+	}
+
+	public static bool PopupsShown()
+	{
+		return GetVisiblePopupCount() > 0;
+	}
+
+	private static void CheckInvisiblePopups(int thisDepth)
+	{
+	}
+
+	private static void ResetPopupPositions()
+	{
+		foreach (IngamePopup popup in popups)
+		{
+			popup.StartAutoFocusButtonAnimation();
+		}
+	}
+
+	public void Reset()
+	{
+		Debug.Log("Resetting popup:" + base.name);
+	}
+
+	public void SetAsPreloaded()
+	{
+		Debug.Log("SetAsPreloaded popup:" + base.name);
+		// Moves a preloaded dialog far off screen so it stays loaded but unseen.
+		base.transform.localPosition = Vector3.one * 100000f;
+	}
+}

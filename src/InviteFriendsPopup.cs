@@ -1,0 +1,109 @@
+using System.Collections.Generic;
+using Integrations;
+using UnityEngine;
+using GameLogic;
+using RewardManager;
+using System;
+
+public class InviteFriendsPopup : IngamePopup
+{
+	public FriendButton extistingFriendButtonPrefab;
+	public GameObject existingFriendsPanel;
+	public UIButton sendGiftsButton;
+	public UIScrollView scrollView;
+
+	public Action<List<FriendInfo>> inviteAction;
+    List<FriendInfo> friendList = new List<FriendInfo>();
+    List<FriendInfo> checkedFriends = new List<FriendInfo>();
+	List<FriendButton> friendButtonsList = new List<FriendButton>();
+
+	/// <summary>
+	/// Grid layout: 3 columns 144 apart, rows 190 apart, starting at (-144, 90).
+	/// </summary>
+	int spacing = 144;
+	int spacingY = 190;
+	int paddingX = -144;
+	int paddingY = 90;
+
+	public static void ShowPopup(List<FriendInfo> friendsToInvite, Action<List<FriendInfo>> action)
+	{
+		IngamePopup prefab = PrefabLibrary.GetPopup(typeof (InviteFriendsPopup));
+		InviteFriendsPopup popup = NGUITools.AddChild(GuiBase.GetPopupParent(), prefab.gameObject).GetComponent<InviteFriendsPopup>();
+		popup.SetFriends(friendsToInvite);
+		popup.inviteAction = action;
+        popup.StartAnimation();
+	}
+
+	protected override void ManualStart()
+	{
+		UIEventListener.Get(sendGiftsButton.gameObject).onClick = delegate { SendInvitation(); };
+	}
+
+    void SendInvitation()
+    {
+        if (inviteAction != null)
+        {
+            inviteAction(checkedFriends);
+        }
+        Close();
+    }
+
+	/// <summary>
+	/// Adds one button per friend in list order, and the list index becomes the slot number.
+	/// </summary>
+	internal void SetFriends(List<FriendInfo> newfriendList)
+	{
+		friendList = newfriendList;
+		friendButtonsList = new List<FriendButton>();
+		int i = 0;
+		foreach (FriendInfo friendInfo in friendList)
+		{
+			AddFriendButton(i, friendInfo);
+			i++;
+		}
+	}
+
+	/// <summary>
+	/// Keeps checkedFriends free of duplicates. Unchecking a friend who is not in the list does
+	/// nothing.
+	/// </summary>
+	private void CheckboxCallback(FriendInfo friendInfo, bool Checked)
+	{
+		if (Checked)
+		{
+			if (!checkedFriends.Contains(friendInfo)) 
+			{
+				checkedFriends.Add(friendInfo);
+			}
+		} else
+		{
+			checkedFriends.Remove(friendInfo);
+		}
+
+	}
+
+	private void AddFriendButton(int x, FriendInfo friendInfo)
+	{
+		FriendButton b = NGUITools.AddChild(existingFriendsPanel, extistingFriendButtonPrefab.gameObject).GetComponent<FriendButton>();
+		SetPosition(b, x);
+		b.CheckboxCallback(CheckboxCallback);
+		b.SetFriendInfo(friendInfo, MonsterKind.None, 100, 100);
+
+		// Every friend starts checked, so sending without changes invites everyone shown.
+		CheckboxCallback(b.friendInfo, true);
+		b.CheckboxCheck(checkedFriends);
+
+		// Lets a drag that starts on a friend button scroll the list.
+		UIDragScrollView scrollView = b.gameObject.AddComponent<UIDragScrollView>();
+		scrollView.scrollView = this.scrollView;
+
+		friendButtonsList.Add(b);
+	}
+
+	private void SetPosition(FriendButton friend, int x)
+	{
+		// For example, x=4 gives column 1, row 1, which places the button at (0, -100).
+		friend.transform.localPosition = new Vector3(paddingX + (x % 3) * spacing, paddingY - (x / 3) * spacingY, -1);
+		friend.slotNumber = x;
+	}
+}

@@ -1,0 +1,95 @@
+using System;
+using Boomlagoon.JSON;
+using UnityEngine;
+
+/// <summary>
+/// Per-campaign level progress loaded from the server.
+/// </summary>
+public class LevelsStatus
+{
+    public DictionaryFixed<Campaign, CampaignInfo> levels = new DictionaryFixed<Campaign, CampaignInfo>();
+
+    public LevelsStatus() { }
+
+    public static LevelsStatus Deserialize(string s)
+    {
+        JsonObject jsonObject = JsonObject.Parse(s);
+
+        return DeserializeJson(jsonObject);
+    }
+
+    public static LevelsStatus DeserializeJson(JsonObject source)
+    {
+        if (source == null)
+            return null;
+        LevelsStatus LevelsStatus = new LevelsStatus();
+        JsonObject levelsObj = source.GetObject("levels");
+        if (levelsObj != null)
+        {
+            LevelsStatus.levels = new DictionaryFixed<Campaign, CampaignInfo>();
+            foreach (var kvp in levelsObj)
+            {
+                // An empty or unknown campaign name maps to Campaign.None, so several such keys
+                // would collide on Add.
+                Campaign campaignKey = Campaign.None;
+                try
+                {
+                    // Keys may hold escaped non-ASCII characters and are decoded before the enum
+                    // lookup.
+                    var campaignName = Utils.DecodeEncodedNonAsciiCharacters(kvp.Key);
+                    if (campaignName != string.Empty)
+                        campaignKey = (Campaign)Enum.Parse(typeof(Campaign), campaignName);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError("Enum parse error " + e);
+                }
+                
+                var campaignInfo = CampaignInfo.DeserializeJson(kvp.Value.Obj);
+                LevelsStatus.levels.Add(campaignKey, campaignInfo);
+            }
+        }
+        return LevelsStatus;
+    }
+}
+
+/// <summary>
+/// Last reached level of one campaign and the score for each level number.
+/// </summary>
+public class CampaignInfo
+{
+    public int lastLevel;
+    public DictionaryFixed<int, int> levelScores;
+
+    public CampaignInfo() { }
+
+    public static CampaignInfo Deserialize(string s)
+    {
+        JsonObject jsonObject = JsonObject.Parse(s);
+
+        return DeserializeJson(jsonObject);
+    }
+
+    public static CampaignInfo DeserializeJson(JsonObject source)
+    {
+        if (source == null)
+            return null;
+        CampaignInfo levelsStatus = new CampaignInfo();
+        levelsStatus.lastLevel = (int)source.GetLong("lastLevel");
+        JsonObject levelsObj = source.GetObject("levelScores");
+        // Missing "levelScores" leaves the dictionary null.
+        if (levelsObj != null)
+        {
+            levelsStatus.levelScores = new DictionaryFixed<int, int>();
+            foreach (var kvp in levelsObj)
+            {
+                int levelNumber;
+                // A leading '+' is stripped; an unparsable key becomes level 0.
+                int.TryParse(kvp.Key.TrimStart('+'), out levelNumber);
+                int levelScore = (int)kvp.Value.Long;
+                levelsStatus.levelScores.Add(levelNumber, levelScore);
+            }
+        }
+        return levelsStatus;
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Boomlagoon.JSON;
+
+public class LoginToken : RequestDecoder<LoginToken>
+{
+    public string loginToken;
+    public string data;
+    public List<BonusResponse> bonuses;
+    public long giftAfter;
+
+    public LoginToken() {}
+
+    public override string ToString()
+    {
+        return String.Format("LoginToken: {0}, Data: {1}, GiftAfter: {2}", loginToken, data, giftAfter);
+    }
+
+    public static LoginToken Deserialize(String s)
+	{
+	    return LoginToken.DeserializeJson(JsonObject.Parse(s));
+	}
+
+	/// <summary>
+	/// bonuses stays null when the key is absent. It becomes a list, possibly empty, when the key
+	/// is present.
+	/// </summary>
+	public static LoginToken DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
+	{
+	    if (source == null) return null;
+		LoginToken r = new LoginToken();
+		r.loginToken = source.GetString("loginToken");
+		r.data = source.GetString("data");
+		JSONArray _bonusesArray = source.GetArray("bonuses");
+		if (_bonusesArray != null) {
+			r.bonuses = new List<BonusResponse>();
+			foreach (JSONValue __value in _bonusesArray) {
+				BonusResponse _bonuses_val = BonusResponse.DeserializeJson(__value.Obj);
+				r.bonuses.Add(_bonuses_val);
+			}
+		}
+
+		r.giftAfter = source.GetLong("giftAfter");
+		return r;
+	}
+
+	public override String Serialize()
+	{
+	    return SerializeJson().ToString();
+	}
+
+	/// <summary>
+	/// bonuses is written only when non-null, so a null list stays null after a round trip.
+	/// </summary>
+	public global::Boomlagoon.JSON.JsonObject SerializeJson()
+	{
+		JsonObject result = new JsonObject();
+		result.Add("_t", "LoginToken");
+		result.Add("loginToken", loginToken);
+		result.Add("data", data);
+		if (this.bonuses != null) {
+			JSONArray array_bonuses = new JSONArray();
+			foreach (BonusResponse __value in bonuses)
+			{
+				if (array_bonuses != null)
+				{
+					array_bonuses.Add(__value.SerializeJson());
+				}
+			}
+
+			result.Add("bonuses", array_bonuses);
+		}
+
+		result.Add("giftAfter", giftAfter);
+		return result;
+	}
+}

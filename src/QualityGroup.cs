@@ -1,0 +1,43 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+[System.Serializable]
+public class QualityLOD {
+	public List<GameObject> objects;
+}
+
+public class QualityGroup : MonoBehaviour {
+	public QualityLOD[] Qualities = new QualityLOD[(int)QualityLevel.QualityCount];
+
+	HashSet<GameObject> AllObjects = new HashSet<GameObject>();
+	HashSet<GameObject>[] groups = new HashSet<GameObject>[(int)QualityLevel.QualityCount];
+	
+	void Awake() {
+		for (int i = 0; i < (int)QualityLevel.QualityCount; ++i) {
+			groups[i] = new HashSet<GameObject>();
+			foreach (GameObject obj in Qualities[i].objects) {
+				AllObjects.Add(obj);
+				groups[i].Add(obj);
+			}
+		}
+		CheckFilter();
+	}
+
+	public void CheckFilter() {
+		int currentQuality = QualityLevel.GetLevel();
+		// GetLevel is clamped, so the index stays within groups. An object in several lists is
+		// shown at each of those levels.
+		HashSet<GameObject> filteredSet = groups[currentQuality];
+
+		foreach (GameObject obj in AllObjects)
+		{
+			// Only objects listed for the current level stay active. Every other grouped object is
+			// hidden.
+			bool desiredValue = filteredSet.Contains(obj);
+			if (desiredValue != obj.activeSelf)
+			{
+				obj.SetActive(desiredValue);
+			}
+		}
+	}
+}
