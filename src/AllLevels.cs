@@ -1,5 +1,4 @@
 using UnityEngine;
-using velvotiaSingleton;
 using System.Collections.Generic;
 using System;
 

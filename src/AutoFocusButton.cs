@@ -1,5 +1,4 @@
 using UnityEngine;
-using velvotiaSingleton;
 
 public class AutoFocusButton : MonoBehaviour {
 

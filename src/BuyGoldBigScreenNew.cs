@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Integrations;
 using UnityEngine;
-using RewardManager;
-using DialogGen;
 
 public class BuyGoldButton : MonoBehaviour
 {

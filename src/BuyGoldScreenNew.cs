@@ -1,6 +1,4 @@
-using Integrations;
 using UnityEngine;
-using GameLogic;
 using System;
 
 public class BuyGoldScreenNew : IngamePopup 

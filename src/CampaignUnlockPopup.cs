@@ -1,8 +1,4 @@
-using Zenlebex;
-using Integrations;
-using RewardManager;
 using UnityEngine;
-using AdmobAdLib;
 using System;
 
 public class CampaignUnlockPopup : IngamePopup

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using velvotiaSingleton;
 
 /// <summary>
 /// One leaderboard row. FriendsScores creates these from a prefab and fills them with a friend, a

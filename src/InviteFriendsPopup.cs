@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using Integrations;
 using UnityEngine;
-using GameLogic;
-using RewardManager;
 using System;
 
 public class InviteFriendsPopup : IngamePopup

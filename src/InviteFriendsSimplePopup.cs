@@ -1,7 +1,4 @@
-using Zenlebex;
-using Integrations;
 using UnityEngine;
-using RewardManager;
 using System;
 
 public class InviteFriendsSimplePopup : IngamePopup

@@ -1,6 +1,4 @@
 using System;
-using Integrations;
-using RewardManager;
 using UnityEngine;
 
 public class LoseLevelPopup : IngamePopup

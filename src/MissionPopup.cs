@@ -1,7 +1,5 @@
 using System;
-using Integrations;
 using UnityEngine;
-using GameLogic;
 
 public class MissionPopup : IngamePopup
 {

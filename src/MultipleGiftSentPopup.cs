@@ -1,7 +1,5 @@
 using System;
-using Integrations;
 using UnityEngine;
-using RewardManager;
 
 public class MultipleGiftSentPopup : IngamePopup
 {

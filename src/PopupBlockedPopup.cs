@@ -1,6 +1,4 @@
-using Integrations;
 using UnityEngine;
-using GameLogic;
 
 public class PopupBlockedPopup : IngamePopup
 {
