@@ -438,7 +438,7 @@ public abstract class BaseColorCandy : CandyObject
 		// holds a NormalCandy.
 		PerformAtAnyCell(possibleCells, cell =>
 		{
-			cell.AddFantikCandy(color);
+			cell.AddFantikCandy(color, null, false);
 		});
 		The.gameLogic.AddScore(ScoresSetup.fantikCandyActivate, gameObject, GetColor());
 	}
@@ -547,7 +547,7 @@ public abstract class BaseColorCandy : CandyObject
 			PerformAtAnyCell(possibleCells, cell =>
 			{
                 // A run along x (dy == 0) yields a horizontal line candy.
-                cell.AddLineCandy(color, dy == 0 ? LineCandyOrientation.Horizontal : LineCandyOrientation.Vertical);
+                cell.AddLineCandy(color, dy == 0 ? LineCandyOrientation.Horizontal : LineCandyOrientation.Vertical, null, false);
 			});
 		}
 		else if (totalBurned >= 5)
@@ -555,7 +555,7 @@ public abstract class BaseColorCandy : CandyObject
 			The.gameLogic.AddScore(ScoresSetup.universalCandyActivate, gameObject, GetColor());
 			PerformAtAnyCell(possibleCells, cell =>
 			{
-				cell.AddMegaCandy();
+				cell.AddMegaCandy(null, false);
 			});
 		}
 

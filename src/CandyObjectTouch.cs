@@ -141,7 +141,7 @@ public class CandyObjectTouch : MonoBehaviour {
 				}
 
 				if (!success) {
-					candyToSwap.NormalizePosition ();
+					candyToSwap.NormalizePosition (null, false, true);
 				} else {
 					SoundUtils.PlaySound(SoundFxManager.instance.ShiftTheGem);
 				}
@@ -149,7 +149,7 @@ public class CandyObjectTouch : MonoBehaviour {
 		}
 
 		if (!success) {
-			candy.NormalizePosition ();
+			candy.NormalizePosition (null, false, true);
 			The.gameLogic.ResetHintTimer ();
 
 			SoundUtils.PlaySound(SoundFxManager.instance.wrongMoveSound);

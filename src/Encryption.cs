@@ -207,7 +207,7 @@ public class pint
         return plain ^ plain1 ^ plain2;
 	}
 
-	static int Hash(string s)
+	internal static int Hash(string s)
 	{
         int hash = 0;
 		foreach(char c in s)

@@ -60,7 +60,7 @@ public class UniversalCandy : CandyObject {
         // LOCK ALL
         this.LockThis ();
 		this.Lock ();
-		this.CandyKill (kill: true, chain: false, scores: true, comboId: comboId);
+		this.CandyKill (true, false, true, comboId);
 		lineCandy.Kill ();
 
 		// PARSE BOARD
@@ -70,8 +70,8 @@ public class UniversalCandy : CandyObject {
 			if (candy is LineCandy)
 				continue;
 			if (candy != null && candy.FitColor (color)) {
-				candy.KillSilent (kill: true, chain: false);
-				cell.AddLineCandy (color, updateColor: true);
+				candy.KillSilent (true, false);
+				cell.AddLineCandy (color, null, null, true);
 				cell.candy.activationDisabled = true;
 				InstanciateElectricEffect (cell.candy.transform);
 				SoundUtils.PlaySound (SoundFxManager.instance.tickSound);
@@ -91,7 +91,7 @@ public class UniversalCandy : CandyObject {
 			}
 			if (candy != null && candy.FitColor (color)) {
 				candy.activationDisabled = false;
-				candy.BurnCoroutine (kill: true, chain: false, comboId: comboId);
+				candy.BurnCoroutine (true, false, comboId);
 				yield return new WaitForSeconds (0.15f);
 			}
 		}
@@ -131,7 +131,7 @@ public class UniversalCandy : CandyObject {
 		UnlockFall ();
         UnlockThis();
 
-        CandyKill(kill: true, chain: false, scores: true, comboId: comboId);
+        CandyKill(true, false, true, comboId);
     }
 
 	IEnumerator BurnUniversal(CandyObject another, int comboId) {
@@ -140,7 +140,7 @@ public class UniversalCandy : CandyObject {
 
 		// LOCK ALL
 		LockThis ();
-		CandyKill (kill: true, chain: false, scores: true, comboId: comboId);
+		CandyKill (true, false, true, comboId);
 
 		// PARSE BOARD
 		for(int x = 0; x < The.level.numberOfColumns; ++x)
@@ -165,7 +165,7 @@ public class UniversalCandy : CandyObject {
 	IEnumerator BurnFantik(ColorKind color, Cell cellObj, int comboId) {
         // LOCK ALL
         BlockInput ();
-		cellObj.candy.CandyKill (kill: true, chain: true, scores: true, comboId: comboId);
+		cellObj.candy.CandyKill (true, true, true, comboId);
 
 		// PARSE BOARD
 		foreach (Cell cell in The.gameLogic.cells) {

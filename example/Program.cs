@@ -1,0 +1,32 @@
+// The start: does the engine player's part (the scene list, the frames, the player's input) and no more.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string data = null, server = null;
+		int seed = 0;
+		for (int i = 0; i + 1 < args.Length; i++)
+		{
+			if (args[i] == "--data") data = args[++i];
+			else if (args[i] == "--seed") seed = int.Parse(args[++i]);
+			else if (args[i] == "--server") server = args[++i];
+		}
+		using (GameStart start = GameStart.Begin(data, seed, server))
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				if (!start.Command(line, Console.Out))
+				{
+					break;
+				}
+			}
+		}
+		return 0;
+	}
+}

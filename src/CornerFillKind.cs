@@ -1,0 +1,9 @@
+/// <summary>
+/// How Corners picks the variant of a board corner piece.
+/// </summary>
+public enum CornerFillKind
+{
+	Default,
+	Random,
+	Anternation,
+}

@@ -1,0 +1,29 @@
+/// <summary>
+/// Steps through the campaigns in their declared order.
+/// </summary>
+public static class EnumHelper
+{
+	/// <summary>
+	/// The first campaign's previous one is None.
+	/// </summary>
+	public static Campaign GetPrevCampaign(Campaign campaign)
+	{
+		return campaign > Campaign.None ? campaign - 1 : Campaign.None;
+	}
+
+	/// <summary>
+	/// Stops at VI, the limit after the last campaign.
+	/// </summary>
+	public static Campaign GetNextCampaign(Campaign campaign)
+	{
+		return campaign < Campaign.VI ? campaign + 1 : Campaign.VI;
+	}
+
+	/// <summary>
+	/// The campaign's number, counting the first one as 1.
+	/// </summary>
+	public static int CampaignToInt(Campaign campaign)
+	{
+		return (int)campaign - (int)Campaign.None;
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Severity of a message in Logger's list of recent messages.
+/// </summary>
+public enum ErrorKind
+{
+	Error,
+	Warning,
+	Debug
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which game mode this build runs.
+/// </summary>
+public enum GameKind
+{
+	Campaign,
+	CardWars,
+}

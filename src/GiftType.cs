@@ -1,0 +1,8 @@
+/// <summary>
+/// Kind of a social gift; sent and parsed by name.
+/// </summary>
+public enum GiftType
+{
+	LIFE,
+	GIFT,
+}

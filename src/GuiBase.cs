@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The UI hub: the UI root and its camera, the popup parent, the UI size, the popup queue, the
+/// language-change event and the resource listeners.
+/// </summary>
+public static class GuiBase
+{
+	public delegate void OnLanguageChange();
+
+	public static event OnLanguageChange onLanguageChange;
+
+	public static ScreenManager screenManager;
+
+	/// <summary>
+	/// UI units per screen pixel, set by UpdateResizeKoef.
+	/// </summary>
+	public static float resizeKoef = 1f;
+
+	private static UIRoot uiRoot;
+
+	private static readonly List<IResourcesListener> resourceListeners = new List<IResourcesListener>();
+
+	private static readonly Queue<Action> popupQueue = new Queue<Action>();
+
+	static GuiBase()
+	{
+		LanguageUtils.UpdateLanguageCallback += UpdateLanguage;
+	}
+
+	/// <summary>
+	/// The scene's UI root, or null when the scene has none.
+	/// </summary>
+	public static UIRoot GetUIRoot()
+	{
+		if (uiRoot == null)
+		{
+			uiRoot = Object.FindObjectOfType(typeof(UIRoot)) as UIRoot;
+		}
+		return uiRoot;
+	}
+
+	/// <summary>
+	/// Makes a UI root with a UI camera and a panel when the scene has none.
+	/// </summary>
+	public static void CheckOrAddUIRoot()
+	{
+		if (GetUIRoot() != null)
+		{
+			return;
+		}
+		GameObject root = new GameObject("UI Root");
+		uiRoot = root.AddComponent<UIRoot>();
+		root.AddComponent<UIPanel>();
+		GameObject cameraObject = new GameObject("Camera");
+		cameraObject.transform.parent = root.transform;
+		Camera camera = cameraObject.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 1f;
+		cameraObject.AddComponent<UICamera>();
+		UpdateResizeKoef();
+	}
+
+	public static Camera GuiCamera
+	{
+		get
+		{
+			UIRoot root = GetUIRoot();
+			Camera camera = root != null ? root.GetComponentInChildren<Camera>() : null;
+			return camera != null ? camera : Camera.main;
+		}
+	}
+
+	/// <summary>
+	/// Popups go under the root's "Popups" child when it has one, else under the root itself.
+	/// </summary>
+	public static GameObject GetPopupParent()
+	{
+		CheckOrAddUIRoot();
+		Transform popups = uiRoot.transform.Find("Popups");
+		return popups != null ? popups.gameObject : uiRoot.gameObject;
+	}
+
+	/// <summary>
+	/// The UI's virtual height; without a UI root, the screen's.
+	/// </summary>
+	public static float GetUIRootHeight()
+	{
+		UIRoot root = GetUIRoot();
+		return root != null ? root.activeHeight : Screen.height;
+	}
+
+	/// <summary>
+	/// The virtual width follows the screen's aspect: 720 high on a 1280x720 screen is 1280 wide.
+	/// </summary>
+	public static float GetUIRootWidth()
+	{
+		if (Screen.height <= 0)
+		{
+			return GetUIRootHeight();
+		}
+		return GetUIRootHeight() * Screen.width / Screen.height;
+	}
+
+	/// <summary>
+	/// Recomputes the UI scale after a size change: the root scales the virtual height to two
+	/// world units, the height an orthographic UI camera of size 1 sees.
+	/// </summary>
+	public static void UpdateResizeKoef()
+	{
+		float height = GetUIRootHeight();
+		resizeKoef = Screen.height > 0 ? height / Screen.height : 1f;
+		UIRoot root = GetUIRoot();
+		if (root != null && height > 0f)
+		{
+			float scale = 2f / height;
+			root.transform.localScale = new Vector3(scale, scale, scale);
+		}
+	}
+
+	/// <summary>
+	/// Shows the popup at once when none is shown, else when the shown ones close.
+	/// </summary>
+	public static void QueuePopup(Action showPopup)
+	{
+		if (IngamePopup.PopupsShown())
+		{
+			popupQueue.Enqueue(showPopup);
+		}
+		else
+		{
+			showPopup();
+		}
+	}
+
+	/// <summary>
+	/// Called as a popup closes: shows the next queued popup.
+	/// </summary>
+	public static void RunPopupQueue()
+	{
+		if (popupQueue.Count > 0)
+		{
+			popupQueue.Dequeue()();
+		}
+	}
+
+	public static void TakeScreenshot()
+	{
+		string file = string.Format("Screenshot_{0:yyyyMMdd_HHmmss}.png", DateTime.Now);
+		Application.CaptureScreenshot(file, 1);
+		Debug.Log("Screenshot saved: " + file);
+	}
+
+	private static void UpdateLanguage()
+	{
+		if (onLanguageChange != null)
+		{
+			onLanguageChange();
+		}
+	}
+
+	public static void AddResourceListener(IResourcesListener listener)
+	{
+		if (!resourceListeners.Contains(listener))
+		{
+			resourceListeners.Add(listener);
+		}
+	}
+
+	public static void RemoveResourceListener(IResourcesListener listener)
+	{
+		resourceListeners.Remove(listener);
+	}
+
+	/// <summary>
+	/// Refreshes the listeners that show this resource; destroyed ones are dropped.
+	/// </summary>
+	public static void UpdateResourceListeners(ResourceType type, string reason)
+	{
+		resourceListeners.RemoveAll(listener => listener == null);
+		foreach (IResourcesListener listener in resourceListeners.ToArray())
+		{
+			if (listener.GetResourceType() == type)
+			{
+				listener.UpdateResources();
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// A background music track.
+/// </summary>
+public enum MusicTrackKind
+{
+	MainMenu,
+	InGame,
+	FinalScreen
+}

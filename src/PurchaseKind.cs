@@ -1,0 +1,10 @@
+/// <summary>
+/// Store product ids; the names are the product keys.
+/// </summary>
+public enum PurchaseKind
+{
+	premium_account,
+	no_ads,
+	purchase_rubies,
+	purchase_120_rubies,
+}

@@ -1,0 +1,67 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Keeps The.progress on this device: the Progress JSON in PlayerPrefs under "Progress".
+/// </summary>
+public static class Saves
+{
+	const string ProgressKey = "Progress";
+
+	/// <summary>
+	/// Reads the stored progress into The.progress; no save, or one that cannot be read, gives a
+	/// new default progress.
+	/// </summary>
+	public static void LoadSaveOrCreateNew()
+	{
+		Progress progress = null;
+		string saved = PlayerPrefs.GetString(ProgressKey, string.Empty);
+		if (!string.IsNullOrEmpty(saved))
+		{
+			try
+			{
+				// The pint member path must start empty, as it did when the save was written.
+				PintHelper.ClearPath();
+				progress = Progress.Deserialize(saved);
+			}
+			catch (Exception ex)
+			{
+				Debug.LogError("SAVE: cannot read the saved progress: " + ex);
+			}
+		}
+		if (progress == null)
+		{
+			progress = Progress.CreateDefaultSave();
+		}
+		progress.Check();
+		The.progress = progress;
+	}
+
+	/// <summary>
+	/// Loads the progress if none is loaded yet, else checks the loaded one.
+	/// </summary>
+	public static void CheckProgress()
+	{
+		if (The.progress == null)
+		{
+			LoadSaveOrCreateNew();
+		}
+		else
+		{
+			The.progress.Check();
+		}
+	}
+
+	public static void SaveProgress()
+	{
+		if (The.progress == null)
+		{
+			Debug.LogWarning("SAVE: no progress loaded, nothing saved");
+			return;
+		}
+		PintHelper.ClearPath();
+		PlayerPrefs.SetString(ProgressKey, The.progress.Serialize());
+		PlayerPrefs.Save();
+		Debug.Log("SAVE: progress saved");
+	}
+}

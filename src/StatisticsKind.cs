@@ -1,0 +1,9 @@
+/// <summary>
+/// Where StatisticCollector sends its batches: nowhere, a UDP collector, or an HTTP GET collector.
+/// </summary>
+public enum StatisticsKind
+{
+	None,
+	Splunk,
+	PHP
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The reason for a change in wealth; reported by name.
+/// </summary>
+public enum TransactionType
+{
+	ConvertRubies,
+	BonusIncome,
+}

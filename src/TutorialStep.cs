@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// One tutorial step: a grid marking which cells are shown and which may be moved.
+/// </summary>
+[Serializable]
+public class TutorialStep
+{
+	public List<TutorialRow> rows = new List<TutorialRow>();
+
+	public TutorialStep()
+	{
+	}
+}

@@ -1,0 +1,89 @@
+// Stand-in for NGUI's UICamera: sends the UI events (press, click, hover) to objects by message, and keeps the last touch.
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public enum ClickNotification
+	{
+		None,
+		Always,
+		BasedOnDelta
+	}
+
+	public class MouseOrTouch
+	{
+		public GameObject current;
+		public GameObject pressed;
+		public ClickNotification clickNotification = ClickNotification.Always;
+	}
+
+	public delegate void OnScreenResize();
+
+	/// <summary>
+	/// Nothing raises this by itself; whoever changes the screen size calls it.
+	/// </summary>
+	public static OnScreenResize onScreenResize;
+
+	public static UICamera current;
+	public static MouseOrTouch currentTouch;
+	public static Vector3 lastWorldPosition;
+	public static RaycastHit lastHit;
+
+	private static GameObject mSelected;
+
+	/// <summary>
+	/// The object that has the focus (keyboard navigation, the last tapped object).
+	/// </summary>
+	public static GameObject selectedObject
+	{
+		get { return mSelected; }
+		set { mSelected = value; }
+	}
+
+	/// <summary>
+	/// Sends funcName (with obj as its argument, or none when null) to every script on the
+	/// object, if the object is active.
+	/// </summary>
+	public static void Notify(GameObject go, string funcName, object obj)
+	{
+		if (go != null && go.activeInHierarchy)
+		{
+			go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	/// <summary>
+	/// A press and release on the object, as a player's tap: it becomes the selected object and
+	/// gets OnPress(true), OnPress(false) and then OnClick (unless a handler cancelled the click
+	/// through currentTouch.clickNotification). Returns false, doing nothing, for a missing or
+	/// inactive object.
+	/// </summary>
+	public static bool Tap(GameObject go)
+	{
+		if (go == null || !go.activeInHierarchy)
+		{
+			return false;
+		}
+		current = FindObjectOfType(typeof(UICamera)) as UICamera;
+		MouseOrTouch touch = new MouseOrTouch();
+		touch.current = go;
+		touch.pressed = go;
+		currentTouch = touch;
+		lastWorldPosition = go.transform.position;
+		selectedObject = go;
+		Notify(go, "OnPress", true);
+		Notify(go, "OnPress", false);
+		if (touch.clickNotification != ClickNotification.None)
+		{
+			Notify(go, "OnClick", null);
+		}
+		currentTouch = null;
+		current = null;
+		return true;
+	}
+
+	public static T FindInParents<T>(GameObject go) where T : Component
+	{
+		return NGUITools.FindInParents<T>(go);
+	}
+}

@@ -1,0 +1,34 @@
+// Stand-in for NGUI's UICenterOnClick (with the game's Center call): moves the enclosing scroll view so that this object is at its centre.
+using UnityEngine;
+
+public class UICenterOnClick : MonoBehaviour
+{
+	protected virtual void OnClick()
+	{
+		Center(false);
+	}
+
+	/// <summary>
+	/// At once, or over 0.3 seconds.
+	/// </summary>
+	public void Center(bool immediate)
+	{
+		Transform parent = transform.parent;
+		UIScrollView view = parent != null ? NGUITools.FindInParents<UIScrollView>(parent) : null;
+		if (view == null)
+		{
+			return;
+		}
+		Transform vt = view.transform;
+		Vector3 target = vt.localPosition - (transform.position - vt.position);
+		target.z = vt.localPosition.z;
+		if (immediate)
+		{
+			vt.localPosition = target;
+		}
+		else
+		{
+			TweenPosition.Begin(view.gameObject, 0.3f, target);
+		}
+	}
+}

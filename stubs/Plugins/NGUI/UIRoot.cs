@@ -1,0 +1,48 @@
+// Stand-in for NGUI's UIRoot: the top of a UI with its scaling settings held as data.
+using UnityEngine;
+
+public class UIRoot : MonoBehaviour
+{
+	public enum Scaling
+	{
+		Flexible,
+		Constrained,
+		ConstrainedOnMobiles
+	}
+
+	public Scaling scalingStyle = Scaling.Flexible;
+	public int manualWidth = 1280;
+	public int manualHeight = 720;
+	public int minimumHeight = 320;
+	public int maximumHeight = 1536;
+	public bool fitWidth;
+	public bool fitHeight = true;
+
+	/// <summary>
+	/// The UI's virtual height: the screen height within the limits when flexible, else the
+	/// manual height (or the height that fits the manual width). This player is a desktop one, so
+	/// ConstrainedOnMobiles scales as Flexible.
+	/// </summary>
+	public int activeHeight
+	{
+		get
+		{
+			int screenHeight = Mathf.Max(2, Screen.height);
+			if (scalingStyle != Scaling.Constrained)
+			{
+				return Mathf.Clamp(screenHeight, minimumHeight, maximumHeight);
+			}
+			if (fitWidth && !fitHeight)
+			{
+				float aspect = (float)Mathf.Max(2, Screen.width) / screenHeight;
+				return Mathf.RoundToInt(manualWidth / aspect);
+			}
+			return manualHeight;
+		}
+	}
+
+	public float pixelSizeAdjustment
+	{
+		get { return (float)activeHeight / Mathf.Max(2, Screen.height); }
+	}
+}
