@@ -70,7 +70,10 @@ public class GameStart : IDisposable
 				Tap(go);
 				break;
 			case "key":
-				Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+				foreach (string key in rest.Split('+'))
+				{
+					Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), key, true));
+				}
 				Player.Step();
 				break;
 			case "gui":
@@ -89,17 +92,18 @@ public class GameStart : IDisposable
 		return true;
 	}
 
-	/// <summary>A press and release: the UI library's click where the object takes one, else the engine's mouse messages.</summary>
+	/// <summary>A press and release: the engine's mouse messages where the object takes them, else the UI library's click.</summary>
 	public static void Tap(GameObject go)
 	{
-		if (go.GetComponent<UIWidget>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<Collider>() != null)
+		const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		if (go.GetComponents<MonoBehaviour>().Any(s => s.GetType().GetMethod("OnMouseDown", all) != null || s.GetType().GetMethod("OnMouseUp", all) != null))
 		{
-			UICamera.Tap(go);
-			Player.Step();
+			Player.Tap(go);
 		}
 		else
 		{
-			Player.Tap(go);
+			UICamera.Tap(go);
+			Player.Step();
 		}
 	}
 
@@ -113,9 +117,16 @@ public class GameStart : IDisposable
 		return path;
 	}
 
+	/// <summary>The active object at the path; PATH#N is the Nth (from 0) of the objects at that path.</summary>
 	public static GameObject Find(string path)
 	{
-		return Player.SceneObjects.FirstOrDefault(o => o.activeInHierarchy && PathOf(o) == path);
+		int hash = path.LastIndexOf('#');
+		int index = 0;
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out index))
+		{
+			path = path.Substring(0, hash);
+		}
+		return Player.SceneObjects.Where(o => o.activeInHierarchy && PathOf(o) == path).ElementAtOrDefault(index);
 	}
 
 	/// <summary>The active objects that carry a widget or a game script, then what the last OnGUI drew.</summary>

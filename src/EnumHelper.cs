@@ -4,6 +4,11 @@
 public static class EnumHelper
 {
 	/// <summary>
+	/// The character of each race; a race without one gets MonsterKind.None.
+	/// </summary>
+	public static System.Collections.Generic.Dictionary<Race, MonsterKind> RaceMonsterKinds = new System.Collections.Generic.Dictionary<Race, MonsterKind>();
+
+	/// <summary>
 	/// The first campaign's previous one is None.
 	/// </summary>
 	public static Campaign GetPrevCampaign(Campaign campaign)

@@ -75,6 +75,13 @@ public class GameLogic : MonoBehaviour
 	private Queue<ItemGeneratorConfig> generatorQueue = new Queue<ItemGeneratorConfig>();
 	private int readyFrame = -1;
 	private bool readyValue;
+	private ScorePanel scorePanel;
+	private MovesPanel movesPanel;
+	private TimePanel timePanel;
+	private TimeMovesPanel timeMovesPanel;
+	private int shownScore = -1;
+	private int shownMoves = -1;
+	private int shownSeconds = -1;
 
 	void Awake()
 	{
@@ -118,6 +125,85 @@ public class GameLogic : MonoBehaviour
 		BuildBoard();
 		started = true;
 		ResetLoseTimer();
+		StartHud();
+		if (PrefabLibrary.GetPopup(typeof(MissionPopup), true) != null)
+		{
+			MissionPopup.ShowPopup(level);
+		}
+	}
+
+	//--------------------------------------------------------------------------
+	// HUD
+	//--------------------------------------------------------------------------
+
+	/// <summary>
+	/// The scene's panels: moves for a move level, time for a time level, both for a level with
+	/// both limits; the stars start unlit.
+	/// </summary>
+	private void StartHud()
+	{
+		ProgressLogic.gotStar1.Remove(level);
+		ProgressLogic.gotStar2.Remove(level);
+		ProgressLogic.gotStar3.Remove(level);
+		scorePanel = (ScorePanel)FindObjectOfType(typeof(ScorePanel));
+		movesPanel = (MovesPanel)FindObjectOfType(typeof(MovesPanel));
+		timePanel = (TimePanel)FindObjectOfType(typeof(TimePanel));
+		timeMovesPanel = (TimeMovesPanel)FindObjectOfType(typeof(TimeMovesPanel));
+		bool moveLevel = level.MoveLimit > 0;
+		bool timeLevel = level.TimeLimit > 0;
+		ShowPanel(movesPanel, moveLevel && !timeLevel);
+		ShowPanel(timePanel, timeLevel && !moveLevel);
+		ShowPanel(timeMovesPanel, moveLevel && timeLevel);
+		SyncHud();
+	}
+
+	private static void ShowPanel(MonoBehaviour panel, bool show)
+	{
+		if (panel != null)
+		{
+			panel.gameObject.SetActive(show);
+		}
+	}
+
+	/// <summary>
+	/// Refreshes the panels whose number changed: score and stars, moves left, seconds left.
+	/// </summary>
+	private void SyncHud()
+	{
+		if (level.TimeLimit > 0)
+		{
+			int seconds = Mathf.Max(0, (int)Math.Ceiling(GetTimeLeft()));
+			if (seconds != shownSeconds)
+			{
+				shownSeconds = seconds;
+				if (scorePanel != null)
+				{
+					scorePanel.SyncTime(seconds);
+				}
+				if (timePanel != null && timePanel.gameObject.activeSelf)
+				{
+					timePanel.Sync();
+				}
+			}
+		}
+		else if ((int)score != shownScore && scorePanel != null)
+		{
+			shownScore = score;
+			scorePanel.Sync();
+		}
+		int movesLeft = (int)MoveLimit - (int)moves;
+		if (movesLeft != shownMoves)
+		{
+			shownMoves = movesLeft;
+			if (movesPanel != null && movesPanel.gameObject.activeSelf)
+			{
+				movesPanel.Sync();
+			}
+			if (timeMovesPanel != null && timeMovesPanel.gameObject.activeSelf)
+			{
+				timeMovesPanel.Sync();
+			}
+		}
 	}
 
 	void OnDestroy()
@@ -354,6 +440,7 @@ public class GameLogic : MonoBehaviour
 		{
 			timeSpent += Time.deltaTime;
 		}
+		SyncHud();
 		if (fallLockCount == 0)
 		{
 			Fall();
@@ -895,22 +982,30 @@ public class GameLogic : MonoBehaviour
 		CancelHint();
 		Report(true, "win");
 		ProgressLogic.SaveLevelResult(level, score);
-		// LEVEL-FLOW: WinLevelPopup.ShowPopup(ScenesLogic.QuitGame);
+		SyncHud();
+		WinLevelPopup.ShowPopup(ScenesLogic.QuitGame);
 	}
 
 	/// <summary>
-	/// Ends the level as lost: the lives popup follows, then after (or the lose popup).
+	/// Ends the level as lost: a life goes, the lives popup follows, then after (or the lose
+	/// popup). Quitting a level already over only leaves it.
 	/// </summary>
 	public void Lose(LostCondition reason, Action after = null)
 	{
-		if (gameOver && reason != LostCondition.ManualLost)
+		if (gameOver)
 		{
+			if (reason == LostCondition.ManualLost)
+			{
+				(after ?? ScenesLogic.QuitGame)();
+			}
 			return;
 		}
 		gameOver = true;
 		CancelHint();
 		Report(false, reason.ToString());
-		// LEVEL-FLOW: LiveLostPopup.ShowPopup(reason, after);
+		SyncHud();
+		Wealth.LoseLife();
+		LiveLostPopup.ShowPopup(reason, after);
 	}
 
 	private void Report(bool win, string comment)
@@ -922,5 +1017,6 @@ public class GameLogic : MonoBehaviour
 			comment = comment,
 			usedBoosters = usedBoosters,
 		});
+		Integration.ReportLevelDone(level, win, score);
 	}
 }

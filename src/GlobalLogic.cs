@@ -80,37 +80,78 @@ public static class GlobalLogic
 		return The.progress != null && The.progress.Boosters.TryGetValue(kind, out owned) && owned != null ? (int)owned : 0;
 	}
 
+	/// <summary>
+	/// A bought pack of boosters joins the owned ones.
+	/// </summary>
+	public static void BuyBooster(SpellKind kind, int count)
+	{
+		AddBoosterCount(kind, count);
+	}
+
 	public static void ClearTempBoosters()
 	{
 		tempBoosters.Clear();
 	}
 
 	/// <summary>
-	/// Debug keys, with cheats on only: F10 toggles the bot, F11 the FPS counter.
+	/// The cheat hook that the menu and the campaign screen run every frame. The code names no
+	/// cheat of its own here: F6 (save the progress) is each caller's, the map's with cheats on only.
 	/// </summary>
 	public static void Cheats()
 	{
-		if (!GlobalSetup.cheats)
-		{
-			return;
-		}
-		if (Utils.GetKeyDown(KeyCode.F10))
-		{
-			GlobalSetup.bot = !GlobalSetup.bot;
-			Debug.Log("Bot: " + GlobalSetup.bot);
-		}
-		if (Utils.GetKeyDown(KeyCode.F11))
-		{
-			GlobalSetup.showFps = !GlobalSetup.showFps;
-		}
 	}
 
 	/// <summary>
-	/// Called when the server has gifts or bonuses for the player. The gift and bonus popups are
-	/// not part of this build yet, so this only logs.
+	/// Called when the server has gifts or bonuses for the player: the gifts are shown one by one.
 	/// </summary>
 	public static void ShowGiftsAndBonusesPopup()
 	{
-		Debug.Log("Gifts and bonuses received; no gift popups in this build");
+		Friends.ShowGifts();
+		ShowBonuses();
+	}
+
+	/// <summary>
+	/// Each waiting bonus is shown once, after the popups already shown: the daily one as the
+	/// calendar, the others as the notice of their reward.
+	/// </summary>
+	private static void ShowBonuses()
+	{
+		if (Auth.loginData == null || Auth.loginData.bonuses == null)
+		{
+			return;
+		}
+		foreach (BonusResponse bonus in Auth.loginData.bonuses)
+		{
+			BonusResponse shown = bonus;
+			GuiBase.QueuePopup(() => ShowBonusPopup(shown));
+		}
+		Auth.loginData.bonuses.Clear();
+	}
+
+	private static void ShowBonusPopup(BonusResponse bonus)
+	{
+		if (bonus.bonusType == BonusType.PER_DAY || bonus.bonusType == BonusType.PER_DAY_CHAINED)
+		{
+			DailyBonusPopup.ShowPopup(bonus);
+			return;
+		}
+		switch (bonus.rewardType)
+		{
+			case RewardType.RUBIES:
+				BonusPopupRuby.ShowPopup(bonus);
+				break;
+			case RewardType.GOLD:
+				BonusPopupGold.ShowPopup(bonus);
+				break;
+			case RewardType.LIFE:
+				BonusPopupLife.ShowPopup(bonus);
+				break;
+			case RewardType.STARS:
+				BonusPopupStars.ShowPopup(bonus);
+				break;
+			default:
+				BonusPopupArtifact.ShowPopup(bonus);
+				break;
+		}
 	}
 }

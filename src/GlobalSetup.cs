@@ -39,6 +39,30 @@ public class GlobalSetup
 	/// </summary>
 	public bool editorEnabled = true;
 
+	/// <summary>
+	/// Whether reaching a star in a level shows its big message.
+	/// </summary>
+	/// <summary>
+	/// VIP is sold where the partner takes real money.
+	/// </summary>
+	public static bool IsVipEnabled()
+	{
+		return Payments.PaymentServiceExists() && !PartnerSetup.currentPartnerConfig.realMoneyPurchaseDisabled;
+	}
+
+	/// <summary>
+	/// The premium and no-ads offer replaces the VIP popup while ads are shown.
+	/// </summary>
+	public static bool ShowPremiumAndAdsPopup()
+	{
+		return IsVipEnabled() && ZenmerexHelper.ShowAdsNow();
+	}
+
+	public static bool SpawnBigTextOnStar()
+	{
+		return true;
+	}
+
 	public static string deviceID
 	{
 		get { return SystemInfo.deviceUniqueIdentifier; }

@@ -122,6 +122,58 @@ public static class GuiBase
 	}
 
 	/// <summary>
+	/// The gift types whose popup was shown in this round of gifts; a popup covers the other
+	/// gifts of its type.
+	/// </summary>
+	public static List<GiftType> shownGiftPopupsList = new List<GiftType>();
+
+	private static readonly HashSet<GiftResponse> creditedGifts = new HashSet<GiftResponse>();
+
+	/// <summary>
+	/// A received life is shown with the other lives received, and each of them adds a life (up
+	/// to the most lives); a request for lives gets its accept/decline popup. A type already shown
+	/// this round only calls onClose, a frame later.
+	/// </summary>
+	public static void GiftResponsePopups(GiftResponse gift, List<GiftResponse> all, Action onClose)
+	{
+		var lives = gift.type == GiftType.LIFE ? new List<GiftResponse>(all) : new List<GiftResponse>();
+		lives.Add(gift);
+		if (shownGiftPopupsList.Contains(gift.type))
+		{
+			lives = new List<GiftResponse> { gift };
+			UIUtils.SetTimeout(() => { if (onClose != null) onClose(); }, 0);
+		}
+		else
+		{
+			shownGiftPopupsList.Add(gift.type);
+			if (gift.type == GiftType.LIFE)
+			{
+				ReceivedGiftPopup.ShowPopup(gift, all, onClose);
+			}
+			else
+			{
+				RequestGiftPopup.ShowPopup(gift, all, onClose);
+			}
+		}
+		foreach (GiftResponse life in lives)
+		{
+			if (life.type == GiftType.LIFE && creditedGifts.Add(life) && Wealth.Get(WealthType.LIVES) < RubySetup.MaxLives)
+			{
+				Wealth.Add(WealthType.LIVES, 1, TransactionType.LifeRestored);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A message to a friend goes through the social network.
+	/// </summary>
+	public static void MessagePopup(FriendInfo friend)
+	{
+		SocialNetwork.Invite("message to " + friend.uid);
+		ConfirmPopup.ShowPopup(Localization.Get("MessageSent"));
+	}
+
+	/// <summary>
 	/// Shows the popup at once when none is shown, else when the shown ones close.
 	/// </summary>
 	public static void QueuePopup(Action showPopup)
@@ -137,6 +189,77 @@ public static class GuiBase
 	}
 
 	/// <summary>
+	/// A big message over the level (a star reached) that fades out in a second.
+	/// </summary>
+	public static void SpawnBigText(string text)
+	{
+		GameObject go = new GameObject("BigText");
+		go.transform.parent = GetPopupParent().transform;
+		go.transform.localScale = Vector3.one;
+		UILabel label = go.AddComponent<UILabel>();
+		label.text = text;
+		label.depth = 1000;
+		TweenAlpha.Begin(go, 1f, 0f).from = 1f;
+		UIUtils.SetTimeout(() => NGUITools.Destroy(go), 1000);
+	}
+
+	/// <summary>
+	/// The level start popup, made once by DifficultySelectorPopup.ShowPopup.
+	/// </summary>
+	public static DifficultySelectorPopup DifficultySelectorPopup;
+
+	/// <summary>
+	/// True when an active UI collider lies under the screen point.
+	/// </summary>
+	public static bool IsOnGuiElement(Vector3 screenPos)
+	{
+		UIRoot root = GetUIRoot();
+		if (root == null)
+		{
+			return false;
+		}
+		Vector3 p = GuiCamera.ScreenToWorldPoint(screenPos);
+		foreach (Collider c in root.GetComponentsInChildren<Collider>())
+		{
+			Bounds b = c.bounds;
+			if (c.enabled && p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// An open level gets its start popup (which starts it directly when there is no popup); a
+	/// locked one nothing.
+	/// </summary>
+	public static void ShowDifficultySelectorOrLoadLevel(LevelConfig level)
+	{
+		if (!ProgressLogic.IsLevelUnlocked(level))
+		{
+			Debug.Log("Level locked: " + level.FullName);
+			return;
+		}
+		global::DifficultySelectorPopup.ShowPopup(level);
+	}
+
+	/// <summary>
+	/// The lives popup with the VIP offer when it exists, else the plain one.
+	/// </summary>
+	public static void ShowLifeAndVipPopup(Action onClose)
+	{
+		if (PrefabLibrary.GetPopup(typeof(LifeAndPremiumPopup), true) != null)
+		{
+			LifeAndPremiumPopup.ShowPopup(onClose);
+		}
+		else
+		{
+			LifePopup.ShowPopup(onClose);
+		}
+	}
+
+	/// <summary>
 	/// Called as a popup closes: shows the next queued popup.
 	/// </summary>
 	public static void RunPopupQueue()
@@ -145,6 +268,20 @@ public static class GuiBase
 		{
 			popupQueue.Dequeue()();
 		}
+	}
+
+	/// <summary>
+	/// Fits the UI to the screen: through the scene's ScreenManager when it has one.
+	/// </summary>
+	public static void ResizeScreen()
+	{
+		if (screenManager != null)
+		{
+			screenManager.ResizeScreen();
+			return;
+		}
+		CheckOrAddUIRoot();
+		UpdateResizeKoef();
 	}
 
 	public static void TakeScreenshot()
@@ -187,6 +324,19 @@ public static class GuiBase
 			{
 				listener.UpdateResources();
 			}
+		}
+	}
+
+	/// <summary>
+	/// The open ruby shop, if any.
+	/// </summary>
+	public static BuyScreenNew paymentWindow;
+
+	public static void UpdateAllResourceListeners()
+	{
+		foreach (ResourceType type in Enum.GetValues(typeof(ResourceType)))
+		{
+			UpdateResourceListeners(type, "all");
 		}
 	}
 }

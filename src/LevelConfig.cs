@@ -19,6 +19,11 @@ public class LevelConfig : MonoBehaviour
 	public int numberOfRows;
 	public int numberOfColumns;
 	public List<Row> rows = new List<Row>();
+	/// <summary>
+	/// Where the board's window starts in the stored rows and cells (the editor's shifts move it).
+	/// </summary>
+	public int offsetX;
+	public int offsetY;
 	public List<TutorialStep> tutorial = new List<TutorialStep>();
 
 	public int MoveLimit;
@@ -64,6 +69,8 @@ public class LevelConfig : MonoBehaviour
 	/// </summary>
 	public CellConfig GetCell(int column, int row)
 	{
+		column += offsetX;
+		row += offsetY;
 		if (row < 0 || row >= rows.Count || column < 0 || rows[row] == null || column >= rows[row].cells.Count)
 		{
 			return null;
@@ -183,6 +190,7 @@ public class LevelConfig : MonoBehaviour
 				result.Add(FromJson(entry));
 			}
 		}
+		ServerLevels.Overlay(result);
 		return result;
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// The session that the game server's login gave: the token and when gifts may be sent again.
@@ -14,11 +15,17 @@ public class LoginData
 	/// </summary>
 	public long giftAfter;
 
-	public LoginData(string loginToken, string data, long giftAfter)
+	/// <summary>
+	/// The bonuses waiting to be shown (from the login reply, and those the game grants itself).
+	/// </summary>
+	public List<BonusResponse> bonuses;
+
+	public LoginData(LoginToken token)
 	{
-		this.loginToken = loginToken;
-		this.data = data;
-		this.giftAfter = giftAfter;
+		loginToken = token.loginToken;
+		data = token.data;
+		giftAfter = token.giftAfter;
+		bonuses = token.bonuses ?? new List<BonusResponse>();
 	}
 
 	public bool CanGiftsBeSentInGeneral

@@ -85,7 +85,7 @@ public class PopupsTest : MonoBehaviour {
 		actions.Add(typeof(ConfirmPopup), () => ConfirmPopup.ShowPopup("Header", "Button", null, null));
 		actions.Add(typeof(DailyBonusPopup), () => DailyBonusPopup.ShowPopup(GuiTestUtils.GetRandomBonus (BonusType.PER_DAY_CHAINED)));
 		actions.Add(typeof(LanguagePickerPopup), () => LanguagePickerPopup.ShowPopup());
-		actions.Add(typeof(LoseLevelPopup), () => LoseLevelPopup.ShowPopup(LostCondition.MovesOut));
+		actions.Add(typeof(LoseLevelPopup), () => LoseLevelPopup.ShowPopup(LostCondition.MovesOut, null));
 		actions.Add(typeof(MissionPopup), () => MissionPopup.ShowPopup(The.level));
 		actions.Add(typeof(QuitMissionPopup), () => QuitMissionPopup.ShowPopup());
 		actions.Add(typeof(RateGamePopup), () => RateGamePopup.ShowPopup());

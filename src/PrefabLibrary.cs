@@ -34,6 +34,55 @@ public static class PrefabLibrary
 		}
 	}
 
+	private static DictionaryFixed<Type, IngamePopup> preloaded = new DictionaryFixed<Type, IngamePopup>();
+
+	/// <summary>
+	/// One live instance of the popup, made on the first call and kept (a closed one is only
+	/// hidden); null when no set has its prefab.
+	/// </summary>
+	public static IngamePopup GetPreloadedPopup(Type popupType)
+	{
+		IngamePopup popup;
+		if (!preloaded.TryGetValue(popupType, out popup) || popup == null)
+		{
+			IngamePopup prefab = GetPopup(popupType);
+			if (prefab == null)
+			{
+				return null;
+			}
+			popup = (IngamePopup)NGUITools.AddChild(GuiBase.GetPopupParent(), prefab.gameObject).GetComponent(popupType);
+			popup.persistent = true;
+			preloaded[popupType] = popup;
+		}
+		NGUITools.SetActive(popup.gameObject, true);
+		return popup;
+	}
+
+	private static DictionaryFixed<string, Texture2D> faces = new DictionaryFixed<string, Texture2D>();
+
+	/// <summary>
+	/// A character's face (art is blank here): one texture a name.
+	/// </summary>
+	public static Texture2D GetFace(string textureName)
+	{
+		Texture2D face;
+		if (!faces.TryGetValue(textureName, out face) || face == null)
+		{
+			face = new Texture2D(300, 300);
+			face.name = textureName;
+			faces[textureName] = face;
+		}
+		return face;
+	}
+
+	/// <summary>
+	/// No versus art ships with this build: null for every character.
+	/// </summary>
+	public static MonsterTextureAlternative GetVersusImage(MonsterKind kind, VersusImageKind size)
+	{
+		return null;
+	}
+
 	public static void Purge()
 	{
 		popups.Clear();

@@ -16,9 +16,20 @@ public abstract class PreloadScreen : MonoBehaviour
 
 	protected abstract void _SetProgress(float progress);
 
+	/// <summary>
+	/// The screen covers scene changes, so it outlives them; a scene that brings another copy keeps
+	/// the first.
+	/// </summary>
 	protected virtual void Awake()
 	{
+		if (current != null && current != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
 		current = this;
+		DontDestroyOnLoad(gameObject);
+		NGUITools.SetActive(gameObject, false);
 	}
 
 	protected virtual void OnDestroy()

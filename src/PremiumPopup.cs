@@ -32,17 +32,17 @@ public class PremiumPopup : IngamePopup {
 			ShowAd();
 		};
 
-		if(VascoHelper.ShowAdsNow()){
-			VascoHelper.PreloadFullScreenAd();
+		if(ZenmerexHelper.ShowAdsNow()){
+			ZenmerexHelper.PreloadFullScreenAd();
 		}
 	}
 
 	
 	private void ShowAd() {
-		if (VascoHelper.ShowAdsNow())
+		if (ZenmerexHelper.ShowAdsNow())
 		{
 			Debug.Log("FullScreenAd");
-			VascoHelper.ShowFullscreenAd(5);
+			ZenmerexHelper.ShowFullscreenAd(5);
 		}
 	}
 

@@ -1,8 +1,167 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// The rules over the saved progress: level results and which levels count as completed.
 /// </summary>
 public static class ProgressLogic
 {
+	/// <summary>
+	/// The levels whose star 1, 2 or 3 has been animated in this play of the level.
+	/// </summary>
+	public static HashSet<LevelConfig> gotStar1 = new HashSet<LevelConfig>();
+	public static HashSet<LevelConfig> gotStar2 = new HashSet<LevelConfig>();
+	public static HashSet<LevelConfig> gotStar3 = new HashSet<LevelConfig>();
+
+	/// <summary>
+	/// The best kept score of the level; 0 for a level not won yet.
+	/// </summary>
+	public static int GetLevelScores(Campaign c, int levelIndex)
+	{
+		Saves.CheckProgress();
+		pint best;
+		return The.progress.GetCampaignProgress(c).LevelScores.TryGetValue(levelIndex, out best) ? (int)best : 0;
+	}
+
+	/// <summary>
+	/// One star for each of the level's three target scores that the score reaches.
+	/// </summary>
+	public static int GetStars(LevelConfig level, int score)
+	{
+		int stars = 0;
+		while (stars < 3 && score > 0 && score >= level.GetNeededScoreFor(stars + 1))
+		{
+			stars++;
+		}
+		return stars;
+	}
+
+	/// <summary>
+	/// The stars earned with the level's best score.
+	/// </summary>
+	public static int GetStars(LevelConfig level)
+	{
+		return GetStars(level, GetLevelScores(level.Campaign, level.Index));
+	}
+
+	/// <summary>
+	/// Unlocked when every required campaign is completed, the campaign is allowed, and its level
+	/// requirements fit.
+	/// </summary>
+	public static UnlockState GetCampaignUnlockState(Campaign c)
+	{
+		if (!CampaignSetup.Campaigns.ContainsKey(c) || !GlobalSetup.AllowedCampaigns.Contains(c))
+			return UnlockState.PreviousNotCompleted;
+		CampaignConfig config = CampaignConfig.GetCampaign(c);
+		foreach (Campaign required in config.Requirements)
+		{
+			if (!IsCampaignCompleted(required))
+				return UnlockState.PreviousNotCompleted;
+		}
+		return config.levelRequirements.Fits(c) ? UnlockState.Unlocked : UnlockState.RequirementsNotMet;
+	}
+
+	public static bool IsCampaignUnlocked(Campaign c)
+	{
+		return GetCampaignUnlockState(c) == UnlockState.Unlocked;
+	}
+
+	/// <summary>
+	/// A campaign is completed when it has levels and every one of them is won; an empty one never is.
+	/// </summary>
+	public static bool IsCampaignCompleted(Campaign c)
+	{
+		List<LevelConfig> levels = CampaignConfig.GetCampaign(c).Levels;
+		return levels.Count > 0 && levels.TrueForAll(level => GetLevelScores(c, level.Index) > 0);
+	}
+
+	/// <summary>
+	/// A level is open in an unlocked campaign when it is won, or when every earlier level of the
+	/// campaign is won: the first one is always open.
+	/// </summary>
+	public static bool IsLevelUnlocked(LevelConfig level)
+	{
+		if (!IsCampaignUnlocked(level.Campaign))
+			return false;
+		foreach (LevelConfig other in CampaignConfig.GetCampaign(level.Campaign).Levels)
+		{
+			if (other.Index < level.Index && GetLevelScores(other.Campaign, other.Index) <= 0)
+				return false;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// The last unlocked campaign in the setup's order; FirstCampaign when none is.
+	/// </summary>
+	public static Campaign GetMaxUnlockedCampaign()
+	{
+		Campaign result = Campaign.FirstCampaign;
+		foreach (Campaign c in CampaignSetup.Campaigns.Keys)
+		{
+			if (c > result && IsCampaignUnlocked(c))
+				result = c;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// The next level to play: the first open level not won yet, in the last unlocked campaign that
+	/// has levels; when all are won, the last level. Null when no unlocked campaign has levels.
+	/// </summary>
+	public static CampaignLevelIndex GetMaxUnlockedLevelAndCampaign()
+	{
+		LevelConfig last = null;
+		for (Campaign c = GetMaxUnlockedCampaign(); c > Campaign.None && last == null; c = EnumHelper.GetPrevCampaign(c))
+		{
+			if (!IsCampaignUnlocked(c))
+				continue;
+			List<LevelConfig> levels = new List<LevelConfig>(CampaignConfig.GetCampaign(c).Levels);
+			levels.Sort((a, b) => a.Index - b.Index);
+			foreach (LevelConfig level in levels)
+			{
+				last = level;
+				if (GetLevelScores(c, level.Index) <= 0)
+					break;
+			}
+		}
+		return last == null ? null : CampaignLevelIndex.ConvertLevelConfig(last);
+	}
+
+	public static int GetStarsInCampaign(Campaign c)
+	{
+		int stars = 0;
+		foreach (LevelConfig level in CampaignConfig.GetCampaign(c).Levels)
+		{
+			stars += GetStars(level);
+		}
+		return stars;
+	}
+
+	public static int GetTotalStars()
+	{
+		int stars = 0;
+		foreach (Campaign c in CampaignSetup.Campaigns.Keys)
+		{
+			stars += GetStarsInCampaign(c);
+		}
+		return stars;
+	}
+
+	/// <summary>
+	/// A friend's score from the level status the server sent with the friend's info; without it
+	/// (my own info), the best score kept on this device.
+	/// </summary>
+	public static int GetScore(FriendInfo friend, LevelConfig level)
+	{
+		CampaignInfo info;
+		int score;
+		if (friend != null && friend.friendInfoResponse != null && friend.friendInfoResponse.campaigns != null)
+		{
+			return friend.friendInfoResponse.campaigns.levels.TryGetValue(level.Campaign, out info) && info != null && info.levelScores != null && info.levelScores.TryGetValue(level.Index, out score) ? score : 0;
+		}
+		return GetLevelScores(level.Campaign, level.Index);
+	}
+
 	/// <summary>
 	/// Keeps the best score of a won level in The.progress and saves it on this device.
 	/// </summary>
@@ -38,5 +197,10 @@ public static class ProgressLogic
 			}
 		}
 		return count;
+	}
+
+	public static int GetCurrentGold()
+	{
+		return Wealth.Get(WealthType.GOLD);
 	}
 }

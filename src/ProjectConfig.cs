@@ -6,4 +6,9 @@ using UnityEngine;
 public class ProjectConfig : ScriptableObject
 {
 	public string bundleID = "com.studio.example.match3";
+
+	/// <summary>
+	/// The highest quality level this build allows.
+	/// </summary>
+	public Quality MaxQuality = Quality.Fantastic;
 }

@@ -7,4 +7,6 @@ public enum PurchaseKind
 	no_ads,
 	purchase_rubies,
 	purchase_120_rubies,
+	purchase_300_rubies,
+	purchase_700_rubies,
 }

@@ -25,7 +25,7 @@ public class ReportBugPopup : IngamePopup
 	public void SendReport()
 	{
         // The message is sent even when empty, then the popup closes.
-        StatisticCollector.SupportEvent(message.value, sendToSupport: true);
+        StatisticCollector.SupportEvent(message.value, true);
         Close();
 	}
 

@@ -9,6 +9,11 @@ public static class Saves
 	const string ProgressKey = "Progress";
 
 	/// <summary>
+	/// The data folder the loaded progress came from; another player's folder loads anew.
+	/// </summary>
+	static string loadedFrom;
+
+	/// <summary>
 	/// Reads the stored progress into The.progress; no save, or one that cannot be read, gives a
 	/// new default progress.
 	/// </summary>
@@ -35,14 +40,15 @@ public static class Saves
 		}
 		progress.Check();
 		The.progress = progress;
+		loadedFrom = Application.dataPath;
 	}
 
 	/// <summary>
-	/// Loads the progress if none is loaded yet, else checks the loaded one.
+	/// Loads the progress if none is loaded yet (from this data folder), else checks the loaded one.
 	/// </summary>
 	public static void CheckProgress()
 	{
-		if (The.progress == null)
+		if (The.progress == null || loadedFrom != Application.dataPath)
 		{
 			LoadSaveOrCreateNew();
 		}
@@ -63,5 +69,6 @@ public static class Saves
 		PlayerPrefs.SetString(ProgressKey, The.progress.Serialize());
 		PlayerPrefs.Save();
 		Debug.Log("SAVE: progress saved");
+		Integration.UploadSave();
 	}
 }

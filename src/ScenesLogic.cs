@@ -18,15 +18,20 @@ public static class ScenesLogic
 
 	private static AsyncOperation pending;
 
+	private static MonoBehaviour loadingHost;
+
 	public static void LoadScene(Scenes scene, Action<float> onProgress, MonoBehaviour coroutineHost)
 	{
 		// A second request while a scene is loading (a double tap on play) is dropped.
-		if (waitingForScreen || (pending != null && !pending.isDone))
+		// A load whose host is gone (the player was reset) no longer holds the next one back.
+		if (loadingHost != null && (waitingForScreen || (pending != null && !pending.isDone)))
 		{
 			Debug.LogWarning("Scene " + scene + " not loaded: another scene is loading");
 			return;
 		}
 		waitingForScreen = true;
+		pending = null;
+		loadingHost = coroutineHost;
 		coroutineHost.StartCoroutine(Load(scene, onProgress));
 	}
 
@@ -73,6 +78,83 @@ public static class ScenesLogic
 	public static void LoadMapOrGame()
 	{
 		LoadScene(Scenes.Map, MainMenuUi.SetProgress, CoroutineHost.Instance);
+	}
+
+	public static void LoadMap()
+	{
+		LoadScene(Scenes.Map, null, CoroutineHost.Instance);
+	}
+
+	/// <summary>
+	/// The next level to play (the first open one not won yet), through its start popup.
+	/// </summary>
+	public static void LoadNextUnlockedLevel()
+	{
+		CampaignLevelIndex next = ProgressLogic.GetMaxUnlockedLevelAndCampaign();
+		if (next == null)
+		{
+			Debug.LogError("No unlocked level found");
+			return;
+		}
+		GuiBase.ShowDifficultySelectorOrLoadLevel(CampaignConfig.GetCampaign(next.campaign).GetLevelByIndex(next.levelIndex));
+	}
+
+	/// <summary>
+	/// The level scene, playing the given level.
+	/// </summary>
+	public static void LoadLevel(LevelConfig level)
+	{
+		The.level = level;
+		LoadScene(Scenes.Game, null, CoroutineHost.Instance);
+	}
+
+	public static void Replay()
+	{
+		LoadLevelIfLives(The.level);
+	}
+
+	/// <summary>
+	/// Without a life left, the lives popup instead of the level.
+	/// </summary>
+	private static void LoadLevelIfLives(LevelConfig level)
+	{
+		if (Wealth.IsLivesOk())
+		{
+			LoadLevel(level);
+		}
+		else
+		{
+			GuiBase.ShowLifeAndVipPopup(null);
+		}
+	}
+
+	/// <summary>
+	/// The level after this one in its campaign; after the last one the game is completed.
+	/// </summary>
+	public static void NextLevel()
+	{
+		LevelConfig next = null;
+		foreach (LevelConfig level in LevelConfig.LoadAll())
+		{
+			if (level.Campaign == The.level.Campaign && level.Index > The.level.Index && (next == null || level.Index < next.Index))
+			{
+				next = level;
+			}
+		}
+		if (next == null)
+		{
+			CompletedGamePopup.ShowPopup(QuitGame);
+			return;
+		}
+		LoadLevelIfLives(next);
+	}
+
+	/// <summary>
+	/// Leaves the level for the world map.
+	/// </summary>
+	public static void QuitGame()
+	{
+		LoadScene(Scenes.Map, null, CoroutineHost.Instance);
 	}
 
 	/// <summary>

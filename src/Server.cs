@@ -25,7 +25,7 @@ public static class Server
 
 	/// <summary>
 	/// onDone gets the reply object; offline, a failed request, an unreadable reply or a reply of type
-	/// "Error" go to onError (when given) with the reason instead.
+	/// "Error" (read as ErrorException: "Code: 401, Error: ...") go to onError (when given) instead.
 	/// </summary>
 	public static void SendPostRequest(AbstractRequest request, Action<JsonObject> onDone, Action<string> onError = null)
 	{
@@ -50,26 +50,32 @@ public static class Server
 		WWW www = new WWW(url, Encoding.UTF8.GetBytes(request.Serialize()), headers);
 		yield return www;
 
-		if (!string.IsNullOrEmpty(www.error))
+		JsonObject reply = null;
+		try
 		{
-			Fail(onError, url + ": " + www.error);
-			yield break;
+			reply = string.IsNullOrEmpty(www.text) ? null : JsonObject.Parse(www.text);
 		}
-		JsonObject reply = string.IsNullOrEmpty(www.text) ? null : JsonObject.Parse(www.text);
-		if (reply == null)
+		catch (Exception)
 		{
-			Fail(onError, url + ": unreadable reply");
-			yield break;
 		}
-		if (reply.ContainsKey("_t") && reply.GetString("_t") == "Error")
+		ErrorException serverError = reply != null && reply.GetString("_t") == "Error" ? Decode<ErrorException>(reply) : null;
+		if (serverError != null || !string.IsNullOrEmpty(www.error) || reply == null)
 		{
-			Fail(onError, url + ": " + reply.GetString("error"));
+			Fail(onError, url + ": " + (serverError != null ? serverError.ToString() : www.error ?? "unreadable reply"));
 			yield break;
 		}
 		if (onDone != null)
 		{
 			onDone(reply);
 		}
+	}
+
+	/// <summary>
+	/// The reply as the type that its "_t" names (AutoJsonDecoder); null when it is another type.
+	/// </summary>
+	public static T Decode<T>(JsonObject reply) where T : class
+	{
+		return reply == null ? null : AutoJsonDecoder.DeserializeJson(reply, reply.GetString("_t")) as T;
 	}
 
 	private static void Fail(Action<string> onError, string reason)

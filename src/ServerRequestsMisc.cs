@@ -1052,12 +1052,15 @@ public class ReportTransactionsRequest : AbstractRequest
     public ReportTransactionsRequest() { }
 
     /// <summary>
-    /// The list argument is not stored, so the serialized request carries only the "_t" tag.
+    /// The list is kept and serialized under "transactions" (each entry its own JSON).
     /// </summary>
     public ReportTransactionsRequest(List<AbstractRequest> transactions)
         : base()
     {
+        this.transactions = transactions;
     }
+
+    public List<AbstractRequest> transactions;
     
     public static ReportTransactionsRequest Deserialize(string s)
     {
@@ -1083,7 +1086,10 @@ public class ReportTransactionsRequest : AbstractRequest
         JsonObject output = new JsonObject();
         
         output.Add("_t", "ReportTransactionsRequest");
-        
+        JSONArray array = new JSONArray();
+        foreach (AbstractRequest el in transactions ?? new List<AbstractRequest>())
+            array.Add(JsonObject.Parse(el.Serialize()));
+        output.Add("transactions", array);
         return output;
     }
 

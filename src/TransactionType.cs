@@ -5,4 +5,7 @@ public enum TransactionType
 {
 	ConvertRubies,
 	BonusIncome,
+	LevelLost,
+	LifeRestored,
+	Purchase,
 }

@@ -89,6 +89,12 @@ public static class Utils
 		return array[((index % array.Length) + array.Length) % array.Length];
 	}
 
+	public static void AppendLine(StringBuilder sb, string s)
+	{
+		sb.Append(s);
+		sb.Append('\n');
+	}
+
 	public static void AppendSemicolon(StringBuilder sb, string s)
 	{
 		sb.Append(s);
@@ -98,5 +104,18 @@ public static class Utils
 	public static string DecodeEncodedNonAsciiCharacters(string s)
 	{
 		return Boomlagoon.JSON.Utils.DecodeEncodedNonAsciiCharacters(s);
+	}
+
+	public static string EncodeNonAsciiCharacters(string s)
+	{
+		return Boomlagoon.JSON.Utils.EncodeNonAsciiCharacters(s);
+	}
+
+	/// <summary>
+	/// Two digits at least: 5 gives "05".
+	/// </summary>
+	public static string Format00(int value)
+	{
+		return value.ToString("00");
 	}
 }

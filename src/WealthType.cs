@@ -1,5 +1,6 @@
 /// <summary>
 /// A resource the player owns. The names are written to saves and sent to the server as text.
+/// PREMIUM_ACCOUNT and NO_ADS are enchants: owned or not.
 /// </summary>
 public enum WealthType
 {
@@ -7,4 +8,6 @@ public enum WealthType
 	LIVES,
 	GOLD,
 	STARS,
+	PREMIUM_ACCOUNT,
+	NO_ADS,
 }

@@ -38,6 +38,7 @@ namespace GameServer
 			public readonly Dictionary<string, Campaign> campaigns = new Dictionary<string, Campaign>();
 			public readonly List<JsonObject> gifts = new List<JsonObject>();
 			public readonly List<string> referrals = new List<string>();
+			public readonly SortedDictionary<string, long> balances = new SortedDictionary<string, long>();
 		}
 
 		private readonly object sync = new object();
@@ -251,10 +252,9 @@ namespace GameServer
 				case "account/playerInfo":
 					return new JsonObject { ["_t"] = "PlayerInfoResponse", ["rating"] = Rating(me), ["leagueId"] = 1 + me.wins / 10, ["division"] = 1, ["nick"] = me.name ?? me.uid, ["photo"] = me.photo };
 				case "wealth/info":
+					return Balances(me);
 				case "wealth":
-					// The game reports no balances (ReportTransactionsRequest drops its list), so the reply
-					// holds no "Resources" and the game keeps its own.
-					return new JsonObject { ["_t"] = "ServerSynchronizedWealth", ["enchants"] = new JsonArray() };
+					return Transactions(me, sent);
 				case "payment":
 					var payment = new JsonObject { ["_t"] = "Payment", ["externalLink"] = "", ["status"] = "CREATED", ["type"] = Str(sent, "type"), ["source"] = Str(sent, "source"), ["time"] = Now(), ["id"] = payments.Count + 1 };
 					payments.Add(payment);
@@ -320,6 +320,44 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// Takes a ReportTransactionsRequest: each Transaction's change (delta) is added to the account's
+		/// balance of its type; a type the account has no balance of yet starts from the one the game
+		/// had before the change ("Sync": the game's starting balance). The reply is the balances.
+		/// </summary>
+		private static JsonObject Transactions(Account me, JsonObject sent)
+		{
+			foreach (var node in sent["transactions"] as JsonArray ?? new JsonArray())
+			{
+				if (node is JsonObject t && Str(t, "type") is string type)
+				{
+					bool known = me.balances.TryGetValue(type, out long balance);
+					me.balances[type] = known ? (Str(t, "txType") == "Sync" ? balance : balance + Num(t, "delta")) : Num(t, "balance");
+				}
+			}
+			return Balances(me);
+		}
+
+		/// <summary>The account's wealth: a TransactionContainer with one Transaction a type, holding its balance (none for a new account).</summary>
+		private static JsonObject Balances(Account me)
+		{
+			var queue = new JsonArray();
+			foreach (var pair in me.balances)
+			{
+				queue.Add(new JsonObject { ["_t"] = "Transaction", ["type"] = pair.Key, ["delta"] = 0, ["balance"] = pair.Value, ["txType"] = "Balance" });
+			}
+			return new JsonObject { ["_t"] = "TransactionContainer", ["transactionQueue"] = queue };
+		}
+
+		/// <summary>The balance of this type (a WealthType name) that the server holds for the account with this uid; null when none.</summary>
+		public long? Balance(string uid, string type)
+		{
+			lock (sync)
+			{
+				return accounts.TryGetValue(uid, out Account a) && a.balances.TryGetValue(type, out long value) ? value : (long?)null;
+			}
+		}
+
+		/// <summary>
 		/// Keeps the sent save unless the server holds a newer one than the save the game started from
 		/// (lastSaveHash); the reply names both hashes so the game can tell.
 		/// </summary>
@@ -355,8 +393,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Queues the gift for each receiver that has an account; the sender may send again after
-		/// GiftCooldown. The reply is the sender's poll.
+		/// Queues the gift for each receiver that has an account; after sending lives (not after asking
+		/// for them) the sender may send again after GiftCooldown. The reply is the sender's poll.
 		/// </summary>
 		private JsonObject Gift(Account me, JsonObject sent)
 		{
@@ -367,7 +405,10 @@ namespace GameServer
 					receiver.gifts.Add(new JsonObject { ["_t"] = "GiftResponse", ["sender"] = me.name ?? me.uid, ["data"] = Str(sent, "data"), ["uid"] = me.uid, ["type"] = Str(sent, "giftType"), ["id"] = Str(sent, "id") });
 				}
 			}
-			me.giftAfter = Now() + (long)GiftCooldown.TotalMilliseconds;
+			if (Str(sent, "giftType") != "GIFT")
+			{
+				me.giftAfter = Now() + (long)GiftCooldown.TotalMilliseconds;
+			}
 			return Poll(me);
 		}
 

@@ -69,6 +69,8 @@ namespace UnityEngine
 		static List<string> s_Drawing = new List<string>();
 		static List<string> s_LastDrawn = new List<string>();
 		static string s_PreviousCaption;
+		// How often each caption was drawn in this pass: the n-th repeat (from 1) is named "CAPTION#n".
+		static readonly Dictionary<string, int> s_Seen = new Dictionary<string, int>();
 
 		public static GUISkin skin;
 		public static Color backgroundColor = Color.white;
@@ -80,7 +82,8 @@ namespace UnityEngine
 		}
 
 		// The next pass presses the Button, flips the Toggle or selects the SelectionGrid entry with
-		// that caption (button 1 = right mouse button, as Event.current.button tells).
+		// that caption (button 1 = right mouse button, as Event.current.button tells); "CAPTION#n"
+		// names the n-th repeat of a caption drawn more than once (the cells' "" buttons: "#5").
 		public static void Press(string caption, int button = 0)
 		{
 			s_Pending.Add(new Command { caption = caption ?? "", button = button });
@@ -97,6 +100,7 @@ namespace UnityEngine
 		{
 			s_Drawing = new List<string>();
 			s_PreviousCaption = null;
+			s_Seen.Clear();
 			Event.current = new Event();
 		}
 
@@ -114,6 +118,15 @@ namespace UnityEngine
 				s_LastDrawn = new List<string>();
 			}
 			s_Drawing = new List<string>();
+		}
+
+		// The caption with its repeat number in this pass, for controls drawn more than once.
+		static string Named(string caption)
+		{
+			caption = caption ?? "";
+			int seen;
+			s_Seen.TryGetValue(caption, out seen);
+			return seen > 0 ? caption + "#" + seen : caption;
 		}
 
 		static bool TakePress(string caption)
@@ -137,10 +150,20 @@ namespace UnityEngine
 			s_PreviousCaption = caption ?? "";
 		}
 
+		// Buttons and toggles answer to their caption with its repeat number; the count goes on.
+		static void RecordNamed(string kind, string named, string caption, string suffix)
+		{
+			Record(kind, named, named + suffix);
+			int seen;
+			s_Seen.TryGetValue(caption ?? "", out seen);
+			s_Seen[caption ?? ""] = seen + 1;
+		}
+
 		internal static bool DoButton(string text)
 		{
-			bool pressed = TakePress(text);
-			Record("Button", text, text);
+			string named = Named(text);
+			bool pressed = TakePress(named);
+			RecordNamed("Button", named, text, "");
 			return pressed;
 		}
 
@@ -151,11 +174,12 @@ namespace UnityEngine
 
 		internal static bool DoToggle(bool value, string text)
 		{
-			if (TakePress(text))
+			string named = Named(text);
+			if (TakePress(named))
 			{
 				value = !value;
 			}
-			Record("Toggle", text, text + (value ? " [x]" : " [ ]"));
+			RecordNamed("Toggle", named, text, value ? " [x]" : " [ ]");
 			return value;
 		}
 

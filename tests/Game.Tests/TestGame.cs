@@ -12,11 +12,10 @@ public sealed class TestGame : IDisposable
 	public readonly GameStart Start;
 	public readonly string DataDir;
 
-	public TestGame(string partner = null)
+	public TestGame(bool withServer = true)
 	{
 		DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_PARTNER", partner);
-		Start = GameStart.Begin(DataDir, 1, null);
+		Start = GameStart.Begin(DataDir, 1, null, withServer);
 	}
 
 	/// <summary>Runs frames until the condition holds, at most the given seconds of game time.</summary>

@@ -15,7 +15,20 @@ public static class Localization
 	/// </summary>
 	public delegate string UpdateLanguage(string language);
 
-	public static DetectLanguage detectLanguage;
+	private static DetectLanguage mDetect;
+
+	/// <summary>
+	/// Set by the game as a scene starts; the next read of language chooses afresh through it.
+	/// </summary>
+	public static DetectLanguage detectLanguage
+	{
+		get { return mDetect; }
+		set
+		{
+			mDetect = value;
+			mChosen = false;
+		}
+	}
 	public static UpdateLanguage updateLanguage;
 
 	private static bool mLoaded;
@@ -57,10 +70,10 @@ public static class Localization
 					string first = mLanguages != null && mLanguages.Length > 0 ? mLanguages[0] : "English";
 					string chosen = detectLanguage != null ? detectLanguage(mLanguages) : PlayerPrefs.GetString("Language", first);
 					mChosen = detectLanguage != null;
-					Select(chosen);
+					Select(chosen, mChosen);
 					if (mLanguage == null)
 					{
-						Select(first);
+						Select(first, mChosen);
 					}
 				}
 				finally
@@ -80,7 +93,10 @@ public static class Localization
 		}
 	}
 
-	private static void Select(string value)
+	/// <summary>
+	/// A choice made before the game has set its detector is not saved as the player's.
+	/// </summary>
+	private static void Select(string value, bool save = true)
 	{
 		Load();
 		if (string.IsNullOrEmpty(value))
@@ -92,9 +108,13 @@ public static class Localization
 		{
 			return;
 		}
+		bool changed = mLanguage != null && mLanguage != value;
 		mLanguage = value;
 		mColumn = column;
-		PlayerPrefs.SetString("Language", value);
+		if (save)
+		{
+			PlayerPrefs.SetString("Language", value);
+		}
 		if (updateLanguage != null)
 		{
 			string effective = updateLanguage(value);
@@ -104,6 +124,14 @@ public static class Localization
 				mLanguage = effective;
 				mColumn = effectiveColumn;
 				PlayerPrefs.SetString("Language", effective);
+			}
+		}
+		if (changed)
+		{
+			// As NGUI broadcasts OnLocalize: the localized labels take the new language.
+			foreach (UILocalize loc in Object.FindObjectsOfType<UILocalize>())
+			{
+				loc.OnLocalize();
 			}
 		}
 	}

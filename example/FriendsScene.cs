@@ -1,0 +1,93 @@
+// What the editor would have set for the login, friends, gifts and share parts of the scenes (no game logic).
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class FriendsScene
+{
+	/// <summary>The menu's social login buttons (with the leaderboard button) and the friends and gift counters.</summary>
+	public static void ComposeMain(List<GameObject> roots)
+	{
+		MainMenuLogic menu = roots.Find(r => r.GetComponent<MainMenuLogic>() != null).GetComponent<MainMenuLogic>();
+		GameObject panel = new GameObject("loginPanel");
+		panel.SetActive(false);
+		panel.transform.parent = menu.gameObject.transform;
+		LoginButtons login = panel.AddComponent<LoginButtons>();
+		login.loginButtonPanel = panel;
+		login.fbLoginButton = Button(panel, "fbLoginButton");
+		login.okLoginButton = Button(panel, "okLoginButton");
+		login.googleLoginButton = Button(panel, "googleLoginButton");
+		login.leaderBoardsButton = Button(menu.gameObject, "leaderBoardsButton");
+		login.SetLevelConfig(LevelConfig.LoadAll()[0]);
+		panel.SetActive(true);
+		Counter(menu.gameObject, ResourceType.Friends, new Vector3(-450, 250, 0));
+		Counter(menu.gameObject, ResourceType.Gift, new Vector3(-150, 250, 0));
+	}
+
+	/// <summary>The friends counter on the map's HUD, and the friends' marker prefab.</summary>
+	public static void ComposeMap(WorldMapLogic world, GameObject hud)
+	{
+		Counter(hud, ResourceType.Friends, new Vector3(-200, 300, 0));
+		GameObject marker = world.friendButtonPrefab.gameObject;
+		marker.SetActive(false);
+		marker.AddComponent<BoxCollider2D>();
+	}
+
+	/// <summary>The popups' editor-wired buttons, and a checkbox on each friend tile.</summary>
+	public static void ComposePopup(IngamePopup popup)
+	{
+		foreach (FriendButton tile in popup.GetComponentsInChildren<FriendButton>(true))
+		{
+			if (tile.GetComponent<UIToggle>() == null)
+			{
+				tile.gameObject.AddComponent<UIToggle>();
+				tile.gameObject.AddComponent<BoxCollider>();
+			}
+		}
+		if (popup is FriendProfilePopup profile)
+		{
+			Message(profile.SendGiftButton, "SendGift");
+			Message(profile.RequestGiftButton, "RequestGift");
+			Message(profile.MessageButton, "Message");
+			Message(profile.DuelButton, "Duel");
+			Message(profile.UnlockButton, "UnlockLevel");
+		}
+		else if (popup is RequestGiftPopup)
+		{
+			Message(SceneList.NewButton(popup.gameObject, "acceptButton"), "AcceptRequest");
+			Message(SceneList.NewButton(popup.gameObject, "declineButton"), "DeclineRequest");
+		}
+	}
+
+	static UIButton Button(GameObject parent, string name)
+	{
+		UIButton button = SceneList.NewButton(parent, name);
+		button.gameObject.AddComponent<BoxCollider>();
+		return button;
+	}
+
+	static void Message(UIButton button, string method)
+	{
+		if (button.GetComponent<Collider>() == null)
+		{
+			button.gameObject.AddComponent<BoxCollider>();
+		}
+		UIButtonMessage message = button.gameObject.AddComponent<UIButtonMessage>();
+		message.target = button.GetComponentInParent<IngamePopup>().gameObject;
+		message.functionName = method;
+	}
+
+	static void Counter(GameObject parent, ResourceType type, Vector3 position)
+	{
+		GameObject go = new GameObject(type + "Counter");
+		go.SetActive(false);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = position;
+		ResourcesListenerSmall counter = go.AddComponent<ResourcesListenerSmall>();
+		counter.ListenerResourceType = type;
+		GameObject label = new GameObject("Label");
+		label.transform.parent = go.transform;
+		counter.labelSmall = label.AddComponent<UILabel>();
+		counter.Button = go.AddComponent<BoxCollider>();
+		go.SetActive(true);
+	}
+}

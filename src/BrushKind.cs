@@ -1,0 +1,21 @@
+public enum BrushKind
+{
+	None,
+	Clear,
+	Empty,
+	Available,
+	Pasable,
+	Candy,
+	Jelly,
+	Jelly2,
+	Jelly3,
+	Jelly4,
+	NoJelly,
+	MovingJelly,
+	Chocolate,
+	Cage,
+	Collector,
+	Gravity,
+	GeneratorOn,
+	GeneratorOff,
+}

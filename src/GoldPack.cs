@@ -1,0 +1,9 @@
+/// <summary>
+/// A ruby to gold exchange pack.
+/// </summary>
+public enum GoldPack
+{
+	Small,
+	Medium,
+	Big,
+}

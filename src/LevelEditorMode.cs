@@ -1,0 +1,9 @@
+public enum LevelEditorMode
+{
+	Palette,
+	Shift,
+	Teleport,
+	Options,
+	Tutorial,
+	Special,
+}

@@ -1,0 +1,8 @@
+public enum RewardType
+{
+	RUBIES,
+	GOLD,
+	LIFE,
+	STARS,
+	ITEM,
+}

@@ -1,0 +1,20 @@
+public enum ShareActionTypes
+{
+	Win,
+	LevelUp,
+	BuyItem,
+	BuyNoAds,
+	BuyVip,
+	CollectArtifact,
+	BonusDaily,
+	BonusOneTime,
+	BonusPerDay,
+	BonusReferral,
+	BonusVip,
+	UnlockBuilding,
+	UnlockMonster,
+	UnlockSpell,
+	UpgradeBuilding,
+	UpgradeMonster,
+	UpgradeSpell,
+}

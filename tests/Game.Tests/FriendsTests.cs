@@ -1,0 +1,273 @@
+// Issue 8: friends, gifts, invites, leaderboards and sharing, from the start: two devices on one server stand-in.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FriendsTests : IDisposable
+{
+	readonly GameServer.LocalGameServer server = new GameServer.LocalGameServer();
+	readonly string url;
+	readonly string root = Path.Combine(Path.GetTempPath(), "friends-test-" + Guid.NewGuid().ToString("N"));
+	GameStart game;
+
+	public FriendsTests()
+	{
+		url = server.Start();
+		Directory.CreateDirectory(root);
+	}
+
+	public void Dispose()
+	{
+		Quit();
+		server.Dispose();
+		Environment.SetEnvironmentVariable(SocialNetwork.FriendsFileVariable, null);
+		Directory.Delete(root, true);
+	}
+
+	/// <summary>Starts the game as this device, with these friends in the network's list, and waits for the menu and the server's sign-in.</summary>
+	void Start(string device, params string[] friends)
+	{
+		Quit();
+		string file = Path.Combine(root, device + ".json");
+		File.WriteAllText(file, "{\"name\":\"" + device + "\",\"friends\":[" + string.Join(",", friends.Select(f => "{\"uid\":\"" + f + "\",\"name\":\"" + f + "\"}")) + "]}");
+		Environment.SetEnvironmentVariable(SocialNetwork.FriendsFileVariable, file);
+		SystemInfo.deviceUniqueIdentifier = device;
+		int signIns = server.Received.Count(u => u.StartsWith("account"));
+		game = GameStart.Begin(Path.Combine(root, device), 1, url);
+		Assert.True(RunUntil(() => GameStart.Find("MainMenuLogic/mainMenuButton/playButton") != null && server.Received.Count(u => u.StartsWith("account")) > signIns));
+		Player.Run(0.5f);
+	}
+
+	void Quit()
+	{
+		if (game != null)
+		{
+			Assert.Empty(Player.Exceptions);
+			game.Dispose();
+			Player.Reset();
+			SocialNetwork.SignOut();
+			game = null;
+		}
+	}
+
+	bool RunUntil(Func<bool> condition, float seconds = 10f)
+	{
+		for (float t = 0; t < seconds && !condition(); t += Player.FrameTime)
+		{
+			Player.Step();
+		}
+		return condition();
+	}
+
+	void Tap(string path)
+	{
+		GameObject go = GameStart.Find(path);
+		Assert.True(go != null, "no " + path + " in\n" + string.Join("\n", GameStart.Show()));
+		GameStart.Tap(go);
+		Player.Step();
+	}
+
+	static string Label(string path)
+	{
+		return GameStart.Find(path).GetComponentInChildren<UILabel>().text;
+	}
+
+	static bool Shown(string popup)
+	{
+		return GameStart.Find("UI Root/" + popup + "(Clone)") != null;
+	}
+
+	void LogIn(string device, params string[] friends)
+	{
+		Start(device, friends);
+		Tap("MainMenuLogic/loginPanel/fbLoginButton");
+		Assert.True(RunUntil(() => server.Received.Contains("integration/syncFriends")));
+		Player.Run(0.5f);
+	}
+
+	/// <summary>The friend's gift reaches the other device on its next poll.</summary>
+	bool GiftArrives(string popup)
+	{
+		return RunUntil(() => Shown(popup), Friends.pollInterval + 3f);
+	}
+
+	[Fact]
+	public void LoggingInWithANetworkShowsItsFriendsInTheCounterAndHidesTheLoginButtons()
+	{
+		Start("device-a", "device-b", "device-c");
+		Assert.Equal(Localization.Get("LoginSmall"), Label("MainMenuLogic/FriendsCounter"));
+		Assert.Null(GameStart.Find("MainMenuLogic/GiftCounter"));
+		Tap("MainMenuLogic/loginPanel/fbLoginButton");
+		Player.Step();
+		Assert.True(SocialNetwork.IsSignedIn);
+		Assert.Null(GameStart.Find("MainMenuLogic/loginPanel"));
+		Assert.True(RunUntil(() => Label("MainMenuLogic/FriendsCounter") == "2"));
+		Assert.NotNull(GameStart.Find("MainMenuLogic/GiftCounter"));
+		Assert.Equal(new[] { "device-b", "device-c" }, Friends.GetFriends().Select(f => f.uid));
+	}
+
+	[Fact]
+	public void TheMapShowsEachFriendWithAFaceAtTheLevelTheyReached()
+	{
+		Start("device-b");
+		Server.SendPostRequest(LevelDoneRequest.GetLevelDoneRequest(2, Campaign.FirstCampaign, true, 1234), null);
+		Player.Run(1f);
+		LogIn("device-a", "device-b", "device-c");
+		Tap("MainMenuLogic/mainMenuButton/playButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Map" && UnityEngine.Object.FindObjectsOfType<FriendButtonUnity>().Length == 2));
+		FriendButtonUnity b = UnityEngine.Object.FindObjectsOfType<FriendButtonUnity>().Single(m => m.name == "friend-device-b");
+		LevelButtonNewUnity level = UnityEngine.Object.FindObjectsOfType<LevelButtonNewUnity>().Single(l => l.campaign == Campaign.FirstCampaign && l.levelIndex == 2);
+		Assert.True(Vector3.Distance(b.transform.position, level.transform.position) < 2f);
+		Assert.Equal("rubychomp-monster-icon300", b.PhotoTexture.material.mainTexture.name);
+	}
+
+	[Fact]
+	public void TheLevelStartPopupShowsTheFriendsScores()
+	{
+		Start("device-b");
+		Server.SendPostRequest(LevelDoneRequest.GetLevelDoneRequest(1, Campaign.FirstCampaign, true, 1234), null);
+		Player.Run(1f);
+		LogIn("device-a", "device-b");
+		DifficultySelectorPopup.ShowPopup(LevelConfig.LoadAll().First(l => l.Campaign == Campaign.FirstCampaign && l.Index == 1));
+		Assert.True(RunUntil(() => GameStart.Show().Any(s => s.Contains("/score ") && s.Contains("\"1234\""))), string.Join("\n", GameStart.Show()));
+	}
+
+	[Fact]
+	public void TheLoginPopupLogsInAndRunsItsActionOnce()
+	{
+		Start("device-a", "device-b");
+		int done = 0;
+		LoginPopup.ShowPopup(() => done++);
+		Player.Step();
+		Assert.True(Shown("LoginPopup"));
+		Tap("UI Root/LoginPopup(Clone)/loginButtons/fbLoginButton");
+		Assert.True(RunUntil(() => !Shown("LoginPopup")));
+		Assert.Equal(1, done);
+		LoginPopup.ShowPopup(() => done++);
+		Assert.Equal(2, done);
+	}
+
+	[Fact]
+	public void LivesSentToAFriendArriveOnTheOtherDeviceWhichSendsOneBack()
+	{
+		Start("device-b");
+		LogIn("device-a", "device-b");
+		Tap("MainMenuLogic/GiftCounter");
+		Assert.True(Shown("SendMassGiftPopup"));
+		Tap("UI Root/SendMassGiftPopup(Clone)/sendGiftsButton");
+		Assert.True(RunUntil(() => server.Received.Contains("integration/gift")));
+		Assert.True(Shown("GiftSentPopup"));
+		Player.Run(1f);
+		Tap("MainMenuLogic/GiftCounter");
+		Assert.True(Shown("GiftNotSentTimerPopup"));
+
+		LogIn("device-b", "device-a");
+		Assert.True(GiftArrives("ReceivedGiftPopup"));
+		Assert.Contains("device-a", Label("UI Root/ReceivedGiftPopup(Clone)/FriendFullNameLabel"));
+		Tap("UI Root/ReceivedGiftPopup(Clone)/GiftBackButton");
+		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == 2));
+
+		LogIn("device-a", "device-b");
+		Assert.True(GiftArrives("ReceivedGiftPopup"));
+	}
+
+	[Fact]
+	public void AskedLivesAreSentOnAcceptAndNothingOnDecline()
+	{
+		Start("device-b");
+		LogIn("device-a", "device-b");
+		AskMassGiftPopup.ShowPopup();
+		Player.Step();
+		Tap("UI Root/AskMassGiftPopup(Clone)/sendGiftsButton");
+		Assert.True(RunUntil(() => server.Received.Contains("integration/gift")));
+		Friends.GiveGiftRequest(Friends.GetFriends(), GiftType.GIFT);
+		Player.Run(1f);
+
+		LogIn("device-b", "device-a");
+		Assert.True(GiftArrives("RequestGiftPopup"));
+		Assert.Equal(2, Friends.currentGifts.Count + 1);
+		Tap("UI Root/RequestGiftPopup(Clone)/declineButton");
+		Player.Run(1f);
+		int gifts = server.Received.Count(u => u == "integration/gift");
+		Assert.Empty(Friends.currentGifts);
+
+		LogIn("device-a", "device-b");
+		Friends.GiveGiftRequest(Friends.GetFriends(), GiftType.GIFT);
+		Player.Run(1f);
+		LogIn("device-b", "device-a");
+		Assert.True(GiftArrives("RequestGiftPopup"));
+		Tap("UI Root/RequestGiftPopup(Clone)/acceptButton");
+		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == gifts + 2));
+
+		LogIn("device-a", "device-b");
+		Assert.True(GiftArrives("ReceivedGiftPopup"));
+	}
+
+	[Fact]
+	public void AskingForLivesDoesNotStopSendingThemButSendingDoes()
+	{
+		Start("device-b");
+		LogIn("device-a", "device-b");
+		AskMassGiftPopup.RequestGifts(Friends.GetFriends(), null);
+		Player.Run(1f);
+		Tap("MainMenuLogic/GiftCounter");
+		Assert.True(Shown("SendMassGiftPopup"));
+		SendMassGiftPopup.SendGifts(Friends.GetFriends(), null);
+		Player.Run(1f);
+		SendMassGiftPopup.SendGifts(Friends.GetFriends(), null);
+		Player.Step();
+		Assert.True(Shown("GiftNotSentTimerPopup"));
+		Assert.Equal(2, server.Received.Count(u => u == "integration/gift"));
+	}
+
+	[Fact]
+	public void EachReceivedLifeAddsALifeUpToTheMostButOnlyOnePopupShows()
+	{
+		Start("device-b");
+		LogIn("device-a", "device-b");
+		Friends.GiveGiftRequest(Friends.GetFriends(), GiftType.LIFE);
+		Friends.GiveGiftRequest(Friends.GetFriends(), GiftType.LIFE);
+		Friends.GiveGiftRequest(Friends.GetFriends(), GiftType.LIFE);
+		Player.Run(1f);
+
+		Start("device-b", "device-a");
+		Wealth.Consume(WealthType.LIVES, 2, TransactionType.LevelLost);
+		Assert.Equal(RubySetup.MaxLives - 2, Wealth.Get(WealthType.LIVES));
+		Tap("MainMenuLogic/loginPanel/fbLoginButton");
+		Assert.True(GiftArrives("ReceivedGiftPopup"));
+		Assert.Single(GameStart.Show().Where(s => s.StartsWith("UI Root/ReceivedGiftPopup(Clone) ")));
+		Assert.Contains("3", Label("UI Root/ReceivedGiftPopup(Clone)/PopupDescr"));
+		Tap("UI Root/ReceivedGiftPopup(Clone)/GiftBackButton");
+		Player.Run(2f);
+		Assert.False(Shown("ReceivedGiftPopup"));
+		Assert.Equal(RubySetup.MaxLives, Wealth.Get(WealthType.LIVES));
+	}
+
+	[Fact]
+	public void AGiftFromSomeoneNotInTheListShowsAsSecret()
+	{
+		Start("device-b");
+		LogIn("device-a", "device-b");
+		Friends.GiveGiftRequest(Friends.GetFriends(), GiftType.LIFE);
+		Player.Run(1f);
+		LogIn("device-b");
+		Assert.True(GiftArrives("ReceivedGiftPopup"));
+		Assert.Equal("Secret device-a", Label("UI Root/ReceivedGiftPopup(Clone)/FriendFullNameLabel"));
+	}
+
+	[Fact]
+	public void InviteLeaderboardAndShareGoThroughTheNetwork()
+	{
+		LogIn("device-a", "device-b");
+		Tap("MainMenuLogic/FriendsCounter");
+		Assert.True(Shown("InviteFriendsSimplePopup"));
+		Tap("UI Root/InviteFriendsSimplePopup(Clone)/inviteButton");
+		Tap("MainMenuLogic/leaderBoardsButton");
+		Share.ShareWin(3, DifficultyLevel.Normal, false);
+		Assert.Contains(SocialNetwork.log, l => l.StartsWith("invite"));
+		Assert.Contains(SocialNetwork.log, l => l.StartsWith("leaderboard"));
+		Assert.Contains(SocialNetwork.log, l => l.StartsWith("post") && l.Contains("content.game.example"));
+	}
+}

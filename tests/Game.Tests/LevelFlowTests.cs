@@ -1,0 +1,302 @@
+// Issue 4: the level flow (HUD, mission, win, lose, pause, boosters), from the start.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelFlowTests
+{
+	static LevelConfig Level(int index)
+	{
+		return LevelConfig.LoadAll().First(l => l.Index == index);
+	}
+
+	static T Shown<T>() where T : IngamePopup
+	{
+		return Object.FindObjectsOfType<T>().FirstOrDefault(p => p.IsActive());
+	}
+
+	/// <summary>From the menu into the level; the mission popup shows, then closes by itself.</summary>
+	static GameLogic Open(TestGame game, int index, bool closeMission = true)
+	{
+		Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null, 10f));
+		Saves.LoadSaveOrCreateNew();
+		Wealth.Add(WealthType.LIVES, RubySetup.MaxLives, TransactionType.LifeRestored);
+		Wealth.Add(WealthType.RUBIES, 100, TransactionType.BonusIncome);
+		ScenesLogic.LoadLevel(Level(index));
+		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Game" && Shown<MissionPopup>() != null, 10f));
+		if (closeMission)
+		{
+			Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown(), 10f));
+		}
+		return The.gameLogic;
+	}
+
+	static void RunOut(GameLogic logic)
+	{
+		logic.moves = (int)logic.MoveLimit;
+	}
+
+	[Fact]
+	public void ALevelOpensWithItsMissionPopup()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1, false);
+			MissionPopup mission = Shown<MissionPopup>();
+			Assert.Equal(Level(1).GetShortTargetText(), mission.text.text);
+			Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown(), 10f));
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheHudShowsMovesScoreAndStarsAsTheyChange()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 1);
+			MovesPanel moves = Object.FindObjectOfType<MovesPanel>();
+			Assert.Equal("20", moves.leftMoves.text);
+			Assert.Null(Object.FindObjectOfType<TimePanel>());
+			logic.AddMoves(3);
+			Player.Step();
+			Assert.Equal("23", moves.leftMoves.text);
+			logic.AddScoreNoMult(Level(1).TargetScore, null, ColorKind.Random);
+			Player.Run(1f);
+			ScorePanel score = Object.FindObjectOfType<ScorePanel>();
+			Assert.Equal(((int)logic.score).ToString(), score.score.text);
+			Assert.Contains(Level(1), ProgressLogic.gotStar1);
+			Assert.DoesNotContain(Level(1), ProgressLogic.gotStar2);
+			Assert.Equal(Color.white, score.star1.color);
+			Assert.NotEqual(Color.white, score.star2.color);
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ATimeLevelShowsTheTimeLeft()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 6);
+			Assert.NotNull(Object.FindObjectOfType<TimePanel>());
+			Assert.Null(Object.FindObjectOfType<MovesPanel>());
+			Player.Run(5f);
+			string shown = Object.FindObjectOfType<ScorePanel>().score.text;
+			Assert.Matches(@"^1:2\d$", shown);
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ReachingTheTargetWinsKeepsTheScoreAndNextLevelWorks()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 1);
+			int lives = Wealth.Get(WealthType.LIVES);
+			logic.AddScoreNoMult(Level(1).TargetScore2 + 10, null, ColorKind.Random);
+			RunOut(logic);
+			Assert.True(game.RunUntil(() => Shown<WinLevelPopup>() != null, 5f));
+			WinLevelPopup win = Shown<WinLevelPopup>();
+			Assert.Equal(Level(1).TargetScore2 + 10, ProgressLogic.GetLevelScores(Campaign.FirstCampaign, 1));
+			Assert.Equal(2, ProgressLogic.GetStars(Level(1)));
+			Assert.Equal(lives, Wealth.Get(WealthType.LIVES));
+			Player.Run(3f);
+			Assert.Equal(((int)logic.score).ToString(), win.starsWidget.scoreLabel.text);
+			Assert.Equal(Color.white, win.starsWidget.star2.color);
+			Assert.True(win.starsWidget.star3.color.a < 1f);
+			GameStart.Tap(win.NextButton.gameObject);
+			Assert.True(game.RunUntil(() => The.gameLogic != null && The.gameLogic != logic, 5f));
+			Assert.Equal(2, The.level.Index);
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ReplayAfterAWinPlaysTheSameLevel()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 7);
+			logic.AddScoreNoMult(Level(7).TargetScore, null, ColorKind.Random);
+			RunOut(logic);
+			Assert.True(game.RunUntil(() => Shown<WinLevelPopup>() != null, 5f));
+			Player.Step();
+			GameStart.Tap(Shown<WinLevelPopup>().PlayButton.gameObject);
+			Assert.True(game.RunUntil(() => The.gameLogic != null && The.gameLogic != logic, 5f));
+			Assert.Equal(7, The.level.Index);
+			Assert.Equal(0, (int)The.gameLogic.score);
+		}
+	}
+
+	[Fact]
+	public void RunningOutOfMovesLosesALifeThenShowsTheLosePopup()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 2);
+			int lives = Wealth.Get(WealthType.LIVES);
+			RunOut(logic);
+			Assert.True(game.RunUntil(() => Shown<LiveLostPopup>() != null, 5f));
+			Assert.Equal(lives - 1, Wealth.Get(WealthType.LIVES));
+			Assert.True(game.RunUntil(() => Shown<LoseLevelPopup>() != null, 10f));
+			Player.Step();
+			LoseLevelPopup lose = Shown<LoseLevelPopup>();
+			Assert.Equal(Level(2).GetLostTargetText(LostCondition.MovesOut), lose.failedMissionLabel.text);
+			GameStart.Tap(lose.PlayButton.gameObject);
+			Assert.True(game.RunUntil(() => The.gameLogic != null && The.gameLogic != logic, 5f));
+			Assert.Equal(2, The.level.Index);
+		}
+	}
+
+	[Fact]
+	public void QuitFromTheLosePopupGoesToTheMap()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 3);
+			RunOut(logic);
+			Assert.True(game.RunUntil(() => Shown<LoseLevelPopup>() != null, 10f));
+			Player.Step();
+			GameStart.Tap(Shown<LoseLevelPopup>().ToMapButton.gameObject);
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map", 5f));
+		}
+	}
+
+	[Fact]
+	public void WithoutLivesReplayOffersLivesInsteadOfTheLevel()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 3);
+			Wealth.Consume(WealthType.LIVES, Wealth.Get(WealthType.LIVES) - 1, TransactionType.ConvertRubies);
+			RunOut(logic);
+			Assert.True(game.RunUntil(() => Shown<LoseLevelPopup>() != null, 10f));
+			Assert.Equal(0, Wealth.Get(WealthType.LIVES));
+			Player.Step();
+			GameStart.Tap(Shown<LoseLevelPopup>().PlayButton.gameObject);
+			Assert.True(game.RunUntil(() => Shown<LifePopup>() != null || Shown<LifeAndPremiumPopup>() != null, 2f));
+			Player.Run(1f);
+			Assert.Same(logic, The.gameLogic);
+		}
+	}
+
+	[Fact]
+	public void RunningOutOfTimeLoses()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 6);
+			logic.timeSpent = Level(6).TimeLimit - 1;
+			Assert.True(game.RunUntil(() => Shown<LiveLostPopup>() != null, 5f));
+			Assert.True(logic.GetTimeLeft() <= 0);
+			Assert.Equal(Localization.Get("TimeOut"), Shown<LiveLostPopup>().loseTextLabel.text);
+		}
+	}
+
+	[Fact]
+	public void AScoreLevelOutOfMovesBelowTheFirstStarLoses()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 1);
+			logic.AddScoreNoMult(Level(1).TargetScore - 1, null, ColorKind.Random);
+			RunOut(logic);
+			Assert.True(game.RunUntil(() => Shown<LiveLostPopup>() != null, 5f));
+			Assert.Null(Shown<WinLevelPopup>());
+		}
+	}
+
+	[Fact]
+	public void ClearingEveryJellyWinsWithMovesLeft()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 2);
+			Assert.True(logic.TotalNoOfJellies > 0);
+			logic.TotalNoOfJellies = 0;
+			logic.TotalNoOfMovingJellies = 0;
+			Assert.True(game.RunUntil(() => Shown<WinLevelPopup>() != null, 5f));
+		}
+	}
+
+	[Fact]
+	public void PauseOffersRestartAndQuit()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 1);
+			int lives = Wealth.Get(WealthType.LIVES);
+			GameStart.Tap(TestGame.Find("GameLogic/pauseButton"));
+			Assert.True(game.RunUntil(() => Shown<LevelPausePopup>() != null, 2f));
+			GameStart.Tap(Shown<LevelPausePopup>().transform.Find("restartButton").gameObject);
+			Assert.True(game.RunUntil(() => The.gameLogic != null && The.gameLogic != logic, 10f));
+			Assert.Equal(lives - 1, Wealth.Get(WealthType.LIVES));
+			Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown(), 10f));
+
+			GameStart.Tap(TestGame.Find("GameLogic/pauseButton"));
+			Assert.True(game.RunUntil(() => Shown<LevelPausePopup>() != null, 2f));
+			GameStart.Tap(Shown<LevelPausePopup>().transform.Find("toMenuButton").gameObject);
+			Assert.True(game.RunUntil(() => Shown<LoseLevelPopup>() != null, 10f));
+			Player.Step();
+			GameStart.Tap(Shown<LoseLevelPopup>().ToMapButton.gameObject);
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map", 5f));
+			Assert.Equal(lives - 2, Wealth.Get(WealthType.LIVES));
+		}
+	}
+
+	[Fact]
+	public void ABoosterIsUsedFromItsPopup()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 1);
+			GlobalLogic.AddBoosterCount(SpellKind.AddMoves, 2);
+			GameStart.Tap(Object.FindObjectOfType<MovesPanel>().gameObject);
+			Assert.True(game.RunUntil(() => Shown<SpellPopup>() != null, 2f));
+			GameStart.Tap(Shown<SpellPopup>().spellUseButton.gameObject);
+			Assert.Equal(25, (int)logic.MoveLimit);
+			Assert.Equal(1, GlobalLogic.GetBoosterCount(SpellKind.AddMoves));
+		}
+	}
+
+	[Fact]
+	public void WithNoBoosterLeftItIsBoughtWithRubies()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 1);
+			GlobalLogic.AddBoosterCount(SpellKind.AddMoves, -GlobalLogic.GetBoosterCount(SpellKind.AddMoves));
+			int rubies = Wealth.Get(WealthType.RUBIES);
+			GameStart.Tap(Object.FindObjectOfType<MovesPanel>().gameObject);
+			Assert.True(game.RunUntil(() => Shown<BuySpellPopup>() != null, 2f));
+			GameStart.Tap(Shown<BuySpellPopup>().transform.Find("buyButton").gameObject);
+			Assert.Equal(rubies - RubySetup.GetBoosterPrice(SpellKind.AddMoves), Wealth.Get(WealthType.RUBIES));
+			Assert.Equal(25, (int)logic.MoveLimit);
+			Assert.Equal(0, GlobalLogic.GetBoosterCount(SpellKind.AddMoves));
+		}
+	}
+
+	[Fact]
+	public void AfterTheLastLevelTheGameIsCompleted()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 7);
+			ScenesLogic.NextLevel();
+			Assert.True(game.RunUntil(() => Shown<CompletedGamePopup>() != null, 2f));
+		}
+	}
+
+	[Fact]
+	public void StarsFollowTheThreeTargetScores()
+	{
+		LevelConfig level = Level(1);
+		Assert.Equal(0, ProgressLogic.GetStars(level, 0));
+		Assert.Equal(0, ProgressLogic.GetStars(level, level.TargetScore - 1));
+		Assert.Equal(1, ProgressLogic.GetStars(level, level.TargetScore));
+		Assert.Equal(2, ProgressLogic.GetStars(level, level.TargetScore2));
+		Assert.Equal(3, ProgressLogic.GetStars(level, level.TargetScore3 + 1000));
+	}
+}

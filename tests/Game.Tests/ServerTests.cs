@@ -1,0 +1,260 @@
+// Issue 7: the game server (sign-in, wealth sync, cloud saves, level results, statistics), from the start.
+using System;
+using System.IO;
+using System.Linq;
+using Boomlagoon.JSON;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class ServerTests
+{
+	const string Device = "device-server-test";
+
+	/// <summary>A start on its own data folder against this server url (a stopped server: offline), run until the menu shows.</summary>
+	static GameStart Begin(string url, string dataDir = null)
+	{
+		SystemInfo.deviceUniqueIdentifier = Device;
+		// A fresh process has no progress loaded: forget what an earlier start left.
+		The.progress = null;
+		GameStart start = GameStart.Begin(dataDir ?? NewFolder(), 1, url);
+		Assert.True(RunUntil(() => GameStart.Find("MainMenuLogic/mainMenuButton/playButton") != null, 10f));
+		return start;
+	}
+
+	static string NewFolder()
+	{
+		return Path.Combine(Path.GetTempPath(), "game-server-test-" + Guid.NewGuid().ToString("N"));
+	}
+
+	static bool RunUntil(Func<bool> condition, float seconds = 5f)
+	{
+		for (float t = 0; t < seconds && !condition(); t += Player.FrameTime)
+		{
+			Player.Step();
+		}
+		return condition();
+	}
+
+	static void End(GameStart start)
+	{
+		start.Dispose();
+		Player.Reset();
+	}
+
+	/// <summary>Posts the request and runs frames until the reply or the error comes.</summary>
+	static JsonObject Post(AbstractRequest request, out string error)
+	{
+		JsonObject reply = null;
+		string failed = null;
+		bool done = false;
+		Server.SendPostRequest(request, r => { reply = r; done = true; }, e => { failed = e; done = true; });
+		Assert.True(RunUntil(() => done));
+		error = failed;
+		return reply;
+	}
+
+	[Fact]
+	public void TheDeviceSignsInAndTheMenuOpens()
+	{
+		using (var server = new LocalGameServer())
+		{
+			GameStart start = Begin(server.Start());
+			Assert.True(Integration.IsOnline());
+			Assert.Equal("account/deviceauth", server.Received[0]);
+			Assert.Equal(1, server.AccountCount);
+			Assert.True(RunUntil(() => server.CountStatistics("game_start") == 1));
+			Assert.Equal(The.paymentService.GetClientId(), (string)server.Statistics.First(s => (string)s["evnt"] == "game_start")["clientid"]);
+			Assert.Empty(Player.Exceptions);
+			End(start);
+		}
+	}
+
+	[Fact]
+	public void EachSpendOrGainReachesTheServer()
+	{
+		using (var server = new LocalGameServer())
+		{
+			GameStart start = Begin(server.Start());
+			Assert.True(RunUntil(() => server.Balance(Device, "RUBIES") == Wealth.Get(WealthType.RUBIES)));
+			int rubies = Wealth.Get(WealthType.RUBIES);
+			Assert.True(Wealth.Consume(WealthType.RUBIES, 5, TransactionType.Purchase));
+			Wealth.Add(WealthType.GOLD, 30, TransactionType.BonusIncome);
+			RunUntil(() => server.Balance(Device, "RUBIES") == rubies - 5 && server.Balance(Device, "GOLD") == 30);
+			Assert.Equal(rubies - 5, server.Balance(Device, "RUBIES"));
+			Assert.Equal(30, server.Balance(Device, "GOLD"));
+			Assert.Empty(Player.Exceptions);
+			End(start);
+		}
+	}
+
+	[Fact]
+	public void TheWealthShownIsTheServers()
+	{
+		using (var server = new LocalGameServer())
+		{
+			string url = server.Start();
+			GameStart start = Begin(url);
+			Wealth.Add(WealthType.RUBIES, 20, TransactionType.BonusIncome);
+			int rubies = Wealth.Get(WealthType.RUBIES);
+			Assert.True(RunUntil(() => server.Balance(Device, "RUBIES") == rubies));
+			End(start);
+
+			// A fresh data folder with the same device id: the server's wealth, not a new player's.
+			start = Begin(url);
+			Assert.Equal(rubies, Wealth.Get(WealthType.RUBIES));
+			Assert.Empty(Player.Exceptions);
+			End(start);
+		}
+	}
+
+	[Fact]
+	public void ProgressSavesToTheServerAndAFreshFolderGetsItBack()
+	{
+		using (var server = new LocalGameServer())
+		{
+			string url = server.Start();
+			GameStart start = Begin(url);
+			LevelConfig level = LevelConfig.LoadAll().First(l => l.Index == 2);
+			ProgressLogic.SaveLevelResult(level, 777);
+			Assert.True(RunUntil(() => server.Received.Count(u => u == "save") >= 1 && SaveTransactions.Create().transactions.Count == 0));
+			End(start);
+
+			start = Begin(url);
+			Assert.Equal(777, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
+			// Kept on this device as well.
+			The.progress = null;
+			Saves.LoadSaveOrCreateNew();
+			Assert.Equal(777, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
+			Assert.Empty(Player.Exceptions);
+			End(start);
+		}
+	}
+
+	[Fact]
+	public void ALevelResultReachesTheServer()
+	{
+		using (var server = new LocalGameServer())
+		{
+			GameStart start = Begin(server.Start());
+			Wealth.Add(WealthType.LIVES, RubySetup.MaxLives, TransactionType.LifeRestored);
+			ScenesLogic.LoadLevel(LevelConfig.LoadAll().First(l => l.Index == 1));
+			Assert.True(RunUntil(() => Application.loadedLevelName == "Game" && The.gameLogic != null, 10f));
+			Player.Run(1f);
+			The.gameLogic.Lose(LostCondition.ManualLost);
+			Assert.True(RunUntil(() => server.Received.Contains("game/lvlDone") && server.CountStatistics("LevelStat") == 1));
+			Assert.Empty(Player.Exceptions);
+			End(start);
+		}
+	}
+
+	[Fact]
+	public void WithTheServerStoppedTheGamePlaysOfflineAndReportsLater()
+	{
+		var server = new LocalGameServer();
+		string url = server.Start();
+		int port = new Uri(url).Port;
+		server.Stop();
+		string folder = NewFolder();
+		GameStart start = Begin(url, folder);
+		Assert.False(Integration.IsOnline());
+		int rubies = Wealth.Get(WealthType.RUBIES);
+		Assert.True(Wealth.Consume(WealthType.RUBIES, 3, TransactionType.Purchase));
+		End(start);
+
+		// The next start finds the server: the spend made offline reaches it.
+		using (server = new LocalGameServer())
+		{
+			server.Start(port);
+			start = Begin(url, folder);
+			Assert.True(Integration.IsOnline());
+			Assert.True(RunUntil(() => server.Balance(Device, "RUBIES") == rubies - 3));
+			Assert.Equal(rubies - 3, Wealth.Get(WealthType.RUBIES));
+			Assert.Empty(Player.Exceptions);
+			End(start);
+		}
+	}
+
+	[Fact]
+	public void StatisticsAndLoggedErrorsReachTheIntake()
+	{
+		using (var server = new LocalGameServer())
+		{
+			GameStart start = Begin(server.Start());
+			Logger.LogError("Test failure in the server tests");
+			Assert.Contains(Logger.errors, e => e.Message == "Test failure in the server tests" && e.ErrorKind == ErrorKind.Error);
+			StatisticCollector.SupportEvent("Support message from the server tests");
+			GameStolenStat.SendGameStolen("stolen.example");
+			Assert.True(RunUntil(() => server.Statistics.Any(s => (string)s["logString"] == "Test failure in the server tests")
+				&& server.CountStatistics("GameStolenStat") == 1 && server.Statistics.Any(s => (string)s["comment"] == "Support message from the server tests")));
+			End(start);
+		}
+	}
+
+	[Fact]
+	public void TheLocalLogKeepsTheLastElevenMessages()
+	{
+		for (int i = 0; i < 20; i++)
+		{
+			Logger.Log("message " + i);
+		}
+		Assert.Equal(11, Logger.errors.Count);
+		Assert.Equal("message 19", Logger.errors.Last().Message);
+		Player.Reset();
+	}
+
+	[Fact]
+	public void RepliesDecodeToTheirTypesAndErrorsToErrorException()
+	{
+		using (var server = new LocalGameServer())
+		{
+			GameStart start = Begin(server.Start());
+			string error;
+			PlayerInfoResponse info = Server.Decode<PlayerInfoResponse>(Post(PlayerInfoRequest.GetPlayerInfoRequest(), out error));
+			Assert.Null(error);
+			Assert.Equal(Device, info.nick);
+			Assert.Null(Post(new GetWealthRequest(), out error));
+			Assert.Equal(ServerSetup.LobbyServerAddress + "wealth/info: Code: 401, Error: not signed in", error);
+			Assert.Null(Post(GetFriendInfoRequest.GetGetFriendInfoRequest("nobody", "Facebook"), out error));
+			Assert.EndsWith("Code: 404, Error: no such player", error);
+			ErrorException decoded = Server.Decode<ErrorException>(JsonObject.Parse("{\"_t\":\"Error\",\"code\":403,\"error\":\"wrong password\"}"));
+			Assert.Equal(403, decoded.code);
+			End(start);
+		}
+	}
+
+	[Fact]
+	public void AReferralAndTheTransactionsReportRoundTrip()
+	{
+		using (var server = new LocalGameServer())
+		{
+			GameStart start = Begin(server.Start());
+			ReferralRequest.ReportRefererRequest("friend-1");
+			Assert.True(RunUntil(() => server.Received.Contains("integration/referral")));
+			long stars = server.Balance(Device, "STARS").Value;
+			var list = new System.Collections.Generic.List<AbstractRequest> { new Transaction(WealthType.STARS, 4, 9, TransactionType.BonusIncome) };
+			string error;
+			TransactionContainer balances = Server.Decode<TransactionContainer>(Post(ReportTransactionsRequest.GetReportTransactionsRequest(list), out error));
+			Assert.Equal(stars + 4, balances.transactionQueue.Single(t => t.type == WealthType.STARS).balance);
+			Assert.Empty(Player.Exceptions);
+			End(start);
+		}
+	}
+
+	[Fact]
+	public void ASaveFromAnOlderStateIsRefused()
+	{
+		using (var server = new LocalGameServer())
+		{
+			GameStart start = Begin(server.Start());
+			Saves.SaveProgress();
+			Assert.True(RunUntil(() => server.Received.Contains("save")));
+			string error;
+			var stale = new SaveProgressRequest { data = "{}", desc = "other", currentSaveHash = "other", lastSaveHash = "older", format = 1 };
+			SaveProgressState state = Server.Decode<SaveProgressState>(Post(Server.WrapRequest(stale), out error));
+			Assert.Equal("other", state.localSaveHash);
+			Assert.NotEqual("other", state.remoteSaveHash);
+			End(start);
+		}
+	}
+}

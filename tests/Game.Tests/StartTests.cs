@@ -1,0 +1,169 @@
+// Issue 2: the loader, the logo splash, the main menu and the screen adaptation, from the start.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	static bool MenuShown()
+	{
+		return TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null;
+	}
+
+	[Fact]
+	public void LoaderProgressFollowsTheMenuLoadThenThePlayButtonShows()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.Equal("Loader", Application.loadedLevelName);
+			LoaderLogic loader = Object.FindObjectOfType<LoaderLogic>();
+			float[] progress = new float[8];
+			for (int i = 0; i < progress.Length && Application.loadedLevelName == "Loader"; i++)
+			{
+				progress[i] = loader.loading.transform.localScale.x;
+				Player.Step();
+			}
+			Assert.Contains(progress, p => p > 0f && p < 1f);
+			Assert.True(game.RunUntil(MenuShown, 10f));
+			Assert.Equal("Main", Application.loadedLevelName);
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void OfflineTheFailedConnectionStillShowsThePlayButton()
+	{
+		using (TestGame game = new TestGame(withServer: false))
+		{
+			Assert.True(game.RunUntil(MenuShown, 10f));
+		}
+	}
+
+	[Fact]
+	public void PlayReachesTheMap()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.True(game.RunUntil(MenuShown, 10f));
+			GameStart.Tap(TestGame.Find("MainMenuLogic/mainMenuButton/playButton"));
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map", 5f));
+		}
+	}
+
+	[Fact]
+	public void EditorKeysWaitForTheMenuToLoad()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.RunUntil(() => Application.loadedLevelName == "Main", 5f);
+			Player.PressKey(KeyCode.F7);
+			Player.Step();
+			Player.Run(1f);
+			Assert.Equal("Main", Application.loadedLevelName);
+			Assert.True(game.RunUntil(MenuShown, 10f));
+			Player.PressKey(KeyCode.F7);
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Editor", 5f));
+		}
+	}
+
+	[Fact]
+	public void UidPopupShowsTheIdAndMailsSupport()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.True(game.RunUntil(MenuShown, 10f));
+			GameStart.Tap(TestGame.Find("MainMenuLogic/uidButton"));
+			Player.Run(1f);
+			ConfirmPopup popup = Object.FindObjectOfType<ConfirmPopup>();
+			Assert.StartsWith("UID: ", popup.Header.text);
+			GameStart.Tap(popup.ConfirmButton.gameObject);
+			Assert.StartsWith("mailto:", Player.LastOpenedUrl);
+		}
+	}
+
+	[Fact]
+	public void NopayLogoSplashShowsTheLogoFileThenTurnsItselfOff()
+	{
+		using (TestGame game = new TestGame())
+		{
+			PartnerSetup.partner = PartnerKind.Nopay;
+			try
+			{
+				Directory.CreateDirectory(Path.Combine(game.DataDir, "logo"));
+				File.WriteAllBytes(Path.Combine(game.DataDir, "logo", "logo.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 11, 8, 0, 64, 0, 32, 1, 1, 0x11, 0, 0xFF, 0xD9 });
+				Assert.True(game.RunUntil(() => Object.FindObjectOfType<LogoScene>() != null, 5f));
+				LogoScene logo = Object.FindObjectOfType<LogoScene>();
+				Assert.True(game.RunUntil(() => logo.Logo.mainTexture != null && logo.Logo.mainTexture.width == 32, 5f));
+				Assert.True(game.RunUntil(() => !logo.gameObject.activeSelf, 15f));
+			}
+			finally
+			{
+				PartnerSetup.partner = PartnerSetup.DefaultPartner;
+			}
+		}
+	}
+
+	[Fact]
+	public void SceneChangesFadeThePreloadScreenInAndOut()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.True(game.RunUntil(MenuShown, 10f));
+			ZoomaPreloadScreen screen = Player.SceneObjects.Select(o => o.GetComponent<ZoomaPreloadScreen>()).Single(s => s != null);
+			ScenesLogic.LoadMapOrGame();
+			Assert.True(game.RunUntil(() => screen.gameObject.activeSelf && screen.GetComponent<UIPanel>().alpha >= 1f, 2f));
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map" && !screen.gameObject.activeSelf, 5f));
+		}
+	}
+
+	[Fact]
+	public void ScreenSizeChangesSwitchTheRootBetweenWideAndTall()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.True(game.RunUntil(MenuShown, 10f));
+			UIRootWide wide = (UIRootWide)Player.MakeObject(typeof(UIRootWide), false);
+			wide.uiRoot = wide.gameObject.AddComponent<UIRoot>();
+			Player.Step();
+			Assert.Equal(960, wide.uiRoot.manualHeight);
+			Player.ScreenWidth = 720;
+			Player.ScreenHeight = 1280;
+			try
+			{
+				Player.Step();
+				Assert.Equal(1280, wide.uiRoot.manualHeight);
+			}
+			finally
+			{
+				Player.ScreenWidth = 1280;
+				Player.ScreenHeight = 720;
+			}
+		}
+	}
+
+	class Registered : SingletonScript
+	{
+		public bool master;
+
+		void Awake()
+		{
+			master = RegisterSingleton();
+		}
+	}
+
+	[Fact]
+	public void TheFirstSingletonOutlivesSceneLoadsAndACopyIsDestroyed()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Registered first = (Registered)Player.MakeObject(typeof(Registered), false);
+			Registered copy = (Registered)Player.MakeObject(typeof(Registered), false);
+			Assert.True(game.RunUntil(MenuShown, 10f));
+			Assert.True(first.master);
+			Assert.False(copy.master);
+			Assert.True(copy == null);
+			Assert.Single(Object.FindObjectsOfType<Registered>());
+		}
+	}
+}
