@@ -96,6 +96,7 @@ public class GameStart : IDisposable
 	public static void Tap(GameObject go)
 	{
 		const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		Player.StartPending();
 		if (go.GetComponents<MonoBehaviour>().Any(s => s.GetType().GetMethod("OnMouseDown", all) != null || s.GetType().GetMethod("OnMouseUp", all) != null))
 		{
 			Player.Tap(go);

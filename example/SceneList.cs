@@ -61,6 +61,27 @@ public static class SceneList
 		{
 			shop.ButtonPrefab.transform.SetParent(shop.MainPanel.transform, false);
 		}
+		foreach (BuyGoldBigScreenNew gold in configs.SelectMany(c => c.popups).OfType<BuyGoldBigScreenNew>())
+		{
+			GoldButtons(gold);
+		}
+	}
+
+	/// <summary>The gold packs' buttons, one a gold exchange rate, each a panel with its gold, bonus and price labels.</summary>
+	static void GoldButtons(BuyGoldBigScreenNew popup)
+	{
+		for (int i = 0; i < RubySetup.GoldExchangeRates.Count; i++)
+		{
+			GameObject go = new GameObject("BuyGoldButton" + i);
+			go.transform.parent = popup.transform;
+			go.transform.localPosition = new Vector3(-300 + 300 * i, 0, 0);
+			go.AddComponent<UIPanel>();
+			go.AddComponent<BoxCollider>();
+			popup.buyGold.Add(go.AddComponent<BuyGoldButton>());
+			NewChild<UILabel>(go, "Money");
+			NewChild<UILabel>(NewChild<UISprite>(go, "BonusButton").gameObject, "BonusLabel");
+			NewChild<UILabel>(NewChild<UISprite>(go, "PriceButton").gameObject, "ButtonLabel");
+		}
 	}
 
 	/// <summary>The level's HUD: the score bar's fill, the panels take taps (boosters), a pause button.</summary>
@@ -143,21 +164,9 @@ public static class SceneList
 	/// <summary>A prefab button wired to a method of its popup (the wiring follows the popup's copies).</summary>
 	static void Message(UIButton button, string method)
 	{
-		ClickMessage message = button.gameObject.AddComponent<ClickMessage>();
+		UIButtonMessage message = button.gameObject.AddComponent<UIButtonMessage>();
 		message.target = button.GetComponentInParent<IngamePopup>().gameObject;
-		message.method = method;
-	}
-
-	/// <summary>An editor-wired click: calls the named method on the target object.</summary>
-	public class ClickMessage : MonoBehaviour
-	{
-		public GameObject target;
-		public string method;
-
-		void OnClick()
-		{
-			target.SendMessage(method);
-		}
+		message.functionName = method;
 	}
 
 	/// <summary>The world map: its art, a level button place for every level on a path upwards, the level button
@@ -246,6 +255,11 @@ public static class SceneList
 				if (popup.GetComponent<UIPanel>() == null)
 				{
 					popup.gameObject.AddComponent<UIPanel>();
+				}
+				// A side panel's sprite is anchored to its popup.
+				foreach (SidePanel side in popup.GetComponentsInChildren<SidePanel>(true))
+				{
+					side.panelSprite.SetAnchor(popup.gameObject);
 				}
 				// A focus target that is no button was unset in the prefab: the close button takes the focus.
 				if (popup.AutoFocusButton != null && popup.AutoFocusButton.GetComponent<UIButton>() == null)

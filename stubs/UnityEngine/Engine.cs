@@ -567,7 +567,7 @@ namespace UnityEngine
 				List<FieldInfo> list = new List<FieldInfo>();
 				for (Type t = type; t != null && t != typeof(object) && !engineBases.Contains(t); t = t.BaseType)
 				{
-					list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType)));
+					list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false)));
 				}
 				copied[type] = fields = list.ToArray();
 			}
@@ -596,6 +596,16 @@ namespace UnityEngine
 			{
 				return map.TryGetValue(o, out Object mapped) ? mapped : o;
 			}
+			// A method of a script inside the copy is called on the copy's script, as the editor's wiring is.
+			if (v is Delegate d)
+			{
+				Delegate result = null;
+				foreach (Delegate part in d.GetInvocationList())
+				{
+					result = Delegate.Combine(result, part.Target is Object target && map.TryGetValue(target, out Object copy) ? Delegate.CreateDelegate(part.GetType(), copy, part.Method) : part);
+				}
+				return result;
+			}
 			Type type = v.GetType();
 			if (depth > 8)
 			{
@@ -621,7 +631,7 @@ namespace UnityEngine
 				}
 				return nl;
 			}
-			if (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type) && !(v is IEnumerable))
+			if (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && !(v is IEnumerable))
 			{
 				object n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				CopyFields(v, n, map, depth + 1);

@@ -184,6 +184,12 @@ namespace UnityEngine
 			return cam == null ? new Vector3(Screen.width / 2f, Screen.height / 2f, 0) : cam.WorldToScreenPoint(go.transform.position);
 		}
 
+		// Input reaches objects inside a frame, after the Start of the objects made since the last one (Unity's frame order).
+		public static void StartPending()
+		{
+			Engine.RunStarts();
+		}
+
 		public static void Tap(GameObject go)
 		{
 			Input.mouse = ScreenPositionOf(go);

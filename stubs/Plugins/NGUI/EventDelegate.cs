@@ -1,13 +1,14 @@
 // Stand-in for NGUI's EventDelegate: a callback held in a list (button clicks, tween ends, value changes); one-shot entries leave the list after they run.
 using System.Collections.Generic;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	public bool oneShot;
 
-	private readonly Callback mCallback;
+	private Callback mCallback;
 
 	public EventDelegate(Callback callback)
 	{
