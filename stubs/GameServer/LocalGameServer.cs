@@ -150,7 +150,14 @@ namespace GameServer
 				}
 				catch (Exception ex)
 				{
-					Reply(context, 500, Error(500, ex.Message));
+					try
+					{
+						Reply(context, 500, Error(500, ex.Message));
+					}
+					catch (Exception)
+					{
+						// The caller is gone (it gave up, or the server stops): nothing to answer.
+					}
 				}
 			}
 		}
