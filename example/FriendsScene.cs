@@ -19,14 +19,14 @@ public static class FriendsScene
 		login.leaderBoardsButton = Button(menu.gameObject, "leaderBoardsButton");
 		login.SetLevelConfig(LevelConfig.LoadAll()[0]);
 		panel.SetActive(true);
-		Counter(menu.gameObject, ResourceType.Friends, new Vector3(-450, 250, 0));
-		Counter(menu.gameObject, ResourceType.Gift, new Vector3(-150, 250, 0));
+		SceneList.Counter(menu.gameObject, ResourceType.Friends, new Vector3(-450, 250, 0));
+		SceneList.Counter(menu.gameObject, ResourceType.Gift, new Vector3(-150, 250, 0));
 	}
 
 	/// <summary>The friends counter on the map's HUD, and the friends' marker prefab.</summary>
 	public static void ComposeMap(WorldMapLogic world, GameObject hud)
 	{
-		Counter(hud, ResourceType.Friends, new Vector3(-200, 300, 0));
+		SceneList.Counter(hud, ResourceType.Friends, new Vector3(-200, 300, 0));
 		GameObject marker = world.friendButtonPrefab.gameObject;
 		marker.SetActive(false);
 		marker.AddComponent<BoxCollider2D>();
@@ -45,16 +45,16 @@ public static class FriendsScene
 		}
 		if (popup is FriendProfilePopup profile)
 		{
-			Message(profile.SendGiftButton, "SendGift");
-			Message(profile.RequestGiftButton, "RequestGift");
-			Message(profile.MessageButton, "Message");
-			Message(profile.DuelButton, "Duel");
-			Message(profile.UnlockButton, "UnlockLevel");
+			SceneList.Message(profile.SendGiftButton, "SendGift");
+			SceneList.Message(profile.RequestGiftButton, "RequestGift");
+			SceneList.Message(profile.MessageButton, "Message");
+			SceneList.Message(profile.DuelButton, "Duel");
+			SceneList.Message(profile.UnlockButton, "UnlockLevel");
 		}
 		else if (popup is RequestGiftPopup)
 		{
-			Message(SceneList.NewButton(popup.gameObject, "acceptButton"), "AcceptRequest");
-			Message(SceneList.NewButton(popup.gameObject, "declineButton"), "DeclineRequest");
+			SceneList.Message(SceneList.NewButton(popup.gameObject, "acceptButton"), "AcceptRequest");
+			SceneList.Message(SceneList.NewButton(popup.gameObject, "declineButton"), "DeclineRequest");
 		}
 	}
 
@@ -63,31 +63,5 @@ public static class FriendsScene
 		UIButton button = SceneList.NewButton(parent, name);
 		button.gameObject.AddComponent<BoxCollider>();
 		return button;
-	}
-
-	static void Message(UIButton button, string method)
-	{
-		if (button.GetComponent<Collider>() == null)
-		{
-			button.gameObject.AddComponent<BoxCollider>();
-		}
-		UIButtonMessage message = button.gameObject.AddComponent<UIButtonMessage>();
-		message.target = button.GetComponentInParent<IngamePopup>().gameObject;
-		message.functionName = method;
-	}
-
-	static void Counter(GameObject parent, ResourceType type, Vector3 position)
-	{
-		GameObject go = new GameObject(type + "Counter");
-		go.SetActive(false);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = position;
-		ResourcesListenerSmall counter = go.AddComponent<ResourcesListenerSmall>();
-		counter.ListenerResourceType = type;
-		GameObject label = new GameObject("Label");
-		label.transform.parent = go.transform;
-		counter.labelSmall = label.AddComponent<UILabel>();
-		counter.Button = go.AddComponent<BoxCollider>();
-		go.SetActive(true);
 	}
 }

@@ -101,11 +101,6 @@ public static class OptionsScene
 
 	static UIButton MessageButton(IngamePopup popup, string name, string method)
 	{
-		UIButton button = SceneList.NewButton(popup.gameObject, name);
-		button.gameObject.AddComponent<BoxCollider>();
-		UIButtonMessage message = button.gameObject.AddComponent<UIButtonMessage>();
-		message.target = popup.gameObject;
-		message.functionName = method;
-		return button;
+		return SceneList.Message(SceneList.NewButton(popup.gameObject, name), method);
 	}
 }

@@ -137,24 +137,30 @@ public static class SceneList
 		ResourceType[] types = { ResourceType.Life, ResourceType.Ruby, ResourceType.Gold, ResourceType.Star };
 		for (int i = 0; i < types.Length; i++)
 		{
-			GameObject go = new GameObject(types[i] + "Counter");
-			go.SetActive(false);
-			go.transform.parent = parent.transform;
-			go.transform.localPosition = new Vector3(-450 + 300 * i, 320, 0);
-			ResourcesListenerSmall counter = go.AddComponent<ResourcesListenerSmall>();
-			counter.ListenerResourceType = types[i];
-			counter.labelSmall = NewChild<UILabel>(go, "Label");
-			counter.Button = go.AddComponent<BoxCollider>();
-			if (types[i] == ResourceType.Life)
-			{
-				counter.labelCountdown = NewChild<UILabel>(go, "Timer").gameObject.AddComponent<CountDown>();
-				counter.labelTimer = counter.labelCountdown.transform;
-			}
-			go.SetActive(true);
+			Counter(parent, types[i], new Vector3(-450 + 300 * i, 320, 0));
 		}
 	}
 
-	static T NewChild<T>(GameObject parent, string name) where T : Component
+	/// <summary>A resource counter: its label, and a tap; the lives' one also shows the next life's timer.</summary>
+	public static void Counter(GameObject parent, ResourceType type, Vector3 position)
+	{
+		GameObject go = new GameObject(type + "Counter");
+		go.SetActive(false);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = position;
+		ResourcesListenerSmall counter = go.AddComponent<ResourcesListenerSmall>();
+		counter.ListenerResourceType = type;
+		counter.labelSmall = NewChild<UILabel>(go, "Label");
+		counter.Button = go.AddComponent<BoxCollider>();
+		if (type == ResourceType.Life)
+		{
+			counter.labelCountdown = NewChild<UILabel>(go, "Timer").gameObject.AddComponent<CountDown>();
+			counter.labelTimer = counter.labelCountdown.transform;
+		}
+		go.SetActive(true);
+	}
+
+	public static T NewChild<T>(GameObject parent, string name) where T : Component
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
@@ -162,11 +168,16 @@ public static class SceneList
 	}
 
 	/// <summary>A prefab button wired to a method of its popup (the wiring follows the popup's copies).</summary>
-	static void Message(UIButton button, string method)
+	public static UIButton Message(UIButton button, string method)
 	{
+		if (button.GetComponent<Collider>() == null)
+		{
+			button.gameObject.AddComponent<BoxCollider>();
+		}
 		UIButtonMessage message = button.gameObject.AddComponent<UIButtonMessage>();
 		message.target = button.GetComponentInParent<IngamePopup>().gameObject;
 		message.functionName = method;
+		return button;
 	}
 
 	/// <summary>The world map: its art, a level button place for every level on a path upwards, the level button

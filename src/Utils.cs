@@ -47,19 +47,10 @@ public static class Utils
 	}
 
 	/// <summary>
-	/// A start argument "name=value" (dashes in front allowed); null when absent.
+	/// An argument of the web page that hosts a web player; a desktop player has none.
 	/// </summary>
 	public static string GetWebArgument(string name)
 	{
-		string prefix = name + "=";
-		foreach (string argument in Environment.GetCommandLineArgs())
-		{
-			string trimmed = argument.TrimStart('-');
-			if (trimmed.StartsWith(prefix, StringComparison.Ordinal))
-			{
-				return trimmed.Substring(prefix.Length);
-			}
-		}
 		return null;
 	}
 
