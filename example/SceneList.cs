@@ -84,9 +84,10 @@ public static class SceneList
 		}
 	}
 
-	/// <summary>The level's HUD: the score bar's fill, the panels take taps (boosters), a pause button.</summary>
+	/// <summary>The level's HUD: the score bar's fill, the panels take taps (boosters), a pause button; the board prefabs' hint screen (a picture a kind).</summary>
 	static void ComposeGame(List<GameObject> roots)
 	{
+		roots[0].AddComponent<GamePrefabs>().tutorialScreen = (TutorialScreen)Player.MakeObject(typeof(TutorialScreenCod), true);
 		ScorePanel score = roots[1].GetComponent<ScorePanel>();
 		score.progressBarReal.foregroundWidget = NewChild<UISprite>(score.progressBarReal.gameObject, "foreground");
 		score.progressBarReal.foregroundWidget.width = score.MaxWidth;

@@ -19,7 +19,9 @@ public class CampaignProgress
 	public static CampaignProgress DeserializeJson(JsonObject source)
 	{
 		if (source == null)
+		{
 			return null;
+		}
 		var res = new CampaignProgress();
 		PintHelper.PushMemberName("LevelScores");
 		var scores = source.GetObject("LevelScores");

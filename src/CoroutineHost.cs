@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A hidden object that survives scene loads and runs the coroutines of static classes
-/// (timeouts, scene loads).
+/// (timeouts, scene loads, Integration.StartCoroutine).
 /// </summary>
 public class CoroutineHost : MonoBehaviour
 {

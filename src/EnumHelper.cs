@@ -1,5 +1,5 @@
 /// <summary>
-/// Steps through the campaigns in their declared order.
+/// Steps through the campaigns in their declared order; holds the character of each race.
 /// </summary>
 public static class EnumHelper
 {

@@ -82,6 +82,7 @@ public class GameLogic : MonoBehaviour
 	private int shownScore = -1;
 	private int shownMoves = -1;
 	private int shownSeconds = -1;
+	private Dictionary<ColorKind, AccumulatedNumber> scoreNumbers = new Dictionary<ColorKind, AccumulatedNumber>();
 
 	void Awake()
 	{
@@ -128,7 +129,11 @@ public class GameLogic : MonoBehaviour
 		StartHud();
 		if (PrefabLibrary.GetPopup(typeof(MissionPopup), true) != null)
 		{
-			MissionPopup.ShowPopup(level);
+			MissionPopup.ShowPopup(level, ShowTutorialScreen);
+		}
+		else
+		{
+			ShowTutorialScreen();
 		}
 	}
 
@@ -634,6 +639,8 @@ public class GameLogic : MonoBehaviour
 			return false;
 		}
 		Cell cell = candy.Cell;
+		// The booster's matches start their own chain, not the last move's.
+		matchesThisTurn = 0;
 		switch (pendingBooster)
 		{
 			case SpellKind.Joker:
@@ -795,6 +802,28 @@ public class GameLogic : MonoBehaviour
 		}
 		tutorialStep = tutorialStep.Value + 1 < level.tutorial.Count ? (int?)(tutorialStep.Value + 1) : null;
 		SetupTutorial();
+		ShowTutorialScreen();
+	}
+
+	/// <summary>
+	/// The guided step's hint screen, once the mission popup has closed and after each step's move;
+	/// it replaces the previous one, which closes when no step or no kind is left.
+	/// </summary>
+	private void ShowTutorialScreen()
+	{
+		if (The.gameLogic != this)
+		{
+			return;
+		}
+		TutorialKind kind = tutorialStep.HasValue ? level.tutorial[tutorialStep.Value].tutorialKind : TutorialKind.None;
+		if (kind == TutorialKind.None)
+		{
+			TutorialScreen.CloseTutorialPopup();
+		}
+		else
+		{
+			TutorialScreen.ShowPopup(kind, Vector2.zero);
+		}
 	}
 
 	private void SetupTutorial()
@@ -848,6 +877,35 @@ public class GameLogic : MonoBehaviour
 	public void AddScoreNoMult(int value, GameObject source, ColorKind color, bool flag = false)
 	{
 		score = score + value;
+		if (flag)
+		{
+			ShowScore(value, source, color);
+		}
+	}
+
+	/// <summary>
+	/// A burned item's score floats up from it; the scores of one colour add up in one number while
+	/// it lives (a second after its last addition), which moves to the latest item.
+	/// </summary>
+	private void ShowScore(int value, GameObject source, ColorKind color)
+	{
+		if (source == null || GamePrefabs.instance == null || GamePrefabs.instance.scoreTextPrefab == null)
+		{
+			return;
+		}
+		AccumulatedNumber number;
+		if (!scoreNumbers.TryGetValue(color, out number) || number == null || number.IsExpired())
+		{
+			GameObject go = NGUITools.AddChild(GuiBase.GetPopupParent(), GamePrefabs.instance.scoreTextPrefab);
+			go.SetActive(true);
+			TextAnimation text = go.GetComponent<TextAnimation>();
+			text.onFinished = () => Destroy(go);
+			text.SetColor((int)color);
+			text.StartAnimation();
+			number = scoreNumbers[color] = go.GetComponent<AccumulatedNumber>();
+		}
+		number.Add(value);
+		number.UpdatePosition(source.transform.position);
 	}
 
 	public void AddTime(int seconds)

@@ -49,6 +49,7 @@ public class GamePrefabs : MonoBehaviour
 	public Shader ObjectsShader;
 
 	public TutorialScreen tutorialScreen;
+	public GameObject scoreTextPrefab;
 
 	private readonly Dictionary<int, GameObject> candies = new Dictionary<int, GameObject>();
 
@@ -94,6 +95,7 @@ public class GamePrefabs : MonoBehaviour
 		megaCandyCreation = Effect(megaCandyCreation, "MegaCandyCreation");
 		megaCandyExplosion = Effect(megaCandyExplosion, "MegaCandyExplosion");
 		electricFieldPrefab = Effect(electricFieldPrefab, "ElectricField");
+		scoreTextPrefab = ScoreText(scoreTextPrefab);
 
 		if (tutorialScreen != null)
 		{
@@ -198,6 +200,26 @@ public class GamePrefabs : MonoBehaviour
 				sprite.transform.parent = prefab.transform;
 				sprite.AddComponent<SpriteRenderer>().enabled = i == 0;
 			}
+		}
+		return prefab;
+	}
+
+	/// <summary>
+	/// The floating score: a hidden template whose label TextAnimation moves, tinted by the candy's
+	/// colour (one colour a ColorKind); AccumulatedNumber adds up its numbers.
+	/// </summary>
+	private GameObject ScoreText(GameObject prefab)
+	{
+		if (prefab == null)
+		{
+			prefab = new GameObject("ScoreText");
+			prefab.transform.parent = transform;
+			prefab.SetActive(false);
+			TextAnimation text = prefab.AddComponent<TextAnimation>();
+			text.textNgui = new GameObject("Label").AddComponent<UILabel>();
+			text.textNgui.transform.parent = prefab.transform;
+			text.colors = new List<Color> { Color.white, Color.red, new Color(1f, 0.5f, 0f), Color.yellow, Color.green, Color.blue, Color.magenta };
+			prefab.AddComponent<AccumulatedNumber>().format = "+{0:0.}";
 		}
 		return prefab;
 	}

@@ -1,16 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Game state outside a level: pause, game kind, boosters given for one level only, cheats.
+/// Game state outside a level: pause, game kind, boosters, cheats.
 /// </summary>
 public static class GlobalLogic
 {
 	private static bool paused;
-
-	/// <summary>
-	/// Boosters granted for the next level only; they are dropped back in the menu.
-	/// </summary>
-	private static readonly DictionaryFixed<SpellKind, int> tempBoosters = new DictionaryFixed<SpellKind, int>();
 
 	/// <summary>
 	/// A paused game stops its level clock and input; the UI goes on.
@@ -47,37 +42,19 @@ public static class GlobalLogic
 	}
 
 	/// <summary>
-	/// The boosters the player owns (kept in the progress save) and those granted for this level.
+	/// The boosters the player owns, kept in the progress save.
 	/// </summary>
 	public static int GetBoosterCount(SpellKind kind)
 	{
-		int temp;
-		tempBoosters.TryGetValue(kind, out temp);
-		return GetOwnedBoosters(kind) + temp;
-	}
-
-	/// <summary>
-	/// A negative count uses the boosters granted for this level first.
-	/// </summary>
-	public static void AddBoosterCount(SpellKind kind, int count)
-	{
-		int temp;
-		tempBoosters.TryGetValue(kind, out temp);
-		if (count < 0 && temp > 0)
-		{
-			int used = Mathf.Min(temp, -count);
-			tempBoosters[kind] = temp - used;
-			count += used;
-		}
-		Saves.CheckProgress();
-		The.progress.Boosters[kind] = Mathf.Max(0, GetOwnedBoosters(kind) + count);
-		Saves.SaveProgress();
-	}
-
-	private static int GetOwnedBoosters(SpellKind kind)
-	{
 		pint owned;
 		return The.progress != null && The.progress.Boosters.TryGetValue(kind, out owned) && owned != null ? (int)owned : 0;
+	}
+
+	public static void AddBoosterCount(SpellKind kind, int count)
+	{
+		Saves.CheckProgress();
+		The.progress.Boosters[kind] = Mathf.Max(0, GetBoosterCount(kind) + count);
+		Saves.SaveProgress();
 	}
 
 	/// <summary>
@@ -88,9 +65,12 @@ public static class GlobalLogic
 		AddBoosterCount(kind, count);
 	}
 
+	/// <summary>
+	/// Called as the menu opens. No code grants boosters for one level only, so there are none
+	/// to drop.
+	/// </summary>
 	public static void ClearTempBoosters()
 	{
-		tempBoosters.Clear();
 	}
 
 	/// <summary>

@@ -40,9 +40,6 @@ public class GlobalSetup
 	public bool editorEnabled = true;
 
 	/// <summary>
-	/// Whether reaching a star in a level shows its big message.
-	/// </summary>
-	/// <summary>
 	/// VIP is sold where the partner takes real money.
 	/// </summary>
 	public static bool IsVipEnabled()
@@ -58,6 +55,9 @@ public class GlobalSetup
 		return IsVipEnabled() && ZenmerexHelper.ShowAdsNow();
 	}
 
+	/// <summary>
+	/// Whether reaching a star in a level shows its big message.
+	/// </summary>
 	public static bool SpawnBigTextOnStar()
 	{
 		return true;

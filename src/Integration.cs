@@ -11,30 +11,16 @@ using UnityEngine;
 /// </summary>
 public static class Integration
 {
-	/// <summary>
-	/// The object that runs Integration's coroutines; it lives across scene loads.
-	/// </summary>
-	public class Host : MonoBehaviour
-	{
-	}
-
 	private const string TransactionsKey = "Transactions";
 	private const string LastSaveHashKey = "lastSaveHash";
 	private const int SaveFormat = 1;
 
-	private static Host host;
 	private static string signedInTo;
 	private static bool reporting, uploading, uploadAgain, loadingSave;
 
 	public static Coroutine StartCoroutine(IEnumerator routine)
 	{
-		if (host == null)
-		{
-			var go = new GameObject("Integration");
-			UnityEngine.Object.DontDestroyOnLoad(go);
-			host = go.AddComponent<Host>();
-		}
-		return host.StartCoroutine(routine);
+		return CoroutineHost.Instance.StartCoroutine(routine);
 	}
 
 	/// <summary>

@@ -43,21 +43,33 @@ public class LevelButtonNewUnity : MonoBehaviour
 		bool done = level != null && ProgressLogic.GetLevelScores(campaign, levelIndex) > 0;
 		bool open = level != null && !done && ProgressLogic.IsLevelUnlocked(level);
 		if (textureOnCompleted != null)
+		{
 			textureOnCompleted.SetActive(done);
+		}
 		if (textureOnActive != null)
+		{
 			textureOnActive.SetActive(open);
+		}
 		if (icon != null)
+		{
 			icon.spriteName = done ? "LevelMapDone" : open ? "LevelMapCurrent" : "LevelMapLocked";
+		}
 		if (stars != null)
+		{
 			stars.spriteName = "StarMap" + (done ? ProgressLogic.GetStars(level) : 0);
+		}
 		if (label != null)
+		{
 			label.text = CampaignLevelIndex.GetLevelNumber(campaign, levelIndex).ToString();
+		}
 	}
 
 	void OnMouseDown()
 	{
 		CampaignMapUnity map = CampaignMapUnity.GetInstance();
 		if (map != null)
+		{
 			map.OnMouseDown();
+		}
 	}
 }

@@ -170,17 +170,17 @@ public class LevelConfig : MonoBehaviour
 	/// One LevelConfig object per entry of the text asset Resources/Levels, made once and kept
 	/// hidden across scene loads, as the engine keeps a prefab.
 	/// </summary>
-	public static List<LevelConfig> LoadAll(string resource = "Levels")
+	public static List<LevelConfig> LoadAll()
 	{
 		if (loaded != null && loaded.TrueForAll(l => l != null))
 		{
 			return loaded;
 		}
 		var result = loaded = new List<LevelConfig>();
-		var asset = Resources.Load(resource, typeof(TextAsset)) as TextAsset;
+		var asset = Resources.Load("Levels", typeof(TextAsset)) as TextAsset;
 		if (asset == null)
 		{
-			Debug.LogError("Levels not found: " + resource);
+			Debug.LogError("Resources/Levels not found");
 			return result;
 		}
 		using (var doc = JsonDocument.Parse(asset.text))

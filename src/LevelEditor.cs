@@ -104,7 +104,6 @@ public class LevelEditor : MonoBehaviour
 
 	void Play(LevelConfig played)
 	{
-		The.level = played;
-		ScenesLogic.LoadScene(Scenes.Game, null, CoroutineHost.Instance);
+		ScenesLogic.LoadLevel(played);
 	}
 }

@@ -12,7 +12,9 @@ public class Minimap : MonoBehaviour
 	public void SetLevelConfig(LevelConfig level)
 	{
 		if (board == null || level == null)
+		{
 			return;
+		}
 		StringBuilder text = new StringBuilder();
 		foreach (Row row in level.rows)
 		{

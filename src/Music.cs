@@ -7,11 +7,6 @@ public static class Music
 {
 	private static MusicTrackKind? current;
 
-	public static MusicTrackKind? Current
-	{
-		get { return current; }
-	}
-
 	/// <summary>
 	/// Asking for the track that already plays keeps it going; another track replaces it, faded
 	/// in unless fade is false.

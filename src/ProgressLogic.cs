@@ -50,12 +50,16 @@ public static class ProgressLogic
 	public static UnlockState GetCampaignUnlockState(Campaign c)
 	{
 		if (!CampaignSetup.Campaigns.ContainsKey(c) || !GlobalSetup.AllowedCampaigns.Contains(c))
+		{
 			return UnlockState.PreviousNotCompleted;
+		}
 		CampaignConfig config = CampaignConfig.GetCampaign(c);
 		foreach (Campaign required in config.Requirements)
 		{
 			if (!IsCampaignCompleted(required))
+			{
 				return UnlockState.PreviousNotCompleted;
+			}
 		}
 		return config.levelRequirements.Fits(c) ? UnlockState.Unlocked : UnlockState.RequirementsNotMet;
 	}
@@ -81,11 +85,15 @@ public static class ProgressLogic
 	public static bool IsLevelUnlocked(LevelConfig level)
 	{
 		if (!IsCampaignUnlocked(level.Campaign))
+		{
 			return false;
+		}
 		foreach (LevelConfig other in CampaignConfig.GetCampaign(level.Campaign).Levels)
 		{
 			if (other.Index < level.Index && GetLevelScores(other.Campaign, other.Index) <= 0)
+			{
 				return false;
+			}
 		}
 		return true;
 	}
@@ -99,7 +107,9 @@ public static class ProgressLogic
 		foreach (Campaign c in CampaignSetup.Campaigns.Keys)
 		{
 			if (c > result && IsCampaignUnlocked(c))
+			{
 				result = c;
+			}
 		}
 		return result;
 	}
@@ -114,14 +124,18 @@ public static class ProgressLogic
 		for (Campaign c = GetMaxUnlockedCampaign(); c > Campaign.None && last == null; c = EnumHelper.GetPrevCampaign(c))
 		{
 			if (!IsCampaignUnlocked(c))
+			{
 				continue;
+			}
 			List<LevelConfig> levels = new List<LevelConfig>(CampaignConfig.GetCampaign(c).Levels);
 			levels.Sort((a, b) => a.Index - b.Index);
 			foreach (LevelConfig level in levels)
 			{
 				last = level;
 				if (GetLevelScores(c, level.Index) <= 0)
+				{
 					break;
+				}
 			}
 		}
 		return last == null ? null : CampaignLevelIndex.ConvertLevelConfig(last);
@@ -184,16 +198,22 @@ public static class ProgressLogic
 	public static int GetTotalCompletedLevelsCount(Progress progress)
 	{
 		if (progress == null || progress.ProgressByCampaign == null)
+		{
 			return 0;
+		}
 		int count = 0;
 		foreach (var campaign in progress.ProgressByCampaign.Values)
 		{
 			if (campaign == null)
+			{
 				continue;
+			}
 			foreach (var score in campaign.LevelScores.Values)
 			{
 				if (score > 0)
+				{
 					count++;
+				}
 			}
 		}
 		return count;

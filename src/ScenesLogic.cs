@@ -154,7 +154,7 @@ public static class ScenesLogic
 	/// </summary>
 	public static void QuitGame()
 	{
-		LoadScene(Scenes.Map, null, CoroutineHost.Instance);
+		LoadMap();
 	}
 
 	/// <summary>

@@ -14,9 +14,7 @@ using UnityEngine;
 /// </summary>
 public static class ServerLevels
 {
-	public const string AdminVariable = "LEVELS_ADMIN";
-
-	public static bool admin = Environment.GetEnvironmentVariable(AdminVariable) == "1";
+	public static bool admin = Environment.GetEnvironmentVariable("LEVELS_ADMIN") == "1";
 
 	public static string GetPath(bool checkedLevels)
 	{

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Wall posts on the social network the player signed in with: a win, a bonus. The post is built
-/// by ShareFunctions/ShareObject; automatic posts only when the player has turned them on.
+/// by ShareFunctions/ShareObject.
 /// </summary>
 public static class Share
 {
@@ -11,9 +11,12 @@ public static class Share
 		return SocialNetwork.IsSignedIn && The.paymentService != null;
 	}
 
+	/// <summary>
+	/// Automatic posts: no option of the game turns them on.
+	/// </summary>
 	public static bool AutoShare()
 	{
-		return CanShare() && PlayerPrefs.GetInt("autoShare", 0) == 1;
+		return false;
 	}
 
 	/// <summary>

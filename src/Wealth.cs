@@ -103,11 +103,15 @@ public static class Wealth
 	public static bool BuyArtifactForRubies(int price, ArtifactKind kind)
 	{
 		if (!Consume(WealthType.RUBIES, price, TransactionType.Purchase))
+		{
 			return false;
+		}
 		Saves.CheckProgress();
 		int serial = 1;
 		while (The.progress.Artifacts.ContainsKey(serial))
+		{
 			serial++;
+		}
 		The.progress.Artifacts.Add(serial, new Artifact(kind, 1, serial));
 		Saves.SaveProgress();
 		return true;

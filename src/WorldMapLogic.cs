@@ -30,31 +30,43 @@ public class WorldMapLogic : MonoBehaviour
 		GlobalLogic.ResetPause();
 		Saves.CheckProgress();
 		if (allLevels != null)
+		{
 			allLevels.Check();
+		}
 		PrefabLibrary.Add(prefabConfig);
 		if (horizontalScrollBar != null)
+		{
 			EventDelegate.Add(horizontalScrollBar.onChange, OnScrollBar);
+		}
 		if (verticalScrollBar != null)
+		{
 			EventDelegate.Add(verticalScrollBar.onChange, OnScrollBar);
+		}
 	}
 
 	void Start()
 	{
 		ResizeScreen();
 		if (friendButtonPrefab != null)
+		{
 			Friends.ShowOnMap(CampaignsMap, friendButtonPrefab);
+		}
 		CampaignLevelIndex next = ProgressLogic.GetMaxUnlockedLevelAndCampaign();
 		foreach (LevelButtonNewUnity button in CampaignsMap.GetLevelButtonList())
 		{
 			if (button != null && next != null && button.campaign == next.campaign && button.levelIndex == next.levelIndex)
+			{
 				CampaignsMap.SetScrollAbsolute(button.transform.position);
+			}
 		}
 	}
 
 	void OnDestroy()
 	{
 		if (instance == this)
+		{
 			instance = null;
+		}
 	}
 
 	/// <summary>
@@ -70,7 +82,9 @@ public class WorldMapLogic : MonoBehaviour
 	void OnScrollBar()
 	{
 		if (ignoreCallbacks)
+		{
 			return;
+		}
 		CampaignsMap.SetScrollPercent(horizontalScrollBar != null ? horizontalScrollBar.value : (float?)null,
 			verticalScrollBar != null ? 1f - verticalScrollBar.value : (float?)null, false);
 	}
@@ -78,12 +92,16 @@ public class WorldMapLogic : MonoBehaviour
 	public static void SetHorizontalScrollValue(float value)
 	{
 		if (instance != null && instance.horizontalScrollBar != null)
+		{
 			instance.horizontalScrollBar.value = value;
+		}
 	}
 
 	public static void SetVerticalScrollValue(float value)
 	{
 		if (instance != null && instance.verticalScrollBar != null)
+		{
 			instance.verticalScrollBar.value = value;
+		}
 	}
 }

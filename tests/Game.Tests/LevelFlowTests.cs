@@ -290,6 +290,48 @@ public class LevelFlowTests
 	}
 
 	[Fact]
+	public void ABurnsScoreFloatsUpAddingUpByColour()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 1);
+			Assert.True(game.RunUntil(() => logic.IsReady(), 10f));
+			CandyObject[] two = logic.cells.Cast<Cell>().Select(c => c.candy).OfType<NormalCandy>().GroupBy(c => c.GetColor()).First(g => g.Count() > 1).Take(2).ToArray();
+			int score = logic.score;
+			foreach (CandyObject candy in two)
+			{
+				candy.BurnCoroutine(true, false, logic.GenerateComboId());
+			}
+			Player.Step();
+			TextAnimation text = Object.FindObjectsOfType<TextAnimation>().Single();
+			Assert.Equal("+" + 2 * ScoresSetup.normalCandyKill, text.textNgui.text);
+			Assert.Equal(score + 2 * ScoresSetup.normalCandyKill, (int)logic.score);
+			Player.Run(2f);
+			Assert.True(text == null);
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void AGuidedStepShowsItsHintScreenUntilItsMove()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 1);
+			Assert.True(game.RunUntil(() => Object.FindObjectOfType<TutorialScreenCod>() != null, 2f));
+			TutorialScreenCod screen = Object.FindObjectOfType<TutorialScreenCod>();
+			Assert.True(screen.Match3Horizontal.activeSelf);
+			Assert.False(screen.Match3Vertical.activeSelf);
+			Player.Run(1f);
+			Assert.True(game.RunUntil(() => logic.IsReady(), 10f));
+			Assert.Contains(logic.cells.Cast<Cell>(), c => c.candy != null && new[] { logic.GetCell(c.column + 1, c.row), logic.GetCell(c.column, c.row + 1) }.Any(n => n != null && logic.Swap(c.candy, n.candy)));
+			Assert.Null(logic.tutorialStep);
+			Assert.True(game.RunUntil(() => screen == null, 2f));
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
 	public void StarsFollowTheThreeTargetScores()
 	{
 		LevelConfig level = Level(1);

@@ -1,0 +1,471 @@
+// Issue 3: the board (GameLogic, cells, candies, blockers, boosters), from the start.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BoardTests
+{
+	static GameLogic L { get { return The.gameLogic; } }
+
+	static Cell C(int c, int r)
+	{
+		return L.GetCell(c, r);
+	}
+
+	/// <summary>From the menu into the level, its mission popup closed and the board settled.</summary>
+	static GameLogic Open(TestGame game, int index)
+	{
+		Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null, 10f));
+		Saves.LoadSaveOrCreateNew();
+		Wealth.Add(WealthType.LIVES, RubySetup.MaxLives, TransactionType.LifeRestored);
+		// The chocolates' shared "one was eaten" flag outlives a level; an earlier test's board may have left it set.
+		typeof(Chocolate).GetField("anyChocolateKilled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		ScenesLogic.LoadLevel(LevelConfig.LoadAll().First(l => l.Index == index));
+		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Game" && L != null && IngamePopup.PopupsShown(), 10f));
+		Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown() && L.IsReady(), 10f));
+		return L;
+	}
+
+	/// <summary>Runs until the board stays ready (an armed bomb waits for a ready board).</summary>
+	static void Settle(TestGame game)
+	{
+		for (int i = 0; i < 3; i++)
+		{
+			Player.Run(0.5f);
+			Assert.True(game.RunUntil(() => L.IsReady(), 20f));
+		}
+	}
+
+	const ColorKind B = ColorKind.Blue;
+
+	/// <summary>Every normal candy repainted in four colours with no line (Blue never used), then the given cells set to Blue; nothing burns yet.</summary>
+	static void Paint(TestGame game, params int[] blue)
+	{
+		int score = L.score;
+		Repaint();
+		for (int i = 0; i < blue.Length; i += 2)
+		{
+			Put(blue[i], blue[i + 1], B);
+		}
+		Player.Run(0.5f);
+		Assert.Equal(score, (int)L.score);
+	}
+
+	static void Repaint()
+	{
+		foreach (Cell cell in L.cells)
+		{
+			if (cell.candy is NormalCandy)
+			{
+				Put(cell.column, cell.row, (ColorKind)(1 + (cell.column + 2 * cell.row) % 4));
+			}
+		}
+	}
+
+	static void Put(int c, int r, ColorKind color)
+	{
+		Set(c, r, x => x.AddNormalCandy(color, null, null));
+	}
+
+	/// <summary>Replaces the cell's candy through the cell's own Add member.</summary>
+	static void Set(int c, int r, Action<Cell> add)
+	{
+		if (C(c, r).candy != null)
+		{
+			C(c, r).candy.KillSilent(true, false);
+		}
+		add(C(c, r));
+	}
+
+	static void Swap(TestGame game, int c1, int r1, int c2, int r2)
+	{
+		Assert.True(game.RunUntil(() => !L.IsInputLocked(), 5f));
+		GameStart.Tap(C(c1, r1).candy.gameObject);
+		GameStart.Tap(C(c2, r2).candy.gameObject);
+		Settle(game);
+	}
+
+	static T[] Found<T>(int c0, int r0, int c1, int r1) where T : CandyObject
+	{
+		return L.cells.Cast<Cell>().Where(x => x.column >= c0 && x.column <= c1 && x.row >= r0 && x.row <= r1).Select(x => x.candy).OfType<T>().ToArray();
+	}
+
+	[Fact]
+	public void TapsSwapNeighboursAThreeClearsAndScoresAndAnInvalidSwapGoesBack()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Paint(game, 1, 4, 2, 4, 3, 5);
+			CandyObject[] three = { C(1, 4).candy, C(2, 4).candy, C(3, 5).candy };
+			CandyObject other = C(3, 4).candy, far = C(5, 5).candy;
+			Swap(game, 5, 5, 6, 5);
+			Assert.Same(far, C(5, 5).candy);
+			Assert.Equal(0, (int)L.moves);
+			Swap(game, 3, 4, 3, 5);
+			Assert.True(three.All(x => x == null));
+			Assert.Same(other, C(3, 5).candy);
+			Assert.Equal(1, (int)L.moves);
+			Assert.Equal(ScoresSetup.normalCandyKill, (int)L.score);
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ADragSwapsWithTheNeighbourItPointsAt()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Paint(game, 1, 4, 2, 4, 3, 5);
+			CandyObject blue = C(3, 5).candy;
+			Player.Drag(blue.gameObject, (C(3, 4).candy.transform.position - blue.transform.position));
+			Settle(game);
+			Assert.True(blue == null);
+			Assert.Equal(1, (int)L.moves);
+		}
+	}
+
+	[Fact]
+	public void FourInARowMakesALineCandyAlongTheRun()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Paint(game, 0, 4, 1, 4, 3, 4, 2, 5, 5, 1, 5, 2, 5, 4, 6, 3);
+			Swap(game, 2, 4, 2, 5);
+			LineCandy line = Found<LineCandy>(0, 4, 3, 4).Single();
+			Assert.Equal(LineCandyOrientation.Horizontal, line.orientation);
+			Assert.Equal(B, line.GetColor());
+			Swap(game, 5, 3, 6, 3);
+			Assert.Equal(LineCandyOrientation.Vertical, Found<LineCandy>(5, 0, 5, 4).Single().orientation);
+			Assert.True((int)L.score >= 2 * ScoresSetup.lineCandyActivate);
+		}
+	}
+
+	[Fact]
+	public void AnLOrTMakesAFantikAndFiveMakeAMega()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Paint(game, 0, 1, 1, 1, 3, 1, 2, 2, 2, 3, 0, 6, 1, 6, 3, 6, 4, 6, 2, 5);
+			Swap(game, 2, 1, 3, 1);
+			Assert.Equal(B, Found<FantikCandy>(0, 0, 2, 4).Single().GetColor());
+			Swap(game, 2, 6, 2, 5);
+			Assert.Single(Found<UniversalCandy>(0, 6, 4, 6));
+			Assert.Equal(2, (int)L.moves);
+		}
+	}
+
+	static void Tap(int c, int r)
+	{
+		GameStart.Tap(C(c, r).candy.gameObject);
+	}
+
+	static void Cast(TestGame game, SpellKind kind, int c = -1, int r = -1)
+	{
+		GlobalLogic.AddBoosterCount(kind, 1);
+		L.CastBooster(kind);
+		Assert.True(game.RunUntil(() => !L.IsInputLocked(), 5f));
+		if (c >= 0)
+		{
+			Tap(c, r);
+		}
+		Settle(game);
+	}
+
+	[Fact]
+	public void TwoLinesInOneMoveScoreTheSecondDoubleAndAJokerBurnsWithAnyColour()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Paint(game, 0, 3, 1, 3, 2, 4);
+			Put(2, 3, ColorKind.Purple);
+			Put(3, 4, ColorKind.Purple);
+			Put(4, 4, ColorKind.Purple);
+			Player.Run(0.5f);
+			Swap(game, 2, 3, 2, 4);
+			Assert.Equal(3 * ScoresSetup.normalCandyKill, (int)L.score);
+			Paint(game, 0, 6, 1, 6);
+			CandyObject[] blue = { C(0, 6).candy, C(1, 6).candy };
+			Cast(game, SpellKind.Joker, 2, 6);
+			Assert.True(blue.All(x => x == null));
+			Assert.Equal(4 * ScoresSetup.normalCandyKill, (int)L.score);
+		}
+	}
+
+	[Fact]
+	public void ALineCandyBurnsItsRowAndTwoLinesBurnACross()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Paint(game, 1, 4, 2, 5);
+			Set(0, 4, x => x.AddLineCandy(B, LineCandyOrientation.Horizontal, null, true));
+			CandyObject[] row = Enumerable.Range(3, 4).Select(c => C(c, 4).candy).ToArray();
+			CandyObject above = C(4, 3).candy;
+			Swap(game, 2, 4, 2, 5);
+			Assert.True(row.All(x => x == null));
+			Assert.True(above != null);
+			Set(2, 2, x => x.AddLineCandy(B, LineCandyOrientation.Horizontal, null, true));
+			Set(2, 1, x => x.AddLineCandy(B, LineCandyOrientation.Horizontal, null, true));
+			CandyObject column = C(2, 6).candy, side = C(6, 1).candy, off = C(5, 5).candy;
+			Swap(game, 2, 1, 2, 2);
+			Assert.True(column == null && side == null && off != null);
+		}
+	}
+
+	[Fact]
+	public void AFantikBlastsItsNeighboursAndAMegaBurnsTheColourItSwapsWith()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Paint(game, 1, 3, 2, 3);
+			Set(3, 4, x => x.AddFantikCandy(B, null, true));
+			CandyObject[] ring = { C(2, 2).candy, C(4, 2).candy, C(4, 3).candy, C(2, 4).candy, C(4, 4).candy };
+			CandyObject far = C(6, 6).candy;
+			Swap(game, 3, 3, 3, 4);
+			Assert.True(ring.All(x => x == null) && far != null);
+			Set(3, 3, x => x.AddMegaCandy(null, true));
+			Player.Run(0.5f);
+			ColorKind colour = C(3, 4).candy.GetColor();
+			CandyObject[] same = L.cells.Cast<Cell>().Select(x => x.candy).Where(x => x is NormalCandy && x.GetColor() == colour).ToArray();
+			CandyObject other = L.cells.Cast<Cell>().Select(x => x.candy).First(x => x is NormalCandy && x.GetColor() != colour);
+			Swap(game, 3, 3, 3, 4);
+			Assert.True(same.Length > 3 && same.All(x => x == null) && other != null);
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ALineAndAFantikBurnBandsAndTwoMegasSweepTheBoard()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Paint(game);
+			Set(3, 3, x => x.AddLineCandy(B, LineCandyOrientation.Horizontal, null, true));
+			Set(3, 4, x => x.AddFantikCandy(B, null, true));
+			CandyObject[] band = { C(0, 2).candy, C(6, 4).candy, C(2, 0).candy };
+			CandyObject off = C(6, 0).candy;
+			Swap(game, 3, 3, 3, 4);
+			Assert.True(band.All(x => x == null) && off != null);
+			Set(3, 3, x => x.AddMegaCandy(null, true));
+			Set(3, 4, x => x.AddMegaCandy(null, true));
+			CandyObject[] all = L.cells.Cast<Cell>().Select(x => x.candy).ToArray();
+			Swap(game, 3, 3, 3, 4);
+			Assert.True(all.All(x => x == null));
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void BonusCandiesGiveTimeMovesAndABoosterAndADummySwapsWithoutBurning()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 6);
+			int shuffles = GlobalLogic.GetBoosterCount(SpellKind.Shuffle);
+			Cast(game, SpellKind.Killer, 0, 4);
+			Cast(game, SpellKind.Killer, 6, 4);
+			Cast(game, SpellKind.Killer, 0, 5);
+			Assert.Equal(10f, L.bonusTime);
+			Assert.Equal(5, (int)L.MoveLimit);
+			Assert.Equal(shuffles + 1, GlobalLogic.GetBoosterCount(SpellKind.Shuffle));
+			DummyCandy dummy = (DummyCandy)C(6, 5).candy;
+			Swap(game, 6, 5, 5, 5);
+			Assert.Same(dummy, C(5, 5).candy);
+		}
+	}
+
+	[Fact]
+	public void EachBoosterIsCastWithStockAndNoneWithout()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 6);
+			foreach (SpellKind kind in Enum.GetValues(typeof(SpellKind)))
+			{
+				GlobalLogic.AddBoosterCount(kind, -GlobalLogic.GetBoosterCount(kind));
+			}
+			L.CastBooster(SpellKind.AddMoves);
+			Assert.Equal(0, (int)L.MoveLimit);
+			Cast(game, SpellKind.AddMoves);
+			Cast(game, SpellKind.AddTime);
+			Assert.Equal(5, (int)L.MoveLimit);
+			Assert.Equal(10f, L.bonusTime);
+			Cast(game, SpellKind.TimeFreeze);
+			float spent = L.timeSpent;
+			Player.Run(3f);
+			Assert.Equal(spent, L.timeSpent);
+			Cast(game, SpellKind.Mega, 2, 3);
+			Assert.IsType<UniversalCandy>(C(2, 3).candy);
+			CandyObject[] normal = L.cells.Cast<Cell>().Select(x => x.candy).Where(x => x is NormalCandy).ToArray();
+			Cast(game, SpellKind.Shuffle);
+			Assert.True(normal.All(x => x == null));
+			Assert.All(Enum.GetValues(typeof(SpellKind)).Cast<SpellKind>(), k => Assert.Equal(0, GlobalLogic.GetBoosterCount(k)));
+		}
+	}
+
+	[Fact]
+	public void ACakeLosesALayerPerComboBesideIt()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 5);
+			Paint(game, 4, 2, 5, 2, 6, 3);
+			CandyObject cake = C(2, 2).candy;
+			Assert.Same(cake, C(3, 3).candy);
+			Swap(game, 6, 2, 6, 3);
+			Assert.True(cake.transform.GetChild(1).gameObject.renderer.enabled);
+			Assert.False(cake.transform.GetChild(0).gameObject.renderer.enabled);
+			Assert.Equal(1, L.TotalNoOfPyramids);
+		}
+	}
+
+	[Fact]
+	public void AHarvestReachingACollectorIsCollected()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 4);
+			CandyObject harvest = C(2, 0).candy;
+			Assert.IsType<HarvestCandy>(harvest);
+			for (int r = 1; r < 7; r++)
+			{
+				Cast(game, SpellKind.Killer, 2, r);
+			}
+			Assert.True(harvest == null);
+			Assert.True((int)L.score >= ScoresSetup.harvestCandyCollect);
+		}
+	}
+
+
+	[Fact]
+	public void TheBoardFollowsTheLevelsGravityGapsTeleportsAndGenerators()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 7);
+			Assert.Null(C(3, 2).candy);
+			Assert.Same(C(4, 4), C(4, 2).Down);
+			Assert.Same(C(5, 0), C(2, 6).Down);
+			Assert.Same(C(0, 2), C(0, 3).Down);
+			Assert.Same(C(2, 2), C(1, 2).Down);
+			Assert.True(C(5, 3).IsGenerator && C(0, 6).IsGenerator && !C(3, 5).IsGenerator && !C(5, 0).IsGenerator);
+			Paint(game);
+			CandyObject up = C(0, 3).candy, teleported = C(2, 6).candy;
+			Cast(game, SpellKind.Killer, 0, 2);
+			Cast(game, SpellKind.Killer, 5, 0);
+			CandyObject[] sides = { C(2, 4).candy, C(4, 4).candy };
+			Cast(game, SpellKind.Killer, 3, 5);
+			Assert.Same(up, C(0, 2).candy);
+			Assert.Same(teleported, C(5, 0).candy);
+			Assert.Contains(C(3, 5).candy, sides);
+			Assert.True(L.cells.Cast<Cell>().All(x => !x.cellConfig.isAvalable || x.candy != null));
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ARefillNeverLandsInALine()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Paint(game);
+			Put(1, 0, ColorKind.Orange);
+			Put(2, 0, ColorKind.Orange);
+			Put(4, 0, ColorKind.Green);
+			Put(5, 0, ColorKind.Green);
+			Put(3, 1, ColorKind.Red);
+			Put(3, 2, ColorKind.Red);
+			Put(3, 0, ColorKind.Purple);
+			for (int i = 0; i < 4; i++)
+			{
+				Cast(game, SpellKind.Killer, 3, 0);
+				Assert.Equal(ColorKind.Yellow, C(3, 0).candy.GetColor());
+			}
+		}
+	}
+
+	[Fact]
+	public void JellyClearsUnderItsCandyACageSavesItsCandyAndMovingJellyMoves()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 2);
+			Assert.Equal(20, L.TotalNoOfJellies);
+			Assert.Equal(2, L.TotalNoOfMovingJellies);
+			Paint(game, 2, 2, 3, 2, 1, 3);
+			CandyObject caged = C(3, 2).candy;
+			Assert.False(caged.CanMoveUser());
+			Swap(game, 1, 2, 1, 3);
+			Assert.Null(C(1, 2).content);
+			Assert.IsType<Jelly>(C(2, 2).content);
+			Assert.Equal(19, L.TotalNoOfJellies);
+			Assert.False(C(3, 2).cage);
+			Assert.Same(caged, C(3, 2).candy);
+			Assert.NotNull(C(3, 2).movingJelly);
+			Assert.Null(C(3, 3).movingJelly);
+			Assert.Null(C(3, 6).movingJelly);
+			Assert.True(C(2, 6).movingJelly != null || C(4, 6).movingJelly != null);
+		}
+	}
+
+	[Fact]
+	public void ChocolateSpreadsEachTurnUnlessOneWasEatenAndNeighbourKillsPeelBlockers()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 3);
+			Paint(game, 4, 0, 5, 0, 6, 1, 1, 5, 1, 6, 0, 4);
+			Swap(game, 6, 0, 6, 1);
+			Assert.Equal(4, L.TotalNoOfChocolate);
+			Cell[] before = L.cells.Cast<Cell>().Where(x => x.chocolate != null).ToArray();
+			Swap(game, 0, 4, 1, 4);
+			Assert.Null(C(1, 3).content);
+			Assert.Null(C(2, 4).chocolate);
+			Cell[] after = L.cells.Cast<Cell>().Where(x => x.chocolate != null).ToArray();
+			Assert.True(after.Length == L.TotalNoOfChocolate && after.All(before.Contains));
+			Paint(game, 1, 1, 3, 1, 2, 0);
+			Assert.IsType<Jelly3>(C(2, 2).content);
+			Swap(game, 2, 0, 2, 1);
+			Assert.False(C(2, 2).content is Jelly3);
+			Assert.IsType<Jelly4>(C(4, 2).content);
+		}
+	}
+
+	[Fact]
+	public void AHintShowsAfterIdleTimeInputIsLockedWhileTheBoardMovesAndAStuckBoardIsShuffled()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Paint(game, 1, 4, 2, 4, 3, 5);
+			Vector3 still = C(0, 0).candy.transform.localScale;
+			Player.Run(3f);
+			Assert.Equal(still, C(3, 5).candy.transform.localScale);
+			Player.Run(3f);
+			Assert.NotEqual(still, C(3, 5).candy.transform.localScale);
+			Assert.NotEqual(still, C(3, 4).candy.transform.localScale);
+			GameStart.Tap(C(3, 4).candy.gameObject);
+			GameStart.Tap(C(3, 5).candy.gameObject);
+			Assert.True(L.IsInputLocked());
+			CandyObject a = C(5, 5).candy;
+			GameStart.Tap(a.gameObject);
+			Assert.Null(L.selectedCandy);
+			Assert.True(game.RunUntil(() => L.IsReady(), 10f));
+			Repaint();
+			CandyObject[] stuck = L.cells.Cast<Cell>().Select(x => x.candy).ToArray();
+			Settle(game);
+			Assert.Equal(1, (int)L.moves);
+			Assert.True(stuck.All(x => x == null));
+		}
+	}
+
+}
