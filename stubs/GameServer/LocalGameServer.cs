@@ -29,7 +29,6 @@ namespace GameServer
 		{
 			public string uid, token, email, password, partner, game;
 			public string saveData, saveDesc, saveHash;
-			public int saveFormat;
 			public string name, photo, gender, lang;
 			public int age, wins;
 			public long giftAfter;
@@ -376,7 +375,6 @@ namespace GameServer
 				me.saveData = Str(sent, "data");
 				me.saveDesc = Str(sent, "desc");
 				me.saveHash = Str(sent, "currentSaveHash");
-				me.saveFormat = (int)Num(sent, "format");
 			}
 			return new JsonObject { ["_t"] = "SaveProgressState", ["localSaveHash"] = Str(sent, "currentSaveHash"), ["remoteSaveHash"] = me.saveHash };
 		}

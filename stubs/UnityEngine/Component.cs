@@ -37,34 +37,14 @@ namespace UnityEngine
 			set { go.tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return go.tag == tag;
-		}
-
 		public Renderer renderer
 		{
 			get { return go.GetComponent<Renderer>(); }
 		}
 
-		public Collider collider
-		{
-			get { return go.GetComponent<Collider>(); }
-		}
-
-		public Camera camera
-		{
-			get { return go.GetComponent<Camera>(); }
-		}
-
 		public T GetComponent<T>()
 		{
 			return go.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return go.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>()
@@ -75,11 +55,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>()
 		{
 			return go.GetComponentInChildren<T>(false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return go.GetComponentInChildren<T>(includeInactive);
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -97,19 +72,9 @@ namespace UnityEngine
 			return go.GetComponentInParent<T>();
 		}
 
-		public T[] GetComponentsInParent<T>()
-		{
-			return go.GetComponentsInParent<T>();
-		}
-
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			go.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			go.BroadcastMessage(methodName, value, options);
 		}
 	}
 
@@ -143,8 +108,6 @@ namespace UnityEngine
 		internal bool started;
 		internal bool visibleSent;
 
-		public bool useGUILayout { get; set; } = true;
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -171,16 +134,6 @@ namespace UnityEngine
 			Engine.StopCoroutines(this, c => c.methodName == methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, c => c.routine == routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			Engine.StopCoroutines(this, c => c == routine);
-		}
-
 		public void StopAllCoroutines()
 		{
 			Engine.StopCoroutines(this, c => true);
@@ -194,16 +147,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-		}
-
-		public void CancelInvoke()
-		{
-			Engine.invokes.RemoveAll(i => i.owner == (object)this);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.invokes.Exists(i => i.owner == (object)this && i.method == methodName);
 		}
 	}
 

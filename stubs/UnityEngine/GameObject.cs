@@ -45,11 +45,6 @@ namespace UnityEngine
 
 		public string tag { get; set; } = "Untagged";
 
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		public bool activeSelf
 		{
 			get { return activeValue; }
@@ -97,16 +92,6 @@ namespace UnityEngine
 			get { return GetComponent<Renderer>(); }
 		}
 
-		public Collider collider
-		{
-			get { return GetComponent<Collider>(); }
-		}
-
-		public Camera camera
-		{
-			get { return GetComponent<Camera>(); }
-		}
-
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
@@ -149,11 +134,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>()
 		{
 			return components.Where(c => !c.destroyed).OfType<T>().ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
 		}
 
 		internal IEnumerable<GameObject> Subtree(bool includeInactive)
@@ -216,16 +196,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInParent<T>()
-		{
-			List<T> list = new List<T>();
-			for (Transform t = ownTransform; t != null; t = t.parentValue)
-			{
-				list.AddRange(t.go.GetComponents<T>());
-			}
-			return list.ToArray();
-		}
-
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!activeInHierarchy)
@@ -238,19 +208,6 @@ namespace UnityEngine
 				{
 					Engine.CallMessage(mb, methodName, value);
 				}
-			}
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (GameObject g in Subtree(false).ToArray())
-			{
-				g.SendMessage(methodName, value, options);
 			}
 		}
 

@@ -253,7 +253,6 @@ namespace UnityEngine
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.DoButton(text); }
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.DoLabel(text ?? ""); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.DoLabel(text ?? ""); }
-		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.DoLabel(GUI.Caption(image)); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.DoToggle(value, text); }
 		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.DoTextField(text); }
 

@@ -61,11 +61,6 @@ namespace UnityEngine
 			return (Object)MemberwiseClone();
 		}
 
-		public int GetInstanceID()
-		{
-			return GetHashCode();
-		}
-
 		public static void Destroy(Object obj)
 		{
 			Destroy(obj, 0f);
@@ -94,11 +89,6 @@ namespace UnityEngine
 			{
 				go.transform.root.gameObject.keep = true;
 			}
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			return Engine.Clone(original, null, null);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -166,11 +156,6 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute
-	{
-	}
-
 	public class YieldInstruction
 	{
 	}
@@ -214,7 +199,5 @@ namespace UnityEngine
 		}
 
 		public bool allowSceneActivation { get; set; } = true;
-
-		public int priority { get; set; }
 	}
 }

@@ -28,10 +28,9 @@ namespace UnityEngine
 		public static Func<Type, bool> FillFieldsOf = t => t.Assembly != typeof(Object).Assembly;
 
 		static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
-		static readonly bool[] lastButtons = new bool[3];
 		static readonly Dictionary<Type, Type[]> concrete = new Dictionary<Type, Type[]>();
 
-		// The player's data folder (Application.dataPath and persistentDataPath); setting it reloads PlayerPrefs from there.
+		// The player's data folder (Application.dataPath); setting it reloads PlayerPrefs from there.
 		public static string DataPath
 		{
 			get { return dataPath; }
@@ -59,12 +58,6 @@ namespace UnityEngine
 			Engine.composers[name] = compose;
 		}
 
-		public static void ClearScenes()
-		{
-			Engine.scenes.Clear();
-			Engine.composers.Clear();
-		}
-
 		public static void LoadScene(int index)
 		{
 			Application.LoadLevel(index);
@@ -80,11 +73,10 @@ namespace UnityEngine
 			Engine.ResetAll();
 			pendingKeys.Clear();
 			Input.keys.Clear();
-			Input.axes.Clear();
 			Input.mouse = new Vector3(0, 0, 0);
 			for (int i = 0; i < 3; i++)
 			{
-				Input.buttons[i] = Input.buttonsDown[i] = Input.buttonsUp[i] = lastButtons[i] = false;
+				Input.buttons[i] = false;
 			}
 			Application.logCallback = null;
 			LastOpenedUrl = null;
@@ -106,12 +98,6 @@ namespace UnityEngine
 			Input.keys.Clear();
 			Input.keys.UnionWith(pendingKeys);
 			pendingKeys.Clear();
-			for (int i = 0; i < 3; i++)
-			{
-				Input.buttonsDown[i] = Input.buttons[i] && !lastButtons[i];
-				Input.buttonsUp[i] = !Input.buttons[i] && lastButtons[i];
-				lastButtons[i] = Input.buttons[i];
-			}
 			Engine.RunStarts();
 			Engine.Broadcast("Update", true);
 			Engine.RunInvokes();
@@ -166,16 +152,6 @@ namespace UnityEngine
 		public static void SetMousePosition(Vector3 position)
 		{
 			Input.mouse = position;
-		}
-
-		public static void SetMouseButton(int button, bool down)
-		{
-			Input.buttons[button] = down;
-		}
-
-		public static void SetAxis(string axisName, float value)
-		{
-			Input.axes[axisName] = value;
 		}
 
 		public static Vector3 ScreenPositionOf(GameObject go)
@@ -388,7 +364,7 @@ namespace UnityEngine
 			{
 				return Sprite.Blank(name);
 			}
-			if (ft == typeof(AudioClip) || ft == typeof(Material) || ft == typeof(Shader) || ft == typeof(Font))
+			if (ft == typeof(AudioClip) || ft == typeof(Material) || ft == typeof(Shader))
 			{
 				Object art = (Object)Activator.CreateInstance(ft, true);
 				art.name = name;

@@ -3,19 +3,10 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static int s_Seed;
 		static System.Random s_Rng = new System.Random(0);
-
-		// The seed of the sequence; setting it restarts the sequence.
-		public static int seed
-		{
-			get { return s_Seed; }
-			set { InitState(value); }
-		}
 
 		public static void InitState(int seed)
 		{
-			s_Seed = seed;
 			s_Rng = new System.Random(seed);
 		}
 

@@ -56,11 +56,6 @@ namespace UnityEngine
 			get { return tex; }
 		}
 
-		public Rect rect
-		{
-			get { return r; }
-		}
-
 		public Rect textureRect
 		{
 			get { return r; }
@@ -69,16 +64,6 @@ namespace UnityEngine
 		public Vector2 textureRectOffset
 		{
 			get { return new Vector2(0, 0); }
-		}
-
-		public Vector2 pivot
-		{
-			get { return pivotValue; }
-		}
-
-		public float pixelsPerUnit
-		{
-			get { return ppu; }
 		}
 
 		public Bounds bounds
@@ -95,11 +80,6 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		public static int globalMaximumLOD { get; set; } = int.MaxValue;
-
-		public static Shader Find(string name)
-		{
-			return new Shader { name = name };
-		}
 	}
 
 	public class Material : Object
@@ -118,11 +98,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material(Shader shader)
-		{
-			this.shader = shader;
-		}
-
 		internal Material()
 		{
 		}
@@ -136,11 +111,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value)
 		{
 			properties[name] = value;
-		}
-
-		public Color GetColor(string name)
-		{
-			return properties.TryGetValue(name, out object v) ? (Color)v : new Color(0, 0, 0, 0);
 		}
 
 		public void SetTextureOffset(string name, Vector2 value)
@@ -186,10 +156,6 @@ namespace UnityEngine
 	{
 	}
 
-	public sealed class Font : Object
-	{
-	}
-
 	public class TextAsset : Object
 	{
 		internal byte[] data = new byte[0];
@@ -197,11 +163,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return System.Text.Encoding.UTF8.GetString(data); }
-		}
-
-		public byte[] bytes
-		{
-			get { return data; }
 		}
 	}
 
@@ -212,11 +173,6 @@ namespace UnityEngine
 		public Material sharedMaterial { get; set; }
 
 		public bool enabled { get; set; } = true;
-
-		public bool isVisible
-		{
-			get { return enabled && go.activeInHierarchy; }
-		}
 
 		public Material material
 		{
@@ -234,18 +190,6 @@ namespace UnityEngine
 				instance = value;
 				sharedMaterial = value;
 			}
-		}
-
-		public Material[] materials
-		{
-			get { return new Material[] { material }; }
-			set { material = value != null && value.Length > 0 ? value[0] : null; }
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { return new Material[] { sharedMaterial }; }
-			set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
 		}
 
 		public string sortingLayerName { get; set; } = "Default";
@@ -266,7 +210,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 s = Transform.Scale(LocalSize(), transform.lossyScale);
+				Vector3 s = Vector3.Scale(LocalSize(), transform.lossyScale);
 				return new Bounds(transform.position, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
 			}
 		}
@@ -333,40 +277,6 @@ namespace UnityEngine
 		public float brightness { get; set; } = 1f;
 	}
 
-	public sealed class AudioSource : Behaviour
-	{
-		public AudioClip clip { get; set; }
-
-		public float volume { get; set; } = 1f;
-
-		public float pitch { get; set; } = 1f;
-
-		public bool loop { get; set; }
-
-		public bool mute { get; set; }
-
-		public bool isPlaying
-		{
-			get { return false; }
-		}
-
-		public void Play()
-		{
-		}
-
-		public void Stop()
-		{
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-		}
-	}
-
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
@@ -385,7 +295,7 @@ namespace UnityEngine
 
 		public override Bounds bounds
 		{
-			get { return new Bounds(transform.TransformPoint(center), Transform.Scale(size, transform.lossyScale)); }
+			get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); }
 		}
 	}
 
@@ -417,8 +327,8 @@ namespace UnityEngine
 		internal override Bounds WorldBounds()
 		{
 			Vector3 s = transform.lossyScale;
-			Vector3 c = transform.position + Transform.Scale(new Vector3(offset.x, offset.y, 0), s);
-			return new Bounds(c, Transform.Scale(new Vector3(size.x, size.y, 0), s));
+			Vector3 c = transform.position + Vector3.Scale(new Vector3(offset.x, offset.y, 0), s);
+			return new Bounds(c, Vector3.Scale(new Vector3(size.x, size.y, 0), s));
 		}
 	}
 
@@ -429,13 +339,7 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point { get; set; }
-
 		public Vector3 normal { get; set; }
-
-		public float distance { get; set; }
-
-		public Collider collider { get; set; }
 	}
 
 	public class Physics

@@ -39,25 +39,19 @@ namespace UnityEngine
 
 		public Quaternion rotation
 		{
-			get { return parentValue == null ? localRot : Mul(parentValue.rotation, localRot); }
-			set { localRot = parentValue == null ? value : Mul(Inverse(parentValue.rotation), value); }
+			get { return parentValue == null ? localRot : parentValue.rotation * localRot; }
+			set { localRot = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
 		}
 
 		public Vector3 lossyScale
 		{
-			get { return parentValue == null ? localScl : Scale(parentValue.lossyScale, localScl); }
+			get { return parentValue == null ? localScl : Vector3.Scale(parentValue.lossyScale, localScl); }
 		}
 
 		public Vector3 localEulerAngles
 		{
-			get { return ToEuler(localRot); }
-			set { localRot = FromEuler(value); }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return ToEuler(rotation); }
-			set { rotation = FromEuler(value); }
+			get { return localRot.eulerAngles; }
+			set { localRot = Quaternion.Euler(value); }
 		}
 
 		public Transform parent
@@ -82,11 +76,6 @@ namespace UnityEngine
 		public int childCount
 		{
 			get { return children.Count; }
-		}
-
-		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
 		}
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
@@ -152,11 +141,6 @@ namespace UnityEngine
 			return children.ToArray().GetEnumerator();
 		}
 
-		public int GetSiblingIndex()
-		{
-			return parentValue == null ? Engine.roots.IndexOf(go) : parentValue.children.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if (parentValue == null)
@@ -169,48 +153,21 @@ namespace UnityEngine
 			parentValue.children.Insert(Math.Clamp(index, 0, parentValue.children.Count), this);
 		}
 
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentValue)
-			{
-				if (t == other)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
-			Vector3 v = localPos + Rotate(localRot, Scale(localScl, p));
+			Vector3 v = localPos + localRot * Vector3.Scale(localScl, p);
 			return parentValue == null ? v : parentValue.TransformPoint(v);
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = parentValue == null ? p : parentValue.InverseTransformPoint(p);
-			return Divide(Rotate(Inverse(localRot), v - localPos), localScl);
+			return Divide(Quaternion.Inverse(localRot) * (v - localPos), localScl);
 		}
 
 		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
-			localRot = Mul(localRot, FromEuler(new Vector3(xAngle, yAngle, zAngle)));
-		}
-
-		internal static Vector3 Scale(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+			localRot = localRot * Quaternion.Euler(xAngle, yAngle, zAngle);
 		}
 
 		static float Div(float a, float b)
@@ -221,74 +178,6 @@ namespace UnityEngine
 		internal static Vector3 Divide(Vector3 a, Vector3 b)
 		{
 			return new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z));
-		}
-
-		internal static Quaternion Mul(Quaternion a, Quaternion b)
-		{
-			return new Quaternion(
-				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-		}
-
-		internal static Quaternion Inverse(Quaternion q)
-		{
-			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-			if (n == 0f)
-			{
-				return new Quaternion(0, 0, 0, 1);
-			}
-			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
-
-		internal static Vector3 Rotate(Quaternion q, Vector3 v)
-		{
-			if (q.x == 0f && q.y == 0f && q.z == 0f)
-			{
-				return v;
-			}
-			Quaternion r = Mul(Mul(q, new Quaternion(v.x, v.y, v.z, 0)), Inverse(q));
-			return new Vector3(r.x, r.y, r.z);
-		}
-
-		// Unity's order: z, then x, then y.
-		internal static Quaternion FromEuler(Vector3 e)
-		{
-			double d = Math.PI / 360.0;
-			Quaternion qx = new Quaternion((float)Math.Sin(e.x * d), 0, 0, (float)Math.Cos(e.x * d));
-			Quaternion qy = new Quaternion(0, (float)Math.Sin(e.y * d), 0, (float)Math.Cos(e.y * d));
-			Quaternion qz = new Quaternion(0, 0, (float)Math.Sin(e.z * d), (float)Math.Cos(e.z * d));
-			return Mul(Mul(qy, qx), qz);
-		}
-
-		internal static Vector3 ToEuler(Quaternion q)
-		{
-			double sx = 2.0 * (q.w * q.x - q.y * q.z);
-			double x, y, z;
-			if (Math.Abs(sx) < 0.99999)
-			{
-				x = Math.Asin(sx);
-				y = Math.Atan2(2.0 * (q.w * q.y + q.x * q.z), 1.0 - 2.0 * (q.x * q.x + q.y * q.y));
-				z = Math.Atan2(2.0 * (q.w * q.z + q.x * q.y), 1.0 - 2.0 * (q.x * q.x + q.z * q.z));
-			}
-			else
-			{
-				x = Math.Sign(sx) * Math.PI / 2;
-				y = Math.Atan2(-2.0 * (q.x * q.z - q.w * q.y), 1.0 - 2.0 * (q.y * q.y + q.z * q.z));
-				z = 0;
-			}
-			return new Vector3(Deg(x), Deg(y), Deg(z));
-		}
-
-		static float Deg(double r)
-		{
-			double d = r * 180.0 / Math.PI % 360.0;
-			if (d < 0)
-			{
-				d += 360.0;
-			}
-			return Math.Abs(d - Math.Round(d)) < 1e-3 ? (float)(Math.Round(d) % 360.0) : (float)d;
 		}
 	}
 }

@@ -24,10 +24,6 @@ namespace UnityEngine
 		{
 		}
 
-		public WWW(string url, byte[] postData) : this(url, postData, null)
-		{
-		}
-
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -97,11 +93,6 @@ namespace UnityEngine
 		public bool isDone
 		{
 			get { return task.IsCompleted; }
-		}
-
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
 		}
 
 		public string error

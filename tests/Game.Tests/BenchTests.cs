@@ -86,7 +86,7 @@ public class BenchTests : IDisposable
 	/// <summary>The bench's and the bot's switches are static: later tests start without them.</summary>
 	public void Dispose()
 	{
-		GlobalSetup.cheats = GlobalSetup.fakeFriends = GlobalSetup.fakePurchases = GlobalSetup.bot = false;
+		GlobalSetup.cheats = GlobalSetup.fakeFriends = GlobalSetup.fakePurchases = GlobalSetup.bot = GlobalSetup.developer = false;
 	}
 
 	/// <summary>P2: the test animation takes the bench's level and score and starts from a zero score.</summary>

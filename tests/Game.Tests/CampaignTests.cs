@@ -263,4 +263,23 @@ public class CampaignTests
 			Assert.Single(The.progress.Artifacts);
 		}
 	}
+
+	[Fact]
+	public void PickingAnUnlockedCampaignDisablesItsButtonReloadsTheMapAndTheScreenIsGone()
+	{
+		using (TestGame game = Menu())
+		{
+			ToMap(game);
+			WorldMapLogic before = WorldMapLogic.GetInstance();
+			GameStart.Tap(TestGame.Find("UI Root/campaignsButton"));
+			Player.Run(0.5f);
+			CampaignSelectionScreen screen = Object.FindObjectOfType<CampaignSelectionScreen>();
+			GameStart.Tap(screen.campaign1.gameObject);
+			Assert.False(screen.campaign1.GetComponent<UIButton>().isEnabled);
+			Assert.True(game.RunUntil(() => WorldMapLogic.GetInstance() != null && WorldMapLogic.GetInstance() != before, 10f));
+			Player.Run(1.5f);
+			Assert.Null(Object.FindObjectOfType<CampaignSelectionScreen>());
+			Assert.Empty(Player.Exceptions);
+		}
+	}
 }

@@ -237,7 +237,7 @@ public class FriendsTests : IDisposable
 		Assert.Equal(RubySetup.MaxLives - 2, Wealth.Get(WealthType.LIVES));
 		Tap("MainMenuLogic/loginPanel/fbLoginButton");
 		Assert.True(GiftArrives("ReceivedGiftPopup"));
-		Assert.Single(GameStart.Show().Where(s => s.StartsWith("UI Root/ReceivedGiftPopup(Clone) ")));
+		Assert.Single(GameStart.Show(), s => s.StartsWith("UI Root/ReceivedGiftPopup(Clone) "));
 		Assert.Contains("3", Label("UI Root/ReceivedGiftPopup(Clone)/PopupDescr"));
 		Tap("UI Root/ReceivedGiftPopup(Clone)/GiftBackButton");
 		Player.Run(2f);
@@ -269,5 +269,22 @@ public class FriendsTests : IDisposable
 		Assert.Contains(SocialNetwork.log, l => l.StartsWith("invite"));
 		Assert.Contains(SocialNetwork.log, l => l.StartsWith("leaderboard"));
 		Assert.Contains(SocialNetwork.log, l => l.StartsWith("post") && l.Contains("content.game.example"));
+	}
+
+	[Fact]
+	public void TappingAFriendOnTheMapShowsTheProfileWhoseRequestAsksThatFriendForLives()
+	{
+		Start("device-b");
+		LogIn("device-a", "device-b");
+		Tap("MainMenuLogic/mainMenuButton/playButton");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Map" && UnityEngine.Object.FindObjectOfType<FriendButtonUnity>() != null));
+		Player.Run(0.5f);
+		GameStart.Tap(UnityEngine.Object.FindObjectOfType<FriendButtonUnity>().gameObject);
+		Player.Step();
+		Assert.Equal("device-b", Label("UI Root/FriendProfilePopup(Clone)/FriendNameLabel"));
+		Tap("UI Root/FriendProfilePopup(Clone)/RequestGiftButton");
+		Assert.True(RunUntil(() => server.Received.Contains("integration/gift")));
+		Tap("UI Root/ConfirmPopup(Clone)/CloseButton");
+		Assert.True(RunUntil(() => !Shown("FriendProfilePopup")));
 	}
 }

@@ -373,6 +373,19 @@ public class LanguageTests
 	}
 
 	[Fact]
+	public void ExitOutsideALevelTurnsTheLivesFullNoticeOffAndQuits()
+	{
+		using (StartMenu())
+		{
+			PlayerPrefs.SetInt("notifyLivesFull", 1);
+			Tap("options/optionsButton");
+			Tap("options/optionsPanel/exitButton");
+			Assert.Equal(0, PlayerPrefs.GetInt("notifyLivesFull"));
+			Assert.True(Player.QuitRequested);
+		}
+	}
+
+	[Fact]
 	public void BackTogglesTheOptionsAndAltReturnTheFullscreen()
 	{
 		using (StartMenu())

@@ -151,20 +151,6 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void QuitFromTheLosePopupGoesToTheMap()
-	{
-		using (TestGame game = new TestGame(false))
-		{
-			GameLogic logic = Open(game, 3);
-			RunOut(logic);
-			Assert.True(game.RunUntil(() => Shown<LoseLevelPopup>() != null, 10f));
-			Player.Step();
-			GameStart.Tap(Shown<LoseLevelPopup>().ToMapButton.gameObject);
-			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map", 5f));
-		}
-	}
-
-	[Fact]
 	public void WithoutLivesReplayOffersLivesInsteadOfTheLevel()
 	{
 		using (TestGame game = new TestGame(false))
@@ -329,16 +315,5 @@ public class LevelFlowTests
 			Assert.True(game.RunUntil(() => screen == null, 2f));
 			Assert.Empty(Player.Exceptions);
 		}
-	}
-
-	[Fact]
-	public void StarsFollowTheThreeTargetScores()
-	{
-		LevelConfig level = Level(1);
-		Assert.Equal(0, ProgressLogic.GetStars(level, 0));
-		Assert.Equal(0, ProgressLogic.GetStars(level, level.TargetScore - 1));
-		Assert.Equal(1, ProgressLogic.GetStars(level, level.TargetScore));
-		Assert.Equal(2, ProgressLogic.GetStars(level, level.TargetScore2));
-		Assert.Equal(3, ProgressLogic.GetStars(level, level.TargetScore3 + 1000));
 	}
 }

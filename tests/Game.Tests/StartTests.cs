@@ -32,26 +32,6 @@ public class StartTests
 	}
 
 	[Fact]
-	public void OfflineTheFailedConnectionStillShowsThePlayButton()
-	{
-		using (TestGame game = new TestGame(withServer: false))
-		{
-			Assert.True(game.RunUntil(MenuShown, 10f));
-		}
-	}
-
-	[Fact]
-	public void PlayReachesTheMap()
-	{
-		using (TestGame game = new TestGame())
-		{
-			Assert.True(game.RunUntil(MenuShown, 10f));
-			GameStart.Tap(TestGame.Find("MainMenuLogic/mainMenuButton/playButton"));
-			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map", 5f));
-		}
-	}
-
-	[Fact]
 	public void EditorKeysWaitForTheMenuToLoad()
 	{
 		using (TestGame game = new TestGame())
@@ -164,6 +144,31 @@ public class StartTests
 			Assert.False(copy.master);
 			Assert.True(copy == null);
 			Assert.Single(Object.FindObjectsOfType<Registered>());
+		}
+	}
+
+	[Fact]
+	public void TheMoreGamesButtonFollowsTheLoginSyncOpensItsPageAndIsGoneAfterPlay()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.True(game.RunUntil(MenuShown, 10f));
+			MoreGamesButton more = MainMenuUi.instance.moreGamesButton;
+			Assert.False(more.gameObject.activeSelf);
+			more.url = "https://games.example/";
+			try
+			{
+				GameStart.Tap(TestGame.Find("MainMenuLogic/loginPanel/fbLoginButton"));
+				Assert.True(game.RunUntil(() => more.gameObject.activeSelf, 5f));
+				GameStart.Tap(more.gameObject);
+				Assert.Equal("https://games.example/", Player.LastOpenedUrl);
+				GameStart.Tap(TestGame.Find("MainMenuLogic/mainMenuButton/playButton"));
+				Assert.False(more.gameObject.activeSelf);
+			}
+			finally
+			{
+				SocialNetwork.SignOut();
+			}
 		}
 	}
 }

@@ -45,6 +45,7 @@ public sealed class TestGame : IDisposable
 	public void Dispose()
 	{
 		Start.Dispose();
+		SocialNetwork.SignOut();
 		Player.Reset();
 		try
 		{

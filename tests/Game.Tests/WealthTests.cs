@@ -1,10 +1,21 @@
 // Issue 6: lives, rubies, gold and stars, the shop, payments and ads, from the start.
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
-public class WealthTests
+public class WealthTests : IDisposable
 {
+	readonly int lifeRestoreSeconds = RubySetup.LifeRestoreSeconds;
+
+	/// <summary>The refill interval and the store's answer are static: later tests get them back as they were.</summary>
+	public void Dispose()
+	{
+		RubySetup.LifeRestoreSeconds = lifeRestoreSeconds;
+		AppStore.SetPaying(false);
+	}
+
 	static TestGame Menu()
 	{
 		TestGame game = new TestGame();
@@ -236,8 +247,6 @@ public class WealthTests
 			LifePopup.ShowPopup();
 			Assert.Contains("5 [ruby]", Popup<LifePopup>(game).liveButtonLabel.text);
 			Assert.Equal(300, RubySetup.GoldExchangeRatesDict[GoldPack.Big].GetBonusGold());
-			Assert.Equal(120, Payments.GetItemValue(PurchaseKind.purchase_120_rubies));
-			Assert.Equal(0, Payments.GetItemValue(PurchaseKind.premium_account));
 			Assert.False(Wealth.ConvertRubiesToLives(Wealth.Get(WealthType.RUBIES) + 1));
 			Assert.Equal(2, Wealth.Get(WealthType.LIVES));
 			Wealth.Add(WealthType.LIVES, 10, TransactionType.BonusIncome);

@@ -20,15 +20,6 @@ public class BetterList<T>
 		}
 	}
 
-	public void Add(T item)
-	{
-		if (size == buffer.Length)
-		{
-			System.Array.Resize(ref buffer, size == 0 ? 8 : size * 2);
-		}
-		buffer[size++] = item;
-	}
-
 	public T[] ToArray()
 	{
 		T[] result = new T[size];

@@ -28,24 +28,6 @@ public static class NGUITools
 	}
 
 	/// <summary>
-	/// An empty child at the parent's origin.
-	/// </summary>
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject("GameObject");
-		if (parent != null)
-		{
-			Transform t = go.transform;
-			t.parent = parent.transform;
-			t.localPosition = Vector3.zero;
-			t.localRotation = Quaternion.identity;
-			t.localScale = Vector3.one;
-			go.layer = parent.layer;
-		}
-		return go;
-	}
-
-	/// <summary>
 	/// Activating also activates the children when every child is inactive (the older nested
 	/// scheme); deactivating touches only the object itself.
 	/// </summary>
@@ -171,8 +153,7 @@ public static class NGUITools
 	/// <summary>
 	/// Nothing is heard here.
 	/// </summary>
-	public static AudioSource PlaySound(AudioClip clip)
+	public static void PlaySound(AudioClip clip)
 	{
-		return null;
 	}
 }

@@ -6,8 +6,7 @@ public class UICamera : MonoBehaviour
 	public enum ClickNotification
 	{
 		None,
-		Always,
-		BasedOnDelta
+		Always
 	}
 
 	public class MouseOrTouch

@@ -15,12 +15,10 @@ public class UIRoot : MonoBehaviour
 	public int manualHeight = 720;
 	public int minimumHeight = 320;
 	public int maximumHeight = 1536;
-	public bool fitWidth;
-	public bool fitHeight = true;
 
 	/// <summary>
 	/// The UI's virtual height: the screen height within the limits when flexible, else the
-	/// manual height (or the height that fits the manual width). This player is a desktop one, so
+	/// manual height. This player is a desktop one, so
 	/// ConstrainedOnMobiles scales as Flexible.
 	/// </summary>
 	public int activeHeight
@@ -32,17 +30,7 @@ public class UIRoot : MonoBehaviour
 			{
 				return Mathf.Clamp(screenHeight, minimumHeight, maximumHeight);
 			}
-			if (fitWidth && !fitHeight)
-			{
-				float aspect = (float)Mathf.Max(2, Screen.width) / screenHeight;
-				return Mathf.RoundToInt(manualWidth / aspect);
-			}
 			return manualHeight;
 		}
-	}
-
-	public float pixelSizeAdjustment
-	{
-		get { return (float)activeHeight / Mathf.Max(2, Screen.height); }
 	}
 }

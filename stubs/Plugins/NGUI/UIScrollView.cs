@@ -1,23 +1,13 @@
-// Stand-in for NGUI's UIScrollView: a scrolled area whose scroll amount is held as data (0 top-left, 1 bottom-right).
+// Stand-in for NGUI's UIScrollView: a scrolled area; nothing is drawn, so nothing scrolls.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
 {
-	private Vector2 mDragAmount;
-
-	public Vector2 dragAmount
-	{
-		get { return mDragAmount; }
-	}
-
-	public void SetDragAmount(float x, float y, bool updateScrollbars)
-	{
-		mDragAmount = new Vector2(Mathf.Clamp01(x), Mathf.Clamp01(y));
-	}
-
+	/// <summary>
+	/// Nothing is drawn or scrolled here, so there is no position to reset.
+	/// </summary>
 	public void ResetPosition()
 	{
-		SetDragAmount(0f, 0f, false);
 	}
 
 	/// <summary>

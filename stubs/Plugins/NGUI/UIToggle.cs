@@ -12,7 +12,6 @@ public class UIToggle : UIWidgetContainer
 	/// Toggles sharing a non-zero group are radio buttons: turning one on turns the others off.
 	/// </summary>
 	public int group;
-	public bool optionCanBeNone;
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -49,7 +48,7 @@ public class UIToggle : UIWidgetContainer
 			return;
 		}
 		// A radio button cannot be switched off directly: another one must be switched on.
-		if (!state && group != 0 && !optionCanBeNone)
+		if (!state && group != 0)
 		{
 			return;
 		}
