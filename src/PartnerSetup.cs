@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The partner the game runs for. It is a setting, read once: the GAME_PARTNER environment
-/// variable, else the "partner" preference, else Facebook.
+/// variable, else Facebook.
 /// </summary>
 public static class PartnerSetup
 {
@@ -16,10 +16,6 @@ public static class PartnerSetup
 	private static PartnerKind ReadPartner()
 	{
 		string setting = Environment.GetEnvironmentVariable("GAME_PARTNER");
-		if (string.IsNullOrEmpty(setting))
-		{
-			setting = PlayerPrefs.GetString("partner", string.Empty);
-		}
 		if (string.IsNullOrEmpty(setting))
 		{
 			return DefaultPartner;

@@ -2,13 +2,12 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Where the game server is. A setting, not a constant: the environment variable GAME_SERVER_URL,
-/// else the PlayerPrefs key "server". Empty means offline.
+/// Where the game server is. A setting, not a constant: the environment variable GAME_SERVER_URL.
+/// Empty means offline.
 /// </summary>
 public static class ServerSetup
 {
 	public const string AddressVariable = "GAME_SERVER_URL";
-	public const string AddressPrefsKey = "server";
 
 	/// <summary>
 	/// The base address, always ending with '/', so a request url ("account/deviceauth") is appended
@@ -19,10 +18,6 @@ public static class ServerSetup
 		get
 		{
 			string address = Environment.GetEnvironmentVariable(AddressVariable);
-			if (string.IsNullOrEmpty(address))
-			{
-				address = PlayerPrefs.GetString(AddressPrefsKey, string.Empty);
-			}
 			if (string.IsNullOrEmpty(address))
 			{
 				return string.Empty;

@@ -6,8 +6,7 @@ using Boomlagoon.JSON;
 using UnityEngine;
 
 /// <summary>
-/// The friends file is named by the GAME_FRIENDS environment variable, else the "friendsFile"
-/// preference (none: no friends). It holds {"name":…, "lastName":…, "photo":…, "friends":[{"uid",
+/// The friends file is named by the GAME_FRIENDS environment variable (none: no friends). It holds {"name":…, "lastName":…, "photo":…, "friends":[{"uid",
 /// "name", "lastName", "photo"}…]} or only the friends array. The local id is the device id.
 /// </summary>
 public static class SocialNetwork
@@ -41,10 +40,6 @@ public static class SocialNetwork
 		me = new User { uid = SystemInfo.deviceUniqueIdentifier, name = "Player" };
 		friends = new List<User>();
 		string file = Environment.GetEnvironmentVariable(FriendsFileVariable);
-		if (string.IsNullOrEmpty(file))
-		{
-			file = PlayerPrefs.GetString("friendsFile", string.Empty);
-		}
 		if (!string.IsNullOrEmpty(file) && File.Exists(file))
 		{
 			string text = File.ReadAllText(file).Trim();
