@@ -89,7 +89,8 @@ public class GameStart : IDisposable
 				output.WriteLine("unknown command: " + words[0]);
 				break;
 		}
-		return true;
+		// The game may have quit itself (Application.Quit).
+		return !Player.QuitRequested;
 	}
 
 	/// <summary>A press and release: the engine's mouse messages where the object takes them, else the UI library's click.</summary>
