@@ -19,12 +19,6 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public float sqrMagnitude { get { return x * x + y * y + z * z + w * w; } }
-
-		public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
-		public static bool operator ==(Vector4 lhs, Vector4 rhs) { return (lhs - rhs).sqrMagnitude < 9.99999944E-11f; }
-		public static bool operator !=(Vector4 lhs, Vector4 rhs) { return !(lhs == rhs); }
-
 		public bool Equals(Vector4 other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
 		public override bool Equals(object other) { return other is Vector4 && Equals((Vector4)other); }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
