@@ -3,15 +3,4 @@
 /// </summary>
 public interface PlayerWealth
 {
-	int Get(WealthType resourceType);
-
-	bool Consume(WealthType resourceType, int value, TransactionType type);
-
-	void AddLocally(WealthType resourceType, int amount, TransactionType txType, System.DateTime when);
-
-	bool HasEnchant(WealthType itemType);
-
-	void GiveEnchant(WealthType itemType);
-
-	System.DateTime LastHeartIncrease { get; set; }
 }

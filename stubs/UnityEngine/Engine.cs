@@ -323,7 +323,7 @@ namespace UnityEngine
 				case Coroutine c:
 					return c.done;
 				case WWW www:
-					www.Wait(TimeSpan.FromSeconds(Player.WebTimeout));
+					www.Wait(TimeSpan.FromSeconds(30));
 					return true;
 				case AsyncOperation op:
 					return op.done;

@@ -14,9 +14,7 @@ namespace UnityEngine
 		static string dataPath = Path.Combine(Directory.GetCurrentDirectory(), "data");
 		public static int ScreenWidth = 1280;
 		public static int ScreenHeight = 720;
-		public static double WebTimeout = 30;
 		public static SystemLanguage SystemLanguage = SystemLanguage.English;
-		public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string LastOpenedUrl;
 		public static bool QuitRequested;
 		public static readonly List<Exception> Exceptions = new List<Exception>();
