@@ -29,12 +29,7 @@ public class CampaignProgress
 		{
 			foreach (var pair in scores)
 			{
-				int index;
-				if (!int.TryParse(pair.Key, out index))
-				{
-					UnityEngine.Debug.LogError("Wrong level index in save: " + pair.Key);
-					continue;
-				}
+				int index = int.Parse(pair.Key);
 				PintHelper.PushMemberName(index.ToString());
 				res.LevelScores[index] = pint.Parse(pair.Value);
 				PintHelper.PopMemberName();

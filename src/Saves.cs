@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -14,8 +13,7 @@ public static class Saves
 	static string loadedFrom;
 
 	/// <summary>
-	/// Reads the stored progress into The.progress; no save, or one that cannot be read, gives a
-	/// new default progress.
+	/// Reads the stored progress into The.progress; no save gives a new default progress.
 	/// </summary>
 	public static void LoadSaveOrCreateNew()
 	{
@@ -23,16 +21,9 @@ public static class Saves
 		string saved = PlayerPrefs.GetString(ProgressKey, string.Empty);
 		if (!string.IsNullOrEmpty(saved))
 		{
-			try
-			{
-				// The pint member path must start empty, as it did when the save was written.
-				PintHelper.ClearPath();
-				progress = Progress.Deserialize(saved);
-			}
-			catch (Exception ex)
-			{
-				Debug.LogError("SAVE: cannot read the saved progress: " + ex);
-			}
+			// The pint member path must start empty, as it did when the save was written.
+			PintHelper.ClearPath();
+			progress = Progress.Deserialize(saved);
 		}
 		if (progress == null)
 		{

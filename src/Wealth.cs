@@ -59,15 +59,8 @@ public static class Wealth
 				string saved = PlayerPrefs.GetString(SaveKey, string.Empty);
 				if (!string.IsNullOrEmpty(saved))
 				{
-					try
-					{
-						PintHelper.ClearPath();
-						wealth = ServerSynchronizedWealth.Deserialize(saved);
-					}
-					catch (Exception ex)
-					{
-						Debug.LogError("Wealth: cannot read the saved wealth: " + ex);
-					}
+					PintHelper.ClearPath();
+					wealth = ServerSynchronizedWealth.Deserialize(saved);
 				}
 				if (wealth == null)
 				{
