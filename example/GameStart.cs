@@ -1,6 +1,7 @@
 // The player's part of the start: settings, the scene list, the first scene, frames and the commands.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -9,11 +10,11 @@ public class GameStart : IDisposable
 {
 	public GameServer.LocalGameServer Server;
 
-	/// <summary>Starts the game; with no server url, on the server stand-in started here (withServer false: offline).</summary>
-	public static GameStart Begin(string dataDir, int seed, string serverUrl, bool withServer = true)
+	/// <summary>Starts the game at the first scene, or at the registered scene NAME; with no server url, on the server stand-in started here ("": offline).</summary>
+	public static GameStart Begin(string dataDir, int seed, string serverUrl, string scene = null)
 	{
 		GameStart start = new GameStart();
-		if (serverUrl == null && withServer)
+		if (serverUrl == null)
 		{
 			start.Server = new GameServer.LocalGameServer();
 			serverUrl = start.Server.Start();
@@ -24,7 +25,14 @@ public class GameStart : IDisposable
 		Directory.CreateDirectory(Player.DataPath);
 		UnityEngine.Random.InitState(seed);
 		SceneList.Register();
-		Player.LoadScene(0);
+		if (scene == null)
+		{
+			Player.LoadScene(0);
+		}
+		else
+		{
+			Player.LoadScene(scene);
+		}
 		Player.Step();
 		return start;
 	}
@@ -52,7 +60,7 @@ public class GameStart : IDisposable
 			case "quit":
 				return false;
 			case "wait":
-				Player.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+				Player.Run(float.Parse(rest, CultureInfo.InvariantCulture));
 				break;
 			case "show":
 				foreach (string shown in Show())
@@ -69,6 +77,17 @@ public class GameStart : IDisposable
 				}
 				Tap(go);
 				break;
+			case "drag":
+				string[] move = rest.Split(' ');
+				float dx = 0, dy = 0;
+				GameObject dragged = move.Length < 3 || !float.TryParse(move[move.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) || !float.TryParse(move[move.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy) ? null : Find(string.Join(" ", move.Take(move.Length - 2)));
+				if (dragged == null)
+				{
+					output.WriteLine("drag PATH DX DY: no active object at " + rest);
+					break;
+				}
+				Drag(dragged, new Vector3(dx, dy, 0));
+				break;
 			case "key":
 				foreach (string key in rest.Split('+'))
 				{
@@ -77,13 +96,15 @@ public class GameStart : IDisposable
 				Player.Step();
 				break;
 			case "gui":
-				GUI.Press(rest);
+			case "rgui":
+				GUI.Press(rest, words[0] == "rgui" ? 1 : 0);
 				Player.Step();
 				break;
 			case "type":
-				int split = rest.IndexOf(' ');
-				GUI.Type(split < 0 ? rest : rest.Substring(0, split), split < 0 ? "" : rest.Substring(split + 1));
-				Player.Step();
+				if (!Type(rest))
+				{
+					output.WriteLine("no text field at " + rest);
+				}
 				break;
 			default:
 				output.WriteLine("unknown command: " + words[0]);
@@ -93,12 +114,17 @@ public class GameStart : IDisposable
 		return !Player.QuitRequested;
 	}
 
+	static bool TakesMouse(GameObject go)
+	{
+		const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		return go.GetComponents<MonoBehaviour>().Any(s => s.GetType().GetMethod("OnMouseDown", all) != null || s.GetType().GetMethod("OnMouseUp", all) != null);
+	}
+
 	/// <summary>A press and release: the engine's mouse messages where the object takes them, else the UI library's click.</summary>
 	public static void Tap(GameObject go)
 	{
-		const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 		Player.StartPending();
-		if (go.GetComponents<MonoBehaviour>().Any(s => s.GetType().GetMethod("OnMouseDown", all) != null || s.GetType().GetMethod("OnMouseUp", all) != null))
+		if (TakesMouse(go))
 		{
 			Player.Tap(go);
 		}
@@ -107,6 +133,42 @@ public class GameStart : IDisposable
 			UICamera.Tap(go);
 			Player.Step();
 		}
+	}
+
+	/// <summary>A press, a move of the pointer by delta (screen pixels, y up) and a release: the engine's mouse messages where
+	/// the object takes them, else the UI library's drag too; the pointer stays where the move ended.</summary>
+	public static void Drag(GameObject go, Vector3 delta)
+	{
+		Player.StartPending();
+		if (!TakesMouse(go))
+		{
+			UICamera.Drag(go, delta);
+		}
+		Player.Drag(go, delta);
+	}
+
+	/// <summary>Fills the UI library's text field at the longest object path that starts the line, else the IMGUI field
+	/// after the longest caption that the last OnGUI drew and that starts the line; the rest of the line is the text.</summary>
+	public static bool Type(string line)
+	{
+		Func<string, bool> starts = c => c.Length > 0 && (line == c || line.StartsWith(c + " ", StringComparison.Ordinal));
+		Func<string, string> after = c => line.Length > c.Length ? line.Substring(c.Length + 1) : "";
+		UIInput input = Player.SceneObjects.Where(o => o.activeInHierarchy && o.GetComponent<UIInput>() != null && starts(PathOf(o))).Select(o => o.GetComponent<UIInput>()).OrderByDescending(i => PathOf(i.gameObject).Length).FirstOrDefault();
+		string caption = GUI.LastCaptions.Where(starts).OrderByDescending(c => c.Length).FirstOrDefault();
+		if (input != null)
+		{
+			input.value = after(PathOf(input.gameObject));
+		}
+		else if (caption != null)
+		{
+			GUI.Type(caption, after(caption));
+		}
+		else
+		{
+			return false;
+		}
+		Player.Step();
+		return true;
 	}
 
 	public static string PathOf(GameObject go)
@@ -155,6 +217,27 @@ public class GameStart : IDisposable
 			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
 			{
 				line += " sprite=" + sprite.spriteName;
+			}
+			UITexture texture = go.GetComponent<UITexture>();
+			if (texture != null && texture.mainTexture != null)
+			{
+				line += " texture=" + texture.mainTexture.name;
+			}
+			UIWidget widget = go.GetComponent<UIWidget>();
+			if (widget != null && widget.color.r + widget.color.g + widget.color.b + widget.color.a < 4f)
+			{
+				line += string.Format(CultureInfo.InvariantCulture, " color=({0:0.##},{1:0.##},{2:0.##},{3:0.##})", widget.color.r, widget.color.g, widget.color.b, widget.color.a);
+			}
+			UIProgressBar bar = go.GetComponent<UIProgressBar>();
+			if (bar != null)
+			{
+				line += " value=" + bar.value.ToString("0.##", CultureInfo.InvariantCulture);
+			}
+			Vector3 angles = go.transform.localEulerAngles;
+			string rotation = string.Format(CultureInfo.InvariantCulture, "({0:0.#},{1:0.#},{2:0.#})", angles.x % 360f, angles.y % 360f, angles.z % 360f).Replace("360", "0");
+			if (rotation != "(0,0,0)")
+			{
+				line += " rotation=" + rotation;
 			}
 			UIButton button = go.GetComponent<UIButton>();
 			if (button != null)

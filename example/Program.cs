@@ -8,15 +8,16 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string data = null, server = null;
+		string data = null, server = null, scene = null;
 		int seed = 0;
 		for (int i = 0; i + 1 < args.Length; i++)
 		{
 			if (args[i] == "--data") data = args[++i];
 			else if (args[i] == "--seed") seed = int.Parse(args[++i]);
 			else if (args[i] == "--server") server = args[++i];
+			else if (args[i] == "--scene") scene = args[++i];
 		}
-		using (GameStart start = GameStart.Begin(data, seed, server))
+		using (GameStart start = GameStart.Begin(data, seed, server, scene))
 		{
 			string line;
 			while ((line = Console.ReadLine()) != null)

@@ -18,6 +18,7 @@ public static class SceneList
 		Player.RegisterScene(Scenes.Game.ToString(), ComposeGame, typeof(GameLogic), typeof(ScorePanel), typeof(MovesPanel), typeof(TimePanel), typeof(TimeMovesPanel));
 		Player.RegisterScene(Scenes.Editor.ToString(), typeof(LevelEditor));
 		Player.RegisterScene(Scenes.PopupsTest.ToString(), ComposePopupsTest, typeof(PopupsTest));
+		SamplesScene.Register();
 	}
 
 	static void ComposeMain(List<GameObject> roots)

@@ -71,11 +71,6 @@ namespace UnityEngine
 		{
 			return go.GetComponentInParent<T>();
 		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			go.SendMessage(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component

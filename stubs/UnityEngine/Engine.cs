@@ -132,11 +132,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static string PathOf(GameObject g)
-		{
-			return g.transform.parentValue == null ? g.name : PathOf(g.transform.parentValue.go) + "/" + g.name;
-		}
-
 		internal static IEnumerable<Object> FindAll(Type type)
 		{
 			if (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(Object))

@@ -210,17 +210,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject g in Engine.SceneObjects())
-			{
-				if (g.activeInHierarchy && (g.name == name || (name.Contains("/") && Engine.PathOf(g).EndsWith(name.TrimStart('/')))))
-				{
-					return g;
-				}
-			}
-			return null;
-		}
 	}
 }

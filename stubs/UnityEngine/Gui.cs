@@ -68,8 +68,10 @@ namespace UnityEngine
 		static readonly List<Command> s_Pending = new List<Command>();
 		static List<string> s_Drawing = new List<string>();
 		static List<string> s_LastDrawn = new List<string>();
+		static List<string> s_Captions = new List<string>();
+		static List<string> s_LastCaptions = new List<string>();
 		static string s_PreviousCaption;
-		// How often each caption was drawn in this pass: the n-th repeat (from 1) is named "CAPTION#n".
+		// How often each caption was drawn in this pass, labels apart: the n-th repeat (from 1) is named "CAPTION#n".
 		static readonly Dictionary<string, int> s_Seen = new Dictionary<string, int>();
 
 		public static GUISkin skin;
@@ -79,6 +81,12 @@ namespace UnityEngine
 		public static IList<string> LastDrawn
 		{
 			get { return s_LastDrawn.AsReadOnly(); }
+		}
+
+		// The captions (with their repeat numbers) of the last completed pass's controls, that a TextField can follow.
+		public static IList<string> LastCaptions
+		{
+			get { return s_LastCaptions.AsReadOnly(); }
 		}
 
 		// The next pass presses the Button, flips the Toggle or selects the SelectionGrid entry with
@@ -99,6 +107,7 @@ namespace UnityEngine
 		public static void BeginFrame()
 		{
 			s_Drawing = new List<string>();
+			s_Captions = new List<string>();
 			s_PreviousCaption = null;
 			s_Seen.Clear();
 			Event.current = new Event();
@@ -112,20 +121,22 @@ namespace UnityEngine
 			{
 				s_Pending.Clear();
 				s_LastDrawn = s_Drawing;
+				s_LastCaptions = s_Captions;
 			}
 			else
 			{
 				s_LastDrawn = new List<string>();
+				s_LastCaptions = new List<string>();
 			}
 			s_Drawing = new List<string>();
 		}
 
 		// The caption with its repeat number in this pass, for controls drawn more than once.
-		static string Named(string caption)
+		static string Named(string kind, string caption)
 		{
 			caption = caption ?? "";
 			int seen;
-			s_Seen.TryGetValue(caption, out seen);
+			s_Seen.TryGetValue(Key(kind, caption), out seen);
 			return seen > 0 ? caption + "#" + seen : caption;
 		}
 
@@ -147,21 +158,27 @@ namespace UnityEngine
 		static void Record(string kind, string caption, string line)
 		{
 			s_Drawing.Add(kind + ": " + line);
+			s_Captions.Add(caption ?? "");
 			s_PreviousCaption = caption ?? "";
 		}
 
-		// Buttons and toggles answer to their caption with its repeat number; the count goes on.
+		// Labels, buttons and toggles answer to their caption with its repeat number; the count goes on.
 		static void RecordNamed(string kind, string named, string caption, string suffix)
 		{
 			Record(kind, named, named + suffix);
 			int seen;
-			s_Seen.TryGetValue(caption ?? "", out seen);
-			s_Seen[caption ?? ""] = seen + 1;
+			s_Seen.TryGetValue(Key(kind, caption), out seen);
+			s_Seen[Key(kind, caption)] = seen + 1;
+		}
+
+		static string Key(string kind, string caption)
+		{
+			return (kind == "Label" ? "Label:" : "") + (caption ?? "");
 		}
 
 		internal static bool DoButton(string text)
 		{
-			string named = Named(text);
+			string named = Named("Button", text);
 			bool pressed = TakePress(named);
 			RecordNamed("Button", named, text, "");
 			return pressed;
@@ -169,12 +186,12 @@ namespace UnityEngine
 
 		internal static void DoLabel(string caption)
 		{
-			Record("Label", caption, caption);
+			RecordNamed("Label", Named("Label", caption), caption, "");
 		}
 
 		internal static bool DoToggle(bool value, string text)
 		{
-			string named = Named(text);
+			string named = Named("Toggle", text);
 			if (TakePress(named))
 			{
 				value = !value;

@@ -149,11 +149,6 @@ namespace UnityEngine
 			pendingKeys.Add(key);
 		}
 
-		public static void SetMousePosition(Vector3 position)
-		{
-			Input.mouse = position;
-		}
-
 		public static Vector3 ScreenPositionOf(GameObject go)
 		{
 			Camera cam = Camera.main;
@@ -177,21 +172,18 @@ namespace UnityEngine
 			Step();
 		}
 
-		public static void Drag(GameObject go, Vector3 worldDelta)
+		// A press on the object, the pointer moved by screenDelta (pixels, y up) over a few frames, and a release; the pointer stays where it ended.
+		public static void Drag(GameObject go, Vector3 screenDelta)
 		{
 			const int steps = 5;
-			Vector3 start = go.transform.position;
-			Camera cam = Camera.main;
-			Input.mouse = ScreenPositionOf(go);
+			Vector3 start = ScreenPositionOf(go);
+			Input.mouse = start;
 			Input.buttons[0] = true;
 			go.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
 			Step();
 			for (int i = 1; i <= steps; i++)
 			{
-				if (cam != null)
-				{
-					Input.mouse = cam.WorldToScreenPoint(start + worldDelta * ((float)i / steps));
-				}
+				Input.mouse = start + screenDelta * ((float)i / steps);
 				if (go)
 				{
 					go.SendMessage("OnMouseDrag", null, SendMessageOptions.DontRequireReceiver);

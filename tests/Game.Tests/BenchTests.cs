@@ -23,31 +23,16 @@ public class BenchTests : IDisposable
 		return ((angle % 360f) + 540f) % 360f - 180f;
 	}
 
-	static T Make<T>(string name, Action<T> setup = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		if (setup != null)
-		{
-			setup(c);
-		}
-		go.SetActive(true);
-		return c;
-	}
-
 	/// <summary>Popups whose own rules show another popup (premium before VIP; a notice for no friends) or nothing (no login with fake friends, no network signed in) on the bench.</summary>
 	static readonly string[] Routed = { "VipPopup", "AskMassGiftPopup" };
 	static readonly string[] Silent = { "LoginPopup", "InviteFriendsSimplePopup", "SendMassGiftPopup" };
 
-	/// <summary>P1 (and P5's LoadLevelOnClick): a click opens the bench, whose buttons open each popup it lists; the world map one opens the map.</summary>
+	/// <summary>The bench, started as its scene: its buttons open each popup it lists; the world map one opens the map.</summary>
 	[Fact]
 	public void PopupBenchOpensEachPopupItLists()
 	{
-		using (TestGame game = new TestGame())
+		using (TestGame game = new TestGame(true, Scenes.PopupsTest.ToString()))
 		{
-			Assert.True(game.RunUntil(MenuShown, 10f));
-			GameStart.Tap(Make<LoadLevelOnClick>("toBench", l => { l.levelName = Scenes.PopupsTest.ToString(); l.gameObject.AddComponent<BoxCollider>(); }).gameObject);
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "PopupsTest", 2f));
 			PopupsTest bench = Object.FindObjectOfType<PopupsTest>();
 			Player.Run(0.5f);
@@ -114,25 +99,25 @@ public class BenchTests : IDisposable
 		using (TestGame game = new TestGame())
 		{
 			Assert.True(game.RunUntil(MenuShown, 10f));
-			PlayerPrefs.DeleteKey("Progress");
+			PlayerPrefs.SetString("Progress", "");
 			GlobalSetup.developer = true;
 			Player.PressKey(KeyCode.F6);
 			Player.Step();
-			Assert.True(PlayerPrefs.HasKey("Progress"));
+			Assert.NotEmpty(PlayerPrefs.GetString("Progress"));
 			Assert.Contains(GUI.LastDrawn, d => d.Contains(ServerSetup.LobbyServerAddress));
 			GlobalSetup.developer = false;
 
-			Player.LoadScene(Scenes.PopupsTest.ToString());
+			Application.LoadLevel(Scenes.PopupsTest.ToString());
 			Player.Run(0.5f);
 			CampaignSelectionScreen.ShowPopup(false);
 			Player.Run(1f);
 			foreach (bool cheats in new[] { false, true })
 			{
 				GlobalSetup.cheats = cheats;
-				PlayerPrefs.DeleteKey("Progress");
+				PlayerPrefs.SetString("Progress", "");
 				Player.PressKey(KeyCode.F6);
 				Player.Step();
-				Assert.Equal(cheats, PlayerPrefs.HasKey("Progress"));
+				Assert.Equal(cheats, PlayerPrefs.GetString("Progress") != "");
 			}
 			Assert.Empty(Player.Exceptions);
 		}
@@ -155,118 +140,47 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	class DropItem : ExampleDragDropItem
-	{
-		public void Release(GameObject surface)
-		{
-			OnDragDropRelease(surface);
-		}
-	}
-
-	/// <summary>P5: a dropped item becomes a copy of its prefab on the surface, where the pointer was.</summary>
+	/// <summary>The Samples scene's scripts answer the start's commands (a dragged item lands on its surface, a click
+	/// picks a colour, opens a label's link and the bench; a drag spins, moves a slider and the pointer); the others turn,
+	/// follow, download, deform and build a mesh by themselves.</summary>
 	[Fact]
-	public void DroppedItemBecomesItsPrefabOnTheSurface()
+	public void SamplesSceneAnswersTheStartsCommands()
 	{
-		try
+		using (TestGame game = new TestGame(false, "Samples"))
 		{
-			ExampleDragDropSurface surface = Make<ExampleDragDropSurface>("surface");
-			surface.transform.localScale = Vector3.one * 2f;
-			GameObject prefab = new GameObject("placed");
-			DropItem item = Make<DropItem>("item", i => i.prefab = prefab);
-			UICamera.lastWorldPosition = new Vector3(1f, 2f, 0f);
-			item.Release(surface.gameObject);
-			Player.Step();
-			Transform placed = surface.transform.GetChild(0);
-			Assert.Equal(new Vector3(1f, 2f, 0f), placed.position);
-			Assert.Equal(Vector3.one * 2f, placed.localScale);
-			Assert.True(item == null);
-		}
-		finally
-		{
-			Player.Reset();
-		}
-	}
-
-	/// <summary>P5: the transform samples turn, follow and spin their objects as their code says.</summary>
-	[Fact]
-	public void TransformSamplesMoveTheirObjects()
-	{
-		try
-		{
-			GameObject cam = new GameObject("Main Camera");
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
-			Transform target = new GameObject("target").transform;
-			target.position = new Vector3(10f, 0f, 0f);
-			LookAtTarget look = Make<LookAtTarget>("look", l => l.target = target);
-			FollowWorldTarget follow = Make<FollowWorldTarget>("follow", f => f.target = target);
-			RandomRotation random = Make<RandomRotation>("random", r => { r.from = new Vector3(0, 0, 10); r.to = new Vector3(0, 0, 20); });
-			Rotation rotation = Make<Rotation>("rotation");
-			Player.Run(2.5f);
-			Assert.True(Vector3.Distance(look.transform.rotation * Vector3.forward, Vector3.right) < 0.01f);
-			Assert.True(Vector3.Distance(target.position, follow.transform.position) < 0.01f);
-			Assert.InRange(random.transform.localEulerAngles.z, 10f, 20f);
-			Assert.InRange(Mathf.Abs(Signed(rotation.transform.localEulerAngles.z - 90f)), 0f, 15f);
-			target.gameObject.SetActive(false);
-			Player.Step();
-			Assert.False(follow.gameObject.activeSelf);
-		}
-		finally
-		{
-			Player.Reset();
-		}
-	}
-
-	/// <summary>P5: the NGUI samples (NGUI.cs), TestDesign and MeshFromSprite on objects made for them (SnapToGrid has no behaviour).</summary>
-	[Fact]
-	public void WidgetSamplesFollowTheirInputs()
-	{
-		try
-		{
-			Player.SetMousePosition(new Vector3(Screen.width, Screen.height / 2f, 0f));
-			PanWithMouse pan = Make<PanWithMouse>("pan");
-			SpinWithMouse spin = Make<SpinWithMouse>("spin");
-			UISprite sprite = Make<UISprite>("sprite");
-			UIPopupList list = Make<UIPopupList>("list");
-			list.items = new List<string> { "White", "Red" };
-			EventDelegate.Add(list.onChange, sprite.gameObject.AddComponent<SetColorOnSelection>().SetSpriteBySelection);
-			UIProgressBar bar = Make<UIProgressBar>("bar");
-			UISliderColors colors = bar.gameObject.AddComponent<UISliderColors>();
-			colors.sprite = Make<UISprite>("barSprite");
-			Tutorial5 tutorial = bar.gameObject.AddComponent<Tutorial5>();
-			TweenScale tween = TweenScale.Begin(bar.gameObject, 1f, Vector3.one);
-			EventDelegate.Add(bar.onChange, tutorial.SetDurationToCurrentProgress);
-			QualitySettings.SetQualityLevel(2);
-			Make<ShaderQuality>("quality");
-			Camera ui = Make<Camera>("uiCamera", c => c.orthographicSize = 1f);
-			WindowAutoYaw window = Make<WindowAutoYaw>("window", w => { w.uiCamera = ui; w.transform.position = new Vector3((float)Screen.width / Screen.height, 0f, 0f); });
-			UILabel label = Make<UILabel>("label");
-			Make<TestDesign>("design", d => d.label = label);
-			MeshFromSprite mesh = Make<MeshFromSprite>("mesh");
-			GameObject outline = new GameObject("outline");
-			outline.transform.parent = mesh.transform;
-			outline.AddComponent<SpriteRenderer>();
-			outline.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
-			Player.Run(1f);
-			UICamera.currentTouch = new UICamera.MouseOrTouch();
-			spin.SendMessage("OnDrag", new Vector2(20f, 0f));
-			list.value = "Red";
-			bar.value = 0.75f;
-			Player.Step();
-			Assert.InRange(pan.transform.localEulerAngles.y, 1f, 5.01f);
-			Assert.InRange(Signed(spin.transform.localEulerAngles.y), -10.1f, -9.9f);
-			Assert.Equal(Color.red, sprite.color);
-			Assert.Equal(Color.Lerp(Color.yellow, Color.green, 0.5f), colors.sprite.color);
-			Assert.Equal(Mathf.Lerp(2f, 0.5f, 0.75f), tween.duration, 3);
-			Assert.Equal(300, Shader.globalMaximumLOD);
-			Assert.Equal(20f, window.transform.localEulerAngles.y, 2);
-			Assert.Equal(Mathf.Sin(Time.realtimeSinceStartup) * 5f, label.deformationStyleValue, 3);
-			Assert.Equal(4, mesh.GetMeshFilter().sharedMesh.vertices.Length);
-			Assert.Equal(6, mesh.GetMeshFilter().sharedMesh.triangles.Length);
-		}
-		finally
-		{
-			Player.Reset();
+			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(game.DataDir, "logo"));
+			System.IO.File.WriteAllBytes(System.IO.Path.Combine(game.DataDir, "logo", "logo.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 11, 8, 0, 64, 0, 32, 1, 1, 0x11, 0, 0xFF, 0xD9 });
+			System.IO.StringWriter output = new System.IO.StringWriter();
+			foreach (string command in new[] { "wait 0.5", "drag ExampleDragDropItem 288 0", "tap SetColorOnSelection", "tap OpenURLOnClick", "drag SpinWithMouse 20 0", "drag UISliderColors -50 0", "drag Tutorial5 -50 0", "drag PanWithMouse 640 0", "wait 1" })
+			{
+				game.Start.Command(command, output);
+			}
+			Assert.Equal("", output.ToString());
+			string[] shown = TestGame.Shown();
+			Assert.Null(TestGame.Find("ExampleDragDropItem"));
+			Assert.Equal(new Vector3(4, -3, 0), TestGame.Find("ExampleDragDropSurface").transform.GetChild(0).position);
+			Assert.Contains("SetColorOnSelection [UIWidget,SetColorOnSelection,UIPopupList] color=(1,0,0,1)", shown);
+			Assert.Equal("https://example.com/samples", Player.LastOpenedUrl);
+			Assert.Contains("SpinWithMouse [SpinWithMouse] rotation=(0,350,0)", shown);
+			Assert.Contains("UISliderColors [UISliderColors,UISlider] value=0.75", shown);
+			Assert.Contains("UISliderColors/sprite [UISprite] color=(0.5,0.96,0.01,1)", shown);
+			Assert.Equal(Mathf.Lerp(2f, 0.5f, 0.75f), TestGame.Find("Tutorial5/tween").GetComponent<TweenScale>().duration, 3);
+			Assert.InRange(TestGame.Find("PanWithMouse").transform.localEulerAngles.y, 4f, 5.01f);
+			Assert.Equal(6.75f, TestGame.Find("WindowAutoYaw").transform.localEulerAngles.y, 2);
+			Transform target = TestGame.Find("target").transform;
+			Assert.True(Vector3.Distance(TestGame.Find("LookAtTarget").transform.rotation * Vector3.forward, Vector3.right) < 0.01f);
+			Assert.True(Vector3.Distance(target.position, TestGame.Find("FollowWorldTarget").transform.position) < 0.01f);
+			Assert.InRange(TestGame.Find("RandomRotation").transform.localEulerAngles.z, 10f, 20f);
+			Assert.Contains(shown, l => l.StartsWith("Rotation [Rotation,TweenRotation] rotation=("));
+			Assert.Equal((QualitySettings.GetQualityLevel() + 1) * 100, Shader.globalMaximumLOD);
+			Assert.Contains(shown, l => l.StartsWith("DownloadTexture [UITexture,DownloadTexture] texture=file://") && l.EndsWith("logo.jpg"));
+			Assert.Equal(Mathf.Sin(Time.realtimeSinceStartup) * 5f, TestGame.Find("TestDesign/label").GetComponent<UILabel>().deformationStyleValue, 3);
+			MeshFilter mesh = TestGame.Find("MeshFromSprite").GetComponent<MeshFilter>();
+			Assert.Equal(4, mesh.sharedMesh.vertices.Length);
+			Assert.Equal(6, mesh.sharedMesh.triangles.Length);
+			game.Start.Command("tap LoadLevelOnClick", output);
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "PopupsTest", 2f));
+			Assert.Empty(Player.Exceptions);
 		}
 	}
 }

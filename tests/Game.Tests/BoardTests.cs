@@ -120,7 +120,7 @@ public class BoardTests
 			Open(game, 1);
 			Paint(game, 1, 4, 2, 4, 3, 5);
 			CandyObject blue = C(3, 5).candy;
-			Player.Drag(blue.gameObject, (C(3, 4).candy.transform.position - blue.transform.position));
+			Player.Drag(blue.gameObject, Player.ScreenPositionOf(C(3, 4).candy.gameObject) - Player.ScreenPositionOf(blue.gameObject));
 			Settle(game);
 			Assert.True(blue == null);
 			Assert.Equal(1, (int)L.moves);

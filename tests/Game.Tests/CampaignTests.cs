@@ -37,7 +37,7 @@ public class CampaignTests
 	static void StartAgain(string dir)
 	{
 		Fresh();
-		GameStart.Begin(dir, 1, null, false);
+		GameStart.Begin(dir, 1, "");
 		for (int i = 0; i < 450 && !MenuShown(); i++)
 		{
 			Player.Step();

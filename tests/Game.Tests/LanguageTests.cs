@@ -184,7 +184,7 @@ public class LanguageTests
 	{
 		using (StartMenu())
 		{
-			GameObject effects = GameObject.Find("effects");
+			GameObject effects = TestGame.Find("MainMenuLogic/effects");
 			QualityDetection.SetQuality((int)Quality.Fantastic);
 			Assert.True(effects.activeSelf);
 			PressKeys(KeyCode.LeftControl, KeyCode.PageDown);

@@ -12,10 +12,10 @@ public sealed class TestGame : IDisposable
 	public readonly GameStart Start;
 	public readonly string DataDir;
 
-	public TestGame(bool withServer = true)
+	public TestGame(bool withServer = true, string scene = null)
 	{
 		DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Start = GameStart.Begin(DataDir, 1, null, withServer);
+		Start = GameStart.Begin(DataDir, 1, withServer ? null : "", scene);
 	}
 
 	/// <summary>Runs frames until the condition holds, at most the given seconds of game time.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera: sends the UI events (press, click, hover) to objects by message, and keeps the last touch.
+// Stand-in for NGUI's UICamera: sends the UI events (press, click, drag, hover) to objects by message, and keeps the last touch.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -26,6 +26,7 @@ public class UICamera : MonoBehaviour
 	public static UICamera current;
 	public static MouseOrTouch currentTouch;
 	public static Vector3 lastWorldPosition;
+	public static GameObject hoveredObject;
 	public static RaycastHit lastHit;
 
 	private static GameObject mSelected;
@@ -79,6 +80,66 @@ public class UICamera : MonoBehaviour
 		currentTouch = null;
 		current = null;
 		return true;
+	}
+
+	/// <summary>
+	/// A press on the object, a drag of the pointer by delta (screen pixels) in a few moves, and a
+	/// release over the collider under the pointer then (hoveredObject): OnPress(true),
+	/// OnDragStart, OnDrag(move) each move with lastWorldPosition under the pointer, OnDragEnd,
+	/// OnDrop(go) on the hovered object, OnPress(false); no click. False, doing nothing, for a
+	/// missing or inactive object.
+	/// </summary>
+	public static bool Drag(GameObject go, Vector2 delta)
+	{
+		const int moves = 5;
+		if (go == null || !go.activeInHierarchy)
+		{
+			return false;
+		}
+		current = FindObjectOfType(typeof(UICamera)) as UICamera;
+		currentTouch = new MouseOrTouch();
+		currentTouch.current = go;
+		currentTouch.pressed = go;
+		Camera cam = NGUITools.FindCameraForLayer(go.layer);
+		Vector3 start = go.transform.position;
+		Vector3 screen = cam != null ? cam.WorldToScreenPoint(start) : start;
+		lastWorldPosition = start;
+		selectedObject = go;
+		Notify(go, "OnPress", true);
+		Notify(go, "OnDragStart", null);
+		for (int i = 1; i <= moves; i++)
+		{
+			Vector3 pointer = screen + (Vector3)delta * ((float)i / moves);
+			lastWorldPosition = cam != null ? cam.ScreenToWorldPoint(pointer) : pointer;
+			Notify(go, "OnDrag", delta / moves);
+		}
+		hoveredObject = null;
+		foreach (Collider c in FindObjectsOfType(typeof(Collider)))
+		{
+			Bounds b = c.bounds;
+			if (c.enabled && !Within(c.transform, go.transform) && Mathf.Abs(lastWorldPosition.x - b.center.x) <= Mathf.Abs(b.size.x) / 2f && Mathf.Abs(lastWorldPosition.y - b.center.y) <= Mathf.Abs(b.size.y) / 2f)
+			{
+				hoveredObject = c.gameObject;
+			}
+		}
+		Notify(go, "OnDragEnd", null);
+		Notify(hoveredObject, "OnDrop", go);
+		Notify(go, "OnPress", false);
+		currentTouch = null;
+		current = null;
+		return true;
+	}
+
+	static bool Within(Transform child, Transform parent)
+	{
+		for (; child != null; child = child.parent)
+		{
+			if (child == parent)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	public static T FindInParents<T>(GameObject go) where T : Component

@@ -1,4 +1,10 @@
-// Stand-in for NGUI's UISlider: a progress bar the player could drag (no dragging here).
+// Stand-in for NGUI's UISlider: a progress bar that the UI camera's drag moves, by the drag's share of the foreground's width.
+using UnityEngine;
+
 public class UISlider : UIProgressBar
 {
+	void OnDrag(Vector2 delta)
+	{
+		value += delta.x / (foregroundWidget != null && foregroundWidget.width > 0 ? foregroundWidget.width : 100f);
+	}
 }
