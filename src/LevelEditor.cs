@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The editor scene. With ScenesLogic.editorLevels null it draws the level editor on the chosen
-/// level and saves the level into the data folder at every change; otherwise it lists the saved
-/// levels (false: unchecked, true: checked) to play.
+/// level and saves the level into the data folder at every change and on leaving (the item grids
+/// have no save of their own); otherwise it lists the saved levels (false: unchecked, true:
+/// checked) to play.
 /// </summary>
 public class LevelEditor : MonoBehaviour
 {
@@ -15,7 +16,12 @@ public class LevelEditor : MonoBehaviour
 	void Start()
 	{
 		prefabs = gameObject.AddComponent<GamePrefabs>();
-		levels = ScenesLogic.editorLevels == null ? LevelConfig.LoadAll() : ServerLevels.Load(ScenesLogic.editorLevels.Value);
+		levels = ScenesLogic.editorLevels == null ? new List<LevelConfig>(LevelConfig.LoadAll()) : ServerLevels.Load(ScenesLogic.editorLevels.Value);
+		if (ScenesLogic.editorLevels == null)
+		{
+			// The levels made with New are edited here and played from the saved list, not the campaigns.
+			levels.AddRange(ServerLevels.Load(false).FindAll(saved => !levels.Exists(l => l.name == saved.name)));
+		}
 		level = levels.Contains(The.level) || levels.Count == 0 ? The.level : levels[0];
 	}
 
@@ -28,6 +34,10 @@ public class LevelEditor : MonoBehaviour
 		GUILayout.BeginHorizontal();
 		if (GUILayout.Button(Localization.Get("Menu")))
 		{
+			if (ScenesLogic.editorLevels == null)
+			{
+				Save();
+			}
 			ScenesLogic.LoadMenu();
 		}
 		if (ScenesLogic.editorLevels != null)
@@ -60,6 +70,7 @@ public class LevelEditor : MonoBehaviour
 		}
 		if (GUILayout.Button(Localization.Get("Play")))
 		{
+			Save();
 			Play(level);
 		}
 		if (ServerLevels.admin && GUILayout.Button(Localization.Get("Check")))

@@ -35,22 +35,17 @@ public static class ServerLevels
 	}
 
 	/// <summary>
-	/// Saved levels replace the loaded ones of the same name; new ones are added at the end.
+	/// Saved levels replace the loaded ones of the same name; new ones stay in the saved list only.
 	/// </summary>
 	public static void Overlay(List<LevelConfig> levels)
 	{
 		foreach (var entry in Read(GetPath(false)))
 		{
-			var level = LevelConfig.FromJson(entry);
-			int index = levels.FindIndex(l => l.name == level.name);
-			if (index < 0)
-			{
-				levels.Add(level);
-			}
-			else
+			int index = levels.FindIndex(l => l.name == entry.GetProperty("name").GetString());
+			if (index >= 0)
 			{
 				UnityEngine.Object.Destroy(levels[index].gameObject);
-				levels[index] = level;
+				levels[index] = LevelConfig.FromJson(entry);
 			}
 		}
 	}

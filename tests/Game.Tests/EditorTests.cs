@@ -198,6 +198,45 @@ public class EditorTests
 	}
 
 	[Fact]
+	public void NewLevelStaysOutOfTheCampaignsAndF8PlaysItAtTheNextStart()
+	{
+		using (TestGame game = OpenEditor(Localization.Get("New")))
+		{
+			Gui(Localization.Get("EditorPalette"));
+			GUI.Press("Jelly");
+			Gui("#3");
+			string name = ServerLevels.Load(false).Single().name;
+			Gui(Localization.Get("Menu"));
+			Assert.True(game.RunUntil(() => Object.FindObjectOfType<MainMenuLogic>() != null));
+			Assert.DoesNotContain(LevelConfig.LoadAll(), l => l.name == name);
+			GameStart.Begin(game.DataDir, 1, null, false);
+			Assert.True(game.RunUntil(() => Object.FindObjectOfType<MainMenuLogic>() != null));
+			Assert.DoesNotContain(LevelConfig.LoadAll(), l => l.name == name);
+			Player.Run(3f);
+			Player.PressKey(KeyCode.F8);
+			Assert.True(game.RunUntil(() => GUI.LastDrawn.Contains("Button: " + name)));
+			Player.Run(1f);
+			Gui(name);
+			Assert.True(game.RunUntil(() => Object.FindObjectOfType<GameLogic>() != null));
+			Assert.Equal(CellKind.Jelly, The.level.GetCell(3, 0).cellKind);
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TargetItemChoiceIsSavedOnMenu()
+	{
+		using (TestGame game = OpenEditor("Level1_1"))
+		{
+			Gui(Localization.Get("EditorOptions"));
+			Gui("+");
+			Gui("Harvest Random");
+			Gui(Localization.Get("Menu"));
+			Assert.Equal(ItemKind.Harvest, Saved("Level1_1").TargetCandies.Single().ItemKind);
+		}
+	}
+
+	[Fact]
 	public void ScreenshotEditorCapturesOnceWhenTicked()
 	{
 		using (TestGame game = new TestGame())
