@@ -18,20 +18,16 @@ public static class ScenesLogic
 
 	private static AsyncOperation pending;
 
-	private static MonoBehaviour loadingHost;
-
 	public static void LoadScene(Scenes scene, Action<float> onProgress, MonoBehaviour coroutineHost)
 	{
 		// A second request while a scene is loading (a double tap on play) is dropped.
-		// A load whose host is gone (the player was reset) no longer holds the next one back.
-		if (loadingHost != null && (waitingForScreen || (pending != null && !pending.isDone)))
+		if (waitingForScreen || (pending != null && !pending.isDone))
 		{
 			Debug.LogWarning("Scene " + scene + " not loaded: another scene is loading");
 			return;
 		}
 		waitingForScreen = true;
 		pending = null;
-		loadingHost = coroutineHost;
 		coroutineHost.StartCoroutine(Load(scene, onProgress));
 	}
 
