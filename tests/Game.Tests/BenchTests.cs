@@ -1,4 +1,4 @@
-// Issue 11: the popup test bench and its test data, the star test, the cheats, the bot mode and the sample scripts.
+// The popup test bench and its test data, the star test, the cheats, the bot mode and the sample scripts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,7 +40,7 @@ public class BenchTests : IDisposable
 	static readonly string[] Routed = { "VipPopup", "AskMassGiftPopup" };
 	static readonly string[] Silent = { "LoginPopup", "InviteFriendsSimplePopup", "SendMassGiftPopup" };
 
-	/// <summary>P1 (and P5's LoadLevelOnClick): a click opens the bench, whose buttons open each popup it lists; the world map one opens the map.</summary>
+	/// <summary>A LoadLevelOnClick's click opens the bench, whose buttons open each popup it lists; the world map one opens the map.</summary>
 	[Fact]
 	public void PopupBenchOpensEachPopupItLists()
 	{
@@ -89,7 +89,7 @@ public class BenchTests : IDisposable
 		GlobalSetup.cheats = GlobalSetup.fakeFriends = GlobalSetup.fakePurchases = GlobalSetup.bot = GlobalSetup.developer = false;
 	}
 
-	/// <summary>P2: the test animation takes the bench's level and score and starts from a zero score.</summary>
+	/// <summary>The test animation takes the bench's level and score and starts from a zero score.</summary>
 	[Fact]
 	public void StarTestAnimationShowsTheTestLevelsTargets()
 	{
@@ -107,7 +107,7 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	/// <summary>P3: F6 saves on the menu; on the campaign screen only with cheats on; developers see the server and their uid.</summary>
+	/// <summary>F6 saves on the menu; on the campaign screen only with cheats on; developers see the server and their uid.</summary>
 	[Fact]
 	public void F6SavesOnTheMenuAndOnTheCampaignScreenOnlyWithCheats()
 	{
@@ -138,7 +138,7 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	/// <summary>P4: in bot mode the focused button of a popup is pressed by itself; otherwise it only pulses.</summary>
+	/// <summary>In bot mode the focused button of a popup is pressed by itself; otherwise it only pulses.</summary>
 	[Fact]
 	public void BotPressesTheFocusedButton()
 	{
@@ -163,7 +163,7 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	/// <summary>P5: a dropped item becomes a copy of its prefab on the surface, where the pointer was.</summary>
+	/// <summary>A dropped item becomes a copy of its prefab on the surface, where the pointer was.</summary>
 	[Fact]
 	public void DroppedItemBecomesItsPrefabOnTheSurface()
 	{
@@ -187,7 +187,7 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	/// <summary>P5: the transform samples turn, follow and spin their objects as their code says.</summary>
+	/// <summary>The transform samples turn, follow and spin their objects as their code says.</summary>
 	[Fact]
 	public void TransformSamplesMoveTheirObjects()
 	{
@@ -217,7 +217,7 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	/// <summary>P5: the NGUI samples (NGUI.cs), TestDesign and MeshFromSprite on objects made for them (SnapToGrid has no behaviour).</summary>
+	/// <summary>The NGUI samples (NGUI.cs), TestDesign and MeshFromSprite on objects made for them (SnapToGrid has no behaviour).</summary>
 	[Fact]
 	public void WidgetSamplesFollowTheirInputs()
 	{

@@ -1,4 +1,4 @@
-// Issue 3: the board (GameLogic, cells, candies, blockers, boosters), from the start.
+// The board (GameLogic, cells, candies, blockers, boosters), from the start.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 5: campaigns, the world map, progress and saves on this device, from the start.
+// Campaigns, the world map, progress and saves on this device, from the start.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// The level editor (issue 10): the editor popup and F7–F9, the editor's modes, saving, playing the saved levels, the screenshot tool.
+// The level editor: the editor popup and F7–F9, the editor's modes, saving, playing the saved levels, the screenshot tool.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 8: friends, gifts, invites, leaderboards and sharing, from the start: two devices on one server stand-in.
+// Friends, gifts, invites, leaderboards and sharing, from the start: two devices on one server stand-in.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 9: languages, quality, options, help, bonuses and the other popups, from the start.
+// Languages, quality, options, help, bonuses and the other popups, from the start.
 using System;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 4: the level flow (HUD, mission, win, lose, pause, boosters), from the start.
+// The level flow (HUD, mission, win, lose, pause, boosters), from the start.
 using System.Linq;
 using UnityEngine;
 using Xunit;

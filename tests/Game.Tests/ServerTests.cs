@@ -1,4 +1,4 @@
-// Issue 7: the game server (sign-in, wealth sync, cloud saves, level results, statistics), from the start.
+// The game server (sign-in, wealth sync, cloud saves, level results, statistics), from the start.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 2: the loader, the logo splash, the main menu and the screen adaptation, from the start.
+// The loader, the logo splash, the main menu and the screen adaptation, from the start.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 6: lives, rubies, gold and stars, the shop, payments and ads, from the start.
+// Lives, rubies, gold and stars, the shop, payments and ads, from the start.
 using System;
 using System.Linq;
 using UnityEngine;
