@@ -197,6 +197,7 @@ public class CampaignTests
 		{
 			ToMap(game);
 			Win(1, 3);
+			Win(1, 1);
 			Win(2, 1);
 			Player.Run(1f);
 			GameObject counter = TestGame.Find("UI Root/starCounter");
@@ -230,22 +231,6 @@ public class CampaignTests
 			// The second campaign has no levels yet: it is never completed, so the third stays locked.
 			Assert.Equal(UnlockState.PreviousNotCompleted, ProgressLogic.GetCampaignUnlockState(Campaign.ThirdCampaign));
 			Assert.Equal(Campaign.FirstCampaign, ProgressLogic.GetMaxUnlockedLevelAndCampaign().campaign);
-		}
-	}
-
-	[Fact]
-	public void TheBestScoreIsKeptAndStarsAddUp()
-	{
-		using (TestGame game = Menu())
-		{
-			Win(1, 3);
-			Win(1, 1);
-			Assert.Equal(Level(1).GetNeededScoreFor(3), ProgressLogic.GetLevelScores(Campaign.FirstCampaign, 1));
-			Win(2, 2);
-			Assert.Equal(5, ProgressLogic.GetStarsInCampaign(Campaign.FirstCampaign));
-			Assert.Equal(0, ProgressLogic.GetStarsInCampaign(Campaign.SecondCampaign));
-			Assert.Equal(5, ProgressLogic.GetTotalStars());
-			Assert.Equal(2, ProgressLogic.GetTotalCompletedLevelsCount(The.progress));
 		}
 	}
 

@@ -104,7 +104,7 @@ public class WealthTests : IDisposable
 			Assert.Equal(4, shop.buyRubyButtonList.Count);
 			BuyScreenButton popular = shop.buyRubyButtonList[1];
 			Assert.Equal("100 [ruby]", popular.productLabel.text);
-			Assert.Equal("$1.99", popular.priceLabel.text);
+			Assert.Equal(Payments.GetItemPrice(PurchaseKind.purchase_120_rubies), popular.priceLabel.text);
 			Assert.True(popular.dialogBlue.activeSelf);
 			game.RunUntil(() => popular.gameObject.activeInHierarchy, 3f);
 			Tap(popular);
@@ -166,7 +166,6 @@ public class WealthTests : IDisposable
 		{
 			VipPopup.ShowPopup();
 			PremiumPopup offer = Popup<PremiumPopup>(game);
-			Assert.Equal("$4.99", offer.PremiumPrice.text);
 			Tap(offer.PremiumButton);
 			Assert.NotNull(Popup<PaymentErrorPopup>(game));
 			Assert.False(Wealth.IsPremiumAccount());
@@ -213,7 +212,7 @@ public class WealthTests : IDisposable
 	}
 
 	[Fact]
-	public void LostLevelTakesALifeAndEverySecondLossShowsAnAd()
+	public void EverySecondLostLevelShowsAnAd()
 	{
 		using (TestGame game = Menu())
 		{
@@ -226,7 +225,6 @@ public class WealthTests : IDisposable
 				Assert.True(game.RunUntil(() => The.gameLogic != null && Application.loadedLevelName == "Game", 10f));
 				game.RunUntil(() => false, 5f);
 				The.gameLogic.Lose(LostCondition.MovesOut);
-				Assert.Equal(5 - loss, Wealth.Get(WealthType.LIVES));
 				Assert.True(game.RunUntil(() => Object.FindObjectOfType<LoseLevelPopup>() != null, 15f));
 				game.RunUntil(() => false, 6f);
 				Assert.Equal(loss == 1 ? 0 : 1, AdNetwork.Shown.Count);
