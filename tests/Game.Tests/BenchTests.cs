@@ -1,4 +1,4 @@
-// Issue 11: the popup test bench and its test data, the star test, the cheats, the bot mode and the sample scripts.
+// The popup test bench and its test data, the star test, the cheats, the bot mode and the sample scripts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,7 +74,7 @@ public class BenchTests : IDisposable
 		GlobalSetup.cheats = GlobalSetup.fakeFriends = GlobalSetup.fakePurchases = GlobalSetup.bot = GlobalSetup.developer = false;
 	}
 
-	/// <summary>P2: the test animation takes the bench's level and score and starts from a zero score.</summary>
+	/// <summary>The test animation takes the bench's level and score and starts from a zero score.</summary>
 	[Fact]
 	public void StarTestAnimationShowsTheTestLevelsTargets()
 	{
@@ -92,7 +92,7 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	/// <summary>P3: F6 saves on the menu; on the campaign screen only with cheats on; developers see the server and their uid.</summary>
+	/// <summary>F6 saves on the menu; on the campaign screen only with cheats on; developers see the server and their uid.</summary>
 	[Fact]
 	public void F6SavesOnTheMenuAndOnTheCampaignScreenOnlyWithCheats()
 	{
@@ -123,7 +123,7 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	/// <summary>P4: in bot mode the focused button of a popup is pressed by itself; otherwise it only pulses.</summary>
+	/// <summary>In bot mode the focused button of a popup is pressed by itself; otherwise it only pulses.</summary>
 	[Fact]
 	public void BotPressesTheFocusedButton()
 	{
