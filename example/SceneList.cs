@@ -250,8 +250,6 @@ public static class SceneList
 					CampaignSelectionButton button = buttons[i];
 					button.campaign = Campaign.FirstCampaign + i;
 					Button(button.gameObject.AddComponent<UIButton>(), button.StartCampaign);
-					Campaign campaign = button.campaign;
-					Button(button.disabledPanel.AddComponent<UIButton>(), () => CampaignUnlockPopup.ShowPopup(campaign));
 				}
 			}
 		}

@@ -177,6 +177,6 @@ public class CampaignUnlockPopup : IngamePopup
 
 		}
 		LevelRequirements levelRequirements = campaignConfig.levelRequirements;
-		return levelRequirements.Fits(currentCampaign) && ProgressLogic.IsCampaignUnlocked(currentCampaign);
+		return levelRequirements.Fits(currentCampaign);
 	}
 }

@@ -36,9 +36,9 @@ public class BenchTests : IDisposable
 		return c;
 	}
 
-	/// <summary>Popups whose own rules show another popup (premium before VIP; a notice for no friends) or nothing (no login with fake friends, no network signed in) on the bench.</summary>
+	/// <summary>Popups whose own rules show another popup (premium before VIP; a notice for no friends) or nothing (no login with fake friends, no network signed in, a campaign whose requirements fit) on the bench.</summary>
 	static readonly string[] Routed = { "VipPopup", "AskMassGiftPopup" };
-	static readonly string[] Silent = { "LoginPopup", "InviteFriendsSimplePopup", "SendMassGiftPopup" };
+	static readonly string[] Silent = { "LoginPopup", "InviteFriendsSimplePopup", "SendMassGiftPopup", "CampaignUnlockPopup" };
 
 	/// <summary>P1 (and P5's LoadLevelOnClick): a click opens the bench, whose buttons open each popup it lists; the world map one opens the map.</summary>
 	[Fact]

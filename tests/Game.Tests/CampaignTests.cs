@@ -173,24 +173,6 @@ public class CampaignTests
 	}
 
 	[Fact]
-	public void CampaignSelectionShowsLockedCampaignsAndALockedOneOpensItsUnlockPopup()
-	{
-		using (TestGame game = Menu())
-		{
-			ToMap(game);
-			GameStart.Tap(TestGame.Find("UI Root/campaignsButton"));
-			Player.Run(0.5f);
-			CampaignSelectionScreen screen = Object.FindObjectOfType<CampaignSelectionScreen>();
-			Assert.True(screen.campaign1.GetComponent<UIButton>().isEnabled);
-			Assert.False(screen.campaign2.GetComponent<UIButton>().isEnabled);
-			GameStart.Tap(screen.campaign2.disabledPanel);
-			Player.Run(0.5f);
-			Assert.NotNull(Object.FindObjectOfType<CampaignUnlockPopup>());
-			Assert.Empty(Player.Exceptions);
-		}
-	}
-
-	[Fact]
 	public void TheStarCounterShowsTheStarsAndLeadsToTheNextOpenLevel()
 	{
 		using (TestGame game = Menu())
@@ -274,6 +256,7 @@ public class CampaignTests
 			GameStart.Tap(TestGame.Find("UI Root/campaignsButton"));
 			Player.Run(0.5f);
 			CampaignSelectionScreen screen = Object.FindObjectOfType<CampaignSelectionScreen>();
+			Assert.False(screen.campaign2.GetComponent<UIButton>().isEnabled);
 			GameStart.Tap(screen.campaign1.gameObject);
 			Assert.False(screen.campaign1.GetComponent<UIButton>().isEnabled);
 			Assert.True(game.RunUntil(() => WorldMapLogic.GetInstance() != null && WorldMapLogic.GetInstance() != before, 10f));
