@@ -4,21 +4,19 @@ using UnityEngine;
 
 public static class FriendsScene
 {
-	/// <summary>The menu's social login buttons (with the leaderboard button) and the friends and gift counters.</summary>
+	/// <summary>The menu's social login buttons (with the leaderboard button; the menu's LoginButtons shows and hides them) and the friends and gift counters.</summary>
 	public static void ComposeMain(List<GameObject> roots)
 	{
 		MainMenuLogic menu = roots.Find(r => r.GetComponent<MainMenuLogic>() != null).GetComponent<MainMenuLogic>();
 		GameObject panel = new GameObject("loginPanel");
-		panel.SetActive(false);
-		panel.transform.parent = menu.gameObject.transform;
-		LoginButtons login = panel.AddComponent<LoginButtons>();
+		panel.transform.SetParent(menu.gameObject.transform, false);
+		LoginButtons login = menu.mainMenuButton.GetComponent<LoginButtons>();
 		login.loginButtonPanel = panel;
 		login.fbLoginButton = Button(panel, "fbLoginButton");
 		login.okLoginButton = Button(panel, "okLoginButton");
 		login.googleLoginButton = Button(panel, "googleLoginButton");
 		login.leaderBoardsButton = Button(menu.gameObject, "leaderBoardsButton");
 		login.SetLevelConfig(LevelConfig.LoadAll()[0]);
-		panel.SetActive(true);
 		SceneList.Counter(menu.gameObject, ResourceType.Friends, new Vector3(-450, 250, 0));
 		SceneList.Counter(menu.gameObject, ResourceType.Gift, new Vector3(-150, 250, 0));
 	}
@@ -32,10 +30,16 @@ public static class FriendsScene
 		marker.AddComponent<BoxCollider2D>();
 	}
 
-	/// <summary>The popups' editor-wired buttons, and a checkbox on each friend tile.</summary>
+	/// <summary>The popups' editor-wired buttons, and a checkbox on each friend tile (the popup's and its tile prefab).</summary>
 	public static void ComposePopup(IngamePopup popup)
 	{
-		foreach (FriendButton tile in popup.GetComponentsInChildren<FriendButton>(true))
+		List<FriendButton> tiles = new List<FriendButton>(popup.GetComponentsInChildren<FriendButton>(true));
+		FriendButton prefab = popup is SendMassGiftPopup send ? send.extistingFriendButtonPrefab : popup is AskMassGiftPopup ask ? ask.extistingFriendButtonPrefab : popup is InviteFriendsPopup invite ? invite.extistingFriendButtonPrefab : null;
+		if (prefab != null)
+		{
+			tiles.Add(prefab);
+		}
+		foreach (FriendButton tile in tiles)
 		{
 			if (tile.GetComponent<UIToggle>() == null)
 			{

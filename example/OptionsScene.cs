@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class OptionsScene
 {
-	/// <summary>The menu's localized labels, per-language logo, quality-gated effects and rate button; the options panel's buttons sit in its panel.</summary>
+	/// <summary>The menu's localized labels, per-language logo, quality-gated effects and rate button, and its options.</summary>
 	public static void ComposeMain(List<GameObject> roots)
 	{
 		MainMenuLogic menu = roots.Find(r => r.GetComponent<MainMenuLogic>() != null).GetComponent<MainMenuLogic>();
@@ -21,18 +21,27 @@ public static class OptionsScene
 		rate.AddComponent<UISprite>();
 		rate.AddComponent<BoxCollider>();
 		rate.AddComponent<RateGameButton>();
+		ComposeOptions(roots);
+	}
 
+	/// <summary>The options panel of a scene (the menu, the map, a level): its buttons sit in its panel; the music, sound and fullscreen buttons show their state on a sprite.</summary>
+	public static void ComposeOptions(List<GameObject> roots)
+	{
 		LanguageSelectorSmall options = roots.Find(r => r.GetComponent<LanguageSelectorSmall>() != null).GetComponent<LanguageSelectorSmall>();
 		options.name = "options";
 		options.optionsPanel.AddComponent<UIPanel>();
 		LocalizedLabel(options.optionsPanel, "Options");
 		foreach (Component button in new Component[] { options.smallLanguageButton, options.musicToggleButton, options.soundToggleButton, options.fullscreenButton, options.screenshotButton, options.helpButton, options.exitButton, options.facebookGroupButton, options.okGroupButton })
 		{
-			button.transform.parent = options.optionsPanel.transform;
+			button.transform.SetParent(options.optionsPanel.transform, false);
 			if (button.GetComponent<Collider>() == null)
 			{
 				button.gameObject.AddComponent<BoxCollider>();
 			}
+		}
+		foreach (UIButton button in new[] { options.musicToggleButton, options.soundToggleButton, options.fullscreenButton })
+		{
+			button.gameObject.AddComponent<UISprite>();
 		}
 		options.optionsButton.gameObject.AddComponent<BoxCollider>();
 		options.smallLanguageButton.gameObject.AddComponent<UIButton>().tweenTarget = options.smallLanguageButton.icon.gameObject;
@@ -55,10 +64,10 @@ public static class OptionsScene
 		}
 		else if (popup is DailyBonusPopup daily)
 		{
-			MessageButton(popup, "shareButton", "ShareAction").transform.parent = daily.ShareButtons.transform;
+			MessageButton(popup, "shareButton", "ShareAction").transform.SetParent(daily.ShareButtons.transform, false);
 			if (daily.CloseButton != null)
 			{
-				daily.CloseButton.transform.parent = daily.CloseButtons.transform;
+				daily.CloseButton.transform.SetParent(daily.CloseButtons.transform, false);
 			}
 			for (int i = 1; i <= 7; i++)
 			{
@@ -88,7 +97,7 @@ public static class OptionsScene
 	static GameObject Child(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
+		go.transform.SetParent(parent.transform, false);
 		return go;
 	}
 

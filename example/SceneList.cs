@@ -14,9 +14,9 @@ public static class SceneList
 		Player.Register<LevelConfig>(() => LevelConfig.LoadAll());
 		Player.RegisterScene(Scenes.Loader.ToString(), typeof(LoaderSelector), typeof(QualityUpdater));
 		Player.RegisterScene(Scenes.Main.ToString(), ComposeMain, typeof(MainMenuLogic), typeof(LogoScene), typeof(ZoomaPreloadScreen), typeof(CustomLocalization), typeof(LanguageSelectorSmall));
-		Player.RegisterScene(Scenes.Map.ToString(), ComposeMap, typeof(WorldMapLogic));
-		Player.RegisterScene(Scenes.Game.ToString(), ComposeGame, typeof(GameLogic), typeof(ScorePanel), typeof(MovesPanel), typeof(TimePanel), typeof(TimeMovesPanel));
-		Player.RegisterScene(Scenes.Editor.ToString(), typeof(LevelEditor));
+		Player.RegisterScene(Scenes.Map.ToString(), ComposeMap, typeof(WorldMapLogic), typeof(CustomLocalization), typeof(LanguageSelectorSmall));
+		Player.RegisterScene(Scenes.Game.ToString(), ComposeGame, typeof(GameLogic), typeof(ScorePanel), typeof(MovesPanel), typeof(TimePanel), typeof(TimeMovesPanel), typeof(CustomLocalization), typeof(LanguageSelectorSmall));
+		Player.RegisterScene(Scenes.Editor.ToString(), roots => BoardScene.Compose(roots[0]), typeof(LevelEditor));
 		Player.RegisterScene(Scenes.PopupsTest.ToString(), ComposePopupsTest, typeof(PopupsTest));
 	}
 
@@ -27,6 +27,10 @@ public static class SceneList
 		menu.mainMenuButton.gameObject.AddComponent<LoginButtons>();
 		Button(menu.mainMenuButton.playButton, menu.mainMenuButton.PlayGame);
 		Button(menu.mainMenuButton.levelEditorButton, menu.mainMenuButton.OpenLevelEditor);
+		// The fade tweens and hides its parent: a parent of its own.
+		GameObject fade = new GameObject("fade");
+		fade.transform.SetParent(menu.mainMenuButton.transform, false);
+		menu.mainMenuButton.blackFade.transform.SetParent(fade.transform, false);
 		Button(NewButton(menu.gameObject, "uidButton"), menu.ShowMyUIDPopup);
 		ComposePrefabs(menu.prefabConfig);
 		Counters(menu.gameObject);
@@ -45,13 +49,13 @@ public static class SceneList
 		PopupsTest bench = roots[0].GetComponent<PopupsTest>();
 		bench.devLevel = null;
 		GameObject label = new GameObject("Label");
-		label.transform.parent = bench.button.transform;
+		label.transform.SetParent(bench.button.transform, false);
 		label.AddComponent<UILabel>();
 		bench.button.gameObject.AddComponent<BoxCollider>();
 		ComposePrefabs(bench.prefabConfig);
 	}
 
-	/// <summary>The popup prefabs of a scene (the menu's and the popup bench's): add each popup's composition here.</summary>
+	/// <summary>The popup prefabs of a scene (the menu's, the map's and the popup bench's): add each popup's composition here.</summary>
 	static void ComposePrefabs(List<PrefabConfig> configs)
 	{
 		ComposeLevelPopups(configs);
@@ -60,38 +64,62 @@ public static class SceneList
 		foreach (BuyScreenNew shop in configs.SelectMany(c => c.popups).OfType<BuyScreenNew>())
 		{
 			shop.ButtonPrefab.transform.SetParent(shop.MainPanel.transform, false);
+			// The pack is a button (its currency icon's state follows it).
+			shop.ButtonPrefab.gameObject.AddComponent<UIButton>();
 		}
 		foreach (BuyGoldBigScreenNew gold in configs.SelectMany(c => c.popups).OfType<BuyGoldBigScreenNew>())
 		{
-			GoldButtons(gold);
+			for (int i = 0; i < RubySetup.GoldExchangeRates.Count; i++)
+			{
+				gold.buyGold.Add(Pack(gold, "BuyGoldButton", i).AddComponent<BuyGoldButton>());
+			}
 		}
-	}
-
-	/// <summary>The gold packs' buttons, one a gold exchange rate, each a panel with its gold, bonus and price labels.</summary>
-	static void GoldButtons(BuyGoldBigScreenNew popup)
-	{
-		for (int i = 0; i < RubySetup.GoldExchangeRates.Count; i++)
+		foreach (BuyStarsScreenPopup stars in configs.SelectMany(c => c.popups).OfType<BuyStarsScreenPopup>())
 		{
-			GameObject go = new GameObject("BuyGoldButton" + i);
-			go.transform.parent = popup.transform;
-			go.transform.localPosition = new Vector3(-300 + 300 * i, 0, 0);
-			go.AddComponent<UIPanel>();
-			go.AddComponent<BoxCollider>();
-			popup.buyGold.Add(go.AddComponent<BuyGoldButton>());
-			NewChild<UILabel>(go, "Money");
-			NewChild<UILabel>(NewChild<UISprite>(go, "BonusButton").gameObject, "BonusLabel");
-			NewChild<UILabel>(NewChild<UISprite>(go, "PriceButton").gameObject, "ButtonLabel");
+			for (int i = 0; i < RubySetup.StarsExchangeRates.Count; i++)
+			{
+				stars.buyGold.Add(Pack(stars, "BuyStarsButton", i));
+			}
+		}
+		foreach (GiftCardPopup card in configs.SelectMany(c => c.popups).OfType<GiftCardPopup>())
+		{
+			Message(NewButton(card.gameObject, "activateButton"), "ActivateGiftCard");
+		}
+		// The lives popups' counter: the lives and the next life's time; its connection error button shows only while that time is unknown.
+		foreach (IngamePopup popup in configs.SelectMany(c => c.popups).Where(p => p is LifePopup || p is LifeAndPremiumPopup))
+		{
+			ResourcesListenerSmall lives = popup is LifePopup life ? life.LivesListener : ((LifeAndPremiumPopup)popup).LivesListener;
+			lives.ListenerResourceType = ResourceType.Life;
+			lives.labelCountdown.gameObject.AddComponent<UILabel>();
+			lives.labelTimer = lives.labelCountdown.transform;
+			lives.errorButton.gameObject.SetActive(false);
 		}
 	}
 
-	/// <summary>The level's HUD: the score bar's fill, the panels take taps (boosters), a pause button; the board prefabs' hint screen (a picture a kind).</summary>
+	/// <summary>A pack's button (one an exchange rate), a panel with its amount, bonus and price labels.</summary>
+	static GameObject Pack(IngamePopup popup, string name, int i)
+	{
+		GameObject go = new GameObject(name + i);
+		go.transform.SetParent(popup.transform, false);
+		go.transform.localPosition = new Vector3(-300 + 300 * i, 0, 0);
+		go.AddComponent<UIPanel>();
+		go.AddComponent<BoxCollider>();
+		NewChild<UILabel>(go, "Money");
+		NewChild<UILabel>(NewChild<UISprite>(go, "BonusButton").gameObject, "BonusLabel");
+		NewChild<UILabel>(NewChild<UISprite>(go, "PriceButton").gameObject, "ButtonLabel");
+		return go;
+	}
+
+	/// <summary>The level's HUD: the score bar's fill, the panels take taps (boosters), a pause button; the board prefabs; the options.</summary>
 	static void ComposeGame(List<GameObject> roots)
 	{
-		roots[0].AddComponent<GamePrefabs>().tutorialScreen = (TutorialScreen)Player.MakeObject(typeof(TutorialScreenCod), true);
+		BoardScene.Compose(roots[0]);
+		OptionsScene.ComposeOptions(roots);
 		ScorePanel score = roots[1].GetComponent<ScorePanel>();
 		score.progressBarReal.foregroundWidget = NewChild<UISprite>(score.progressBarReal.gameObject, "foreground");
 		score.progressBarReal.foregroundWidget.width = score.MaxWidth;
-		for (int i = 2; i < roots.Count; i++)
+		// The moves and time panels.
+		for (int i = 2; i < 5; i++)
 		{
 			roots[i].AddComponent<BoxCollider>();
 		}
@@ -147,7 +175,7 @@ public static class SceneList
 	{
 		GameObject go = new GameObject(type + "Counter");
 		go.SetActive(false);
-		go.transform.parent = parent.transform;
+		go.transform.SetParent(parent.transform, false);
 		go.transform.localPosition = position;
 		ResourcesListenerSmall counter = go.AddComponent<ResourcesListenerSmall>();
 		counter.ListenerResourceType = type;
@@ -164,7 +192,7 @@ public static class SceneList
 	public static T NewChild<T>(GameObject parent, string name) where T : Component
 	{
 		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
+		go.transform.SetParent(parent.transform, false);
 		return go.AddComponent<T>();
 	}
 
@@ -196,7 +224,7 @@ public static class SceneList
 		for (int i = 0; i < levels.Count; i++)
 		{
 			GameObject place = new GameObject("Level");
-			place.transform.parent = map.Levels.transform;
+			place.transform.SetParent(map.Levels.transform, false);
 			place.transform.localPosition = new Vector3(2f * Mathf.Sin(i), 2f * i, 0);
 			LevelButtonNewLoaderUnity loader = place.AddComponent<LevelButtonNewLoaderUnity>();
 			loader.campaign = levels[i].Campaign;
@@ -204,7 +232,7 @@ public static class SceneList
 		}
 		int height = 2 * levels.Count + 2;
 		GameObject art = new GameObject("Background");
-		art.transform.parent = map.Textures.transform;
+		art.transform.SetParent(map.Textures.transform, false);
 		art.transform.localPosition = new Vector3(0, height / 2f - 2f, 0);
 		art.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(8, height), new Rect(0, 0, 8, height), new Vector2(0.5f, 0.5f), 1f);
 
@@ -213,10 +241,10 @@ public static class SceneList
 		roots.Add(hud);
 		GameObject stars = new GameObject("starCounter");
 		stars.SetActive(false);
-		stars.transform.parent = hud.transform;
+		stars.transform.SetParent(hud.transform, false);
 		stars.transform.localPosition = new Vector3(-500, 300, 0);
 		GameObject label = new GameObject("label");
-		label.transform.parent = stars.transform;
+		label.transform.SetParent(stars.transform, false);
 		ResourcesListenerSmall counter = stars.AddComponent<ResourcesListenerSmall>();
 		counter.labelSmall = label.AddComponent<UILabel>();
 		counter.ListenerResourceType = ResourceType.Star;
@@ -230,9 +258,10 @@ public static class SceneList
 		Button(menu, ScenesLogic.LoadMenu);
 
 		FriendsScene.ComposeMap(world, hud);
-		ComposePopups(world.prefabConfig);
+		OptionsScene.ComposeOptions(roots);
+		ComposePrefabs(world.prefabConfig);
 		UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
-		atlas.transform.parent = world.transform;
+		atlas.transform.SetParent(world.transform, false);
 		foreach (PrefabConfig config in world.prefabConfig)
 		{
 			foreach (IngamePopup popup in config.popups)
@@ -310,7 +339,7 @@ public static class SceneList
 	public static UIButton NewButton(GameObject parent, string name)
 	{
 		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
+		go.transform.SetParent(parent.transform, false);
 		go.AddComponent<UISprite>();
 		return go.AddComponent<UIButton>();
 	}

@@ -14,7 +14,7 @@ public class LevelEditor : MonoBehaviour
 
 	void Start()
 	{
-		prefabs = gameObject.AddComponent<GamePrefabs>();
+		prefabs = GetComponent<GamePrefabs>();
 		levels = ScenesLogic.editorLevels == null ? LevelConfig.LoadAll() : ServerLevels.Load(ScenesLogic.editorLevels.Value);
 		level = levels.Contains(The.level) || levels.Count == 0 ? The.level : levels[0];
 	}

@@ -83,6 +83,47 @@ public class BenchTests : IDisposable
 		}
 	}
 
+	/// <summary>From the menu to the bench (as its LoadLevelOnClick objects would), whose button opens the popup.</summary>
+	static T OpenOnBench<T>(TestGame game) where T : IngamePopup
+	{
+		Assert.True(game.RunUntil(MenuShown, 10f));
+		GameStart.Tap(Make<LoadLevelOnClick>("toBench", l => { l.levelName = Scenes.PopupsTest.ToString(); l.gameObject.AddComponent<BoxCollider>(); }).gameObject);
+		Assert.True(game.RunUntil(() => Application.loadedLevelName == "PopupsTest", 2f));
+		Player.Run(0.5f);
+		GameStart.Tap(Object.FindObjectOfType<PopupsTest>().GetComponentsInChildren<UIButton>().First(b => b.GetComponentInChildren<UILabel>().text == typeof(T).Name).gameObject);
+		Player.Run(2f);
+		return Object.FindObjectOfType<T>();
+	}
+
+	[Fact]
+	public void TheStarsScreenListsItsPacksAndAPackBuysStarsWithRubies()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			BuyStarsScreenPopup screen = OpenOnBench<BuyStarsScreenPopup>(game);
+			Assert.Equal(RubySetup.StarsExchangeRates.Count, screen.buyGold.Count(p => p.activeInHierarchy));
+			Assert.Equal(RubySetup.StarsExchangeRates[0].Value + " [ruby]", screen.buyGold[0].transform.Find("PriceButton/ButtonLabel").GetComponent<UILabel>().text);
+			int rubies = Wealth.Get(WealthType.RUBIES);
+			GameStart.Tap(screen.buyGold[0]);
+			Assert.Equal(rubies - RubySetup.StarsExchangeRates[0].Value, Wealth.Get(WealthType.RUBIES));
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void AGiftCardCodeGoesToTheStoreWhichRefusesIt()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GiftCardPopup card = OpenOnBench<GiftCardPopup>(game);
+			card.message.value = "CARD-1";
+			GameStart.Tap(card.transform.Find("activateButton").gameObject);
+			Player.Run(1f);
+			Assert.NotNull(Object.FindObjectOfType<PaymentErrorPopup>());
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
 	/// <summary>The bench's and the bot's switches are static: later tests start without them.</summary>
 	public void Dispose()
 	{

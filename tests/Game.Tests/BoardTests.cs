@@ -113,6 +113,19 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void ATappedCandyShowsItsSelection()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Assert.True(game.RunUntil(() => !L.IsInputLocked(), 5f));
+			GameStart.Tap(C(3, 4).candy.gameObject);
+			Assert.True(L.selection.activeInHierarchy);
+			Assert.Equal(C(3, 4).position, L.selection.transform.localPosition);
+		}
+	}
+
+	[Fact]
 	public void ADragSwapsWithTheNeighbourItPointsAt()
 	{
 		using (TestGame game = new TestGame(false))

@@ -117,6 +117,7 @@ public class CampaignTests
 		}
 	}
 
+	/// <summary>The lives popup shows the lives and the next life's time; without rubies its buy opens the shop with its packs, logging no error.</summary>
 	[Fact]
 	public void WithoutLivesPlayShowsTheLivesPopup()
 	{
@@ -124,12 +125,30 @@ public class CampaignTests
 		{
 			ToMap(game);
 			Wealth.Consume(WealthType.LIVES, Wealth.Get(WealthType.LIVES), TransactionType.LevelLost);
+			Wealth.Consume(WealthType.RUBIES, Wealth.Get(WealthType.RUBIES), TransactionType.LevelLost);
+			List<string> errors = new List<string>();
+			Application.RegisterLogCallback((condition, trace, type) =>
+			{
+				if (type == LogType.Error)
+				{
+					errors.Add(condition);
+				}
+			});
 			GameStart.Tap(Buttons()[0].gameObject);
 			Player.Run(0.5f);
 			GameStart.Tap(Object.FindObjectOfType<DifficultySelectorPopup>().PlayButton.gameObject);
 			Player.Run(1f);
 			Assert.Equal("Map", Application.loadedLevelName);
-			Assert.True(Object.FindObjectOfType<LifePopup>() != null || Object.FindObjectOfType<LifeAndPremiumPopup>() != null);
+			IngamePopup popup = (IngamePopup)Object.FindObjectOfType<LifePopup>() ?? Object.FindObjectOfType<LifeAndPremiumPopup>();
+			ResourcesListenerSmall lives = popup.GetComponentInChildren<ResourcesListenerSmall>();
+			Assert.Equal("0", lives.labelSmall.text);
+			Assert.Matches(@"^\d+:\d\d$", lives.labelCountdown.GetComponent<UILabel>().text);
+			Assert.False(lives.errorButton.gameObject.activeInHierarchy);
+			GameStart.Tap((popup is LifePopup life ? life.LiveButton : ((LifeAndPremiumPopup)popup).LiveButton).gameObject);
+			Player.Run(1f);
+			Assert.NotEmpty(Object.FindObjectOfType<BuyScreenNew>().buyRubyButtonList);
+			Assert.Empty(errors);
+			Assert.Empty(Player.Exceptions);
 		}
 	}
 

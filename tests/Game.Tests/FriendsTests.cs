@@ -109,6 +109,16 @@ public class FriendsTests : IDisposable
 	}
 
 	[Fact]
+	public void PlayHidesTheLoginButtonsWhileTheMapLoads()
+	{
+		Start("device-a", "device-b");
+		Assert.NotNull(GameStart.Find("MainMenuLogic/loginPanel/fbLoginButton"));
+		GameStart.Tap(GameStart.Find("MainMenuLogic/mainMenuButton/playButton"));
+		Assert.Equal("Main", Application.loadedLevelName);
+		Assert.Null(GameStart.Find("MainMenuLogic/loginPanel"));
+	}
+
+	[Fact]
 	public void TheMapShowsEachFriendWithAFaceAtTheLevelTheyReached()
 	{
 		Start("device-b");
@@ -171,6 +181,20 @@ public class FriendsTests : IDisposable
 
 		LogIn("device-a", "device-b");
 		Assert.True(GiftArrives("ReceivedGiftPopup"));
+	}
+
+	[Fact]
+	public void AFriendCanBeUncheckedAndWithNoneCheckedSendingAsksToPickOne()
+	{
+		LogIn("device-a", "device-b");
+		Tap("MainMenuLogic/GiftCounter");
+		FriendButton tile = UnityEngine.Object.FindObjectOfType<SendMassGiftPopup>().GetComponentInChildren<FriendButton>();
+		GameStart.Tap(tile.gameObject);
+		Assert.False(tile.GetComponent<UIToggle>().value);
+		Tap("UI Root/SendMassGiftPopup(Clone)/sendGiftsButton");
+		Assert.True(Shown("PickAFriendPopup"));
+		Player.Run(1f);
+		Assert.DoesNotContain("integration/gift", server.Received);
 	}
 
 	[Fact]

@@ -386,6 +386,39 @@ public class LanguageTests
 	}
 
 	[Fact]
+	public void ExitOnTheMapLeavesForTheMenuAndInALevelAsksToQuitIt()
+	{
+		using (TestGame game = StartMenu())
+		{
+			Tap("MainMenuLogic/mainMenuButton/playButton");
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map" && TestGame.Find("options/optionsButton") != null, 10f));
+			Tap("options/optionsButton");
+			Tap("options/optionsPanel/exitButton");
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Main", 5f));
+			TestGame.OpenLevel(1);
+			Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown(), 10f));
+			Tap("options/optionsButton");
+			Tap("options/optionsPanel/exitButton");
+			Assert.NotNull(Object.FindObjectOfType<QuitMissionPopup>());
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheOptionsMusicAndSoundButtonsShowTheirState()
+	{
+		using (StartMenu())
+		{
+			Tap("options/optionsButton");
+			Assert.Equal("music-on", TestGame.Find("options/optionsPanel/musicToggleButton").GetComponent<UISprite>().spriteName);
+			Tap("options/optionsPanel/musicToggleButton");
+			Tap("options/optionsPanel/soundToggleButton");
+			Assert.Equal("music-off", TestGame.Find("options/optionsPanel/musicToggleButton").GetComponent<UISprite>().spriteName);
+			Assert.Equal("sound-off", TestGame.Find("options/optionsPanel/soundToggleButton").GetComponent<UISprite>().spriteName);
+		}
+	}
+
+	[Fact]
 	public void BackTogglesTheOptionsAndAltReturnTheFullscreen()
 	{
 		using (StartMenu())

@@ -32,6 +32,20 @@ public class StartTests
 	}
 
 	[Fact]
+	public void AfterAnAnimatedLoaderTheMenuFadesInAndStays()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			LoaderLogic.WasBlackScreen = true;
+			Assert.True(game.RunUntil(MenuShown, 10f));
+			Assert.NotNull(TestGame.Find("MainMenuLogic/mainMenuButton/fade/blackFade"));
+			Player.Run(4f);
+			Assert.Null(TestGame.Find("MainMenuLogic/mainMenuButton/fade"));
+			Assert.True(MenuShown());
+		}
+	}
+
+	[Fact]
 	public void EditorKeysWaitForTheMenuToLoad()
 	{
 		using (TestGame game = new TestGame())

@@ -21,6 +21,11 @@ public sealed class TestGame : IDisposable
 	/// <summary>Runs frames until the condition holds, at most the given seconds of game time.</summary>
 	public bool RunUntil(Func<bool> condition, float seconds = 30f)
 	{
+		return Until(condition, seconds);
+	}
+
+	static bool Until(Func<bool> condition, float seconds)
+	{
 		for (float t = 0; t < seconds; t += Player.FrameTime)
 		{
 			if (condition())
@@ -30,6 +35,35 @@ public sealed class TestGame : IDisposable
 			Player.Step();
 		}
 		return condition();
+	}
+
+	/// <summary>Opens the level as a player does: the menu's Play, the map, the level's button and its start popup's Play, up to the
+	/// level's mission popup. The earlier levels are won with one star, and the lives are full.</summary>
+	public static GameLogic OpenLevel(int index)
+	{
+		Assert.True(Until(() => Find("MainMenuLogic/mainMenuButton/playButton") != null, 15f));
+		Saves.LoadSaveOrCreateNew();
+		foreach (LevelConfig earlier in LevelConfig.LoadAll().Where(l => l.Campaign == Campaign.FirstCampaign && l.Index < index))
+		{
+			ProgressLogic.SaveLevelResult(earlier, earlier.GetNeededScoreFor(1));
+		}
+		Wealth.Add(WealthType.LIVES, RubySetup.MaxLives, TransactionType.LifeRestored);
+		// The campaigns' level lists are filled once a session (an earlier test's start left its levels): the map fills them with this start's.
+		AllLevels.levelsFilled = false;
+		foreach (CampaignConfig config in CampaignSetup.Campaigns.Values)
+		{
+			config.Levels.Clear();
+		}
+		GameStart.Tap(Find("MainMenuLogic/mainMenuButton/playButton"));
+		Func<LevelButtonNewUnity> button = () => CampaignMapUnity.GetInstance() == null ? null : CampaignMapUnity.GetInstance().GetLevelButtonList().FirstOrDefault(b => b.levelIndex == index);
+		Assert.True(Until(() => Application.loadedLevelName == "Map" && button() != null, 10f));
+		Player.Run(0.5f);
+		GameStart.Tap(button().gameObject);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<DifficultySelectorPopup>() != null, 2f));
+		Player.Run(0.5f);
+		GameStart.Tap(UnityEngine.Object.FindObjectOfType<DifficultySelectorPopup>().PlayButton.gameObject);
+		Assert.True(Until(() => Application.loadedLevelName == "Game" && The.gameLogic != null && The.level.Index == index && IngamePopup.PopupsShown(), 10f));
+		return The.gameLogic;
 	}
 
 	public static GameObject Find(string path)
