@@ -13,16 +13,12 @@ public class BoardTests
 		return L.GetCell(c, r);
 	}
 
-	/// <summary>From the menu into the level, its mission popup closed and the board settled.</summary>
+	/// <summary>From the menu through the map into the level, its mission popup closed and the board settled.</summary>
 	static GameLogic Open(TestGame game, int index)
 	{
-		Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null, 10f));
-		Saves.LoadSaveOrCreateNew();
-		Wealth.Add(WealthType.LIVES, RubySetup.MaxLives, TransactionType.LifeRestored);
 		// The chocolates' shared "one was eaten" flag outlives a level; an earlier test's board may have left it set.
 		typeof(Chocolate).GetField("anyChocolateKilled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-		ScenesLogic.LoadLevel(LevelConfig.LoadAll().First(l => l.Index == index));
-		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Game" && L != null && IngamePopup.PopupsShown(), 10f));
+		TestGame.OpenLevel(index);
 		Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown() && L.IsReady(), 10f));
 		return L;
 	}

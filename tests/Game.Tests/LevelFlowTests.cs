@@ -15,15 +15,12 @@ public class LevelFlowTests
 		return Object.FindObjectsOfType<T>().FirstOrDefault(p => p.IsActive());
 	}
 
-	/// <summary>From the menu into the level; the mission popup shows, then closes by itself.</summary>
+	/// <summary>From the menu through the map into the level; the mission popup shows, then closes by itself.</summary>
 	static GameLogic Open(TestGame game, int index, bool closeMission = true)
 	{
-		Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null, 10f));
-		Saves.LoadSaveOrCreateNew();
-		Wealth.Add(WealthType.LIVES, RubySetup.MaxLives, TransactionType.LifeRestored);
+		TestGame.OpenLevel(index);
 		Wealth.Add(WealthType.RUBIES, 100, TransactionType.BonusIncome);
-		ScenesLogic.LoadLevel(Level(index));
-		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Game" && Shown<MissionPopup>() != null, 10f));
+		Assert.True(game.RunUntil(() => Shown<MissionPopup>() != null, 10f));
 		if (closeMission)
 		{
 			Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown(), 10f));

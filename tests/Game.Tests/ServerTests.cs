@@ -137,9 +137,7 @@ public class ServerTests
 		using (var server = new LocalGameServer())
 		{
 			GameStart start = Begin(server.Start());
-			Wealth.Add(WealthType.LIVES, RubySetup.MaxLives, TransactionType.LifeRestored);
-			ScenesLogic.LoadLevel(LevelConfig.LoadAll().First(l => l.Index == 1));
-			Assert.True(RunUntil(() => Application.loadedLevelName == "Game" && The.gameLogic != null, 10f));
+			TestGame.OpenLevel(1);
 			Player.Run(1f);
 			The.gameLogic.Lose(LostCondition.ManualLost);
 			Assert.True(RunUntil(() => server.Received.Contains("game/lvlDone") && server.CountStatistics("LevelStat") == 1));
