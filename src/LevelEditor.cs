@@ -15,7 +15,7 @@ public class LevelEditor : MonoBehaviour
 
 	void Start()
 	{
-		prefabs = gameObject.AddComponent<GamePrefabs>();
+		prefabs = GetComponent<GamePrefabs>();
 		levels = ScenesLogic.editorLevels == null ? new List<LevelConfig>(LevelConfig.LoadAll()) : ServerLevels.Load(ScenesLogic.editorLevels.Value);
 		if (ScenesLogic.editorLevels == null)
 		{

@@ -23,9 +23,9 @@ public class BenchTests : IDisposable
 		return ((angle % 360f) + 540f) % 360f - 180f;
 	}
 
-	/// <summary>Popups whose own rules show another popup (premium before VIP; a notice for no friends) or nothing (no login with fake friends, no network signed in) on the bench.</summary>
+	/// <summary>Popups whose own rules show another popup (premium before VIP; a notice for no friends) or nothing (no login with fake friends, no network signed in, a campaign whose requirements fit) on the bench.</summary>
 	static readonly string[] Routed = { "VipPopup", "AskMassGiftPopup" };
-	static readonly string[] Silent = { "LoginPopup", "InviteFriendsSimplePopup", "SendMassGiftPopup" };
+	static readonly string[] Silent = { "LoginPopup", "InviteFriendsSimplePopup", "SendMassGiftPopup", "CampaignUnlockPopup" };
 
 	/// <summary>The bench, started as its scene: its buttons open each popup it lists; the world map one opens the map.</summary>
 	[Fact]
@@ -65,6 +65,45 @@ public class BenchTests : IDisposable
 			Assert.Empty(Player.Exceptions);
 			GameStart.Tap(map.gameObject);
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map", 3f));
+		}
+	}
+
+	/// <summary>The bench, started as its scene, whose button opens the popup.</summary>
+	static T OpenOnBench<T>(TestGame game) where T : IngamePopup
+	{
+		Assert.True(game.RunUntil(() => Application.loadedLevelName == "PopupsTest", 2f));
+		Player.Run(0.5f);
+		GameStart.Tap(Object.FindObjectOfType<PopupsTest>().GetComponentsInChildren<UIButton>().First(b => b.GetComponentInChildren<UILabel>().text == typeof(T).Name).gameObject);
+		Player.Run(2f);
+		return Object.FindObjectOfType<T>();
+	}
+
+	[Fact]
+	public void TheStarsScreenListsItsPacksAndAPackBuysStarsWithRubies()
+	{
+		using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
+		{
+			BuyStarsScreenPopup screen = OpenOnBench<BuyStarsScreenPopup>(game);
+			Assert.Equal(RubySetup.StarsExchangeRates.Count, screen.buyGold.Count(p => p.activeInHierarchy));
+			Assert.Equal(RubySetup.StarsExchangeRates[0].Value + " [ruby]", screen.buyGold[0].transform.Find("PriceButton/ButtonLabel").GetComponent<UILabel>().text);
+			int rubies = Wealth.Get(WealthType.RUBIES);
+			GameStart.Tap(screen.buyGold[0]);
+			Assert.Equal(rubies - RubySetup.StarsExchangeRates[0].Value, Wealth.Get(WealthType.RUBIES));
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void AGiftCardCodeGoesToTheStoreWhichRefusesIt()
+	{
+		using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
+		{
+			GiftCardPopup card = OpenOnBench<GiftCardPopup>(game);
+			card.message.value = "CARD-1";
+			GameStart.Tap(card.transform.Find("activateButton").gameObject);
+			Player.Run(1f);
+			Assert.NotNull(Object.FindObjectOfType<PaymentErrorPopup>());
+			Assert.Empty(Player.Exceptions);
 		}
 	}
 

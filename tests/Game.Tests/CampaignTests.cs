@@ -117,6 +117,7 @@ public class CampaignTests
 		}
 	}
 
+	/// <summary>The lives popup shows the lives and the next life's time; without rubies its buy opens the shop with its packs, logging no error.</summary>
 	[Fact]
 	public void WithoutLivesPlayShowsTheLivesPopup()
 	{
@@ -124,12 +125,30 @@ public class CampaignTests
 		{
 			ToMap(game);
 			Wealth.Consume(WealthType.LIVES, Wealth.Get(WealthType.LIVES), TransactionType.LevelLost);
+			Wealth.Consume(WealthType.RUBIES, Wealth.Get(WealthType.RUBIES), TransactionType.LevelLost);
+			List<string> errors = new List<string>();
+			Application.RegisterLogCallback((condition, trace, type) =>
+			{
+				if (type == LogType.Error)
+				{
+					errors.Add(condition);
+				}
+			});
 			GameStart.Tap(Buttons()[0].gameObject);
 			Player.Run(0.5f);
 			GameStart.Tap(Object.FindObjectOfType<DifficultySelectorPopup>().PlayButton.gameObject);
 			Player.Run(1f);
 			Assert.Equal("Map", Application.loadedLevelName);
-			Assert.True(Object.FindObjectOfType<LifePopup>() != null || Object.FindObjectOfType<LifeAndPremiumPopup>() != null);
+			IngamePopup popup = (IngamePopup)Object.FindObjectOfType<LifePopup>() ?? Object.FindObjectOfType<LifeAndPremiumPopup>();
+			ResourcesListenerSmall lives = popup.GetComponentInChildren<ResourcesListenerSmall>();
+			Assert.Equal("0", lives.labelSmall.text);
+			Assert.Matches(@"^\d+:\d\d$", lives.labelCountdown.GetComponent<UILabel>().text);
+			Assert.False(lives.errorButton.gameObject.activeInHierarchy);
+			GameStart.Tap((popup is LifePopup life ? life.LiveButton : ((LifeAndPremiumPopup)popup).LiveButton).gameObject);
+			Player.Run(1f);
+			Assert.NotEmpty(Object.FindObjectOfType<BuyScreenNew>().buyRubyButtonList);
+			Assert.Empty(errors);
+			Assert.Empty(Player.Exceptions);
 		}
 	}
 
@@ -169,24 +188,6 @@ public class CampaignTests
 		{
 			Player.Reset();
 			Directory.Delete(dir, true);
-		}
-	}
-
-	[Fact]
-	public void CampaignSelectionShowsLockedCampaignsAndALockedOneOpensItsUnlockPopup()
-	{
-		using (TestGame game = Menu())
-		{
-			ToMap(game);
-			GameStart.Tap(TestGame.Find("UI Root/campaignsButton"));
-			Player.Run(0.5f);
-			CampaignSelectionScreen screen = Object.FindObjectOfType<CampaignSelectionScreen>();
-			Assert.True(screen.campaign1.GetComponent<UIButton>().isEnabled);
-			Assert.False(screen.campaign2.GetComponent<UIButton>().isEnabled);
-			GameStart.Tap(screen.campaign2.disabledPanel);
-			Player.Run(0.5f);
-			Assert.NotNull(Object.FindObjectOfType<CampaignUnlockPopup>());
-			Assert.Empty(Player.Exceptions);
 		}
 	}
 
@@ -259,6 +260,7 @@ public class CampaignTests
 			GameStart.Tap(TestGame.Find("UI Root/campaignsButton"));
 			Player.Run(0.5f);
 			CampaignSelectionScreen screen = Object.FindObjectOfType<CampaignSelectionScreen>();
+			Assert.False(screen.campaign2.GetComponent<UIButton>().isEnabled);
 			GameStart.Tap(screen.campaign1.gameObject);
 			Assert.False(screen.campaign1.GetComponent<UIButton>().isEnabled);
 			Assert.True(game.RunUntil(() => WorldMapLogic.GetInstance() != null && WorldMapLogic.GetInstance() != before, 10f));

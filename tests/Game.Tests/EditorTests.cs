@@ -209,7 +209,7 @@ public class EditorTests
 			Gui(Localization.Get("Menu"));
 			Assert.True(game.RunUntil(() => Object.FindObjectOfType<MainMenuLogic>() != null));
 			Assert.DoesNotContain(LevelConfig.LoadAll(), l => l.name == name);
-			GameStart.Begin(game.DataDir, 1, null, false);
+			GameStart.Begin(game.DataDir, 1, "");
 			Assert.True(game.RunUntil(() => Object.FindObjectOfType<MainMenuLogic>() != null));
 			Assert.DoesNotContain(LevelConfig.LoadAll(), l => l.name == name);
 			Player.Run(3f);
