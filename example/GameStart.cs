@@ -193,25 +193,35 @@ public class GameStart : IDisposable
 		return Player.SceneObjects.Where(o => o.activeInHierarchy && PathOf(o) == path).ElementAtOrDefault(index);
 	}
 
-	/// <summary>The active objects that carry a widget or a game script, then what the last OnGUI drew.</summary>
+	/// <summary>The active objects that carry a widget or a game script (a repeated path with its #N, as tap takes it), then what the last OnGUI drew.</summary>
 	public static IEnumerable<string> Show()
 	{
+		Dictionary<string, int> seen = new Dictionary<string, int>();
 		foreach (GameObject go in Player.SceneObjects)
 		{
 			if (!go.activeInHierarchy)
 			{
 				continue;
 			}
+			string path = PathOf(go);
+			int repeat;
+			seen.TryGetValue(path, out repeat);
+			seen[path] = repeat + 1;
 			MonoBehaviour[] scripts = go.GetComponents<MonoBehaviour>();
 			if (scripts.Length == 0)
 			{
 				continue;
 			}
-			string line = PathOf(go) + " [" + string.Join(",", scripts.Select(s => s.GetType().Name)) + "]";
+			string line = path + (repeat > 0 ? "#" + repeat : "") + " [" + string.Join(",", scripts.Select(s => s.GetType().Name)) + "]";
 			UILabel label = go.GetComponent<UILabel>();
 			if (label != null)
 			{
 				line += " text=\"" + label.text + "\"";
+			}
+			UIInput input = go.GetComponent<UIInput>();
+			if (input != null)
+			{
+				line += " text=\"" + input.value + "\"";
 			}
 			UISprite sprite = go.GetComponent<UISprite>();
 			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))

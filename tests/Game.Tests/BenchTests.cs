@@ -68,6 +68,18 @@ public class BenchTests : IDisposable
 		}
 	}
 
+	[Fact]
+	public void ABugReportTypedOnTheBenchReachesTheServer()
+	{
+		using (TestGame game = new TestGame(true, "PopupsTest"))
+		{
+			Player.Run(0.5f);
+			string label = TestGame.Shown().First(l => l.EndsWith("text=\"ReportBugPopup\"")).Split(' ')[0];
+			StartTests.Commands(game, "tap " + label.Replace("/Label", ""), "wait 1", "type UI Root/ReportBugPopup(Clone)/message It crashes on level 3", "tap UI Root/ReportBugPopup(Clone)/sendButton");
+			Assert.True(game.RunUntil(() => game.Start.Server.Statistics.Any(s => s.ToString().Contains("It crashes on level 3")), 5f));
+		}
+	}
+
 	/// <summary>The bench's and the bot's switches are static: later tests start without them.</summary>
 	public void Dispose()
 	{
@@ -150,12 +162,7 @@ public class BenchTests : IDisposable
 		{
 			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(game.DataDir, "logo"));
 			System.IO.File.WriteAllBytes(System.IO.Path.Combine(game.DataDir, "logo", "logo.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 11, 8, 0, 64, 0, 32, 1, 1, 0x11, 0, 0xFF, 0xD9 });
-			System.IO.StringWriter output = new System.IO.StringWriter();
-			foreach (string command in new[] { "wait 0.5", "drag ExampleDragDropItem 288 0", "tap SetColorOnSelection", "tap OpenURLOnClick", "drag SpinWithMouse 20 0", "drag UISliderColors -50 0", "drag Tutorial5 -50 0", "drag PanWithMouse 640 0", "wait 1" })
-			{
-				game.Start.Command(command, output);
-			}
-			Assert.Equal("", output.ToString());
+			StartTests.Commands(game, "wait 0.5", "drag ExampleDragDropItem 288 0", "tap SetColorOnSelection", "tap OpenURLOnClick", "drag SpinWithMouse 20 0", "drag UISliderColors -50 0", "drag Tutorial5 -50 0", "drag PanWithMouse 640 0", "wait 1");
 			string[] shown = TestGame.Shown();
 			Assert.Null(TestGame.Find("ExampleDragDropItem"));
 			Assert.Equal(new Vector3(4, -3, 0), TestGame.Find("ExampleDragDropSurface").transform.GetChild(0).position);
@@ -178,7 +185,7 @@ public class BenchTests : IDisposable
 			MeshFilter mesh = TestGame.Find("MeshFromSprite").GetComponent<MeshFilter>();
 			Assert.Equal(4, mesh.sharedMesh.vertices.Length);
 			Assert.Equal(6, mesh.sharedMesh.triangles.Length);
-			game.Start.Command("tap LoadLevelOnClick", output);
+			StartTests.Commands(game, "tap LoadLevelOnClick");
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "PopupsTest", 2f));
 			Assert.Empty(Player.Exceptions);
 		}

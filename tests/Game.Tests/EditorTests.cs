@@ -129,6 +129,19 @@ public class EditorTests
 	}
 
 	[Fact]
+	public void TypeFillsTheEditorFieldAfterACaptionWithSpacesOrARepeatedLabel()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null, 10f));
+			StartTests.Commands(game, "key F7", "wait 2", "gui New", "gui Options", "gui +#1", "gui +#1", "type Move limit 25", "type Count#1 7");
+			LevelConfig saved = ServerLevels.Load(false).Last();
+			Assert.Equal(25, saved.MoveLimit);
+			Assert.Equal(new[] { 0, 7 }, saved.ItemGenerator.Select(g => g.Count));
+		}
+	}
+
+	[Fact]
 	public void OptionsClampColoursAndBoardSize()
 	{
 		using (OpenEditor("Level1_1"))

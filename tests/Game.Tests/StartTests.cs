@@ -75,6 +75,7 @@ public class StartTests
 				Assert.True(game.RunUntil(() => Object.FindObjectOfType<LogoScene>() != null, 5f));
 				LogoScene logo = Object.FindObjectOfType<LogoScene>();
 				Assert.True(game.RunUntil(() => logo.Logo.mainTexture != null && logo.Logo.mainTexture.width == 32, 5f));
+				Assert.Contains(TestGame.Shown(), l => l.StartsWith("LogoScene/Logo [UITexture") && l.Contains(" texture=" + logo.Logo.mainTexture.name + " "));
 				Assert.True(game.RunUntil(() => !logo.gameObject.activeSelf, 15f));
 			}
 			finally
@@ -169,6 +170,29 @@ public class StartTests
 			{
 				SocialNetwork.SignOut();
 			}
+		}
+	}
+
+	public static void Commands(TestGame game, params string[] lines)
+	{
+		StringWriter output = new StringWriter();
+		foreach (string line in lines)
+		{
+			game.Start.Command(line, output);
+		}
+		Assert.Equal("", output.ToString());
+	}
+
+	[Fact]
+	public void ADragScrollsTheMapAndItsScrollBar()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.True(game.RunUntil(MenuShown, 10f));
+			Commands(game, "tap MainMenuLogic/mainMenuButton/playButton", "wait 5");
+			Assert.Contains("WorldMapLogic/verticalScrollBar [UIProgressBar] value=1", TestGame.Shown());
+			Commands(game, "drag WorldMapLogic/CampaignsMap 0 -300");
+			Assert.Contains("WorldMapLogic/verticalScrollBar [UIProgressBar] value=0.5", TestGame.Shown());
 		}
 	}
 }
