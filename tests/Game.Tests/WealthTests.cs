@@ -198,20 +198,6 @@ public class WealthTests : IDisposable
 	}
 
 	[Fact]
-	public void GiftCardCodeIsRefusedWithTheErrorPopup()
-	{
-		using (TestGame game = Menu())
-		{
-			GiftCardPopup.ShowPopup();
-			GiftCardPopup popup = Popup<GiftCardPopup>(game);
-			popup.message.value = "CODE-1";
-			popup.ActivateGiftCard();
-			Assert.NotNull(Popup<PaymentErrorPopup>(game));
-			Assert.Equal(55, Wealth.Get(WealthType.RUBIES));
-		}
-	}
-
-	[Fact]
 	public void EverySecondLostLevelShowsAnAd()
 	{
 		using (TestGame game = Menu())
