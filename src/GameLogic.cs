@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -243,7 +244,9 @@ public class GameLogic : MonoBehaviour
 		{
 			cell.IsGenerator = IsGenerator(cell);
 		}
-		foreach (Cell cell in cells)
+		// The kinds whose colour is drawn until none lines up (Normal to Fantik) come last, so that
+		// they see every other start item.
+		foreach (Cell cell in cells.Cast<Cell>().OrderBy(c => c.cellConfig.startColor == ColorKind.Random && c.cellConfig.startItem <= ItemKind.Fantik))
 		{
 			CellConfig config = cell.cellConfig;
 			if (cell.candy == null && cell.CanFill() && config.startItem != ItemKind.None)

@@ -283,6 +283,22 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void TheRandomFillLinesUpWithNoStartItem()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			// Under this seed the candies drawn before the joker used to line up with it.
+			UnityEngine.Random.InitState(1);
+			Open(game, 6);
+			Assert.IsType<JokerCandy>(C(6, 2).candy);
+			Assert.IsType<FantikCandy>(C(6, 0).candy);
+			Assert.IsType<UniversalCandy>(C(0, 2).candy);
+			Assert.True(new[] { C(0, 0), C(2, 0), C(4, 0) }.All(x => x.candy is LineCandy));
+			Assert.Equal(0, (int)L.score);
+		}
+	}
+
+	[Fact]
 	public void EachBoosterIsCastWithStockAndNoneWithout()
 	{
 		using (TestGame game = new TestGame(false))
