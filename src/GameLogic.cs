@@ -111,11 +111,6 @@ public class GameLogic : MonoBehaviour
 	void Start()
 	{
 		level = The.level;
-		if (level == null)
-		{
-			Debug.LogError("No level chosen: playing the first one");
-			level = The.level = LevelConfig.LoadAll()[0];
-		}
 		Board.localScale = Vector3.one * GameGui.instance.boardScale;
 		MoveLimit = level.MoveLimit;
 		targetsLeft = new int[level.TargetCandies.Count];

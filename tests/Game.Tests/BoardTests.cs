@@ -388,6 +388,37 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void ABonusBoosterGeneratorDropsTheBoosterItsCellNames()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			// A level of one's own in the editor's data file: the first level, whose generators drop a bonus booster each move.
+			System.Text.Json.Nodes.JsonNode level = System.Text.Json.Nodes.JsonNode.Parse(((TextAsset)Resources.Load("Levels", typeof(TextAsset))).text)[0];
+			level["name"] = "Mine";
+			level["tutorial"] = new System.Text.Json.Nodes.JsonArray();
+			level["ItemGenerator"] = System.Text.Json.Nodes.JsonNode.Parse("[{ \"Count\": 1, \"Interval\": 1, \"ItemKind\": \"BonusBooster\" }]");
+			level["rows"][0]["cells"][3]["bonusBooster"] = "AddMoves";
+			LevelConfig.LoadAll();
+			System.IO.File.WriteAllText(ServerLevels.GetPath(false), new System.Text.Json.Nodes.JsonArray(level.DeepClone()).ToJsonString());
+			Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null, 10f));
+			Player.Run(3f);
+			Player.PressKey(KeyCode.F8);
+			Assert.True(game.RunUntil(() => GUI.LastDrawn.Contains("Button: Mine"), 10f));
+			GUI.Press("Mine");
+			Assert.True(game.RunUntil(() => L != null && IngamePopup.PopupsShown(), 10f));
+			Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown() && L.IsReady(), 10f));
+			Paint(game, 1, 4, 2, 4, 3, 5);
+			Swap(game, 3, 4, 3, 5);
+			int boosters = GlobalLogic.GetBoosterCount(SpellKind.AddMoves);
+			Cast(game, SpellKind.Killer, 3, 0);
+			Assert.IsType<ColorlessBonusCandy>(C(3, 0).candy);
+			Cast(game, SpellKind.Killer, 3, 0);
+			Assert.Equal(boosters + 1, GlobalLogic.GetBoosterCount(SpellKind.AddMoves));
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
 	public void ARefillNeverLandsInALine()
 	{
 		using (TestGame game = new TestGame(false))
