@@ -540,7 +540,8 @@ public class GameLogic : MonoBehaviour
 			kind = item.ItemKind;
 			color = item.ColorKind == ColorKind.Random ? (ColorKind?)null : item.ColorKind;
 		}
-		cell.FillCandy(-dx, -dy, kind, color, true);
+		// A bonus booster gives the booster that the generator cell names.
+		cell.FillCandy(-dx, -dy, kind, color, true, kind == ItemKind.BonusBooster ? cell.cellConfig : null);
 		ResetLoseTimer();
 	}
 
