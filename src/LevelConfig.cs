@@ -118,7 +118,7 @@ public class LevelConfig : MonoBehaviour
 	//--------------------------------------------------------------------------
 
 	/// <summary>
-	/// "Target" + condition, with the count of the goal (score, or the number of items to collect).
+	/// "Target" + condition, with the count of the goal (score, or the number of items to collect or clear).
 	/// </summary>
 	public string GetShortTargetText()
 	{
@@ -157,7 +157,25 @@ public class LevelConfig : MonoBehaviour
 			}
 			return count;
 		}
-		return TargetScore;
+		if (WinCondition == WinCondition.Score)
+		{
+			return TargetScore;
+		}
+		// The jellies (moving ones too), chocolates or cakes that the level starts with.
+		int items = 0;
+		for (int row = 0; row < numberOfRows; row++)
+		{
+			for (int column = 0; column < numberOfColumns; column++)
+			{
+				CellConfig cell = GetCell(column, row);
+				if (cell != null && cell.isAvalable && (WinCondition == WinCondition.ClearCakes ? cell.startItem == ItemKind.Cake :
+					WinCondition == WinCondition.ClearChocolate ? cell.cellKind == CellKind.Chocolate : cell.cellKind != CellKind.Normal && cell.cellKind != CellKind.Chocolate))
+				{
+					items++;
+				}
+			}
+		}
+		return items;
 	}
 
 	//--------------------------------------------------------------------------

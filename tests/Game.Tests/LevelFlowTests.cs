@@ -50,6 +50,19 @@ public class LevelFlowTests
 	}
 
 	[Fact]
+	public void AClearLevelsMissionCountsItsJelliesChocolatesOrCakes()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 2, false);
+			Assert.Equal("Clear 22 jellies", Shown<MissionPopup>().text.text);
+			Assert.Equal(22, logic.TotalNoOfJellies + logic.TotalNoOfMovingJellies);
+			Assert.Equal("Clear 3 chocolates", Level(3).GetShortTargetText());
+			Assert.Equal("Clear 1 cakes", Level(5).GetShortTargetText());
+		}
+	}
+
+	[Fact]
 	public void TheHudShowsMovesScoreAndStarsAsTheyChange()
 	{
 		using (TestGame game = new TestGame(false))
