@@ -9,7 +9,7 @@ public static class Music
 
 	/// <summary>
 	/// Asking for the track that already plays keeps it going; another track replaces it, faded
-	/// in unless fade is false.
+	/// in unless fade is false. With the music off the track is only kept, to start once it is on.
 	/// </summary>
 	public static void Play(MusicTrackKind track, bool fade = true)
 	{
@@ -18,6 +18,17 @@ public static class Music
 			return;
 		}
 		current = track;
-		Debug.Log("Music: " + track + (fade ? " (fade in)" : string.Empty));
+		Debug.Log(SoundUtils.IsMusicMuted() ? "Music off: " + track + " not started" : "Music: " + track + (fade ? " (fade in)" : string.Empty));
+	}
+
+	/// <summary>
+	/// The music switch: off stops the current track, on resumes it.
+	/// </summary>
+	public static void Switched()
+	{
+		if (current != null)
+		{
+			Debug.Log((SoundUtils.IsMusicMuted() ? "Music stopped: " : "Music resumed: ") + current);
+		}
 	}
 }

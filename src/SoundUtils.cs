@@ -36,5 +36,6 @@ public static class SoundUtils
 	{
 		PlayerPrefs.SetInt(MusicKey, IsMusicMuted() ? 0 : 1);
 		PlayerPrefs.Save();
+		Music.Switched();
 	}
 }

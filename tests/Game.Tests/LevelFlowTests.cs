@@ -278,6 +278,27 @@ public class LevelFlowTests
 	}
 
 	[Fact]
+	public void WithMusicOffNoTrackStartsAndTurningItOnResumesTheTrack()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Assert.True(game.RunUntil(() => TestGame.Find("options/optionsButton") != null, 15f));
+			var logged = new System.Collections.Generic.List<string>();
+			Application.RegisterLogCallback((condition, trace, type) => logged.Add(condition));
+			foreach (string path in new[] { "options/optionsButton", "options/optionsPanel/musicToggleButton", "options/optionsPanel/musicToggleButton",
+				"options/optionsPanel/musicToggleButton", "MainMenuLogic/mainMenuButton/playButton", "UI Root/campaignsButton" })
+			{
+				Assert.True(game.RunUntil(() => TestGame.Find(path) != null, 10f));
+				GameStart.Tap(TestGame.Find(path));
+				Player.Run(1f);
+			}
+			Application.RegisterLogCallback(null);
+			Assert.Equal(new[] { "Music stopped: MainMenu", "Music resumed: MainMenu", "Music stopped: MainMenu", "Music off: FinalScreen not started" },
+				logged.Where(l => l.StartsWith("Music")).SkipWhile(l => l.StartsWith("Music: MainMenu")));
+		}
+	}
+
+	[Fact]
 	public void AfterTheLastLevelTheGameIsCompleted()
 	{
 		using (TestGame game = new TestGame(false))
