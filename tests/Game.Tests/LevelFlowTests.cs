@@ -254,6 +254,7 @@ public class LevelFlowTests
 			GlobalLogic.AddBoosterCount(SpellKind.AddMoves, 2);
 			GameStart.Tap(Object.FindObjectOfType<MovesPanel>().gameObject);
 			Assert.True(game.RunUntil(() => Shown<SpellPopup>() != null, 2f));
+			Assert.Equal("Gives 5 more moves", Shown<SpellPopup>().spellDescr.text);
 			GameStart.Tap(Shown<SpellPopup>().spellUseButton.gameObject);
 			Assert.Equal(25, (int)logic.MoveLimit);
 			Assert.Equal(1, GlobalLogic.GetBoosterCount(SpellKind.AddMoves));
@@ -270,6 +271,7 @@ public class LevelFlowTests
 			int rubies = Wealth.Get(WealthType.RUBIES);
 			GameStart.Tap(Object.FindObjectOfType<MovesPanel>().gameObject);
 			Assert.True(game.RunUntil(() => Shown<BuySpellPopup>() != null, 2f));
+			Assert.Equal("Gives 5 more moves", Shown<BuySpellPopup>().spellDescr.text);
 			GameStart.Tap(Shown<BuySpellPopup>().transform.Find("buyButton").gameObject);
 			Assert.Equal(rubies - RubySetup.GetBoosterPrice(SpellKind.AddMoves), Wealth.Get(WealthType.RUBIES));
 			Assert.Equal(25, (int)logic.MoveLimit);
@@ -295,6 +297,21 @@ public class LevelFlowTests
 			Application.RegisterLogCallback(null);
 			Assert.Equal(new[] { "Music stopped: MainMenu", "Music resumed: MainMenu", "Music stopped: MainMenu", "Music off: FinalScreen not started" },
 				logged.Where(l => l.StartsWith("Music")).SkipWhile(l => l.StartsWith("Music: MainMenu")));
+		}
+	}
+
+	[Fact]
+	public void TheLifeAndStarBonusNoticesSayWhatWasGot()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null && Integration.IsOnline(), 15f));
+			new OneTimeBonus("life", new Reward(RewardType.LIFE, 2)).Process(new BonusHistoryHolder());
+			Assert.Equal("You got 2 [life]!", Object.FindObjectOfType<BonusPopupLife>().PopupName.text);
+			Object.FindObjectOfType<BonusPopupLife>().Close();
+			Player.Run(1f);
+			new OneTimeBonus("stars", new Reward(RewardType.STARS, 3)).Process(new BonusHistoryHolder());
+			Assert.Equal("You got 3 [star]!", Object.FindObjectOfType<BonusPopupStars>().PopupName.text);
 		}
 	}
 
