@@ -1067,13 +1067,8 @@ public class GameLogic : MonoBehaviour
 
 	private void Report(bool win, string comment)
 	{
-		StatisticCollector.Add(new LevelStat
-		{
-			score = score,
-			win = win,
-			comment = comment,
-			usedBoosters = usedBoosters,
-		});
+		// Before a win is saved: whether the level was won before.
+		LevelStat.CollectLevelStat(score, win ? ProgressLogic.GetStars(level, score) : 0, comment, win, ProgressLogic.GetLevelScores(level.Campaign, level.Index) > 0, usedBoosters);
 		Integration.ReportLevelDone(level, win, score);
 	}
 }

@@ -127,6 +127,19 @@ public class LevelFlowTests
 	}
 
 	[Fact]
+	public void AFinishedLevelSendsItsStatisticWithItsStars()
+	{
+		using (TestGame game = new TestGame())
+		{
+			GameLogic logic = Open(game, 1);
+			logic.AddScoreNoMult(Level(1).TargetScore2, null, ColorKind.Random);
+			RunOut(logic);
+			Assert.True(game.RunUntil(() => game.Start.Server.Statistics.Any(s => (string)s["_t"] == "LevelStat" && (int)s["stars"] == 2
+				&& ((string)s["raw"]).EndsWith("/Level1_1/win2") && !(bool)s["wasCompleted"]), 5f));
+		}
+	}
+
+	[Fact]
 	public void ReplayAfterAWinPlaysTheSameLevel()
 	{
 		using (TestGame game = new TestGame(false))
