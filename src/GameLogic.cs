@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -110,11 +111,6 @@ public class GameLogic : MonoBehaviour
 	void Start()
 	{
 		level = The.level;
-		if (level == null)
-		{
-			Debug.LogError("No level chosen: playing the first one");
-			level = The.level = LevelConfig.LoadAll()[0];
-		}
 		Board.localScale = Vector3.one * GameGui.instance.boardScale;
 		MoveLimit = level.MoveLimit;
 		targetsLeft = new int[level.TargetCandies.Count];
@@ -243,7 +239,9 @@ public class GameLogic : MonoBehaviour
 		{
 			cell.IsGenerator = IsGenerator(cell);
 		}
-		foreach (Cell cell in cells)
+		// The kinds whose colour is drawn until none lines up (Normal to Fantik) come last, so that
+		// they see every other start item.
+		foreach (Cell cell in cells.Cast<Cell>().OrderBy(c => c.cellConfig.startColor == ColorKind.Random && c.cellConfig.startItem <= ItemKind.Fantik))
 		{
 			CellConfig config = cell.cellConfig;
 			if (cell.candy == null && cell.CanFill() && config.startItem != ItemKind.None)
@@ -542,7 +540,8 @@ public class GameLogic : MonoBehaviour
 			kind = item.ItemKind;
 			color = item.ColorKind == ColorKind.Random ? (ColorKind?)null : item.ColorKind;
 		}
-		cell.FillCandy(-dx, -dy, kind, color, true);
+		// A bonus booster gives the booster that the generator cell names.
+		cell.FillCandy(-dx, -dy, kind, color, true, kind == ItemKind.BonusBooster ? cell.cellConfig : null);
 		ResetLoseTimer();
 	}
 
@@ -1068,13 +1067,8 @@ public class GameLogic : MonoBehaviour
 
 	private void Report(bool win, string comment)
 	{
-		StatisticCollector.Add(new LevelStat
-		{
-			score = score,
-			win = win,
-			comment = comment,
-			usedBoosters = usedBoosters,
-		});
+		// Before a win is saved: whether the level was won before.
+		LevelStat.CollectLevelStat(score, win ? ProgressLogic.GetStars(level, score) : 0, comment, win, ProgressLogic.GetLevelScores(level.Campaign, level.Index) > 0, usedBoosters);
 		Integration.ReportLevelDone(level, win, score);
 	}
 }

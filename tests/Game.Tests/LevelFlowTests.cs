@@ -47,6 +47,19 @@ public class LevelFlowTests
 	}
 
 	[Fact]
+	public void AClearLevelsMissionCountsItsJelliesChocolatesOrCakes()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			GameLogic logic = Open(game, 2, false);
+			Assert.Equal("Clear 22 jellies", Shown<MissionPopup>().text.text);
+			Assert.Equal(22, logic.TotalNoOfJellies + logic.TotalNoOfMovingJellies);
+			Assert.Equal("Clear 3 chocolates", Level(3).GetShortTargetText());
+			Assert.Equal("Clear 1 cakes", Level(5).GetShortTargetText());
+		}
+	}
+
+	[Fact]
 	public void TheHudShowsMovesScoreAndStarsAsTheyChange()
 	{
 		using (TestGame game = new TestGame(false))
@@ -107,6 +120,19 @@ public class LevelFlowTests
 			Assert.True(game.RunUntil(() => The.gameLogic != null && The.gameLogic != logic, 5f));
 			Assert.Equal(2, The.level.Index);
 			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void AFinishedLevelSendsItsStatisticWithItsStars()
+	{
+		using (TestGame game = new TestGame())
+		{
+			GameLogic logic = Open(game, 1);
+			logic.AddScoreNoMult(Level(1).TargetScore2, null, ColorKind.Random);
+			RunOut(logic);
+			Assert.True(game.RunUntil(() => game.Start.Server.Statistics.Any(s => (string)s["_t"] == "LevelStat" && (int)s["stars"] == 2
+				&& ((string)s["raw"]).EndsWith("/Level1_1/win2") && !(bool)s["wasCompleted"]), 5f));
 		}
 	}
 
@@ -238,6 +264,7 @@ public class LevelFlowTests
 			GlobalLogic.AddBoosterCount(SpellKind.AddMoves, 2);
 			GameStart.Tap(Object.FindObjectOfType<MovesPanel>().gameObject);
 			Assert.True(game.RunUntil(() => Shown<SpellPopup>() != null, 2f));
+			Assert.Equal("Gives 5 more moves", Shown<SpellPopup>().spellDescr.text);
 			GameStart.Tap(Shown<SpellPopup>().spellUseButton.gameObject);
 			Assert.Equal(25, (int)logic.MoveLimit);
 			Assert.Equal(1, GlobalLogic.GetBoosterCount(SpellKind.AddMoves));
@@ -254,10 +281,47 @@ public class LevelFlowTests
 			int rubies = Wealth.Get(WealthType.RUBIES);
 			GameStart.Tap(Object.FindObjectOfType<MovesPanel>().gameObject);
 			Assert.True(game.RunUntil(() => Shown<BuySpellPopup>() != null, 2f));
+			Assert.Equal("Gives 5 more moves", Shown<BuySpellPopup>().spellDescr.text);
 			GameStart.Tap(Shown<BuySpellPopup>().transform.Find("buyButton").gameObject);
 			Assert.Equal(rubies - RubySetup.GetBoosterPrice(SpellKind.AddMoves), Wealth.Get(WealthType.RUBIES));
 			Assert.Equal(25, (int)logic.MoveLimit);
 			Assert.Equal(0, GlobalLogic.GetBoosterCount(SpellKind.AddMoves));
+		}
+	}
+
+	[Fact]
+	public void WithMusicOffNoTrackStartsAndTurningItOnResumesTheTrack()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Assert.True(game.RunUntil(() => TestGame.Find("options/optionsButton") != null, 15f));
+			var logged = new System.Collections.Generic.List<string>();
+			Application.RegisterLogCallback((condition, trace, type) => logged.Add(condition));
+			foreach (string path in new[] { "options/optionsButton", "options/optionsPanel/musicToggleButton", "options/optionsPanel/musicToggleButton",
+				"options/optionsPanel/musicToggleButton", "MainMenuLogic/mainMenuButton/playButton", "UI Root/campaignsButton" })
+			{
+				Assert.True(game.RunUntil(() => TestGame.Find(path) != null, 10f));
+				GameStart.Tap(TestGame.Find(path));
+				Player.Run(1f);
+			}
+			Application.RegisterLogCallback(null);
+			Assert.Equal(new[] { "Music stopped: MainMenu", "Music resumed: MainMenu", "Music stopped: MainMenu", "Music off: FinalScreen not started" },
+				logged.Where(l => l.StartsWith("Music")).SkipWhile(l => l.StartsWith("Music: MainMenu")));
+		}
+	}
+
+	[Fact]
+	public void TheLifeAndStarBonusNoticesSayWhatWasGot()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null && Integration.IsOnline(), 15f));
+			new OneTimeBonus("life", new Reward(RewardType.LIFE, 2)).Process(new BonusHistoryHolder());
+			Assert.Equal("You got 2 [life]!", Object.FindObjectOfType<BonusPopupLife>().PopupName.text);
+			Object.FindObjectOfType<BonusPopupLife>().Close();
+			Player.Run(1f);
+			new OneTimeBonus("stars", new Reward(RewardType.STARS, 3)).Process(new BonusHistoryHolder());
+			Assert.Equal("You got 3 [star]!", Object.FindObjectOfType<BonusPopupStars>().PopupName.text);
 		}
 	}
 
