@@ -7,8 +7,6 @@ public class EditorTests
 {
 	public EditorTests()
 	{
-		// The editor reads it once, when it first draws: on for every test, so all modes exist.
-		ServerLevels.admin = true;
 		The.level = null;
 	}
 

@@ -12,6 +12,13 @@ public sealed class TestGame : IDisposable
 	public readonly GameStart Start;
 	public readonly string DataDir;
 
+	/// <summary>The editor reads the admin setting once a process, and one process runs every test: all run as an admin, so all modes exist.</summary>
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void RunAsAdmin()
+	{
+		ServerLevels.admin = true;
+	}
+
 	public TestGame(bool withServer = true, string scene = null)
 	{
 		DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
