@@ -42,9 +42,7 @@ public class BuyStarsScreenPopup : IngamePopup {
 	}
 
 	protected override void ManualStart(){
-		// The step is 2 (i+=1 and i++), so only entries 0, 2, 4 and so on are filled in.
-		// StarsExchangeRates must have at least as many entries as that index reaches.
-		for(int i=0;i < buyGold.Count; i+=1,i++){
+		for(int i=0;i < buyGold.Count; i++){
 			GameObject go = buyGold[i];
 			KeyValuePair<int, int> curStarRate = RubySetup.StarsExchangeRates[i];
 			NGUITools.SetActive(go, false);
@@ -132,9 +130,7 @@ public class BuyStarsScreenPopup : IngamePopup {
 	}
 
 	void AddActions(){
-		// Uses the same step of 2 as ManualStart, so the handlers match the packs that were filled
-		// in.
-		for(int i=0;i < buyGold.Count; i+=1,i++){
+		for(int i=0;i < buyGold.Count; i++){
 			
 			GameObject go = buyGold[i];
 			int starsKey = RubySetup.StarsExchangeRates[i].Key;

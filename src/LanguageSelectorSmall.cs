@@ -286,13 +286,12 @@ public class LanguageSelectorSmall : MonoBehaviour
 
 	private void QuitGame()
 	{
-		// From the world map the menu is loaded first; the checks below still run after that.
+		// From the world map the menu is loaded instead.
 		if(WorldMapLogic.GetInstance() != null)
 		{
 			ScenesLogic.LoadMenu();
 		}
-		
-		if(The.gameLogic != null)
+		else if(The.gameLogic != null)
 		{
 			QuitMissionPopup.ShowPopup(null);
 		}

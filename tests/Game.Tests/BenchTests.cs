@@ -85,10 +85,10 @@ public class BenchTests : IDisposable
 		{
 			BuyStarsScreenPopup screen = OpenOnBench<BuyStarsScreenPopup>(game);
 			Assert.Equal(RubySetup.StarsExchangeRates.Count, screen.buyGold.Count(p => p.activeInHierarchy));
-			Assert.Equal(RubySetup.StarsExchangeRates[0].Value + " [ruby]", screen.buyGold[0].transform.Find("PriceButton/ButtonLabel").GetComponent<UILabel>().text);
+			Assert.Equal(RubySetup.StarsExchangeRates[1].Value + " [ruby]", screen.buyGold[1].transform.Find("PriceButton/ButtonLabel").GetComponent<UILabel>().text);
 			int rubies = Wealth.Get(WealthType.RUBIES);
-			GameStart.Tap(screen.buyGold[0]);
-			Assert.Equal(rubies - RubySetup.StarsExchangeRates[0].Value, Wealth.Get(WealthType.RUBIES));
+			GameStart.Tap(screen.buyGold[1]);
+			Assert.Equal(rubies - RubySetup.StarsExchangeRates[1].Value, Wealth.Get(WealthType.RUBIES));
 			Assert.Empty(Player.Exceptions);
 		}
 	}

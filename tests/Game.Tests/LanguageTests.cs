@@ -395,6 +395,7 @@ public class LanguageTests
 			Tap("options/optionsButton");
 			Tap("options/optionsPanel/exitButton");
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Main", 5f));
+			Assert.False(Player.QuitRequested);
 			TestGame.OpenLevel(1);
 			Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown(), 10f));
 			Tap("options/optionsButton");
