@@ -7,7 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// The friends file is named by the GAME_FRIENDS environment variable (none: no friends). It holds {"name":…, "lastName":…, "photo":…, "friends":[{"uid",
-/// "name", "lastName", "photo"}…]} or only the friends array. The local id is the device id.
+/// "name", "lastName", "photo"}…]} or only the friends array. The local id is the device id; the
+/// sign-in belongs to that device (its data folder), as an SDK's session is kept on the device.
 /// </summary>
 public static class SocialNetwork
 {
@@ -25,18 +26,20 @@ public static class SocialNetwork
 	public static string network;
 	public static User me;
 	public static List<User> friends = new List<User>();
+	private static string device;
 
 	/// <summary>Every call the game made, one line each ("signin …", "invite …", "post …", "leaderboard …").</summary>
 	public static readonly List<string> log = new List<string>();
 
 	public static bool IsSignedIn
 	{
-		get { return network != null; }
+		get { return network != null && device == Application.dataPath; }
 	}
 
 	public static void SignIn(string networkName)
 	{
 		network = networkName;
+		device = Application.dataPath;
 		me = new User { uid = SystemInfo.deviceUniqueIdentifier, name = "Player" };
 		friends = new List<User>();
 		string file = Environment.GetEnvironmentVariable(FriendsFileVariable);
@@ -65,13 +68,6 @@ public static class SocialNetwork
 			}
 		}
 		Write("signin " + networkName + " as " + me.uid + ", " + friends.Count + " friends");
-	}
-
-	public static void SignOut()
-	{
-		network = null;
-		me = null;
-		friends = new List<User>();
 	}
 
 	public static void Invite(string message)

@@ -156,19 +156,12 @@ public class StartTests
 			MoreGamesButton more = MainMenuUi.instance.moreGamesButton;
 			Assert.False(more.gameObject.activeSelf);
 			more.url = "https://games.example/";
-			try
-			{
-				GameStart.Tap(TestGame.Find("MainMenuLogic/loginPanel/fbLoginButton"));
-				Assert.True(game.RunUntil(() => more.gameObject.activeSelf, 5f));
-				GameStart.Tap(more.gameObject);
-				Assert.Equal("https://games.example/", Player.LastOpenedUrl);
-				GameStart.Tap(TestGame.Find("MainMenuLogic/mainMenuButton/playButton"));
-				Assert.False(more.gameObject.activeSelf);
-			}
-			finally
-			{
-				SocialNetwork.SignOut();
-			}
+			GameStart.Tap(TestGame.Find("MainMenuLogic/loginPanel/fbLoginButton"));
+			Assert.True(game.RunUntil(() => more.gameObject.activeSelf, 5f));
+			GameStart.Tap(more.gameObject);
+			Assert.Equal("https://games.example/", Player.LastOpenedUrl);
+			GameStart.Tap(TestGame.Find("MainMenuLogic/mainMenuButton/playButton"));
+			Assert.False(more.gameObject.activeSelf);
 		}
 	}
 }

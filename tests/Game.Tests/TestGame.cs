@@ -45,7 +45,6 @@ public sealed class TestGame : IDisposable
 	public void Dispose()
 	{
 		Start.Dispose();
-		SocialNetwork.SignOut();
 		Player.Reset();
 		try
 		{
