@@ -56,9 +56,12 @@ public static class Friends
 		return GetFriendInfo(uid) != null;
 	}
 
+	/// <summary>
+	/// Signed in to a network that has friends (Google Play games has leaderboards only).
+	/// </summary>
 	public static bool IsFriendsSupported()
 	{
-		return SocialNetwork.IsSignedIn;
+		return SocialNetwork.IsSignedIn && SocialNetwork.network != PartnerKind.GooglePlus.ToString();
 	}
 
 	/// <summary>
@@ -148,7 +151,8 @@ public static class Friends
 	}
 
 	/// <summary>
-	/// A poll reply: new gifts are queued and shown; "sl" is when lives may be sent again.
+	/// A poll reply: new gifts are queued; the waiting ones are shown (those that came during a
+	/// level after it); "sl" is when lives may be sent again.
 	/// </summary>
 	private static void OnPoll(JsonObject reply)
 	{
@@ -170,6 +174,9 @@ public static class Friends
 					currentGifts.Add(gift);
 				}
 			}
+		}
+		if (currentGifts.Count > 0)
+		{
 			Integration.ShowGiftsAndBonusesPopup();
 		}
 	}
@@ -197,8 +204,8 @@ public static class Friends
 			return;
 		}
 		GiftResponse gift = currentGifts[0];
-		GuiBase.GiftResponsePopups(gift, currentGifts, ShowNextGift);
 		currentGifts.Remove(gift);
+		GuiBase.GiftResponsePopups(gift, currentGifts, ShowNextGift);
 	}
 
 	/// <summary>

@@ -28,7 +28,8 @@ public static class Integration
 	/// wealth from the server, pending transactions reported, the save compared, then loaded or
 	/// sent. Success raises OnProgressReady; no server or a failed sign-in raises
 	/// OnConnectionFailed (the game is then played offline). Signed in already (to this server),
-	/// it only reports what is pending.
+	/// it only reports what is pending. After a network sign-in (auth_info), the device signs in
+	/// to that network again and to the server as its user.
 	/// </summary>
 	public static void Init()
 	{
@@ -45,6 +46,11 @@ public static class Integration
 		Auth.currentAuth = null;
 		signedInTo = null;
 		reporting = uploading = uploadAgain = false;
+		if (Auth.HasLogedInWithPartner())
+		{
+			SwitchPaymentSystem(Auth.GetAuthorizationInfo().GetPartnerKind());
+			return;
+		}
 		var request = new DeviceAuthRequest(SystemInfo.deviceUniqueIdentifier, PartnerSetup.partner.ToString());
 		Server.SendPostRequest(request, OnDeviceAuthorized, OnConnectionFailed);
 	}
@@ -295,6 +301,7 @@ public static class Integration
 			{
 				IntegrationCallbacks.OnLoadFromBackup();
 			}
+			GuiBase.UpdateResourceListeners(ResourceType.Star, "Save loaded from the server");
 		}
 		else if (remoteHash != localHash)
 		{
@@ -374,7 +381,9 @@ public static class Integration
 
 	/// <summary>
 	/// Signs in with a social network; its answer comes a frame later, then its friends
-	/// (Friends.OnSignedIn).
+	/// (Friends.OnSignedIn). The sign-in is kept (auth_info) and the game server signs the player
+	/// in as that network's user: at the start as the device's sign-in does, when signed in
+	/// already by taking the new login token.
 	/// </summary>
 	public static void SwitchPaymentSystem(PartnerKind partner)
 	{
@@ -385,7 +394,31 @@ public static class Integration
 	{
 		yield return null;
 		SocialNetwork.SignIn(partner.ToString());
+		string uid = SocialNetwork.me.uid;
+		string source = partner == PartnerKind.Facebook ? "FACEBOOK" : partner == PartnerKind.GooglePlus ? "GOOGLE" : "ODNOKLASSNIKI_RU";
+		string info = new AuthorizationInfo(uid, source).Serialize();
+		PlayerPrefs.SetString("auth_info", info);
+		PlayerPrefs.Save();
 		Friends.OnSignedIn();
+		AuthRequest request = partner == PartnerKind.Facebook ? new FbAuthRequest(uid, "fbauth", info, GlobalSetup.gameId) : new AuthRequestWithData(uid, "socialauth", info);
+		if (Auth.IsAuthorized())
+		{
+			Server.SendPostRequest(request, OnNetworkAuthorized);
+		}
+		else
+		{
+			Server.SendPostRequest(request, OnDeviceAuthorized, OnConnectionFailed);
+		}
+	}
+
+	private static void OnNetworkAuthorized(JsonObject reply)
+	{
+		LoginToken token = Server.Decode<LoginToken>(reply);
+		if (token != null && !string.IsNullOrEmpty(token.loginToken))
+		{
+			Auth.currentAuth = new AuthData(token.loginToken);
+			Auth.loginData = new LoginData(token);
+		}
 	}
 
 	/// <summary>
@@ -402,11 +435,11 @@ public static class Integration
 	}
 
 	/// <summary>
-	/// Whether the player wants a notice when the lives are full again; kept in PlayerPrefs.
+	/// The device's notice when the lives are full again is not the game's: the request is logged.
 	/// </summary>
 	public static void NotifyWhenLivesFull(bool on)
 	{
-		PlayerPrefs.SetInt("notifyLivesFull", on ? 1 : 0);
+		Debug.Log("Integration: notify when lives are full: " + on);
 	}
 
 	public static void ShowGiftsAndBonusesPopup()

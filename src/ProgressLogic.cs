@@ -162,16 +162,16 @@ public static class ProgressLogic
 	}
 
 	/// <summary>
-	/// A friend's score from the level status the server sent with the friend's info; without it
-	/// (my own info), the best score kept on this device.
+	/// A friend's score from the level status the server sent with the friend's info (0 without
+	/// it); for my own info, the best score kept on this device.
 	/// </summary>
 	public static int GetScore(FriendInfo friend, LevelConfig level)
 	{
 		CampaignInfo info;
 		int score;
-		if (friend != null && friend.friendInfoResponse != null && friend.friendInfoResponse.campaigns != null)
+		if (friend != null && friend != Friends.GetMyInfo())
 		{
-			return friend.friendInfoResponse.campaigns.levels.TryGetValue(level.Campaign, out info) && info != null && info.levelScores != null && info.levelScores.TryGetValue(level.Index, out score) ? score : 0;
+			return friend.friendInfoResponse != null && friend.friendInfoResponse.campaigns != null && friend.friendInfoResponse.campaigns.levels.TryGetValue(level.Campaign, out info) && info != null && info.levelScores != null && info.levelScores.TryGetValue(level.Index, out score) ? score : 0;
 		}
 		return GetLevelScores(level.Campaign, level.Index);
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the game's own server (accounts, wealth, saves, level results, friends, gifts, payments, statistics intake): a small HTTP service on 127.0.0.1 with its state in memory.
+// Stand-in for the game's own server (accounts, wealth, saves, level results, friends, gifts, statistics intake): a small HTTP service on 127.0.0.1 with its state in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,23 +27,21 @@ namespace GameServer
 
 		private class Account
 		{
-			public string uid, token, email, password, partner, game;
-			public string saveData, saveDesc, saveHash;
-			public string name, photo, gender, lang;
-			public int age, wins;
+			public string uid, token, password;
+			public string saveData, saveHash;
+			public string name, photo;
+			public int wins;
 			public long giftAfter;
 			public DateTime lastSeen;
 			public readonly List<JsonObject> friends = new List<JsonObject>();
 			public readonly Dictionary<string, Campaign> campaigns = new Dictionary<string, Campaign>();
 			public readonly List<JsonObject> gifts = new List<JsonObject>();
-			public readonly List<string> referrals = new List<string>();
 			public readonly SortedDictionary<string, long> balances = new SortedDictionary<string, long>();
 		}
 
 		private readonly object sync = new object();
 		private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		private readonly List<JsonObject> statistics = new List<JsonObject>();
-		private readonly List<JsonObject> payments = new List<JsonObject>();
 		private readonly List<string> received = new List<string>();
 		private HttpListener listener;
 		private Thread loop;
@@ -243,7 +241,7 @@ namespace GameServer
 
 		private JsonObject Route(string path, JsonObject sent, string token)
 		{
-			if (path == "account/deviceauth" || (path.StartsWith("account") && path != "account/playerInfo"))
+			if (path == "account/deviceauth" || path == "account/fbauth" || path == "account/socialauth")
 			{
 				return SignIn(sent);
 			}
@@ -255,29 +253,17 @@ namespace GameServer
 			me.lastSeen = DateTime.UtcNow;
 			switch (path)
 			{
-				case "account/playerInfo":
-					return new JsonObject { ["_t"] = "PlayerInfoResponse", ["rating"] = Rating(me), ["leagueId"] = 1 + me.wins / 10, ["division"] = 1, ["nick"] = me.name ?? me.uid, ["photo"] = me.photo };
 				case "wealth/info":
 					return Balances(me);
 				case "wealth":
 					return Transactions(me, sent);
-				case "payment":
-					var payment = new JsonObject { ["_t"] = "Payment", ["externalLink"] = "", ["status"] = "CREATED", ["type"] = Str(sent, "type"), ["source"] = Str(sent, "source"), ["time"] = Now(), ["id"] = payments.Count + 1 };
-					payments.Add(payment);
-					return (JsonObject)payment.DeepClone();
 				case "save":
 					return Save(me, sent);
 				case "game/lvlDone":
 					return LevelDone(me, sent);
-				case "integration/referral":
-					me.referrals.Add(Str(sent, "uid"));
-					return new JsonObject { ["_t"] = "P", ["sl"] = SecondsTillGift(me) };
 				case "integration/syncMyInfo":
 					me.name = Str(sent, "name");
 					me.photo = Str(sent, "photo");
-					me.gender = Str(sent, "gender");
-					me.age = (int)Num(sent, "age");
-					me.lang = Str(sent, "lang");
 					return Poll(me);
 				case "integration/syncFriends":
 					me.friends.Clear();
@@ -285,11 +271,7 @@ namespace GameServer
 					{
 						me.friends.Add((JsonObject)f.DeepClone());
 					}
-					return Friends(me.friends.Select(f => Str(f, "uid")), false);
-				case "integration/isFriendsRegistered":
-					return Friends((sent["uids"] as JsonArray ?? new JsonArray()).Select(u => (string)u), false);
-				case "integration/isFriendsOnline":
-					return Friends(me.friends.Select(f => Str(f, "uid")), true);
+					return Friends(me.friends.Select(f => Str(f, "uid")));
 				case "integration/friendInfo":
 					accounts.TryGetValue(Str(sent, "uid") ?? "", out Account friend);
 					return friend == null ? Error(404, "no such player") : FriendInfo(friend);
@@ -300,7 +282,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Every sign-in (device, e-mail, partner) finds the account by its uid, or makes one, and gives
+		/// Every sign-in (the device's, a network's) finds the account by its uid, or makes one, and gives
 		/// its login token, its last save as "data", and when it may send gifts again.
 		/// </summary>
 		private JsonObject SignIn(JsonObject sent)
@@ -312,15 +294,13 @@ namespace GameServer
 			}
 			if (!accounts.TryGetValue(uid, out Account account))
 			{
-				account = new Account { uid = uid, token = "token-" + (++tokenCount) + "-" + Guid.NewGuid().ToString("N"), email = Str(sent, "email"), password = Str(sent, "password") };
+				account = new Account { uid = uid, token = "token-" + (++tokenCount) + "-" + Guid.NewGuid().ToString("N"), password = Str(sent, "password") };
 				accounts.Add(uid, account);
 			}
 			else if (!string.IsNullOrEmpty(account.password) && account.password != Str(sent, "password"))
 			{
 				return Error(403, "wrong password");
 			}
-			account.partner = Str(sent, "partner") ?? account.partner;
-			account.game = Str(sent, "game");
 			account.lastSeen = DateTime.UtcNow;
 			return new JsonObject { ["_t"] = "LoginToken", ["loginToken"] = account.token, ["data"] = account.saveData, ["bonuses"] = new JsonArray(), ["giftAfter"] = account.giftAfter };
 		}
@@ -373,7 +353,6 @@ namespace GameServer
 			if (me.saveHash == null || string.IsNullOrEmpty(last) || last == me.saveHash)
 			{
 				me.saveData = Str(sent, "data");
-				me.saveDesc = Str(sent, "desc");
 				me.saveHash = Str(sent, "currentSaveHash");
 			}
 			return new JsonObject { ["_t"] = "SaveProgressState", ["localSaveHash"] = Str(sent, "currentSaveHash"), ["remoteSaveHash"] = me.saveHash };
@@ -440,13 +419,13 @@ namespace GameServer
 			return DateTime.UtcNow - a.lastSeen < TimeSpan.FromMinutes(5);
 		}
 
-		/// <summary>The players among these uids that have an account (only those online, when asked).</summary>
-		private JsonObject Friends(IEnumerable<string> uids, bool onlineOnly)
+		/// <summary>The players among these uids that have an account.</summary>
+		private JsonObject Friends(IEnumerable<string> uids)
 		{
 			var list = new JsonArray();
 			foreach (string uid in uids)
 			{
-				if (uid != null && accounts.TryGetValue(uid, out Account a) && (!onlineOnly || Online(a)))
+				if (uid != null && accounts.TryGetValue(uid, out Account a))
 				{
 					list.Add(new JsonObject { ["_t"] = "FriendInfo", ["uid"] = a.uid, ["name"] = a.name, ["photo"] = a.photo, ["online"] = Online(a) });
 				}
@@ -456,8 +435,8 @@ namespace GameServer
 
 		private static JsonObject FriendInfo(Account a)
 		{
-			// The game tells the server nothing about lives, so it reports none.
-			return new JsonObject { ["_t"] = "FriendInfoResponse", ["name"] = a.name, ["livesAmount"] = 0, ["rating"] = Rating(a), ["online"] = Online(a), ["campaigns"] = new JsonObject { ["_t"] = "LevelsStatus", ["levels"] = Campaigns(a) } };
+			// The friend's lives: the balance that the friend's game reports.
+			return new JsonObject { ["_t"] = "FriendInfoResponse", ["name"] = a.name, ["livesAmount"] = a.balances.TryGetValue("LIVES", out long lives) ? lives : 0, ["rating"] = Rating(a), ["online"] = Online(a), ["campaigns"] = new JsonObject { ["_t"] = "LevelsStatus", ["levels"] = Campaigns(a) } };
 		}
 
 		private static JsonObject Campaigns(Account a)

@@ -26,14 +26,15 @@ public class FriendsTests : IDisposable
 		Directory.Delete(root, true);
 	}
 
-	/// <summary>Starts the game as this device, with these friends in the network's list, and waits for the menu and the server's sign-in.</summary>
+	/// <summary>Starts the game as this device (its data folder, whose device id is its name), with these friends in the network's list, and waits for the menu and the server's sign-in.</summary>
 	void Start(string device, params string[] friends)
 	{
 		Quit();
 		string file = Path.Combine(root, device + ".json");
 		File.WriteAllText(file, "{\"name\":\"" + device + "\",\"friends\":[" + string.Join(",", friends.Select(f => "{\"uid\":\"" + f + "\",\"name\":\"" + f + "\"}")) + "]}");
 		Environment.SetEnvironmentVariable(SocialNetwork.FriendsFileVariable, file);
-		SystemInfo.deviceUniqueIdentifier = device;
+		Directory.CreateDirectory(Path.Combine(root, device));
+		File.WriteAllText(Path.Combine(root, device, "device-id"), device);
 		int signIns = server.Received.Count(u => u.StartsWith("account"));
 		game = GameStart.Begin(Path.Combine(root, device), 1, url);
 		Assert.True(RunUntil(() => GameStart.Find("MainMenuLogic/mainMenuButton/playButton") != null && server.Received.Count(u => u.StartsWith("account")) > signIns));
@@ -47,7 +48,6 @@ public class FriendsTests : IDisposable
 			Assert.Empty(Player.Exceptions);
 			game.Dispose();
 			Player.Reset();
-			SocialNetwork.SignOut();
 			game = null;
 		}
 	}
@@ -79,10 +79,14 @@ public class FriendsTests : IDisposable
 		return GameStart.Find("UI Root/" + popup + "(Clone)") != null;
 	}
 
+	/// <summary>Starts the device signed in to the network: by its login button, unless it stayed signed in.</summary>
 	void LogIn(string device, params string[] friends)
 	{
 		Start(device, friends);
-		Tap("MainMenuLogic/loginPanel/fbLoginButton");
+		if (GameStart.Find("MainMenuLogic/loginPanel/fbLoginButton") != null)
+		{
+			Tap("MainMenuLogic/loginPanel/fbLoginButton");
+		}
 		Assert.True(RunUntil(() => server.Received.Contains("integration/syncFriends")));
 		Player.Run(0.5f);
 	}
@@ -121,6 +125,9 @@ public class FriendsTests : IDisposable
 		LevelButtonNewUnity level = UnityEngine.Object.FindObjectsOfType<LevelButtonNewUnity>().Single(l => l.campaign == Campaign.FirstCampaign && l.levelIndex == 2);
 		Assert.True(Vector3.Distance(b.transform.position, level.transform.position) < 2f);
 		Assert.Equal("rubychomp-monster-icon300", b.PhotoTexture.material.mainTexture.name);
+		// device-b's lives are full: no life to send.
+		Player.Run(1f);
+		Assert.False(b.lifeButton.activeSelf);
 	}
 
 	[Fact]
@@ -129,9 +136,54 @@ public class FriendsTests : IDisposable
 		Start("device-b");
 		Server.SendPostRequest(LevelDoneRequest.GetLevelDoneRequest(1, Campaign.FirstCampaign, true, 1234), null);
 		Player.Run(1f);
-		LogIn("device-a", "device-b");
-		DifficultySelectorPopup.ShowPopup(LevelConfig.LoadAll().First(l => l.Campaign == Campaign.FirstCampaign && l.Index == 1));
+		LogIn("device-a", "device-b", "device-c");
+		LevelConfig level = LevelConfig.LoadAll().First(l => l.Campaign == Campaign.FirstCampaign && l.Index == 1);
+		ProgressLogic.SaveLevelResult(level, 500);
+		DifficultySelectorPopup.ShowPopup(level);
 		Assert.True(RunUntil(() => GameStart.Show().Any(s => s.Contains("/score ") && s.Contains("\"1234\""))), string.Join("\n", GameStart.Show()));
+		// device-c, whom the server does not know, has no score: only the player's own shows 500.
+		Player.Run(1f);
+		Assert.Single(GameStart.Show(), s => s.Contains("/score ") && s.Contains("\"500\""));
+	}
+
+	[Fact]
+	public void ANetworkSignInReachesTheServerAndLastsAcrossStarts()
+	{
+		LogIn("device-a", "device-b");
+		Assert.Contains("account/fbauth", server.Received);
+		Start("device-b");
+		Start("device-a", "device-b");
+		Assert.Null(GameStart.Find("MainMenuLogic/loginPanel"));
+		Assert.Equal(2, server.Received.Count(u => u == "account/fbauth"));
+		Assert.True(RunUntil(() => Label("MainMenuLogic/FriendsCounter") == "1"));
+	}
+
+	[Fact]
+	public void WithGooglePlusTheFriendsCounterShowsTheCupAndOpensTheLeaderboard()
+	{
+		PartnerSetup.partner = PartnerKind.GooglePlus;
+		The.paymentService = null;
+		// The campaigns refilled with this start's levels, as in a fresh process.
+		AllLevels.levelsFilled = false;
+		foreach (CampaignConfig config in CampaignSetup.Campaigns.Values)
+		{
+			config.Levels.Clear();
+		}
+		try
+		{
+			Start("device-a", "device-b");
+			Tap("MainMenuLogic/loginPanel/googleLoginButton");
+			Assert.True(RunUntil(() => GameStart.Find("MainMenuLogic/FriendsCounter") != null && Label("MainMenuLogic/FriendsCounter").StartsWith("[cup]")));
+			int boards = SocialNetwork.log.Count(l => l.StartsWith("leaderboard"));
+			Tap("MainMenuLogic/FriendsCounter");
+			Assert.Equal(boards + 1, SocialNetwork.log.Count(l => l.StartsWith("leaderboard")));
+			Quit();
+		}
+		finally
+		{
+			PartnerSetup.partner = PartnerSetup.DefaultPartner;
+			The.paymentService = null;
+		}
 	}
 
 	[Fact]
@@ -243,6 +295,32 @@ public class FriendsTests : IDisposable
 		Player.Run(2f);
 		Assert.False(Shown("ReceivedGiftPopup"));
 		Assert.Equal(RubySetup.MaxLives, Wealth.Get(WealthType.LIVES));
+		// Closing the gifts-sent popup moves past the other lives, which the first popup covered.
+		Tap("UI Root/MultipleGiftSentPopup(Clone)/CloseButton");
+		Player.Run(2f);
+		Assert.Empty(Friends.currentGifts);
+		Assert.False(Shown("ReceivedGiftPopup"));
+	}
+
+	[Fact]
+	public void AGiftThatArrivesDuringALevelShowsAfterIt()
+	{
+		Start("device-b");
+		LogIn("device-a", "device-b");
+		Friends.GiveGiftRequest(Friends.GetFriends(), GiftType.LIFE);
+		Player.Run(1f);
+
+		Start("device-b", "device-a");
+		ScenesLogic.LoadLevel(LevelConfig.LoadAll().First(l => l.Index == 1));
+		Assert.True(RunUntil(() => The.gameLogic != null));
+		LoginPopup.ShowPopup();
+		Player.Step();
+		GameStart.Tap(UnityEngine.Object.FindObjectOfType<LoginPopup>().loginButtons.fbLoginButton.gameObject);
+		Assert.True(RunUntil(() => Friends.currentGifts.Count == 1));
+		Player.Run(1f);
+		Assert.False(Shown("ReceivedGiftPopup"));
+		ScenesLogic.LoadMenu();
+		Assert.True(GiftArrives("ReceivedGiftPopup"));
 	}
 
 	[Fact]

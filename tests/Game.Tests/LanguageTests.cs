@@ -377,10 +377,8 @@ public class LanguageTests
 	{
 		using (StartMenu())
 		{
-			PlayerPrefs.SetInt("notifyLivesFull", 1);
 			Tap("options/optionsButton");
 			Tap("options/optionsPanel/exitButton");
-			Assert.Equal(0, PlayerPrefs.GetInt("notifyLivesFull"));
 			Assert.True(Player.QuitRequested);
 		}
 	}

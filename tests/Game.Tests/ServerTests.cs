@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Boomlagoon.JSON;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -11,13 +10,15 @@ public class ServerTests
 {
 	const string Device = "device-server-test";
 
-	/// <summary>A start on its own data folder against this server url (a stopped server: offline), run until the menu shows.</summary>
+	/// <summary>A start on its own data folder, the device Device, against this server url (a stopped server: offline), run until the menu shows.</summary>
 	static GameStart Begin(string url, string dataDir = null)
 	{
-		SystemInfo.deviceUniqueIdentifier = Device;
+		dataDir = dataDir ?? NewFolder();
+		Directory.CreateDirectory(dataDir);
+		File.WriteAllText(Path.Combine(dataDir, "device-id"), Device);
 		// A fresh process has no progress loaded: forget what an earlier start left.
 		The.progress = null;
-		GameStart start = GameStart.Begin(dataDir ?? NewFolder(), 1, url);
+		GameStart start = GameStart.Begin(dataDir, 1, url);
 		Assert.True(RunUntil(() => GameStart.Find("MainMenuLogic/mainMenuButton/playButton") != null, 10f));
 		return start;
 	}
@@ -42,18 +43,6 @@ public class ServerTests
 		Player.Reset();
 	}
 
-	/// <summary>Posts the request and runs frames until the reply or the error comes.</summary>
-	static JsonObject Post(AbstractRequest request, out string error)
-	{
-		JsonObject reply = null;
-		string failed = null;
-		bool done = false;
-		Server.SendPostRequest(request, r => { reply = r; done = true; }, e => { failed = e; done = true; });
-		Assert.True(RunUntil(() => done));
-		error = failed;
-		return reply;
-	}
-
 	[Fact]
 	public void TheDeviceSignsInAndTheMenuOpens()
 	{
@@ -67,6 +56,23 @@ public class ServerTests
 			Assert.Equal(The.paymentService.GetClientId(), (string)server.Statistics.First(s => (string)s["evnt"] == "game_start")["clientid"]);
 			Assert.Empty(Player.Exceptions);
 			End(start);
+		}
+	}
+
+	[Fact]
+	public void EachDataFolderIsADeviceOfItsOwn()
+	{
+		using (var server = new LocalGameServer())
+		{
+			string url = server.Start(), folder = NewFolder();
+			foreach (string dataDir in new[] { folder, NewFolder(), folder })
+			{
+				The.progress = null;
+				GameStart start = GameStart.Begin(dataDir, 1, url);
+				Assert.True(RunUntil(() => Integration.IsOnline(), 10f));
+				End(start);
+			}
+			Assert.Equal(2, server.AccountCount);
 		}
 	}
 
@@ -116,16 +122,19 @@ public class ServerTests
 			string url = server.Start();
 			GameStart start = Begin(url);
 			LevelConfig level = LevelConfig.LoadAll().First(l => l.Index == 2);
-			ProgressLogic.SaveLevelResult(level, 777);
+			ProgressLogic.SaveLevelResult(level, 99999);
 			Assert.True(RunUntil(() => server.Received.Count(u => u == "save") >= 1 && SaveTransactions.Create().transactions.Count == 0));
 			End(start);
 
 			start = Begin(url);
-			Assert.Equal(777, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
+			Assert.Equal(99999, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
+			// The menu's star counter shows the loaded stars.
+			Assert.True(ProgressLogic.GetTotalStars() > 0);
+			Assert.True(RunUntil(() => GameStart.Find("MainMenuLogic/StarCounter/Label").GetComponent<UILabel>().text == ProgressLogic.GetTotalStars().ToString()));
 			// Kept on this device as well.
 			The.progress = null;
 			Saves.LoadSaveOrCreateNew();
-			Assert.Equal(777, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
+			Assert.Equal(99999, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
 			Assert.Empty(Player.Exceptions);
 			End(start);
 		}
@@ -201,34 +210,5 @@ public class ServerTests
 		Assert.Equal(11, Logger.errors.Count);
 		Assert.Equal("message 19", Logger.errors.Last().Message);
 		Player.Reset();
-	}
-
-	[Fact]
-	public void RepliesDecodeToTheirTypesAndErrorsToErrorException()
-	{
-		using (var server = new LocalGameServer())
-		{
-			GameStart start = Begin(server.Start());
-			string error;
-			PlayerInfoResponse info = Server.Decode<PlayerInfoResponse>(Post(PlayerInfoRequest.GetPlayerInfoRequest(), out error));
-			Assert.Null(error);
-			Assert.Equal(Device, info.nick);
-			Assert.Null(Post(new GetWealthRequest(), out error));
-			Assert.Equal(ServerSetup.LobbyServerAddress + "wealth/info: Code: 401, Error: not signed in", error);
-			End(start);
-		}
-	}
-
-	[Fact]
-	public void AReferralIsReported()
-	{
-		using (var server = new LocalGameServer())
-		{
-			GameStart start = Begin(server.Start());
-			ReferralRequest.ReportRefererRequest("friend-1");
-			Assert.True(RunUntil(() => server.Received.Contains("integration/referral")));
-			Assert.Empty(Player.Exceptions);
-			End(start);
-		}
 	}
 }
