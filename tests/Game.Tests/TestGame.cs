@@ -88,7 +88,6 @@ public sealed class TestGame : IDisposable
 		// The game's statics outlive the reset (one process runs every test): a scene change under way ends first.
 		RunUntil(() => UnityEngine.Object.FindObjectOfType<PreloadScreen>() == null, 5f);
 		Start.Dispose();
-		SocialNetwork.SignOut();
 		Player.Reset();
 		try
 		{
