@@ -151,10 +151,11 @@ public class FriendsTests : IDisposable
 		LevelConfig level = LevelConfig.LoadAll().First(l => l.Campaign == Campaign.FirstCampaign && l.Index == 1);
 		ProgressLogic.SaveLevelResult(level, 500);
 		DifficultySelectorPopup.ShowPopup(level);
-		Assert.True(RunUntil(() => GameStart.Show().Any(s => s.Contains("/score ") && s.Contains("\"1234\""))), string.Join("\n", GameStart.Show()));
+		Func<string, bool> score = s => System.Text.RegularExpressions.Regex.IsMatch(s, "/score(#[0-9]+)? ");
+		Assert.True(RunUntil(() => GameStart.Show().Any(s => score(s) && s.Contains("\"1234\""))), string.Join("\n", GameStart.Show()));
 		// device-c, whom the server does not know, has no score: only the player's own shows 500.
 		Player.Run(1f);
-		Assert.Single(GameStart.Show(), s => s.Contains("/score ") && s.Contains("\"500\""));
+		Assert.Single(GameStart.Show(), s => score(s) && s.Contains("\"500\""));
 	}
 
 	[Fact]
