@@ -19,6 +19,11 @@ public static class Program
 		}
 		using (GameStart start = GameStart.Begin(data, seed, server, scene))
 		{
+			if (start.Server != null)
+			{
+				// Another start joins this one's server stand-in with --server.
+				Console.WriteLine("server " + Environment.GetEnvironmentVariable(ServerSetup.AddressVariable));
+			}
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{

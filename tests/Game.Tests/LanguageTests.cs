@@ -373,7 +373,7 @@ public class LanguageTests
 	}
 
 	[Fact]
-	public void ExitOutsideALevelTurnsTheLivesFullNoticeOffAndQuits()
+	public void ExitOnTheMenuQuitsTheGame()
 	{
 		using (StartMenu())
 		{
