@@ -164,6 +164,7 @@ public class StartTests
 				Assert.Equal("https://games.example/", Player.LastOpenedUrl);
 				GameStart.Tap(TestGame.Find("MainMenuLogic/mainMenuButton/playButton"));
 				Assert.False(more.gameObject.activeSelf);
+				Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map", 5f));
 			}
 			finally
 			{

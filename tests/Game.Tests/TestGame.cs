@@ -44,8 +44,6 @@ public sealed class TestGame : IDisposable
 
 	public void Dispose()
 	{
-		// The game's statics outlive the reset (one process runs every test): a scene change under way ends first.
-		RunUntil(() => UnityEngine.Object.FindObjectOfType<PreloadScreen>() == null, 5f);
 		Start.Dispose();
 		SocialNetwork.SignOut();
 		Player.Reset();
