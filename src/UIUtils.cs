@@ -6,7 +6,8 @@ public static class UIUtils
 {
 	/// <summary>
 	/// Runs the action once after the given milliseconds of real time, so a paused game does not
-	/// hold it back. The timer lives on a host that survives scene loads.
+	/// hold it back; at the earliest the next frame, as a wait of 0 is. The timer lives on a host
+	/// that survives scene loads.
 	/// </summary>
 	public static void SetTimeout(Action action, int milliseconds)
 	{
@@ -74,10 +75,11 @@ public static class UIUtils
 
 	private static IEnumerator Timeout(Action action, float endTime)
 	{
-		while (Time.realtimeSinceStartup < endTime)
+		do
 		{
 			yield return null;
 		}
+		while (Time.realtimeSinceStartup < endTime);
 		if (action != null)
 		{
 			action();
