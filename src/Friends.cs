@@ -204,8 +204,8 @@ public static class Friends
 			return;
 		}
 		GiftResponse gift = currentGifts[0];
-		currentGifts.Remove(gift);
 		GuiBase.GiftResponsePopups(gift, currentGifts, ShowNextGift);
+		currentGifts.Remove(gift);
 	}
 
 	/// <summary>
