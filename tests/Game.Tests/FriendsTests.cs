@@ -337,15 +337,20 @@ public class FriendsTests : IDisposable
 		Player.Run(1f);
 
 		Start("device-b", "device-a");
-		ScenesLogic.LoadLevel(LevelConfig.LoadAll().First(l => l.Index == 1));
-		Assert.True(RunUntil(() => The.gameLogic != null));
+		TestGame.OpenLevel(1);
 		LoginPopup.ShowPopup();
 		Player.Step();
 		GameStart.Tap(UnityEngine.Object.FindObjectOfType<LoginPopup>().loginButtons.fbLoginButton.gameObject);
 		Assert.True(RunUntil(() => Friends.currentGifts.Count == 1));
 		Player.Run(1f);
 		Assert.False(Shown("ReceivedGiftPopup"));
-		ScenesLogic.LoadMenu();
+		// Out of the level as a player leaves it: pause, to the menu, and the lose popup's way to the map.
+		Tap("GameLogic/pauseButton");
+		Player.Run(1f);
+		Tap("UI Root/LevelPausePopup(Clone)/toMenuButton");
+		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<LoseLevelPopup>() != null));
+		Player.Run(1f);
+		GameStart.Tap(UnityEngine.Object.FindObjectOfType<LoseLevelPopup>().ToMapButton.gameObject);
 		Assert.True(GiftArrives("ReceivedGiftPopup"));
 	}
 
