@@ -60,7 +60,13 @@ public class GameStart : IDisposable
 			case "quit":
 				return false;
 			case "wait":
-				Player.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+				float seconds;
+				if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+				{
+					output.WriteLine("wait SECONDS: not a number: " + rest);
+					break;
+				}
+				Player.Run(seconds);
 				break;
 			case "show":
 				foreach (string shown in Show())
@@ -89,6 +95,13 @@ public class GameStart : IDisposable
 				Drag(dragged, new Vector3(dx, dy, 0));
 				break;
 			case "key":
+				KeyCode code;
+				string unknown = rest.Split('+').FirstOrDefault(k => !Enum.TryParse(k, true, out code));
+				if (unknown != null)
+				{
+					output.WriteLine("key NAME: not a KeyCode: " + unknown);
+					break;
+				}
 				foreach (string key in rest.Split('+'))
 				{
 					Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), key, true));

@@ -13,7 +13,7 @@ public static class Program
 		for (int i = 0; i + 1 < args.Length; i++)
 		{
 			if (args[i] == "--data") data = args[++i];
-			else if (args[i] == "--seed") seed = int.Parse(args[++i]);
+			else if (args[i] == "--seed" && !int.TryParse(args[++i], out seed)) Console.WriteLine("--seed N: not a number: " + args[i]);
 			else if (args[i] == "--server") server = args[++i];
 			else if (args[i] == "--scene") scene = args[++i];
 		}
@@ -22,7 +22,7 @@ public static class Program
 			if (start.Server != null)
 			{
 				// Another start joins this one's server stand-in with --server.
-				Console.WriteLine("server " + Environment.GetEnvironmentVariable(ServerSetup.AddressVariable));
+				Console.WriteLine("server " + Environment.GetEnvironmentVariable(ServerSetup.AddressVariable).TrimEnd('/'));
 			}
 			string line;
 			while ((line = Console.ReadLine()) != null)

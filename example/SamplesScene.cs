@@ -27,7 +27,7 @@ public static class SamplesScene
 		cam.transform.position = new Vector3(0, 0, -10);
 		roots.Insert(0, cam);
 
-		// An item two units left of its surface (72 pixels a unit): `drag ExampleDragDropItem 288 0` drops it there.
+		// An item four units left of its surface (72 pixels a unit): `drag ExampleDragDropItem 288 0` drops it there.
 		ExampleDragDropSurface surface = Get<ExampleDragDropSurface>(roots);
 		surface.transform.position = new Vector3(4, -3, 0);
 		surface.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 2, 1);

@@ -132,7 +132,7 @@ public static class GuiBase
 	/// <summary>
 	/// A received life is shown with the other lives received, and each of them adds a life (up
 	/// to the most lives); a request for lives gets its accept/decline popup. A type already shown
-	/// this round only calls onClose, a frame later. all: the other gifts waiting.
+	/// this round only calls onClose, a frame later. all: the gifts waiting, this one among them.
 	/// </summary>
 	public static void GiftResponsePopups(GiftResponse gift, List<GiftResponse> all, Action onClose)
 	{

@@ -307,8 +307,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Takes a ReportTransactionsRequest: each Transaction's change (delta) is added to the account's
-		/// balance of its type; a type the account has no balance of yet starts from the one the game
-		/// had before the change ("Sync": the game's starting balance). The reply is the balances.
+		/// balance of its type; a type the account has no balance of yet takes the game's balance after
+		/// the change, and a "Sync" keeps the known one. The reply is the balances.
 		/// </summary>
 		private static JsonObject Transactions(Account me, JsonObject sent)
 		{

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's immediate-mode GUI (GUI, GUILayout, GUIContent, GUIStyle, GUISkin, Event): nothing is drawn; controls answer the player's queued commands and the last pass can be listed.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace UnityEngine
@@ -166,6 +167,11 @@ namespace UnityEngine
 		static void RecordNamed(string kind, string named, string caption, string suffix)
 		{
 			Record(kind, named, named + suffix);
+			Count(kind, caption);
+		}
+
+		static void Count(string kind, string caption)
+		{
 			int seen;
 			s_Seen.TryGetValue(Key(kind, caption), out seen);
 			s_Seen[Key(kind, caption)] = seen + 1;
@@ -215,11 +221,13 @@ namespace UnityEngine
 			return text;
 		}
 
+		// Its entries are numbered by their repeats as buttons are (the editor's second target item: "Mega#1").
 		internal static int DoSelectionGrid(int selected, string[] captions)
 		{
+			string[] named = captions.Select(c => Named("Grid", c)).ToArray();
 			for (int i = 0; i < captions.Length; i++)
 			{
-				if (TakePress(captions[i]))
+				if (TakePress(named[i]))
 				{
 					selected = i;
 					break;
@@ -228,7 +236,8 @@ namespace UnityEngine
 			StringBuilder line = new StringBuilder();
 			for (int i = 0; i < captions.Length; i++)
 			{
-				line.Append(i > 0 ? "|" : "").Append(i == selected ? "[" + captions[i] + "]" : captions[i]);
+				line.Append(i > 0 ? "|" : "").Append(i == selected ? "[" + named[i] + "]" : named[i]);
+				Count("Grid", captions[i]);
 			}
 			Record("Grid", null, line.ToString());
 			return selected;

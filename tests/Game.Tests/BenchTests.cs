@@ -99,7 +99,7 @@ public class BenchTests : IDisposable
 		using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
 		{
 			OpenOnBench<GiftCardPopup>(game);
-			StartTests.Commands(game, "type UI Root/GiftCardPopup(Clone)/message CARD-1", "tap UI Root/GiftCardPopup(Clone)/activateButton", "wait 1");
+			game.Commands("type UI Root/GiftCardPopup(Clone)/message CARD-1", "tap UI Root/GiftCardPopup(Clone)/activateButton", "wait 1");
 			Assert.NotNull(Object.FindObjectOfType<PaymentErrorPopup>());
 			Assert.Equal(55, Wealth.Get(WealthType.RUBIES));
 			Assert.Empty(Player.Exceptions);
@@ -113,7 +113,7 @@ public class BenchTests : IDisposable
 		{
 			Player.Run(0.5f);
 			string label = TestGame.Shown().First(l => l.EndsWith("text=\"ReportBugPopup\"")).Split(' ')[0];
-			StartTests.Commands(game, "tap " + label.Replace("/Label", ""), "wait 1", "type UI Root/ReportBugPopup(Clone)/message It crashes on level 3", "tap UI Root/ReportBugPopup(Clone)/sendButton");
+			game.Commands("tap " + label.Replace("/Label", ""), "wait 1", "type UI Root/ReportBugPopup(Clone)/message It crashes on level 3", "tap UI Root/ReportBugPopup(Clone)/sendButton");
 			Assert.True(game.RunUntil(() => game.Start.Server.Statistics.Any(s => s.ToString().Contains("It crashes on level 3")), 5f));
 		}
 	}
@@ -200,7 +200,7 @@ public class BenchTests : IDisposable
 		{
 			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(game.DataDir, "logo"));
 			System.IO.File.WriteAllBytes(System.IO.Path.Combine(game.DataDir, "logo", "logo.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 11, 8, 0, 64, 0, 32, 1, 1, 0x11, 0, 0xFF, 0xD9 });
-			StartTests.Commands(game, "wait 0.5", "drag ExampleDragDropItem 288 0", "tap SetColorOnSelection", "tap OpenURLOnClick", "drag SpinWithMouse 20 0", "drag UISliderColors -50 0", "drag Tutorial5 -50 0", "drag PanWithMouse 640 0", "wait 1");
+			game.Commands("wait 0.5", "drag ExampleDragDropItem 288 0", "tap SetColorOnSelection", "tap OpenURLOnClick", "drag SpinWithMouse 20 0", "drag UISliderColors -50 0", "drag Tutorial5 -50 0", "drag PanWithMouse 640 0", "wait 1");
 			string[] shown = TestGame.Shown();
 			Assert.Null(TestGame.Find("ExampleDragDropItem"));
 			Assert.Equal(new Vector3(4, -3, 0), TestGame.Find("ExampleDragDropSurface").transform.GetChild(0).position);
@@ -223,7 +223,7 @@ public class BenchTests : IDisposable
 			MeshFilter mesh = TestGame.Find("MeshFromSprite").GetComponent<MeshFilter>();
 			Assert.Equal(4, mesh.sharedMesh.vertices.Length);
 			Assert.Equal(6, mesh.sharedMesh.triangles.Length);
-			StartTests.Commands(game, "tap LoadLevelOnClick");
+			game.Commands("tap LoadLevelOnClick");
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "PopupsTest", 2f));
 			Assert.Empty(Player.Exceptions);
 		}

@@ -296,7 +296,7 @@ public class BoardTests
 	{
 		using (TestGame game = new TestGame(false))
 		{
-			// Under this seed the candies drawn before the joker used to line up with it.
+			// Under this seed the random fill, drawn after the start items, makes no line with them.
 			UnityEngine.Random.InitState(1);
 			Open(game, 6);
 			Assert.IsType<JokerCandy>(C(6, 2).candy);

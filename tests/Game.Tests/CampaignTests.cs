@@ -146,6 +146,7 @@ public class CampaignTests
 			Assert.False(lives.errorButton.gameObject.activeInHierarchy);
 			GameStart.Tap((popup is LifePopup life ? life.LiveButton : ((LifeAndPremiumPopup)popup).LiveButton).gameObject);
 			Player.Run(1f);
+			Application.RegisterLogCallback(null);
 			Assert.NotEmpty(Object.FindObjectOfType<BuyScreenNew>().buyRubyButtonList);
 			Assert.Empty(errors);
 			Assert.Empty(Player.Exceptions);

@@ -127,15 +127,17 @@ public class EditorTests
 	}
 
 	[Fact]
-	public void TypeFillsTheEditorFieldAfterACaptionWithSpacesOrARepeatedLabel()
+	public void ATargetItemAndAGeneratorTakeTheirOwnKindsAndCounts()
 	{
 		using (TestGame game = new TestGame())
 		{
 			Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null, 10f));
-			StartTests.Commands(game, "key F7", "wait 2", "gui New", "gui Options", "gui +#1", "gui +#1", "type Move limit 25", "type Count#1 7");
+			game.Commands("key F7", "wait 2", "gui New", "gui Options", "gui +", "gui +#1", "gui Mega#1", "gui Normal Green", "type Count#1 7");
 			LevelConfig saved = ServerLevels.Load(false).Last();
-			Assert.Equal(25, saved.MoveLimit);
-			Assert.Equal(new[] { 0, 7 }, saved.ItemGenerator.Select(g => g.Count));
+			Assert.Equal(ItemKind.Normal, saved.TargetCandies.Single().ItemKind);
+			Assert.Equal(ColorKind.Green, saved.TargetCandies.Single().Color);
+			Assert.Equal(ItemKind.Mega, saved.ItemGenerator.Single().ItemKind);
+			Assert.Equal(7, saved.ItemGenerator.Single().Count);
 		}
 	}
 

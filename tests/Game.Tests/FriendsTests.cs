@@ -150,7 +150,11 @@ public class FriendsTests : IDisposable
 		LogIn("device-a", "device-b", "device-c");
 		LevelConfig level = LevelConfig.LoadAll().First(l => l.Campaign == Campaign.FirstCampaign && l.Index == 1);
 		ProgressLogic.SaveLevelResult(level, 500);
-		DifficultySelectorPopup.ShowPopup(level);
+		TestGame.ClearCampaignLevels();
+		Tap("MainMenuLogic/mainMenuButton/playButton");
+		Assert.True(RunUntil(() => GameStart.Find("WorldMapLogic/CampaignsMap/Levels/LevelButtonLoaderUnity1-1/levelButtonPrefab(Clone)") != null));
+		Player.Run(0.5f);
+		Tap("WorldMapLogic/CampaignsMap/Levels/LevelButtonLoaderUnity1-1/levelButtonPrefab(Clone)");
 		Func<string, bool> score = s => System.Text.RegularExpressions.Regex.IsMatch(s, "/score(#[0-9]+)? ");
 		Assert.True(RunUntil(() => GameStart.Show().Any(s => score(s) && s.Contains("\"1234\""))), string.Join("\n", GameStart.Show()));
 		// device-c, whom the server does not know, has no score: only the player's own shows 500.
@@ -331,17 +335,17 @@ public class FriendsTests : IDisposable
 	[Fact]
 	public void AGiftThatArrivesDuringALevelShowsAfterIt()
 	{
-		Start("device-b");
 		LogIn("device-a", "device-b");
-		Friends.GiveGiftRequest(Friends.GetFriends(), GiftType.LIFE);
-		Player.Run(1f);
+		LogIn("device-b", "device-a");
+		AuthData otherDevice = Auth.currentAuth;
 
-		Start("device-b", "device-a");
+		LogIn("device-a", "device-b");
 		TestGame.OpenLevel(1);
-		LoginPopup.ShowPopup();
-		Player.Step();
-		GameStart.Tap(UnityEngine.Object.FindObjectOfType<LoginPopup>().loginButtons.fbLoginButton.gameObject);
-		Assert.True(RunUntil(() => Friends.currentGifts.Count == 1));
+		// device-b, signed in on its own device, sends a life while device-a plays.
+		AbstractRequest gift = GiftRequest.GetGiftRequest(new System.Collections.Generic.List<FriendInfo> { Friends.GetMyInfo() }, GiftType.LIFE, "life-1");
+		otherDevice.WrapRequest(gift);
+		Server.SendPostRequest(gift, null);
+		Assert.True(RunUntil(() => Friends.currentGifts.Count == 1, Friends.pollInterval + 3f));
 		Player.Run(1f);
 		Assert.False(Shown("ReceivedGiftPopup"));
 		// Out of the level as a player leaves it: pause, to the menu, and the lose popup's way to the map.

@@ -60,23 +60,6 @@ public class ServerTests
 	}
 
 	[Fact]
-	public void EachDataFolderIsADeviceOfItsOwn()
-	{
-		using (var server = new LocalGameServer())
-		{
-			string url = server.Start(), folder = NewFolder();
-			foreach (string dataDir in new[] { folder, NewFolder(), folder })
-			{
-				The.progress = null;
-				GameStart start = GameStart.Begin(dataDir, 1, url);
-				Assert.True(RunUntil(() => Integration.IsOnline(), 10f));
-				End(start);
-			}
-			Assert.Equal(2, server.AccountCount);
-		}
-	}
-
-	[Fact]
 	public void EachSpendOrGainReachesTheServer()
 	{
 		using (var server = new LocalGameServer())

@@ -181,14 +181,16 @@ public class StartTests
 		}
 	}
 
-	public static void Commands(TestGame game, params string[] lines)
+	[Fact]
+	public void ACommandWithATypoSaysWhatItExpectedAndTheStartGoesOn()
 	{
-		StringWriter output = new StringWriter();
-		foreach (string line in lines)
+		using (TestGame game = new TestGame())
 		{
-			game.Start.Command(line, output);
+			StringWriter output = new StringWriter();
+			Assert.All(new[] { "key Foo", "key", "wait abc", "wait" }, typo => Assert.True(game.Start.Command(typo, output)));
+			Assert.Equal("key NAME: not a KeyCode: Foo|key NAME: not a KeyCode: |wait SECONDS: not a number: abc|wait SECONDS: not a number: |", output.ToString().Replace(System.Environment.NewLine, "|"));
+			Assert.True(game.RunUntil(MenuShown, 10f));
 		}
-		Assert.Equal("", output.ToString());
 	}
 
 	[Fact]
@@ -197,9 +199,9 @@ public class StartTests
 		using (TestGame game = new TestGame())
 		{
 			Assert.True(game.RunUntil(MenuShown, 10f));
-			Commands(game, "tap MainMenuLogic/mainMenuButton/playButton", "wait 5");
+			game.Commands("tap MainMenuLogic/mainMenuButton/playButton", "wait 5");
 			Assert.Contains("WorldMapLogic/verticalScrollBar [UIProgressBar] value=1", TestGame.Shown());
-			Commands(game, "drag WorldMapLogic/CampaignsMap 0 -300");
+			game.Commands("drag WorldMapLogic/CampaignsMap 0 -300");
 			Assert.Contains("WorldMapLogic/verticalScrollBar [UIProgressBar] value=0.5", TestGame.Shown());
 		}
 	}

@@ -55,12 +55,7 @@ public sealed class TestGame : IDisposable
 			ProgressLogic.SaveLevelResult(earlier, earlier.GetNeededScoreFor(1));
 		}
 		Wealth.Add(WealthType.LIVES, RubySetup.MaxLives, TransactionType.LifeRestored);
-		// The campaigns' level lists are filled once a session (an earlier test's start left its levels): the map fills them with this start's.
-		AllLevels.levelsFilled = false;
-		foreach (CampaignConfig config in CampaignSetup.Campaigns.Values)
-		{
-			config.Levels.Clear();
-		}
+		ClearCampaignLevels();
 		GameStart.Tap(Find("MainMenuLogic/mainMenuButton/playButton"));
 		Func<LevelButtonNewUnity> button = () => CampaignMapUnity.GetInstance() == null ? null : CampaignMapUnity.GetInstance().GetLevelButtonList().FirstOrDefault(b => b.levelIndex == index);
 		Assert.True(Until(() => Application.loadedLevelName == "Map" && button() != null, 10f));
@@ -71,6 +66,27 @@ public sealed class TestGame : IDisposable
 		GameStart.Tap(UnityEngine.Object.FindObjectOfType<DifficultySelectorPopup>().PlayButton.gameObject);
 		Assert.True(Until(() => Application.loadedLevelName == "Game" && The.gameLogic != null && The.level.Index == index && IngamePopup.PopupsShown(), 10f));
 		return The.gameLogic;
+	}
+
+	/// <summary>The campaigns' level lists are filled once a session (an earlier start in this process left its levels): the map fills them with this start's.</summary>
+	public static void ClearCampaignLevels()
+	{
+		AllLevels.levelsFilled = false;
+		foreach (CampaignConfig config in CampaignSetup.Campaigns.Values)
+		{
+			config.Levels.Clear();
+		}
+	}
+
+	/// <summary>Runs the start's command lines, which must print nothing.</summary>
+	public void Commands(params string[] lines)
+	{
+		StringWriter output = new StringWriter();
+		foreach (string line in lines)
+		{
+			Start.Command(line, output);
+		}
+		Assert.Equal("", output.ToString());
 	}
 
 	public static GameObject Find(string path)

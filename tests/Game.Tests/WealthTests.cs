@@ -205,10 +205,15 @@ public class WealthTests : IDisposable
 			AdNetwork.Shown.Clear();
 			AdNetwork.Events.Clear();
 			PlayerPrefs.SetInt("nextad", 0);
+			TestGame.OpenLevel(1);
 			for (int loss = 1; loss <= 2; loss++)
 			{
-				ScenesLogic.LoadLevel(LevelConfig.LoadAll().First());
-				Assert.True(game.RunUntil(() => The.gameLogic != null && Application.loadedLevelName == "Game", 10f));
+				if (loss == 2)
+				{
+					// The lose popup's Play plays the level again.
+					GameStart.Tap(Object.FindObjectOfType<LoseLevelPopup>().PlayButton.gameObject);
+					Assert.True(game.RunUntil(() => The.gameLogic != null && Application.loadedLevelName == "Game" && Object.FindObjectOfType<LoseLevelPopup>() == null, 10f));
+				}
 				game.RunUntil(() => false, 5f);
 				The.gameLogic.Lose(LostCondition.MovesOut);
 				Assert.True(game.RunUntil(() => Object.FindObjectOfType<LoseLevelPopup>() != null, 15f));

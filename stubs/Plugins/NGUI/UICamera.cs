@@ -86,16 +86,11 @@ public class UICamera : MonoBehaviour
 	/// A press on the object, a drag of the pointer by delta (screen pixels) in a few moves, and a
 	/// release over the collider under the pointer then (hoveredObject): OnPress(true),
 	/// OnDragStart, OnDrag(move) each move with lastWorldPosition under the pointer, OnDragEnd,
-	/// OnDrop(go) on the hovered object, OnPress(false); no click. False, doing nothing, for a
-	/// missing or inactive object.
+	/// OnDrop(go) on the hovered object, OnPress(false); no click.
 	/// </summary>
-	public static bool Drag(GameObject go, Vector2 delta)
+	public static void Drag(GameObject go, Vector2 delta)
 	{
 		const int moves = 5;
-		if (go == null || !go.activeInHierarchy)
-		{
-			return false;
-		}
 		current = FindObjectOfType(typeof(UICamera)) as UICamera;
 		currentTouch = new MouseOrTouch();
 		currentTouch.current = go;
@@ -127,7 +122,6 @@ public class UICamera : MonoBehaviour
 		Notify(go, "OnPress", false);
 		currentTouch = null;
 		current = null;
-		return true;
 	}
 
 	static bool Within(Transform child, Transform parent)

@@ -5,6 +5,6 @@ public class UISlider : UIProgressBar
 {
 	void OnDrag(Vector2 delta)
 	{
-		value += delta.x / (foregroundWidget != null && foregroundWidget.width > 0 ? foregroundWidget.width : 100f);
+		value += delta.x / foregroundWidget.width;
 	}
 }
