@@ -13,7 +13,10 @@ public static class Program
 		for (int i = 0; i + 1 < args.Length; i++)
 		{
 			if (args[i] == "--data") data = args[++i];
-			else if (args[i] == "--seed" && !int.TryParse(args[++i], out seed)) Console.WriteLine("--seed N: not a number: " + args[i]);
+			else if (args[i] == "--seed")
+			{
+				if (!int.TryParse(args[++i], out seed)) Console.WriteLine("--seed N: not a number: " + args[i]);
+			}
 			else if (args[i] == "--server") server = args[++i];
 			else if (args[i] == "--scene") scene = args[++i];
 		}
