@@ -70,7 +70,7 @@ public static class GuiTestUtils
 
 	/// <summary>
 	/// A level in the making: a copy of a random shipped level, placed in a random later campaign
-	/// (one still to unlock on a new save).
+	/// (one still to unlock on a new save) that asks for a star more than it has.
 	/// </summary>
 	public static LevelConfig GetDevLevel()
 	{
@@ -78,6 +78,7 @@ public static class GuiTestUtils
 		LevelConfig level = Object.Instantiate(levels[Random.Range(0, levels.Count)]);
 		List<Campaign> later = GlobalSetup.AllowedCampaigns.Where(c => c > Campaign.FirstCampaign).ToList();
 		level.Campaign = later[Random.Range(0, later.Count)];
+		CampaignConfig.GetCampaign(level.Campaign).levelRequirements = new LevelRequirementsStars(ProgressLogic.GetStarsInCampaign(level.Campaign) + 1);
 		level.name = "DevLevel";
 		return level;
 	}

@@ -24,15 +24,17 @@ public static class Integration
 	}
 
 	/// <summary>
-	/// Starts the statistics, then signs this device in with the game server and syncs it: the
-	/// wealth from the server, pending transactions reported, the save compared, then loaded or
-	/// sent. Success raises OnProgressReady; no server or a failed sign-in raises
-	/// OnConnectionFailed (the game is then played offline). Signed in already (to this server),
-	/// it only reports what is pending. After a network sign-in (auth_info), the device signs in
-	/// to that network again and to the server as its user.
+	/// Makes sure of the project settings and the payment service, starts the statistics, then
+	/// signs this device in with the game server and syncs it: the wealth from the server, pending
+	/// transactions reported, the save compared, then loaded or sent. Success raises
+	/// OnProgressReady; no server or a failed sign-in raises OnConnectionFailed (the game is then
+	/// played offline). Signed in already (to this server), it only reports what is pending. After
+	/// a network sign-in (auth_info), the device signs in to that network again and to the server
+	/// as its user.
 	/// </summary>
 	public static void Init()
 	{
+		GlobalSetup.CheckProjectSettings();
 		StatisticsSetup.ReadSettings();
 		StatisticCollector.Init();
 		Wealth.onTransaction -= OnWealthChanged;

@@ -23,9 +23,9 @@ public class BenchTests : IDisposable
 		return ((angle % 360f) + 540f) % 360f - 180f;
 	}
 
-	/// <summary>Popups whose own rules show another popup (premium before VIP; a notice for no friends) or nothing (no login with fake friends, no network signed in, a campaign whose requirements fit) on the bench.</summary>
+	/// <summary>Popups whose own rules show another popup (premium before VIP while ads show; a notice for no friends) or nothing (no login with fake friends, no network signed in) on the bench.</summary>
 	static readonly string[] Routed = { "VipPopup", "AskMassGiftPopup" };
-	static readonly string[] Silent = { "LoginPopup", "InviteFriendsSimplePopup", "SendMassGiftPopup", "CampaignUnlockPopup" };
+	static readonly string[] Silent = { "LoginPopup", "InviteFriendsSimplePopup", "SendMassGiftPopup" };
 
 	/// <summary>The bench, started as its scene: its buttons open each popup it lists; the world map one opens the map.</summary>
 	[Fact]
@@ -93,17 +93,44 @@ public class BenchTests : IDisposable
 		}
 	}
 
+	/// <summary>The bench's payments reach the store, which refuses them unpaid: the unlock popup's ruby button opens the shop,
+	/// which lists its packs, and a pack is refused; VIP shows the premium offer with its prices, refused; a gift card's code is refused.</summary>
 	[Fact]
-	public void AGiftCardCodeGoesToTheStoreWhichRefusesIt()
+	public void TheBenchsPaymentsReachTheStoreWhichRefusesThem()
 	{
 		using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
 		{
+			List<string> logged = new List<string>();
+			Application.RegisterLogCallback((condition, trace, type) => logged.Add(condition));
+			OpenOnBench<CampaignUnlockPopup>(game);
+			StartTests.Commands(game, "tap UI Root/CampaignUnlockPopup(Clone)/RubyButton", "wait 1");
+			BuyScreenButton[] packs = Object.FindObjectOfType<BuyScreenNew>().GetComponentsInChildren<BuyScreenButton>();
+			Assert.Equal(new[] { "$0.99", "$1.99", "$4.99", "$9.99" }, packs.Select(p => p.priceLabel.text));
+			GameStart.Tap(packs[1].gameObject);
+			Refused(game);
+			Assert.Equal("purchase_120_rubies", AppStore.Purchases.Last());
+			OpenOnBench<VipPopup>(game);
+			PremiumPopup premium = Object.FindObjectOfType<PremiumPopup>();
+			Assert.Equal(new[] { "$4.99", "$2.99" }, new[] { premium.PremiumPrice.text, premium.NoAdsPrice.text });
+			GameStart.Tap(premium.PremiumButton.gameObject);
+			Refused(game);
+			Assert.Equal("premium_account", AppStore.Purchases.Last());
 			OpenOnBench<GiftCardPopup>(game);
-			StartTests.Commands(game, "type UI Root/GiftCardPopup(Clone)/message CARD-1", "tap UI Root/GiftCardPopup(Clone)/activateButton", "wait 1");
-			Assert.NotNull(Object.FindObjectOfType<PaymentErrorPopup>());
+			StartTests.Commands(game, "type UI Root/GiftCardPopup(Clone)/message CARD-1", "tap UI Root/GiftCardPopup(Clone)/activateButton");
+			Refused(game);
+			Assert.Contains("AppStore: gift card code CARD-1 refused", logged);
+			Application.RegisterLogCallback(null);
 			Assert.Equal(55, Wealth.Get(WealthType.RUBIES));
 			Assert.Empty(Player.Exceptions);
 		}
+	}
+
+	/// <summary>The payment error shows; the popups then close.</summary>
+	static void Refused(TestGame game)
+	{
+		Assert.True(game.RunUntil(() => Shown(typeof(PaymentErrorPopup)), 1f));
+		IngamePopup.CloseAll(null);
+		Player.Run(1f);
 	}
 
 	[Fact]
@@ -118,10 +145,14 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	/// <summary>The bench's and the bot's switches are static: later tests start without them.</summary>
+	/// <summary>The bench's and the bot's switches and the dev level's campaign requirement are static: later tests start without them.</summary>
 	public void Dispose()
 	{
 		GlobalSetup.cheats = GlobalSetup.fakeFriends = GlobalSetup.fakePurchases = GlobalSetup.bot = GlobalSetup.developer = false;
+		foreach (CampaignConfig config in CampaignSetup.Campaigns.Values)
+		{
+			config.levelRequirements = new LevelRequirementsNone();
+		}
 	}
 
 	/// <summary>The test animation takes the bench's level and score and starts from a zero score.</summary>

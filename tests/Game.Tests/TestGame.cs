@@ -22,6 +22,8 @@ public sealed class TestGame : IDisposable
 	public TestGame(bool withServer = true, string scene = null)
 	{
 		DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		// The game's statics outlive a test: the start makes its payment service again, as at a first start.
+		The.paymentService = null;
 		Start = GameStart.Begin(DataDir, 1, withServer ? null : "", scene);
 	}
 
