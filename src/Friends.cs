@@ -23,18 +23,26 @@ public static class Friends
 	public static float pollInterval = 10f;
 
 	private static List<FriendInfo> friends = new List<FriendInfo>();
+	private static List<FriendInfo> testFriends;
 	private static FriendInfo myInfo;
 	private static int session;
 	private static bool showingGifts;
 
+	/// <summary>
+	/// With GlobalSetup.fakeFriends, the test friends (the same ones each time).
+	/// </summary>
 	public static List<FriendInfo> GetFriends()
 	{
+		if (GlobalSetup.fakeFriends)
+		{
+			return testFriends ?? (testFriends = FriendsTest.GetRandomFriendInfos());
+		}
 		return friends;
 	}
 
 	public static int GetFriendsCount()
 	{
-		return friends.Count;
+		return GetFriends().Count;
 	}
 
 	public static FriendInfo GetMyInfo()
@@ -48,7 +56,7 @@ public static class Friends
 
 	public static FriendInfo GetFriendInfo(string uid)
 	{
-		return friends.Find(f => f.uid == uid);
+		return GetFriends().Find(f => f.uid == uid);
 	}
 
 	public static bool FriendExists(string uid)
@@ -57,11 +65,12 @@ public static class Friends
 	}
 
 	/// <summary>
-	/// Signed in to a network that has friends (Google Play games has leaderboards only).
+	/// Signed in to a network that has friends (Google Play games has leaderboards only), or the
+	/// test friends.
 	/// </summary>
 	public static bool IsFriendsSupported()
 	{
-		return SocialNetwork.IsSignedIn && SocialNetwork.network != PartnerKind.GooglePlus.ToString();
+		return GlobalSetup.fakeFriends || SocialNetwork.IsSignedIn && SocialNetwork.network != PartnerKind.GooglePlus.ToString();
 	}
 
 	/// <summary>

@@ -23,9 +23,9 @@ public class BenchTests : IDisposable
 		return ((angle % 360f) + 540f) % 360f - 180f;
 	}
 
-	/// <summary>Popups whose own rules show another popup (premium before VIP while ads show; a notice for no friends) or nothing (no login with fake friends, no network signed in) on the bench.</summary>
-	static readonly string[] Routed = { "VipPopup", "AskMassGiftPopup" };
-	static readonly string[] Silent = { "LoginPopup", "InviteFriendsSimplePopup", "SendMassGiftPopup" };
+	/// <summary>Popups whose own rules show another popup (premium before VIP while ads show) or nothing (no login with fake friends) on the bench.</summary>
+	static readonly string[] Routed = { "VipPopup" };
+	static readonly string[] Silent = { "LoginPopup" };
 
 	/// <summary>The bench, started as its scene: its buttons open each popup it lists; the world map one opens the map.</summary>
 	[Fact]
@@ -71,11 +71,42 @@ public class BenchTests : IDisposable
 	/// <summary>The bench, started as its scene, whose button opens the popup.</summary>
 	static T OpenOnBench<T>(TestGame game) where T : IngamePopup
 	{
+		OpenOnBench(game, typeof(T).Name);
+		return Object.FindObjectOfType<T>();
+	}
+
+	static void OpenOnBench(TestGame game, string popup)
+	{
 		Assert.True(game.RunUntil(() => Application.loadedLevelName == "PopupsTest", 2f));
 		Player.Run(0.5f);
-		GameStart.Tap(Object.FindObjectOfType<PopupsTest>().GetComponentsInChildren<UIButton>().First(b => b.GetComponentInChildren<UILabel>().text == typeof(T).Name).gameObject);
+		GameStart.Tap(Object.FindObjectOfType<PopupsTest>().GetComponentsInChildren<UIButton>().First(b => b.GetComponentInChildren<UILabel>().text == popup).gameObject);
 		Player.Run(2f);
-		return Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>With fake friends the bench's friends are the test friends (three to eleven): the mass gift and ask popups list
+	/// them, six at most; send gift, gift back and request gift reach the server.</summary>
+	[Fact]
+	public void TheBenchListsTheTestFriendsAndItsGiftsReachTheServer()
+	{
+		using (TestGame game = new TestGame(true, Scenes.PopupsTest.ToString()))
+		{
+			Assert.True(game.RunUntil(Integration.IsOnline, 5f));
+			Assert.InRange(OpenOnBench<SendMassGiftPopup>(game).GetComponentsInChildren<FriendButton>().Length, 3, 6);
+			IngamePopup.CloseAll(null);
+			Assert.InRange(OpenOnBench<AskMassGiftPopup>(game).GetComponentsInChildren<FriendButton>().Length, 3, 6);
+			IngamePopup.CloseAll(null);
+			game.Start.Server.GiftCooldown = TimeSpan.Zero;
+			foreach (string button in new[] { "SendGiftPopup/SendGiftButton", "ReceivedGiftPopup/GiftBackButton", "FriendProfilePopup/RequestGiftButton" })
+			{
+				int gifts = game.Start.Server.Received.Count(u => u == "integration/gift");
+				OpenOnBench(game, button.Split('/')[0]);
+				StartTests.Commands(game, "tap UI Root/" + button.Replace("/", "(Clone)/"));
+				Assert.True(game.RunUntil(() => game.Start.Server.Received.Count(u => u == "integration/gift") == gifts + 1, 2f));
+				IngamePopup.CloseAll(null);
+				Player.Run(1f);
+			}
+			Assert.Empty(Player.Exceptions);
+		}
 	}
 
 	[Fact]
