@@ -56,7 +56,13 @@ public class GameLogic : MonoBehaviour
 	public float timeSpent;
 	public float bonusTime;
 
-	private LevelConfig level;
+	/// <summary>
+	/// The level played is the one chosen (The.level), also for a board that never starts.
+	/// </summary>
+	private LevelConfig level
+	{
+		get { return The.level; }
+	}
 	private bool started;
 	private bool gameOver;
 	private int lockCount;
@@ -110,7 +116,6 @@ public class GameLogic : MonoBehaviour
 
 	void Start()
 	{
-		level = The.level;
 		Board.localScale = Vector3.one * GameGui.instance.boardScale;
 		MoveLimit = level.MoveLimit;
 		targetsLeft = new int[level.TargetCandies.Count];

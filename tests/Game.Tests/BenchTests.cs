@@ -83,6 +83,28 @@ public class BenchTests : IDisposable
 		Player.Run(2f);
 	}
 
+	/// <summary>The bench's pause popup leaves its level as lost, a life gone: restart plays the level again, to-menu goes on by the
+	/// lose popup to the map.</summary>
+	[Fact]
+	public void ThePausePopupsRestartAndToMenuLeaveTheLevel()
+	{
+		foreach (string[] way in new[] { new[] { "restartButton", "Game" }, new[] { "toMenuButton", "Map" } })
+		{
+			using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
+			{
+				OpenOnBench<LevelPausePopup>(game);
+				StartTests.Commands(game, "tap UI Root/LevelPausePopup(Clone)/" + way[0], "wait 1", "tap UI Root/LiveLostPopup(Clone)/CloseButton", "wait 1");
+				Assert.Equal(RubySetup.MaxLives - 1, Wealth.Get(WealthType.LIVES));
+				if (way[1] == "Map")
+				{
+					StartTests.Commands(game, "tap UI Root/LoseLevelPopup(Clone)/ToMapButton");
+				}
+				Assert.True(game.RunUntil(() => Application.loadedLevelName == way[1], 5f));
+				Assert.Empty(Player.Exceptions);
+			}
+		}
+	}
+
 	/// <summary>With fake friends the bench's friends are the test friends (three to eleven): the mass gift and ask popups list
 	/// them, six at most; send gift, gift back and request gift reach the server.</summary>
 	[Fact]
