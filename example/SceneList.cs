@@ -82,6 +82,16 @@ public static class SceneList
 				stars.buyGold.Add(Pack(stars, "BuyStarsButton", i));
 			}
 		}
+		foreach (CampaignSelectionScreen screen in configs.SelectMany(c => c.popups).OfType<CampaignSelectionScreen>())
+		{
+			CampaignSelectionButton[] buttons = { screen.campaign1, screen.campaign2, screen.campaign3, screen.campaign4 };
+			for (int i = 0; i < buttons.Length; i++)
+			{
+				CampaignSelectionButton button = buttons[i];
+				button.campaign = Campaign.FirstCampaign + i;
+				Button(button.gameObject.AddComponent<UIButton>(), button.StartCampaign);
+			}
+		}
 		foreach (GiftCardPopup card in configs.SelectMany(c => c.popups).OfType<GiftCardPopup>())
 		{
 			Message(NewButton(card.gameObject, "activateButton"), "ActivateGiftCard");
@@ -270,16 +280,6 @@ public static class SceneList
 				foreach (UISprite sprite in popup.GetComponentsInChildren<UISprite>(true))
 				{
 					sprite.atlas = sprite.atlas ?? atlas;
-				}
-			}
-			foreach (CampaignSelectionScreen screen in config.popups.FindAll(p => p is CampaignSelectionScreen))
-			{
-				CampaignSelectionButton[] buttons = { screen.campaign1, screen.campaign2, screen.campaign3, screen.campaign4 };
-				for (int i = 0; i < buttons.Length; i++)
-				{
-					CampaignSelectionButton button = buttons[i];
-					button.campaign = Campaign.FirstCampaign + i;
-					Button(button.gameObject.AddComponent<UIButton>(), button.StartCampaign);
 				}
 			}
 		}

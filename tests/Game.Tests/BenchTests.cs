@@ -226,7 +226,7 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	/// <summary>F6 saves on the menu; on the campaign screen only with cheats on; developers see the server and their uid.</summary>
+	/// <summary>F6 saves on the menu; on the map's campaign screen only with cheats on; developers see the server and their uid.</summary>
 	[Fact]
 	public void F6SavesOnTheMenuAndOnTheCampaignScreenOnlyWithCheats()
 	{
@@ -241,10 +241,8 @@ public class BenchTests : IDisposable
 			Assert.Contains(GUI.LastDrawn, d => d.Contains(ServerSetup.LobbyServerAddress));
 			GlobalSetup.developer = false;
 
-			Application.LoadLevel(Scenes.PopupsTest.ToString());
-			Player.Run(0.5f);
-			CampaignSelectionScreen.ShowPopup(false);
-			Player.Run(1f);
+			StartTests.Commands(game, "tap MainMenuLogic/mainMenuButton/playButton", "wait 5", "tap UI Root/campaignsButton", "wait 1");
+			Assert.NotNull(CampaignSelectionScreen.GetInstance());
 			foreach (bool cheats in new[] { false, true })
 			{
 				GlobalSetup.cheats = cheats;
@@ -253,6 +251,19 @@ public class BenchTests : IDisposable
 				Player.Step();
 				Assert.Equal(cheats, PlayerPrefs.GetString("Progress") != "");
 			}
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	/// <summary>The bench's campaign screen: a campaign button starts its campaign on the map.</summary>
+	[Fact]
+	public void TheBenchsCampaignButtonStartsItsCampaign()
+	{
+		using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
+		{
+			OpenOnBench<CampaignSelectionScreen>(game);
+			StartTests.Commands(game, "tap UI Root/CampaignSelectionScreen(Clone)/campaign1");
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map", 5f));
 			Assert.Empty(Player.Exceptions);
 		}
 	}
