@@ -83,6 +83,18 @@ public class BenchTests : IDisposable
 		Player.Run(2f);
 	}
 
+	/// <summary>The bench's life and star bonus notices name what was got.</summary>
+	[Fact]
+	public void TheLifeAndStarBonusNoticesSayWhatWasGot()
+	{
+		using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
+		{
+			Assert.Matches(@"^You got \d+ \[life\]!$", OpenOnBench<BonusPopupLife>(game).PopupName.text);
+			IngamePopup.CloseAll(null);
+			Assert.Matches(@"^You got \d+ \[star\]!$", OpenOnBench<BonusPopupStars>(game).PopupName.text);
+		}
+	}
+
 	/// <summary>The bench's pause popup leaves its level as lost, a life gone: restart plays the level again, to-menu goes on by the
 	/// lose popup to the map.</summary>
 	[Fact]

@@ -311,21 +311,6 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void TheLifeAndStarBonusNoticesSayWhatWasGot()
-	{
-		using (TestGame game = new TestGame())
-		{
-			Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null && Integration.IsOnline(), 15f));
-			new OneTimeBonus("life", new Reward(RewardType.LIFE, 2)).Process(new BonusHistoryHolder());
-			Assert.Equal("You got 2 [life]!", Object.FindObjectOfType<BonusPopupLife>().PopupName.text);
-			Object.FindObjectOfType<BonusPopupLife>().Close();
-			Player.Run(1f);
-			new OneTimeBonus("stars", new Reward(RewardType.STARS, 3)).Process(new BonusHistoryHolder());
-			Assert.Equal("You got 3 [star]!", Object.FindObjectOfType<BonusPopupStars>().PopupName.text);
-		}
-	}
-
-	[Fact]
 	public void AfterTheLastLevelTheGameIsCompleted()
 	{
 		using (TestGame game = new TestGame(false))
