@@ -23,9 +23,9 @@ public class BenchTests : IDisposable
 		return ((angle % 360f) + 540f) % 360f - 180f;
 	}
 
-	/// <summary>Popups whose own rules show another popup (premium before VIP; a notice for no friends) or nothing (no login with fake friends, no network signed in, a campaign whose requirements fit) on the bench.</summary>
-	static readonly string[] Routed = { "VipPopup", "AskMassGiftPopup" };
-	static readonly string[] Silent = { "LoginPopup", "InviteFriendsSimplePopup", "SendMassGiftPopup", "CampaignUnlockPopup" };
+	/// <summary>Popups whose own rules show another popup (premium before VIP while ads show) or nothing (no login with fake friends) on the bench.</summary>
+	static readonly string[] Routed = { "VipPopup" };
+	static readonly string[] Silent = { "LoginPopup" };
 
 	/// <summary>The bench, started as its scene: its buttons open each popup it lists; the world map one opens the map.</summary>
 	[Fact]
@@ -71,11 +71,76 @@ public class BenchTests : IDisposable
 	/// <summary>The bench, started as its scene, whose button opens the popup.</summary>
 	static T OpenOnBench<T>(TestGame game) where T : IngamePopup
 	{
+		OpenOnBench(game, typeof(T).Name);
+		return Object.FindObjectOfType<T>();
+	}
+
+	static void OpenOnBench(TestGame game, string popup)
+	{
 		Assert.True(game.RunUntil(() => Application.loadedLevelName == "PopupsTest", 2f));
 		Player.Run(0.5f);
-		GameStart.Tap(Object.FindObjectOfType<PopupsTest>().GetComponentsInChildren<UIButton>().First(b => b.GetComponentInChildren<UILabel>().text == typeof(T).Name).gameObject);
+		GameStart.Tap(Object.FindObjectOfType<PopupsTest>().GetComponentsInChildren<UIButton>().First(b => b.GetComponentInChildren<UILabel>().text == popup).gameObject);
 		Player.Run(2f);
-		return Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>The bench's life and star bonus notices name what was got.</summary>
+	[Fact]
+	public void TheLifeAndStarBonusNoticesSayWhatWasGot()
+	{
+		using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
+		{
+			Assert.Matches(@"^You got \d+ \[life\]!$", OpenOnBench<BonusPopupLife>(game).PopupName.text);
+			IngamePopup.CloseAll(null);
+			Assert.Matches(@"^You got \d+ \[star\]!$", OpenOnBench<BonusPopupStars>(game).PopupName.text);
+		}
+	}
+
+	/// <summary>The bench's pause popup leaves its level as lost, a life gone: restart plays the level again, to-menu goes on by the
+	/// lose popup to the map.</summary>
+	[Fact]
+	public void ThePausePopupsRestartAndToMenuLeaveTheLevel()
+	{
+		foreach (string[] way in new[] { new[] { "restartButton", "Game" }, new[] { "toMenuButton", "Map" } })
+		{
+			using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
+			{
+				OpenOnBench<LevelPausePopup>(game);
+				game.Commands("tap UI Root/LevelPausePopup(Clone)/" + way[0], "wait 1", "tap UI Root/LiveLostPopup(Clone)/CloseButton", "wait 1");
+				Assert.Equal(RubySetup.MaxLives - 1, Wealth.Get(WealthType.LIVES));
+				if (way[1] == "Map")
+				{
+					game.Commands("tap UI Root/LoseLevelPopup(Clone)/ToMapButton");
+				}
+				Assert.True(game.RunUntil(() => Application.loadedLevelName == way[1], 5f));
+				Assert.Empty(Player.Exceptions);
+			}
+		}
+	}
+
+	/// <summary>With fake friends the bench's friends are the test friends (three to eleven): the mass gift and ask popups list
+	/// them, six at most; send gift, gift back and request gift reach the server.</summary>
+	[Fact]
+	public void TheBenchListsTheTestFriendsAndItsGiftsReachTheServer()
+	{
+		using (TestGame game = new TestGame(true, Scenes.PopupsTest.ToString()))
+		{
+			Assert.True(game.RunUntil(Integration.IsOnline, 5f));
+			Assert.InRange(OpenOnBench<SendMassGiftPopup>(game).GetComponentsInChildren<FriendButton>().Length, 3, 6);
+			IngamePopup.CloseAll(null);
+			Assert.InRange(OpenOnBench<AskMassGiftPopup>(game).GetComponentsInChildren<FriendButton>().Length, 3, 6);
+			IngamePopup.CloseAll(null);
+			game.Start.Server.GiftCooldown = TimeSpan.Zero;
+			foreach (string button in new[] { "SendGiftPopup/SendGiftButton", "ReceivedGiftPopup/GiftBackButton", "FriendProfilePopup/RequestGiftButton" })
+			{
+				int gifts = game.Start.Server.Received.Count(u => u == "integration/gift");
+				OpenOnBench(game, button.Split('/')[0]);
+				game.Commands("tap UI Root/" + button.Replace("/", "(Clone)/"));
+				Assert.True(game.RunUntil(() => game.Start.Server.Received.Count(u => u == "integration/gift") == gifts + 1, 2f));
+				IngamePopup.CloseAll(null);
+				Player.Run(1f);
+			}
+			Assert.Empty(Player.Exceptions);
+		}
 	}
 
 	[Fact]
@@ -93,17 +158,44 @@ public class BenchTests : IDisposable
 		}
 	}
 
+	/// <summary>The bench's payments reach the store, which refuses them unpaid: the unlock popup's ruby button opens the shop,
+	/// which lists its packs, and a pack is refused; VIP shows the premium offer with its prices, refused; a gift card's code is refused.</summary>
 	[Fact]
-	public void AGiftCardCodeGoesToTheStoreWhichRefusesIt()
+	public void TheBenchsPaymentsReachTheStoreWhichRefusesThem()
 	{
 		using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
 		{
+			List<string> logged = new List<string>();
+			Application.RegisterLogCallback((condition, trace, type) => logged.Add(condition));
+			OpenOnBench<CampaignUnlockPopup>(game);
+			game.Commands("tap UI Root/CampaignUnlockPopup(Clone)/RubyButton", "wait 1");
+			BuyScreenButton[] packs = Object.FindObjectOfType<BuyScreenNew>().GetComponentsInChildren<BuyScreenButton>();
+			Assert.Equal(new[] { "$0.99", "$1.99", "$4.99", "$9.99" }, packs.Select(p => p.priceLabel.text));
+			GameStart.Tap(packs[1].gameObject);
+			Refused(game);
+			Assert.Equal("purchase_120_rubies", AppStore.Purchases.Last());
+			OpenOnBench<VipPopup>(game);
+			PremiumPopup premium = Object.FindObjectOfType<PremiumPopup>();
+			Assert.Equal(new[] { "$4.99", "$2.99" }, new[] { premium.PremiumPrice.text, premium.NoAdsPrice.text });
+			GameStart.Tap(premium.PremiumButton.gameObject);
+			Refused(game);
+			Assert.Equal("premium_account", AppStore.Purchases.Last());
 			OpenOnBench<GiftCardPopup>(game);
-			game.Commands("type UI Root/GiftCardPopup(Clone)/message CARD-1", "tap UI Root/GiftCardPopup(Clone)/activateButton", "wait 1");
-			Assert.NotNull(Object.FindObjectOfType<PaymentErrorPopup>());
+			game.Commands("type UI Root/GiftCardPopup(Clone)/message CARD-1", "tap UI Root/GiftCardPopup(Clone)/activateButton");
+			Refused(game);
+			Assert.Contains("AppStore: gift card code CARD-1 refused", logged);
+			Application.RegisterLogCallback(null);
 			Assert.Equal(55, Wealth.Get(WealthType.RUBIES));
 			Assert.Empty(Player.Exceptions);
 		}
+	}
+
+	/// <summary>The payment error shows; the popups then close.</summary>
+	static void Refused(TestGame game)
+	{
+		Assert.True(game.RunUntil(() => Shown(typeof(PaymentErrorPopup)), 1f));
+		IngamePopup.CloseAll(null);
+		Player.Run(1f);
 	}
 
 	[Fact]
@@ -118,10 +210,14 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	/// <summary>The bench's and the bot's switches are static: later tests start without them.</summary>
+	/// <summary>The bench's and the bot's switches and the dev level's campaign requirement are static: later tests start without them.</summary>
 	public void Dispose()
 	{
 		GlobalSetup.cheats = GlobalSetup.fakeFriends = GlobalSetup.fakePurchases = GlobalSetup.bot = GlobalSetup.developer = false;
+		foreach (CampaignConfig config in CampaignSetup.Campaigns.Values)
+		{
+			config.levelRequirements = new LevelRequirementsNone();
+		}
 	}
 
 	/// <summary>The test animation takes the bench's level and score and starts from a zero score.</summary>
@@ -142,7 +238,7 @@ public class BenchTests : IDisposable
 		}
 	}
 
-	/// <summary>F6 saves on the menu; on the campaign screen only with cheats on; developers see the server and their uid.</summary>
+	/// <summary>F6 saves on the menu; on the map's campaign screen only with cheats on; developers see the server and their uid.</summary>
 	[Fact]
 	public void F6SavesOnTheMenuAndOnTheCampaignScreenOnlyWithCheats()
 	{
@@ -157,10 +253,8 @@ public class BenchTests : IDisposable
 			Assert.Contains(GUI.LastDrawn, d => d.Contains(ServerSetup.LobbyServerAddress));
 			GlobalSetup.developer = false;
 
-			Application.LoadLevel(Scenes.PopupsTest.ToString());
-			Player.Run(0.5f);
-			CampaignSelectionScreen.ShowPopup(false);
-			Player.Run(1f);
+			game.Commands("tap MainMenuLogic/mainMenuButton/playButton", "wait 5", "tap UI Root/campaignsButton", "wait 1");
+			Assert.NotNull(CampaignSelectionScreen.GetInstance());
 			foreach (bool cheats in new[] { false, true })
 			{
 				GlobalSetup.cheats = cheats;
@@ -169,6 +263,19 @@ public class BenchTests : IDisposable
 				Player.Step();
 				Assert.Equal(cheats, PlayerPrefs.GetString("Progress") != "");
 			}
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	/// <summary>The bench's campaign screen: a campaign button starts its campaign on the map.</summary>
+	[Fact]
+	public void TheBenchsCampaignButtonStartsItsCampaign()
+	{
+		using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
+		{
+			OpenOnBench<CampaignSelectionScreen>(game);
+			game.Commands("tap UI Root/CampaignSelectionScreen(Clone)/campaign1");
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map", 5f));
 			Assert.Empty(Player.Exceptions);
 		}
 	}
