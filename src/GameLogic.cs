@@ -470,6 +470,10 @@ public class GameLogic : MonoBehaviour
 		{
 			EndTurn();
 		}
+		else if (!HasPossibleMove())
+		{
+			Shuffle();
+		}
 		CheckGameEnd();
 		if (!gameOver && !paused && inputBlockCount == 0)
 		{
@@ -547,7 +551,7 @@ public class GameLogic : MonoBehaviour
 
 	/// <summary>
 	/// Once the board has settled after a move: chocolate spreads, moving jellies move, the
-	/// tutorial goes on, generator rules queue their items, and a board with no move is shuffled.
+	/// tutorial goes on and generator rules queue their items.
 	/// </summary>
 	private void EndTurn()
 	{
@@ -563,11 +567,6 @@ public class GameLogic : MonoBehaviour
 					generatorQueue.Enqueue(item);
 				}
 			}
-		}
-		readyFrame = -1;
-		if (IsReady() && !HasPossibleMove())
-		{
-			Shuffle();
 		}
 		ResetLoseTimer();
 	}
@@ -597,13 +596,13 @@ public class GameLogic : MonoBehaviour
 		CancelHint();
 		Cell cellA = a.Cell;
 		Cell cellB = b.Cell;
+		matchesThisTurn = 0;
 		a.ClearCell();
 		b.ClearCell();
 		a.SetCell(cellB, null, false, true);
 		b.SetCell(cellA, null, false, true);
 		moves = moves + 1;
 		timeSpent -= level.addTimeForEveryMove;
-		matchesThisTurn = 0;
 		turnInProgress = true;
 		if (!a.ActvateOnSwap(b))
 		{
@@ -695,25 +694,18 @@ public class GameLogic : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Every candy that may be replaced gets a new colour (never an instant line), until a move
-	/// exists.
+	/// Every candy that may be replaced gets a new colour (never an instant line); the settled
+	/// board is shuffled again until a move exists.
 	/// </summary>
 	public void Shuffle()
 	{
-		for (int attempt = 0; attempt < 10; attempt++)
+		foreach (Cell cell in cells)
 		{
-			foreach (Cell cell in cells)
+			if (cell.CanShuffle() && cell.candy.ReplaceOnShuffle())
 			{
-				if (cell.CanShuffle() && cell.candy.ReplaceOnShuffle())
-				{
-					Cell target = cell;
-					cell.candy.KillSilent(true, false);
-					target.AddRandomColorCandy(c => target.AddNormalCandy(c, null, null), null);
-				}
-			}
-			if (HasPossibleMove())
-			{
-				break;
+				Cell target = cell;
+				cell.candy.KillSilent(true, false);
+				target.AddRandomColorCandy(c => target.AddNormalCandy(c, null, null), null);
 			}
 		}
 		ResetLoseTimer();

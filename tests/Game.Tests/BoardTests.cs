@@ -1,6 +1,7 @@
 // The board (GameLogic, cells, candies, blockers, boosters), from the start.
 using System;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -122,17 +123,20 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void ADragSwapsWithTheNeighbourItPointsAt()
+	public void ADragSwapsWithTheNeighbourItPointsAtAndScoresAsTwoTapsDo()
 	{
 		using (TestGame game = new TestGame(false))
 		{
 			Open(game, 1);
 			Paint(game, 1, 4, 2, 4, 3, 5);
-			CandyObject blue = C(3, 5).candy;
-			Player.Drag(blue.gameObject, Player.ScreenPositionOf(C(3, 4).candy.gameObject) - Player.ScreenPositionOf(blue.gameObject));
+			Swap(game, 3, 4, 3, 5);
+			Paint(game, 1, 4, 2, 4, 3, 5);
+			CandyObject blue = C(3, 5).candy, other = C(3, 4).candy;
+			Player.Drag(other.gameObject, Player.ScreenPositionOf(blue.gameObject) - Player.ScreenPositionOf(other.gameObject));
 			Settle(game);
 			Assert.True(blue == null);
-			Assert.Equal(1, (int)L.moves);
+			Assert.Equal(2, (int)L.moves);
+			Assert.Equal(2 * ScoresSetup.normalCandyKill, (int)L.score);
 		}
 	}
 
@@ -198,7 +202,7 @@ public class BoardTests
 			Player.Run(0.5f);
 			Swap(game, 2, 3, 2, 4);
 			Assert.Equal(3 * ScoresSetup.normalCandyKill, (int)L.score);
-			Paint(game, 0, 6, 1, 6);
+			Paint(game, 0, 6, 1, 6, 2, 5);
 			CandyObject[] blue = { C(0, 6).candy, C(1, 6).candy };
 			Cast(game, SpellKind.Joker, 2, 6);
 			Assert.True(blue.All(x => x == null));
@@ -212,7 +216,7 @@ public class BoardTests
 		using (TestGame game = new TestGame(false))
 		{
 			Open(game, 1);
-			Paint(game, 1, 4, 2, 5);
+			Paint(game, 0, 4, 1, 4, 2, 5);
 			Set(0, 4, x => x.AddLineCandy(B, LineCandyOrientation.Horizontal, null, true));
 			CandyObject[] row = Enumerable.Range(3, 4).Select(c => C(c, 4).candy).ToArray();
 			CandyObject above = C(4, 3).candy;
@@ -233,7 +237,7 @@ public class BoardTests
 		using (TestGame game = new TestGame(false))
 		{
 			Open(game, 1);
-			Paint(game, 1, 3, 2, 3);
+			Paint(game, 1, 3, 2, 3, 3, 4);
 			Set(3, 4, x => x.AddFantikCandy(B, null, true));
 			CandyObject[] ring = { C(2, 2).candy, C(4, 2).candy, C(4, 3).candy, C(2, 4).candy, C(4, 4).candy };
 			CandyObject far = C(6, 6).candy;
@@ -396,26 +400,35 @@ public class BoardTests
 		}
 	}
 
+	/// <summary>A level of one's own in the editor's data file, the first level changed, played from the menu's F8 list up to its settled board.</summary>
+	static void OpenMine(TestGame game, Action<JsonNode> change)
+	{
+		JsonNode level = JsonNode.Parse(((TextAsset)Resources.Load("Levels", typeof(TextAsset))).text)[0];
+		level["name"] = "Mine";
+		level["tutorial"] = new JsonArray();
+		change(level);
+		LevelConfig.LoadAll();
+		System.IO.File.WriteAllText(ServerLevels.GetPath(false), new JsonArray(level.DeepClone()).ToJsonString());
+		Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null, 10f));
+		Player.Run(3f);
+		Player.PressKey(KeyCode.F8);
+		Assert.True(game.RunUntil(() => GUI.LastDrawn.Contains("Button: Mine"), 10f));
+		GUI.Press("Mine");
+		Assert.True(game.RunUntil(() => L != null && IngamePopup.PopupsShown(), 10f));
+		Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown() && L.IsReady(), 10f));
+	}
+
 	[Fact]
 	public void ABonusBoosterGeneratorDropsTheBoosterItsCellNames()
 	{
 		using (TestGame game = new TestGame(false))
 		{
-			// A level of one's own in the editor's data file: the first level, whose generators drop a bonus booster each move.
-			System.Text.Json.Nodes.JsonNode level = System.Text.Json.Nodes.JsonNode.Parse(((TextAsset)Resources.Load("Levels", typeof(TextAsset))).text)[0];
-			level["name"] = "Mine";
-			level["tutorial"] = new System.Text.Json.Nodes.JsonArray();
-			level["ItemGenerator"] = System.Text.Json.Nodes.JsonNode.Parse("[{ \"Count\": 1, \"Interval\": 1, \"ItemKind\": \"BonusBooster\" }]");
-			level["rows"][0]["cells"][3]["bonusBooster"] = "AddMoves";
-			LevelConfig.LoadAll();
-			System.IO.File.WriteAllText(ServerLevels.GetPath(false), new System.Text.Json.Nodes.JsonArray(level.DeepClone()).ToJsonString());
-			Assert.True(game.RunUntil(() => TestGame.Find("MainMenuLogic/mainMenuButton/playButton") != null, 10f));
-			Player.Run(3f);
-			Player.PressKey(KeyCode.F8);
-			Assert.True(game.RunUntil(() => GUI.LastDrawn.Contains("Button: Mine"), 10f));
-			GUI.Press("Mine");
-			Assert.True(game.RunUntil(() => L != null && IngamePopup.PopupsShown(), 10f));
-			Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown() && L.IsReady(), 10f));
+			// Generators that drop a bonus booster each move.
+			OpenMine(game, level =>
+			{
+				level["ItemGenerator"] = JsonNode.Parse("[{ \"Count\": 1, \"Interval\": 1, \"ItemKind\": \"BonusBooster\" }]");
+				level["rows"][0]["cells"][3]["bonusBooster"] = "AddMoves";
+			});
 			Paint(game, 1, 4, 2, 4, 3, 5);
 			Swap(game, 3, 4, 3, 5);
 			int boosters = GlobalLogic.GetBoosterCount(SpellKind.AddMoves);
@@ -424,6 +437,25 @@ public class BoardTests
 			Cast(game, SpellKind.Killer, 3, 0);
 			Assert.Equal(boosters + 1, GlobalLogic.GetBoosterCount(SpellKind.AddMoves));
 			Assert.Empty(Player.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ADeadBoardIsShuffledUntilItHasAMove()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			// Three by three in six colours: under this seed its first boards have no move.
+			UnityEngine.Random.InitState(3);
+			OpenMine(game, level =>
+			{
+				level["numberOfRows"] = 3;
+				level["numberOfColumns"] = 3;
+				level["numberOfColours"] = 6;
+				level["rows"] = JsonNode.Parse("[{ \"cells\": [{}, {}, {}] }, { \"cells\": [{}, {}, {}] }, { \"cells\": [{}, {}, {}] }]");
+			});
+			// The hint pulses the two candies of a move.
+			Assert.True(game.RunUntil(() => L.cells.Cast<Cell>().Select(x => x.candy.transform.localScale).Distinct().Count() > 1, 15f));
 		}
 	}
 
@@ -520,7 +552,7 @@ public class BoardTests
 			CandyObject[] stuck = L.cells.Cast<Cell>().Select(x => x.candy).ToArray();
 			Settle(game);
 			Assert.Equal(1, (int)L.moves);
-			Assert.True(stuck.All(x => x == null));
+			Assert.Empty(L.cells.Cast<Cell>().Select(x => x.candy).Intersect(stuck));
 		}
 	}
 
