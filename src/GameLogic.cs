@@ -1029,6 +1029,7 @@ public class GameLogic : MonoBehaviour
 	{
 		gameOver = true;
 		CancelHint();
+		TutorialScreen.CloseTutorialPopup();
 		Report(true, "win");
 		ProgressLogic.SaveLevelResult(level, score);
 		SyncHud();
@@ -1051,6 +1052,7 @@ public class GameLogic : MonoBehaviour
 		}
 		gameOver = true;
 		CancelHint();
+		TutorialScreen.CloseTutorialPopup();
 		Report(false, reason.ToString());
 		SyncHud();
 		Wealth.LoseLife();

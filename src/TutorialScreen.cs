@@ -67,6 +67,8 @@ public class TutorialScreen : MonoBehaviour {
 			return;
 		}
 
+		// A slide-in still waiting for its ticks does not start.
+		tickEnabled = false;
 		// Shown or mid-hide popups animate out; otherwise the object is destroyed at once.
 		if (popupShown || popupInHidingProcess) {
 			popupShown = false;

@@ -231,7 +231,7 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void PauseOffersRestartAndQuit()
+	public void PauseOffersRestartAndQuitWhichClosesTheTutorial()
 	{
 		using (TestGame game = new TestGame(false))
 		{
@@ -242,13 +242,15 @@ public class LevelFlowTests
 			GameStart.Tap(Shown<LevelPausePopup>().transform.Find("restartButton").gameObject);
 			Assert.True(game.RunUntil(() => The.gameLogic != null && The.gameLogic != logic, 10f));
 			Assert.Equal(lives - 1, Wealth.Get(WealthType.LIVES));
-			Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown(), 10f));
+			// Left as soon as the guided step's screen shows, before it slides in.
+			Assert.True(game.RunUntil(() => !IngamePopup.PopupsShown() && Object.FindObjectOfType<TutorialScreen>() != null, 10f));
 
 			GameStart.Tap(TestGame.Find("GameLogic/pauseButton"));
 			Assert.True(game.RunUntil(() => Shown<LevelPausePopup>() != null, 2f));
 			GameStart.Tap(Shown<LevelPausePopup>().transform.Find("toMenuButton").gameObject);
 			Assert.True(game.RunUntil(() => Shown<LoseLevelPopup>() != null, 10f));
 			Player.Step();
+			Assert.Null(Object.FindObjectOfType<TutorialScreen>());
 			GameStart.Tap(Shown<LoseLevelPopup>().ToMapButton.gameObject);
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map", 5f));
 			Assert.Equal(lives - 2, Wealth.Get(WealthType.LIVES));
