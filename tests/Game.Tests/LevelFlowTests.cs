@@ -231,7 +231,7 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void PauseOffersRestartAndQuitWhichClosesTheTutorial()
+	public void PauseOffersRestartAndQuitWhichClosesTheTutorialAndNamesTheLevelLost()
 	{
 		using (TestGame game = new TestGame(false))
 		{
@@ -251,6 +251,7 @@ public class LevelFlowTests
 			Assert.True(game.RunUntil(() => Shown<LoseLevelPopup>() != null, 10f));
 			Player.Step();
 			Assert.Null(Object.FindObjectOfType<TutorialScreen>());
+			Assert.Equal("Level 1 failed", Shown<LoseLevelPopup>().levelLabel.text);
 			GameStart.Tap(Shown<LoseLevelPopup>().ToMapButton.gameObject);
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Map", 5f));
 			Assert.Equal(lives - 2, Wealth.Get(WealthType.LIVES));
