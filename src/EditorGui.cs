@@ -79,15 +79,11 @@ public class EditorGui
         int j = 0;
         foreach (WinCondition val in Enum.GetValues(typeof(WinCondition)))
         {
-            // Score is never offered, so a level whose condition is Score has no index here.
-            if (val != WinCondition.Score)
-            {
-                var key = string.Format("Win{0}", val);
-                winConditions.Add(Localization.Get(key));
-                enumToWin[j] = val;
-                winToEnum[val] = j;
-                j++;
-            }
+            var key = string.Format("Win{0}", val);
+            winConditions.Add(Localization.Get(key));
+            enumToWin[j] = val;
+            winToEnum[val] = j;
+            j++;
         }
 
         winConditionTexts = winConditions.ToArray();
@@ -281,8 +277,6 @@ public class EditorGui
         GUILayout.BeginHorizontal();
         GUILayout.Label(Localization.Get("EditorWinCondition"));
         int value;
-        // A Score condition reads as index 0, which maps back to the first other condition. That
-        // value differs, so it replaces Score and is saved on the first draw.
         winToEnum.TryGetValue(level.WinCondition, out value);
         var newValue = GUILayout.SelectionGrid(value, winConditionTexts, 3);
         WinCondition winCondition;

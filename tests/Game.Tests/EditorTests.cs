@@ -140,7 +140,7 @@ public class EditorTests
 	}
 
 	[Fact]
-	public void OptionsClampColoursAndBoardSize()
+	public void OptionsClampColoursAndBoardSizeAndKeepAScoreCondition()
 	{
 		using (OpenEditor("Level1_1"))
 		{
@@ -152,6 +152,7 @@ public class EditorTests
 			Player.Step();
 			Assert.Equal(6, level.numberOfColours);
 			Assert.Equal(9, Saved("Level1_1").numberOfRows);
+			Assert.Equal(WinCondition.Score, Saved("Level1_1").WinCondition);
 			Gui(Localization.Get("EditorPalette"));
 			Assert.NotNull(level.GetCell(6, 8));
 			Assert.Empty(Player.Exceptions);
