@@ -156,6 +156,10 @@ public class FriendsScores : MonoBehaviour {
 			Debug.Log ("My previous player score:" + myPreviousScore);
 			// The player appears only with a positive score on this level.
 			if (myScore > 0) {
+				// My row carries my score as a friend's row carries theirs, so the sort places it.
+				myInfo.CheckFriendInfoResponse ();
+				myInfo.friendInfoResponse.campaigns = new LevelsStatus ();
+				myInfo.friendInfoResponse.campaigns.levels [levelConfig.Campaign] = new CampaignInfo { levelScores = new DictionaryFixed<int, int> { { levelConfig.Index, myScore } } };
 				AddFriendToList (myInfo, myScore);
 			}
 			int friendsCount = Friends.GetFriendsCount();

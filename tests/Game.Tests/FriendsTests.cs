@@ -156,6 +156,9 @@ public class FriendsTests : IDisposable
 		// device-c, whom the server does not know, has no score: only the player's own shows 500.
 		Player.Run(1f);
 		Assert.Single(GameStart.Show(), s => score(s) && s.Contains("\"500\""));
+		// The friend who scored more stands above the player, in place 1 with the gold medal.
+		FriendScore[] rows = UnityEngine.Object.FindObjectsOfType<FriendScore>().OrderByDescending(r => r.transform.localPosition.y).ToArray();
+		Assert.Equal(new[] { "1234 1 MedalGold", "500 2 MedalSilver" }, rows.Select(r => r.score.text + " " + r.Place.text + " " + r.cup.spriteName));
 	}
 
 	[Fact]
