@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -14,7 +15,8 @@ namespace UnityEngine
 		static string dataPath = Path.Combine(Directory.GetCurrentDirectory(), "data");
 		public static int ScreenWidth = 1280;
 		public static int ScreenHeight = 720;
-		public static SystemLanguage SystemLanguage = SystemLanguage.English;
+		// The machine's language, as the culture reads it from LC_ALL or LANG; one the enum lacks is Unknown.
+		public static SystemLanguage SystemLanguage = Enum.TryParse(CultureInfo.GetCultureInfo(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName).EnglishName, out SystemLanguage language) ? language : SystemLanguage.Unknown;
 		public static string LastOpenedUrl;
 		public static bool QuitRequested;
 		public static readonly List<Exception> Exceptions = new List<Exception>();

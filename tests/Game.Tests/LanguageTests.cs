@@ -45,22 +45,27 @@ public class LanguageTests
 	}
 
 	[Fact]
-	public void TheSystemLanguageIsUsedWhenNoneIsSaved()
+	public void AFirstStartSpeaksTheMachinesLanguage()
 	{
-		try
+		// The start itself, on a German machine (the engine reads the machine's language once a process).
+		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		var start = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+		foreach (string arg in new[] { System.IO.Path.Combine(AppContext.BaseDirectory, "example.dll"), "--data", data, "--seed", "1", "--server", "" })
 		{
-			Player.SystemLanguage = SystemLanguage.German;
-			using (StartMenu())
-			{
-				Assert.Equal("German", Localization.language);
-				Assert.Equal(Language.German, LanguageConfig.CurrentLanguage);
-				Assert.Equal("Spielen", PlayLabel());
-			}
+			start.ArgumentList.Add(arg);
 		}
-		finally
+		start.Environment["LANG"] = "de_DE.UTF-8";
+		start.Environment.Remove("LC_ALL");
+		start.Environment.Remove("LC_MESSAGES");
+		using (System.Diagnostics.Process game = System.Diagnostics.Process.Start(start))
 		{
-			Player.SystemLanguage = SystemLanguage.English;
+			game.StandardInput.Write("wait 10\nshow\nquit\n");
+			game.StandardInput.Close();
+			string shown = game.StandardOutput.ReadToEnd();
+			game.WaitForExit();
+			Assert.Contains("playButton/Label [UILabel,UILocalize] text=\"Spielen\"", shown);
 		}
+		System.IO.Directory.Delete(data, true);
 	}
 
 	[Fact]

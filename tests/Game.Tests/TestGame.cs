@@ -12,11 +12,13 @@ public sealed class TestGame : IDisposable
 	public readonly GameStart Start;
 	public readonly string DataDir;
 
-	/// <summary>The editor reads the admin setting once a process, and one process runs every test: all run as an admin, so all modes exist.</summary>
+	/// <summary>The editor reads the admin setting once a process, and one process runs every test: all run as an admin, so all modes exist.
+	/// They read the English texts, whatever the machine's language.</summary>
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void RunAsAdmin()
 	{
 		ServerLevels.admin = true;
+		Player.SystemLanguage = SystemLanguage.English;
 	}
 
 	public TestGame(bool withServer = true, string scene = null)
