@@ -475,6 +475,10 @@ public class GameLogic : MonoBehaviour
 		{
 			EndTurn();
 		}
+		else if (!HasPossibleMove())
+		{
+			Shuffle();
+		}
 		CheckGameEnd();
 		if (!gameOver && !paused && inputBlockCount == 0)
 		{
@@ -552,7 +556,7 @@ public class GameLogic : MonoBehaviour
 
 	/// <summary>
 	/// Once the board has settled after a move: chocolate spreads, moving jellies move, the
-	/// tutorial goes on, generator rules queue their items, and a board with no move is shuffled.
+	/// tutorial goes on and generator rules queue their items.
 	/// </summary>
 	private void EndTurn()
 	{
@@ -568,11 +572,6 @@ public class GameLogic : MonoBehaviour
 					generatorQueue.Enqueue(item);
 				}
 			}
-		}
-		readyFrame = -1;
-		if (IsReady() && !HasPossibleMove())
-		{
-			Shuffle();
 		}
 		ResetLoseTimer();
 	}
@@ -602,13 +601,13 @@ public class GameLogic : MonoBehaviour
 		CancelHint();
 		Cell cellA = a.Cell;
 		Cell cellB = b.Cell;
+		matchesThisTurn = 0;
 		a.ClearCell();
 		b.ClearCell();
 		a.SetCell(cellB, null, false, true);
 		b.SetCell(cellA, null, false, true);
 		moves = moves + 1;
 		timeSpent -= level.addTimeForEveryMove;
-		matchesThisTurn = 0;
 		turnInProgress = true;
 		if (!a.ActvateOnSwap(b))
 		{
@@ -700,25 +699,18 @@ public class GameLogic : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Every candy that may be replaced gets a new colour (never an instant line), until a move
-	/// exists.
+	/// Every candy that may be replaced gets a new colour (never an instant line); the settled
+	/// board is shuffled again until a move exists.
 	/// </summary>
 	public void Shuffle()
 	{
-		for (int attempt = 0; attempt < 10; attempt++)
+		foreach (Cell cell in cells)
 		{
-			foreach (Cell cell in cells)
+			if (cell.CanShuffle() && cell.candy.ReplaceOnShuffle())
 			{
-				if (cell.CanShuffle() && cell.candy.ReplaceOnShuffle())
-				{
-					Cell target = cell;
-					cell.candy.KillSilent(true, false);
-					target.AddRandomColorCandy(c => target.AddNormalCandy(c, null, null), null);
-				}
-			}
-			if (HasPossibleMove())
-			{
-				break;
+				Cell target = cell;
+				cell.candy.KillSilent(true, false);
+				target.AddRandomColorCandy(c => target.AddNormalCandy(c, null, null), null);
 			}
 		}
 		ResetLoseTimer();
@@ -1042,6 +1034,7 @@ public class GameLogic : MonoBehaviour
 	{
 		gameOver = true;
 		CancelHint();
+		TutorialScreen.CloseTutorialPopup();
 		Report(true, "win");
 		ProgressLogic.SaveLevelResult(level, score);
 		SyncHud();
@@ -1064,6 +1057,7 @@ public class GameLogic : MonoBehaviour
 		}
 		gameOver = true;
 		CancelHint();
+		TutorialScreen.CloseTutorialPopup();
 		Report(false, reason.ToString());
 		SyncHud();
 		Wealth.LoseLife();
