@@ -95,18 +95,23 @@ public class GameStart : IDisposable
 				Drag(dragged, new Vector3(dx, dy, 0));
 				break;
 			case "key":
-				KeyCode code;
-				string unknown = rest.Split('+').FirstOrDefault(k => !Enum.TryParse(k, true, out code));
-				if (unknown != null)
+				string[] names = rest.Split('+');
+				List<KeyCode> held = new List<KeyCode>();
+				foreach (string key in names)
 				{
-					output.WriteLine("key NAME: not a KeyCode: " + unknown);
-					break;
+					KeyCode code;
+					if (!Enum.TryParse(key, true, out code))
+					{
+						output.WriteLine("key NAME: not a KeyCode: " + key);
+						break;
+					}
+					held.Add(code);
 				}
-				foreach (string key in rest.Split('+'))
+				if (held.Count == names.Length)
 				{
-					Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), key, true));
+					held.ForEach(Player.PressKey);
+					Player.Step();
 				}
-				Player.Step();
 				break;
 			case "gui":
 			case "rgui":
