@@ -150,11 +150,7 @@ public class FriendsTests : IDisposable
 		LogIn("device-a", "device-b", "device-c");
 		LevelConfig level = LevelConfig.LoadAll().First(l => l.Campaign == Campaign.FirstCampaign && l.Index == 1);
 		ProgressLogic.SaveLevelResult(level, 500);
-		TestGame.ClearCampaignLevels();
-		Tap("MainMenuLogic/mainMenuButton/playButton");
-		Assert.True(RunUntil(() => GameStart.Find("WorldMapLogic/CampaignsMap/Levels/LevelButtonLoaderUnity1-1/levelButtonPrefab(Clone)") != null));
-		Player.Run(0.5f);
-		Tap("WorldMapLogic/CampaignsMap/Levels/LevelButtonLoaderUnity1-1/levelButtonPrefab(Clone)");
+		TestGame.OpenStartPopup(1);
 		Func<string, bool> score = s => System.Text.RegularExpressions.Regex.IsMatch(s, "/score(#[0-9]+)? ");
 		Assert.True(RunUntil(() => GameStart.Show().Any(s => score(s) && s.Contains("\"1234\""))), string.Join("\n", GameStart.Show()));
 		// device-c, whom the server does not know, has no score: only the player's own shows 500.

@@ -48,9 +48,18 @@ public sealed class TestGame : IDisposable
 		return condition();
 	}
 
-	/// <summary>Opens the level as a player does: the menu's Play, the map, the level's button and its start popup's Play, up to the
-	/// level's mission popup. The earlier levels are won with one star, and the lives are full.</summary>
+	/// <summary>Opens the level as a player does: its start popup's Play, up to the level's mission popup.</summary>
 	public static GameLogic OpenLevel(int index)
+	{
+		OpenStartPopup(index);
+		GameStart.Tap(UnityEngine.Object.FindObjectOfType<DifficultySelectorPopup>().PlayButton.gameObject);
+		Assert.True(Until(() => Application.loadedLevelName == "Game" && The.gameLogic != null && The.level.Index == index && IngamePopup.PopupsShown(), 10f));
+		return The.gameLogic;
+	}
+
+	/// <summary>The menu's Play, the map and the level's button, up to its start popup. The earlier levels are won with one star,
+	/// and the lives are full.</summary>
+	public static void OpenStartPopup(int index)
 	{
 		Assert.True(Until(() => Find("MainMenuLogic/mainMenuButton/playButton") != null, 15f));
 		Saves.LoadSaveOrCreateNew();
@@ -59,7 +68,12 @@ public sealed class TestGame : IDisposable
 			ProgressLogic.SaveLevelResult(earlier, earlier.GetNeededScoreFor(1));
 		}
 		Wealth.Add(WealthType.LIVES, RubySetup.MaxLives, TransactionType.LifeRestored);
-		ClearCampaignLevels();
+		// The campaigns' level lists are filled once a session (an earlier start in this process left its levels): the map fills them with this start's.
+		AllLevels.levelsFilled = false;
+		foreach (CampaignConfig config in CampaignSetup.Campaigns.Values)
+		{
+			config.Levels.Clear();
+		}
 		GameStart.Tap(Find("MainMenuLogic/mainMenuButton/playButton"));
 		Func<LevelButtonNewUnity> button = () => CampaignMapUnity.GetInstance() == null ? null : CampaignMapUnity.GetInstance().GetLevelButtonList().FirstOrDefault(b => b.levelIndex == index);
 		Assert.True(Until(() => Application.loadedLevelName == "Map" && button() != null, 10f));
@@ -67,19 +81,6 @@ public sealed class TestGame : IDisposable
 		GameStart.Tap(button().gameObject);
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<DifficultySelectorPopup>() != null, 2f));
 		Player.Run(0.5f);
-		GameStart.Tap(UnityEngine.Object.FindObjectOfType<DifficultySelectorPopup>().PlayButton.gameObject);
-		Assert.True(Until(() => Application.loadedLevelName == "Game" && The.gameLogic != null && The.level.Index == index && IngamePopup.PopupsShown(), 10f));
-		return The.gameLogic;
-	}
-
-	/// <summary>The campaigns' level lists are filled once a session (an earlier start in this process left its levels): the map fills them with this start's.</summary>
-	public static void ClearCampaignLevels()
-	{
-		AllLevels.levelsFilled = false;
-		foreach (CampaignConfig config in CampaignSetup.Campaigns.Values)
-		{
-			config.Levels.Clear();
-		}
 	}
 
 	/// <summary>Runs the start's command lines, which must print nothing.</summary>
