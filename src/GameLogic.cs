@@ -803,11 +803,11 @@ public class GameLogic : MonoBehaviour
 
 	/// <summary>
 	/// The guided step's hint screen, once the mission popup has closed and after each step's move;
-	/// it replaces the previous one, which closes when no step or no kind is left.
+	/// it replaces the previous one, which closes when no step or no kind is left. A level that has ended shows none.
 	/// </summary>
 	private void ShowTutorialScreen()
 	{
-		if (The.gameLogic != this)
+		if (The.gameLogic != this || gameOver)
 		{
 			return;
 		}

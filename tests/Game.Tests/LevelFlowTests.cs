@@ -259,6 +259,20 @@ public class LevelFlowTests
 	}
 
 	[Fact]
+	public void LeavingWhileTheMissionPopupShowsBringsNoTutorialScreenAfterIt()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1, false);
+			GameStart.Tap(TestGame.Find("GameLogic/pauseButton"));
+			Assert.True(game.RunUntil(() => Shown<LevelPausePopup>() != null, 2f));
+			GameStart.Tap(Shown<LevelPausePopup>().transform.Find("toMenuButton").gameObject);
+			Assert.True(game.RunUntil(() => Shown<LoseLevelPopup>() != null, 10f));
+			Assert.False(game.RunUntil(() => Object.FindObjectOfType<TutorialScreen>() != null, 12f));
+		}
+	}
+
+	[Fact]
 	public void ABoosterIsUsedFromItsPopup()
 	{
 		using (TestGame game = new TestGame(false))
