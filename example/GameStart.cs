@@ -21,6 +21,14 @@ public class GameStart : IDisposable
 		}
 		Environment.SetEnvironmentVariable(ServerSetup.AddressVariable, serverUrl ?? "");
 		Player.Reset();
+		// A start makes the game's payment service and the campaigns' level lists (filled once a session) anew, as a process's
+		// first start does, whatever an earlier start in it left.
+		The.paymentService = null;
+		AllLevels.levelsFilled = false;
+		foreach (CampaignConfig config in CampaignSetup.Campaigns.Values)
+		{
+			config.Levels.Clear();
+		}
 		Player.DataPath = Path.GetFullPath(dataDir ?? "data");
 		Directory.CreateDirectory(Player.DataPath);
 		UnityEngine.Random.InitState(seed);

@@ -24,8 +24,6 @@ public sealed class TestGame : IDisposable
 	public TestGame(bool withServer = true, string scene = null)
 	{
 		DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		// The game's statics outlive a test: the start makes its payment service again, as at a first start.
-		The.paymentService = null;
 		Start = GameStart.Begin(DataDir, 1, withServer ? null : "", scene);
 	}
 
@@ -68,12 +66,6 @@ public sealed class TestGame : IDisposable
 			ProgressLogic.SaveLevelResult(earlier, earlier.GetNeededScoreFor(1));
 		}
 		Wealth.Add(WealthType.LIVES, RubySetup.MaxLives, TransactionType.LifeRestored);
-		// The campaigns' level lists are filled once a session (an earlier start in this process left its levels): the map fills them with this start's.
-		AllLevels.levelsFilled = false;
-		foreach (CampaignConfig config in CampaignSetup.Campaigns.Values)
-		{
-			config.Levels.Clear();
-		}
 		GameStart.Tap(Find("MainMenuLogic/mainMenuButton/playButton"));
 		Func<LevelButtonNewUnity> button = () => CampaignMapUnity.GetInstance() == null ? null : CampaignMapUnity.GetInstance().GetLevelButtonList().FirstOrDefault(b => b.levelIndex == index);
 		Assert.True(Until(() => Application.loadedLevelName == "Map" && button() != null, 10f));
