@@ -219,7 +219,8 @@ public class GameStart : IDisposable
 		return Player.SceneObjects.Where(o => o.activeInHierarchy && PathOf(o) == path).ElementAtOrDefault(index);
 	}
 
-	/// <summary>The active objects that carry a widget or a game script (a repeated path with its #N, as tap takes it), then what the last OnGUI drew.</summary>
+	/// <summary>The active objects that carry a widget or a game script (a repeated path with its #N, as tap takes it), then what the last OnGUI drew.
+	/// An object that takes the mouse tells where it is on the screen, in the pixels that drag takes.</summary>
 	public static IEnumerable<string> Show()
 	{
 		Dictionary<string, int> seen = new Dictionary<string, int>();
@@ -274,6 +275,17 @@ public class GameStart : IDisposable
 			if (rotation != "(0,0,0)")
 			{
 				line += " rotation=" + rotation;
+			}
+			Vector3 size = go.transform.localScale;
+			string scale = string.Format(CultureInfo.InvariantCulture, "({0:G3},{1:G3},{2:G3})", size.x, size.y, size.z);
+			if (scale != "(1,1,1)")
+			{
+				line += " scale=" + scale;
+			}
+			if (TakesMouse(go))
+			{
+				Vector3 at = Player.ScreenPositionOf(go);
+				line += string.Format(CultureInfo.InvariantCulture, " at=({0:0},{1:0})", at.x, at.y);
 			}
 			UIButton button = go.GetComponent<UIButton>();
 			if (button != null)

@@ -1,6 +1,8 @@
 // The loader, the logo splash, the main menu and the screen adaptation, from the start.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -203,6 +205,77 @@ public class StartTests
 			Assert.Contains("WorldMapLogic/verticalScrollBar [UIProgressBar] value=1", TestGame.Shown());
 			game.Commands("drag WorldMapLogic/CampaignsMap 0 -300");
 			Assert.Contains("WorldMapLogic/verticalScrollBar [UIProgressBar] value=0.5", TestGame.Shown());
+		}
+	}
+
+	/// <summary>The candies that show prints, by where they stand on the screen: their path and colour.</summary>
+	static Dictionary<(int x, int y), string[]> ShownCandies()
+	{
+		string[] lines = TestGame.Shown().Where(l => l.StartsWith("GameLogic/Board/") && l.Contains(" at=(")).ToArray();
+		Dictionary<(int x, int y), string[]> candies = new Dictionary<(int x, int y), string[]>();
+		foreach (Match m in lines.Select(l => Regex.Match(l, @"^(\S+ \w+ (\w+) \d+) \[.* at=\((\d+),(\d+)\)")))
+		{
+			candies[(int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value))] = new[] { m.Groups[1].Value, m.Groups[2].Value };
+		}
+		Assert.Equal(lines.Length, candies.Count);
+		return candies;
+	}
+
+	/// <summary>A run of three or more of the candy's colour through the place, across or down.</summary>
+	static bool InARow(Dictionary<(int x, int y), string[]> candies, (int x, int y) at)
+	{
+		System.Func<int, int, int> run = (dx, dy) =>
+		{
+			int n = 0;
+			while (candies.TryGetValue((at.x + (n + 1) * dx, at.y + (n + 1) * dy), out string[] next) && next[1] == candies[at][1])
+			{
+				n++;
+			}
+			return n;
+		};
+		return run(72, 0) + run(-72, 0) >= 2 || run(0, 72) + run(0, -72) >= 2;
+	}
+
+	/// <summary>After the README's first move, each candy's show line tells where it stands, so that the next matching swaps
+	/// are found from show alone; left alone, the two hinted candies pulse.</summary>
+	[Fact]
+	public void ALevelIsPlayedOnFromShowAloneAndItsHintPulses()
+	{
+		using (TestGame game = new TestGame())
+		{
+			Assert.True(game.RunUntil(MenuShown, 10f));
+			game.Commands("tap MainMenuLogic/mainMenuButton/playButton", "wait 5", "tap WorldMapLogic/CampaignsMap/Levels/LevelButtonLoaderUnity1-1/levelButtonPrefab(Clone)", "wait 2",
+				"tap UI Root/DifficultySelectorPopup(Clone)/PlayButton", "wait 8");
+			// The README's drag; the number in the candy's name counts the candies that this process has made.
+			game.Commands("drag " + ShownCandies().Values.Single(c => c[0].StartsWith("GameLogic/Board/5x1 Normal Red "))[0] + " 72 0", "wait 3");
+			Assert.Equal(1, (int)The.gameLogic.moves);
+			for (int move = 2; move <= 3; move++)
+			{
+				Dictionary<(int x, int y), string[]> candies = ShownCandies();
+				var swap = candies.Keys.SelectMany(a => new[] { (x: 72, y: 0), (x: 0, y: -72) }.Select(d => (a, b: (x: a.x + d.x, y: a.y + d.y), d)))
+					.First(s =>
+					{
+						if (!candies.ContainsKey(s.b))
+						{
+							return false;
+						}
+						Dictionary<(int x, int y), string[]> swapped = new Dictionary<(int x, int y), string[]>(candies);
+						swapped[s.a] = candies[s.b];
+						swapped[s.b] = candies[s.a];
+						return InARow(swapped, s.a) || InARow(swapped, s.b);
+					});
+				int score = (int)The.gameLogic.score;
+				game.Commands("drag " + candies[swap.a][0] + " " + swap.d.x + " " + swap.d.y, "wait 3");
+				Assert.Equal(move, (int)The.gameLogic.moves);
+				Assert.True((int)The.gameLogic.score > score);
+			}
+
+			game.Commands("wait 7");
+			string[] before = TestGame.Shown();
+			game.Commands("wait 0.3");
+			string[] changed = before.Except(TestGame.Shown()).ToArray();
+			Assert.Equal(2, changed.Length);
+			Assert.All(changed, l => Assert.Matches(@"^GameLogic/Board/.* scale=\(", l));
 		}
 	}
 }
