@@ -140,10 +140,12 @@ public class FriendsScores : MonoBehaviour {
 	private void AddPlayers() {
 		friendsOnPanel = new List<FriendInfo> ();
 		friendScoresButtonCount = 0;
-		NGUITools.SetActive(noFriendsLabel.gameObject, false);
+		if (noFriendsLabel != null) {
+			NGUITools.SetActive(noFriendsLabel.gameObject, false);
+		}
 		if (loadingFriends != null) {
 			NGUITools.SetActive(loadingFriends, true);
-		} else {
+		} else if (noFriendsLabel != null) {
 			NGUITools.SetActive(noFriendsLabel.gameObject, true);
 		}
 		if (The.progress != null && Friends.IsFriendsSupported()) {

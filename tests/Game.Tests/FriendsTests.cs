@@ -159,6 +159,14 @@ public class FriendsTests : IDisposable
 		// The friend who scored more stands above the player, in place 1 with the gold medal.
 		FriendScore[] rows = UnityEngine.Object.FindObjectsOfType<FriendScore>().OrderByDescending(r => r.transform.localPosition.y).ToArray();
 		Assert.Equal(new[] { "1234 1 MedalGold", "500 2 MedalSilver" }, rows.Select(r => r.score.text + " " + r.Place.text + " " + r.cup.spriteName));
+		// A scores panel made without the no-friends label loads the scores as well.
+		DifficultySelectorPopup popup = UnityEngine.Object.FindObjectOfType<DifficultySelectorPopup>();
+		GameStart.Tap(popup.CloseButton.gameObject);
+		Player.Run(1f);
+		popup.friendScores.noFriendsLabel = null;
+		GameStart.Tap(CampaignMapUnity.GetInstance().GetLevelButtonList().First(b => b.levelIndex == 1).gameObject);
+		Assert.True(RunUntil(() => !popup.friendScores.loadingFriends.activeSelf));
+		Assert.Empty(Player.Exceptions);
 	}
 
 	[Fact]
