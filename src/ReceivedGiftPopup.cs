@@ -82,6 +82,10 @@ public class ReceivedGiftPopup : IngamePopup {
 
 					SendMassGiftPopup.SendGifts(fInfos, Close);
 				} else {
+					if(!friendInfos.Contains(friendInfo))
+					{
+						friendInfos.Add(friendInfo);
+					}
 					SendMassGiftPopup.SendGifts(friendInfos, Close);
 				}
 			};
@@ -96,8 +100,7 @@ public class ReceivedGiftPopup : IngamePopup {
 	}
 	
 	/// <summary>
-	/// giftResponse is null-checked for the uid, but the loop below reads giftResponse.id, so a
-	/// null value only works while currentGifts is empty.
+	/// A null giftResponse counts no other gifts and shows an unknown sender.
 	/// </summary>
 	public void SetGift(GiftResponse giftResponse, List<GiftResponse> currentGifts){
 		
@@ -113,7 +116,7 @@ public class ReceivedGiftPopup : IngamePopup {
 			
 			// The gift itself is skipped by id. Senders who can't be found are counted but left
 			// out of friendInfos.
-			if(gr.id != giftResponse.id && gr.type == giftResponse.type){
+			if(giftResponse != null && gr.id != giftResponse.id && gr.type == giftResponse.type){
 				
 				giftsFromOtherFriends++;
 				

@@ -238,13 +238,22 @@ public class FriendsTests : IDisposable
 		Tap("MainMenuLogic/GiftCounter");
 		Assert.True(Shown("GiftNotSentTimerPopup"));
 
-		LogIn("device-b", "device-a");
+		// device-c sends device-b a life as well: device-b's popup shows device-a's, and gifting back reaches both.
+		LogIn("device-c", "device-b");
+		Tap("MainMenuLogic/GiftCounter");
+		Tap("UI Root/SendMassGiftPopup(Clone)/sendGiftsButton");
+		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == 2));
+
+		LogIn("device-b", "device-a", "device-c");
 		Assert.True(GiftArrives("ReceivedGiftPopup"));
 		Assert.Contains("device-a", Label("UI Root/ReceivedGiftPopup(Clone)/FriendFullNameLabel"));
 		Tap("UI Root/ReceivedGiftPopup(Clone)/GiftBackButton");
-		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == 2));
+		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == 3));
+		Assert.True(Shown("MultipleGiftSentPopup"));
 
 		LogIn("device-a", "device-b");
+		Assert.True(GiftArrives("ReceivedGiftPopup"));
+		LogIn("device-c", "device-b");
 		Assert.True(GiftArrives("ReceivedGiftPopup"));
 	}
 
