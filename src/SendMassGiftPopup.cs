@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Popup that offers up to maxItemCount friends as gift targets; every friend placed on a new
+/// Popup that offers up to maxItemCount friends as gift targets; every friend placed on a
 /// button starts checked.
 /// </summary>
 public class SendMassGiftPopup : IngamePopup {
@@ -144,9 +144,12 @@ public class SendMassGiftPopup : IngamePopup {
         // there are buttons.
         if (friendButtonsList != null && friendButtonsList.Count > 0){
             Debug.Log("friend list not empty!");
+            checkedFriends.Clear();
             foreach (FriendButton f in friendButtonsList){
                 f.SetFriendInfo(GetRandomFriend());
                 f.Reset();
+                CheckboxCallback(f.friendInfo, true);
+                f.CheckboxCheck(checkedFriends);
             }
         } else if (existingFriendsPanel.transform.childCount > 0){
             Debug.Log("Children found, but list is empty");
@@ -154,8 +157,11 @@ public class SendMassGiftPopup : IngamePopup {
             foreach (FriendButton f in existingFriendsPanel.GetComponentsInChildren<FriendButton>()){
                 SetPosition(f, x);
                 friendButtonsList.Add(f);
-                f.Reset();
+                f.CheckboxCallback(CheckboxCallback);
                 f.SetFriendInfo(GetRandomFriend());
+                f.Reset();
+                CheckboxCallback(f.friendInfo, true);
+                f.CheckboxCheck(checkedFriends);
                 x++;
             }
         } else {

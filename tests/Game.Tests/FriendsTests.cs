@@ -269,6 +269,30 @@ public class FriendsTests : IDisposable
 		Assert.True(Shown("PickAFriendPopup"));
 		Player.Run(1f);
 		Assert.DoesNotContain("integration/gift", server.Received);
+		// Reload draws the friends anew, each checked: sending then sends to them.
+		Tap("UI Root/PickAFriendPopup(Clone)/CloseButton");
+		Player.Run(1f);
+		Tap("UI Root/SendMassGiftPopup(Clone)/reloadButton");
+		Assert.True(tile.GetComponent<UIToggle>().value);
+		Tap("UI Root/SendMassGiftPopup(Clone)/sendGiftsButton");
+		Assert.True(RunUntil(() => server.Received.Contains("integration/gift")));
+		Assert.True(Shown("GiftSentPopup"));
+	}
+
+	[Fact]
+	public void AFriendTileAlreadyInTheGiftPopupIsFilledCheckedAndSentTo()
+	{
+		LogIn("device-a", "device-b");
+		// The popup made with a friend tile already under its panel.
+		SendMassGiftPopup prefab = (SendMassGiftPopup)PrefabLibrary.GetPopup(typeof(SendMassGiftPopup));
+		NGUITools.AddChild(prefab.existingFriendsPanel, prefab.extistingFriendButtonPrefab.gameObject);
+		Tap("MainMenuLogic/GiftCounter");
+		FriendButton tile = Assert.Single(UnityEngine.Object.FindObjectOfType<SendMassGiftPopup>().GetComponentsInChildren<FriendButton>());
+		Assert.Equal("device-b", tile.FriendFullNameLabel.text);
+		Assert.True(tile.GetComponent<UIToggle>().value);
+		Tap("UI Root/SendMassGiftPopup(Clone)/sendGiftsButton");
+		Assert.True(RunUntil(() => server.Received.Contains("integration/gift")));
+		Assert.True(Shown("GiftSentPopup"));
 	}
 
 	[Fact]
