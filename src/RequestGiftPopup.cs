@@ -44,8 +44,7 @@ public class RequestGiftPopup : IngamePopup {
 	}
 
 	/// <summary>
-	/// The mass branch sends one call per request and does not include the request this popup was
-	/// opened for.
+	/// The mass branch sends one call per request, the request this popup was opened for included.
 	/// </summary>
 	public void AcceptRequest(){
 		
@@ -70,6 +69,8 @@ public class RequestGiftPopup : IngamePopup {
 					Debug.LogError("FriendInfo is null, while mass accepting!");
 				}
 			}
+
+			Friends.AcceptGiftRequest(new List<FriendInfo> { friendInfo }, giftResponse.id);
 			
 		} else {
 
@@ -83,7 +84,7 @@ public class RequestGiftPopup : IngamePopup {
 	}
 
 	/// <summary>
-	/// Mirrors AcceptRequest: the mass branch rejects only the other requests.
+	/// Mirrors AcceptRequest: the mass branch rejects the other requests and this one.
 	/// </summary>
 	public void DeclineRequest(){
 		
@@ -108,6 +109,8 @@ public class RequestGiftPopup : IngamePopup {
 					Debug.LogError("FriendInfo is null, while mass declining!");
 				}
 			}
+
+			Friends.RejectGiftRequest(new List<FriendInfo> { friendInfo }, giftResponse.id);
 			
 		} else {
 

@@ -318,12 +318,21 @@ public class FriendsTests : IDisposable
 		LogIn("device-a", "device-b");
 		Friends.GiveGiftRequest(Friends.GetFriends(), GiftType.GIFT);
 		Player.Run(1f);
-		LogIn("device-b", "device-a");
+		// device-c asks device-b as well: device-b's popup shows device-a's request, and accepting answers both.
+		LogIn("device-c", "device-b");
+		AskMassGiftPopup.ShowPopup();
+		Player.Step();
+		Tap("UI Root/AskMassGiftPopup(Clone)/sendGiftsButton");
+		Player.Run(1f);
+		LogIn("device-b", "device-a", "device-c");
 		Assert.True(GiftArrives("RequestGiftPopup"));
+		Assert.Equal("device-a", Label("UI Root/RequestGiftPopup(Clone)/FriendNameLabel"));
 		Tap("UI Root/RequestGiftPopup(Clone)/acceptButton");
-		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == gifts + 2));
+		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == gifts + 4));
 
 		LogIn("device-a", "device-b");
+		Assert.True(GiftArrives("ReceivedGiftPopup"));
+		LogIn("device-c", "device-b");
 		Assert.True(GiftArrives("ReceivedGiftPopup"));
 	}
 
