@@ -100,10 +100,10 @@ public class FriendInfo : RequestDecoder<FriendInfo>
     /// </summary>
     public void GetAdditionalData(Action<FriendInfoResponse, FriendInfo> additionalCallback, bool forced = false)
     {
+        additionalDataCallback = additionalCallback;
         // A null uid is not equal to string.Empty, so it takes the request branch.
         if (uid != string.Empty)
         {
-            additionalDataCallback = additionalCallback;
             if (friendInfoResponse == null || forced)
             {
                 Friends.GetFriendInfoResponse(this, GetFriendInfoCallback);
@@ -169,6 +169,7 @@ public class FriendInfo : RequestDecoder<FriendInfo>
             {
                 Debug.Log(www.error);
                 SetFallBackTexture(loading, photoTexture, photoW, photoH, fallBackFace);
+                www.Dispose();
             }
             else
             {
