@@ -156,6 +156,9 @@ public class FriendsScores : MonoBehaviour {
 			int myPreviousScore = GetScore (myInfo, levelConfig);
 			Debug.Log ("My player score:" + myScore);
 			Debug.Log ("My previous player score:" + myPreviousScore);
+			int friendsCount = Friends.GetFriendsCount();
+			// Counts down once per friend callback. Places are assigned only when it reaches 0.
+			totalFriendsToPanel = friendsCount;
 			// The player appears only with a positive score on this level.
 			if (myScore > 0) {
 				// My row carries my score as a friend's row carries theirs, so the sort places it.
@@ -164,10 +167,7 @@ public class FriendsScores : MonoBehaviour {
 				myInfo.friendInfoResponse.campaigns.levels [levelConfig.Campaign] = new CampaignInfo { levelScores = new DictionaryFixed<int, int> { { levelConfig.Index, myScore } } };
 				AddFriendToList (myInfo, myScore);
 			}
-			int friendsCount = Friends.GetFriendsCount();
 			Debug.Log("trying to add " + friendsCount + " friends on scores");
-			// Counts down once per friend callback. Places are assigned only when it reaches 0.
-			totalFriendsToPanel = friendsCount;
 			if (friendsCount > 0) {
 				foreach(FriendInfo friendInfo in Friends.GetFriends()) {
 					friendInfo.GetAdditionalData (AddToFriendsPanel, true);
@@ -247,6 +247,10 @@ public class FriendsScores : MonoBehaviour {
 			Debug.LogError (thisFriendInfo);
 			Debug.LogError (response);
 			Debug.LogError (levelConfig);
+			totalFriendsToPanel --;
+			if (totalFriendsToPanel == 0) {
+				RearrangeButtons ();
+			}
 			return;
 		}
 
