@@ -76,8 +76,11 @@ public class AskMassGiftPopup : IngamePopup {
             foreach (FriendButton button in existingFriendsPanel.GetComponentsInChildren<FriendButton>()) {
                 SetPosition(button, x);
                 friendButtonsList.Add(button);
-                button.Reset();
+                button.CheckboxCallback(CheckboxCallback);
                 button.SetFriendInfo(GetRandomFriend());
+                button.Reset();
+                CheckboxCallback(button.friendInfo, true);
+                button.CheckboxCheck(checkedFriends);
                 x++;
             }
         } else {

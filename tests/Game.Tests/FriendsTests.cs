@@ -280,12 +280,14 @@ public class FriendsTests : IDisposable
 	}
 
 	[Fact]
-	public void AFriendTileAlreadyInTheGiftPopupIsFilledCheckedAndSentTo()
+	public void AFriendTileAlreadyInTheGiftPopupsIsFilledCheckedAndSentTo()
 	{
 		LogIn("device-a", "device-b");
-		// The popup made with a friend tile already under its panel.
-		SendMassGiftPopup prefab = (SendMassGiftPopup)PrefabLibrary.GetPopup(typeof(SendMassGiftPopup));
-		NGUITools.AddChild(prefab.existingFriendsPanel, prefab.extistingFriendButtonPrefab.gameObject);
+		// The popups made with a friend tile already under their panel.
+		SendMassGiftPopup send = (SendMassGiftPopup)PrefabLibrary.GetPopup(typeof(SendMassGiftPopup));
+		NGUITools.AddChild(send.existingFriendsPanel, send.extistingFriendButtonPrefab.gameObject);
+		AskMassGiftPopup ask = (AskMassGiftPopup)PrefabLibrary.GetPopup(typeof(AskMassGiftPopup));
+		NGUITools.AddChild(ask.existingFriendsPanel, ask.extistingFriendButtonPrefab.gameObject);
 		Tap("MainMenuLogic/GiftCounter");
 		FriendButton tile = Assert.Single(UnityEngine.Object.FindObjectOfType<SendMassGiftPopup>().GetComponentsInChildren<FriendButton>());
 		Assert.Equal("device-b", tile.FriendFullNameLabel.text);
@@ -293,6 +295,16 @@ public class FriendsTests : IDisposable
 		Tap("UI Root/SendMassGiftPopup(Clone)/sendGiftsButton");
 		Assert.True(RunUntil(() => server.Received.Contains("integration/gift")));
 		Assert.True(Shown("GiftSentPopup"));
+		Tap("UI Root/GiftSentPopup(Clone)/CloseButton");
+		Player.Run(1f);
+
+		AskMassGiftPopup.ShowPopup();
+		Player.Step();
+		tile = Assert.Single(UnityEngine.Object.FindObjectOfType<AskMassGiftPopup>().GetComponentsInChildren<FriendButton>());
+		Assert.Equal("device-b", tile.FriendFullNameLabel.text);
+		Assert.True(tile.GetComponent<UIToggle>().value);
+		Tap("UI Root/AskMassGiftPopup(Clone)/sendGiftsButton");
+		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == 2));
 	}
 
 	[Fact]
