@@ -159,6 +159,14 @@ public class FriendsTests : IDisposable
 		// The friend who scored more stands above the player, in place 1 with the gold medal.
 		FriendScore[] rows = UnityEngine.Object.FindObjectsOfType<FriendScore>().OrderByDescending(r => r.transform.localPosition.y).ToArray();
 		Assert.Equal(new[] { "1234 1 MedalGold", "500 2 MedalSilver" }, rows.Select(r => r.score.text + " " + r.Place.text + " " + r.cup.spriteName));
+		// A scores panel made without the no-friends label loads the scores as well.
+		DifficultySelectorPopup popup = UnityEngine.Object.FindObjectOfType<DifficultySelectorPopup>();
+		GameStart.Tap(popup.CloseButton.gameObject);
+		Player.Run(1f);
+		popup.friendScores.noFriendsLabel = null;
+		GameStart.Tap(CampaignMapUnity.GetInstance().GetLevelButtonList().First(b => b.levelIndex == 1).gameObject);
+		Assert.True(RunUntil(() => !popup.friendScores.loadingFriends.activeSelf));
+		Assert.Empty(Player.Exceptions);
 	}
 
 	[Fact]
@@ -230,13 +238,22 @@ public class FriendsTests : IDisposable
 		Tap("MainMenuLogic/GiftCounter");
 		Assert.True(Shown("GiftNotSentTimerPopup"));
 
-		LogIn("device-b", "device-a");
+		// device-c sends device-b a life as well: device-b's popup shows device-a's, and gifting back reaches both.
+		LogIn("device-c", "device-b");
+		Tap("MainMenuLogic/GiftCounter");
+		Tap("UI Root/SendMassGiftPopup(Clone)/sendGiftsButton");
+		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == 2));
+
+		LogIn("device-b", "device-a", "device-c");
 		Assert.True(GiftArrives("ReceivedGiftPopup"));
 		Assert.Contains("device-a", Label("UI Root/ReceivedGiftPopup(Clone)/FriendFullNameLabel"));
 		Tap("UI Root/ReceivedGiftPopup(Clone)/GiftBackButton");
-		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == 2));
+		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == 3));
+		Assert.True(Shown("MultipleGiftSentPopup"));
 
 		LogIn("device-a", "device-b");
+		Assert.True(GiftArrives("ReceivedGiftPopup"));
+		LogIn("device-c", "device-b");
 		Assert.True(GiftArrives("ReceivedGiftPopup"));
 	}
 
@@ -252,6 +269,42 @@ public class FriendsTests : IDisposable
 		Assert.True(Shown("PickAFriendPopup"));
 		Player.Run(1f);
 		Assert.DoesNotContain("integration/gift", server.Received);
+		// Reload draws the friends anew, each checked: sending then sends to them.
+		Tap("UI Root/PickAFriendPopup(Clone)/CloseButton");
+		Player.Run(1f);
+		Tap("UI Root/SendMassGiftPopup(Clone)/reloadButton");
+		Assert.True(tile.GetComponent<UIToggle>().value);
+		Tap("UI Root/SendMassGiftPopup(Clone)/sendGiftsButton");
+		Assert.True(RunUntil(() => server.Received.Contains("integration/gift")));
+		Assert.True(Shown("GiftSentPopup"));
+	}
+
+	[Fact]
+	public void AFriendTileAlreadyInTheGiftPopupsIsFilledCheckedAndSentTo()
+	{
+		LogIn("device-a", "device-b");
+		// The popups made with a friend tile already under their panel.
+		SendMassGiftPopup send = (SendMassGiftPopup)PrefabLibrary.GetPopup(typeof(SendMassGiftPopup));
+		NGUITools.AddChild(send.existingFriendsPanel, send.extistingFriendButtonPrefab.gameObject);
+		AskMassGiftPopup ask = (AskMassGiftPopup)PrefabLibrary.GetPopup(typeof(AskMassGiftPopup));
+		NGUITools.AddChild(ask.existingFriendsPanel, ask.extistingFriendButtonPrefab.gameObject);
+		Tap("MainMenuLogic/GiftCounter");
+		FriendButton tile = Assert.Single(UnityEngine.Object.FindObjectOfType<SendMassGiftPopup>().GetComponentsInChildren<FriendButton>());
+		Assert.Equal("device-b", tile.FriendFullNameLabel.text);
+		Assert.True(tile.GetComponent<UIToggle>().value);
+		Tap("UI Root/SendMassGiftPopup(Clone)/sendGiftsButton");
+		Assert.True(RunUntil(() => server.Received.Contains("integration/gift")));
+		Assert.True(Shown("GiftSentPopup"));
+		Tap("UI Root/GiftSentPopup(Clone)/CloseButton");
+		Player.Run(1f);
+
+		AskMassGiftPopup.ShowPopup();
+		Player.Step();
+		tile = Assert.Single(UnityEngine.Object.FindObjectOfType<AskMassGiftPopup>().GetComponentsInChildren<FriendButton>());
+		Assert.Equal("device-b", tile.FriendFullNameLabel.text);
+		Assert.True(tile.GetComponent<UIToggle>().value);
+		Tap("UI Root/AskMassGiftPopup(Clone)/sendGiftsButton");
+		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == 2));
 	}
 
 	[Fact]
@@ -277,12 +330,21 @@ public class FriendsTests : IDisposable
 		LogIn("device-a", "device-b");
 		Friends.GiveGiftRequest(Friends.GetFriends(), GiftType.GIFT);
 		Player.Run(1f);
-		LogIn("device-b", "device-a");
+		// device-c asks device-b as well: device-b's popup shows device-a's request, and accepting answers both.
+		LogIn("device-c", "device-b");
+		AskMassGiftPopup.ShowPopup();
+		Player.Step();
+		Tap("UI Root/AskMassGiftPopup(Clone)/sendGiftsButton");
+		Player.Run(1f);
+		LogIn("device-b", "device-a", "device-c");
 		Assert.True(GiftArrives("RequestGiftPopup"));
+		Assert.Equal("device-a", Label("UI Root/RequestGiftPopup(Clone)/FriendNameLabel"));
 		Tap("UI Root/RequestGiftPopup(Clone)/acceptButton");
-		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == gifts + 2));
+		Assert.True(RunUntil(() => server.Received.Count(u => u == "integration/gift") == gifts + 4));
 
 		LogIn("device-a", "device-b");
+		Assert.True(GiftArrives("ReceivedGiftPopup"));
+		LogIn("device-c", "device-b");
 		Assert.True(GiftArrives("ReceivedGiftPopup"));
 	}
 
