@@ -21,9 +21,9 @@ public class SingletonScript : Script {
 		
 		Master = true;
 		singletons[GetType()] = this;
-		DontDestroyOnLoad(gameObject);
-		// Moved to the root, since DontDestroyOnLoad affects only root objects.
+		// Moved to the root first, since DontDestroyOnLoad affects only root objects.
 		transform.parent = null;
+		DontDestroyOnLoad(gameObject);
 		return true;
 	}
 	

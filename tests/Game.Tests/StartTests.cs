@@ -149,6 +149,17 @@ public class StartTests
 		}
 	}
 
+	class RegisteredChild : SingletonScript
+	{
+		public bool master;
+
+		void Awake()
+		{
+			master = RegisterSingleton();
+		}
+	}
+
+	/// <summary>A first singleton on a child object leaves its parent and outlives the scene load too.</summary>
 	[Fact]
 	public void TheFirstSingletonOutlivesSceneLoadsAndACopyIsDestroyed()
 	{
@@ -156,11 +167,18 @@ public class StartTests
 		{
 			Registered first = (Registered)Player.MakeObject(typeof(Registered), false);
 			Registered copy = (Registered)Player.MakeObject(typeof(Registered), false);
+			GameObject holder = new GameObject("holder");
+			GameObject child = new GameObject("child");
+			child.transform.parent = holder.transform;
+			RegisteredChild nested = child.AddComponent<RegisteredChild>();
 			Assert.True(game.RunUntil(MenuShown, 10f));
 			Assert.True(first.master);
 			Assert.False(copy.master);
 			Assert.True(copy == null);
 			Assert.Single(Object.FindObjectsOfType<Registered>());
+			Assert.True(nested.master);
+			Assert.True(nested != null);
+			Assert.True(holder == null);
 		}
 	}
 
