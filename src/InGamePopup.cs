@@ -60,12 +60,18 @@ public class IngamePopup : MonoBehaviour
 	/// </summary>
 	internal static List<IngamePopup> popups = new List<IngamePopup>();
 
+	/// <summary>
+	/// The frame whose Back press was handled.
+	/// </summary>
+	private static int backPressedFrame = -1;
+
 	protected void Update()
 	{
-		// Runs in every live dialog, so one Back press calls CloseLast once per dialog instance
-		// this frame.
-		if (Utils.BackButtonWasPressed())
+		// Runs in every live dialog; only the first of them this frame calls CloseLast, so one
+		// Back press acts once.
+		if (Utils.BackButtonWasPressed() && backPressedFrame != Time.frameCount)
 		{
+			backPressedFrame = Time.frameCount;
 			CloseLast();
 		}
 		if (popupShown)
@@ -190,6 +196,12 @@ public class IngamePopup : MonoBehaviour
 		if (wasPausedByPopup && GetVisiblePopupCount() == 0)
 		{
 			GlobalLogic.Unpause();
+			wasPausedByPopup = false;
+		}
+		else if (wasPausedByPopup)
+		{
+			// A dialog still shown takes the pause over, to end it when it closes.
+			GetLastVisiblePopup().wasPausedByPopup = true;
 			wasPausedByPopup = false;
 		}
 		else
@@ -729,8 +741,15 @@ public class IngamePopup : MonoBehaviour
 
 	public static IngamePopup GetLastVisiblePopup()
 	{
-		// Returns the last registered entry whether or not it is shown; throws on an empty list.
-		return popups[popups.Count - 1];
+		// The last registered entry that is shown, passing over hidden ones; null when none is.
+		for (int i = popups.Count - 1; i >= 0; i--)
+		{
+			if (popups[i].popupShown)
+			{
+				return popups[i];
+			}
+		}
+		return null;
 	}
 
 	public static bool PopupsShown()

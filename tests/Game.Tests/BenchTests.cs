@@ -198,6 +198,33 @@ public class BenchTests : IDisposable
 		Player.Run(1f);
 	}
 
+	/// <summary>Popups over popups on the bench: the unlock popup's ruby button opens the shop and closes itself, and closing the shop
+	/// lets the game go on; Back closes the topmost shown popup, passing over a closed buy-booster popup, and one press closes one.</summary>
+	[Fact]
+	public void StackedPopupsEndTheirPauseAndBackClosesTheTopmostShownOneOnce()
+	{
+		using (TestGame game = new TestGame(false, Scenes.PopupsTest.ToString()))
+		{
+			// The bench starts unpaused, as a first scene does, whatever an earlier test's level left.
+			GlobalLogic.ResetPause();
+			OpenOnBench<CampaignUnlockPopup>(game);
+			Assert.True(GlobalLogic.IsPaused());
+			game.Commands("tap UI Root/CampaignUnlockPopup(Clone)/RubyButton", "wait 1", "tap UI Root/BuyScreenNew(Clone)/CloseCross", "wait 1");
+			Assert.False(IngamePopup.PopupsShown());
+			Assert.False(GlobalLogic.IsPaused());
+			OpenOnBench(game, "CampaignUnlockPopup");
+			OpenOnBench(game, "BuySpellPopup");
+			game.Commands("tap UI Root/BuySpellPopup(Clone)/CloseCross", "wait 1", "key Escape", "wait 1");
+			Assert.False(IngamePopup.PopupsShown());
+			OpenOnBench(game, "CampaignUnlockPopup");
+			OpenOnBench(game, "LoseLevelPopup");
+			game.Commands("key Escape", "wait 1");
+			Assert.False(Shown(typeof(LoseLevelPopup)));
+			Assert.True(Shown(typeof(CampaignUnlockPopup)));
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
 	[Fact]
 	public void ABugReportTypedOnTheBenchReachesTheServer()
 	{
