@@ -13,7 +13,7 @@ public class FollowWorldTarget : MonoBehaviour
 		if (target != null) {
 			if (target.gameObject.activeInHierarchy) {
 				if (hidden) {
-					NGUITools.SetActive(gameObject, true);
+					SetChildrenActive(true);
 					hidden = false;
 				}
 				// World to screen through the main camera, then screen to world through the GUI
@@ -21,8 +21,17 @@ public class FollowWorldTarget : MonoBehaviour
 				transform.position = GuiBase.GuiCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(target.position));
 			} else if (!hidden) {
 				hidden = true;
-				NGUITools.SetActive(gameObject, false);
+				SetChildrenActive(false);
 			}
+		}
+	}
+
+	/// <summary>
+	/// The children are hidden, not this object, so LateUpdate goes on and shows them again.
+	/// </summary>
+	void SetChildrenActive(bool state) {
+		for (int i = 0; i < transform.childCount; i++) {
+			NGUITools.SetActive(transform.GetChild(i).gameObject, state);
 		}
 	}
 }

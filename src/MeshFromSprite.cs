@@ -29,6 +29,11 @@ public class MeshFromSprite : MonoBehaviour
     /// </summary>
     float koef = 1.0f;
 
+    /// <summary>
+    /// The same for the texture height.
+    /// </summary>
+    float koefHeight = 1.0f;
+
     void Start()
     {
     }
@@ -76,9 +81,12 @@ public class MeshFromSprite : MonoBehaviour
 
             // The sprite's width in world units, e.g. 200 / 100 = 2.
             koef = spriteRenderer.sprite.textureRect.width / texKoef;
+            koefHeight = spriteRenderer.sprite.textureRect.height / texKoef;
 
             Debug.Log(koef);
 
+            // The renderer is found or added first, as it is not cached before the first FillMesh.
+            GetMeshFilter();
             SetMaterial(pathMaterial);
             execute = false;
 
@@ -115,7 +123,7 @@ public class MeshFromSprite : MonoBehaviour
         {
             verts.Add(v);
             // Centre-relative points map to 0..1 UV, e.g. x = 1 with koef 2 gives u = 1.
-            uvs.Add(v / koef + new Vector3(0.5f, 0.5f));
+            uvs.Add(new Vector3(v.x / koef, v.y / koefHeight) + new Vector3(0.5f, 0.5f));
             cols.Add(new Color(1f, 1f, 1f, 1f));
         }
 
@@ -137,7 +145,12 @@ public class MeshFromSprite : MonoBehaviour
 
         SimpleFill(vert, uv, vertCol, tris);
 
-        // A fresh Mesh is assigned each call so the shared mesh below is this new one.
+        // A fresh Mesh is assigned each call so the shared mesh below is this new one. The one it
+        // replaces is destroyed, so meshes do not pile up.
+        if (GetSharedMesh() != null)
+        {
+            DestroyImmediate(GetSharedMesh());
+        }
         var mf = GetMeshFilter().mesh = new Mesh();
 
         var mm = GetSharedMesh();

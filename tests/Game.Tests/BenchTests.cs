@@ -334,6 +334,10 @@ public class BenchTests : IDisposable
 		{
 			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(game.DataDir, "logo"));
 			System.IO.File.WriteAllBytes(System.IO.Path.Combine(game.DataDir, "logo", "logo.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 11, 8, 0, 64, 0, 32, 1, 1, 0x11, 0, 0xFF, 0xD9 });
+			// The mesh's sprite is twice as wide as it is high, and its material is made at once, as the editor's execute asks.
+			MeshFromSprite fromSprite = Object.FindObjectOfType<MeshFromSprite>();
+			fromSprite.spriteRenderer.sprite = Sprite.Create(new Texture2D(200, 100), new Rect(0, 0, 200, 100), new Vector2(0.5f, 0.5f));
+			fromSprite.execute = true;
 			game.Commands("wait 0.5", "drag ExampleDragDropItem 288 0", "tap SetColorOnSelection", "tap OpenURLOnClick", "drag SpinWithMouse 20 0", "drag UISliderColors -50 0", "drag Tutorial5 -50 0", "drag PanWithMouse 640 0", "wait 1");
 			string[] shown = TestGame.Shown();
 			Assert.Null(TestGame.Find("ExampleDragDropItem"));
@@ -348,7 +352,15 @@ public class BenchTests : IDisposable
 			Assert.Equal(6.75f, TestGame.Find("WindowAutoYaw").transform.localEulerAngles.y, 2);
 			Transform target = TestGame.Find("target").transform;
 			Assert.True(Vector3.Distance(TestGame.Find("LookAtTarget").transform.rotation * Vector3.forward, Vector3.right) < 0.01f);
-			Assert.True(Vector3.Distance(target.position, TestGame.Find("FollowWorldTarget").transform.position) < 0.01f);
+			Transform follower = TestGame.Find("FollowWorldTarget").transform;
+			Assert.True(Vector3.Distance(target.position, follower.position) < 0.01f);
+			target.gameObject.SetActive(false);
+			Player.Step();
+			target.position = new Vector3(5, 1, 0);
+			target.gameObject.SetActive(true);
+			Player.Step();
+			Assert.True(follower.gameObject.activeInHierarchy);
+			Assert.True(Vector3.Distance(target.position, follower.position) < 0.01f);
 			Assert.InRange(TestGame.Find("RandomRotation").transform.localEulerAngles.z, 10f, 20f);
 			Assert.Contains(shown, l => l.StartsWith("Rotation [Rotation,TweenRotation] rotation=("));
 			Assert.Equal((QualitySettings.GetQualityLevel() + 1) * 100, Shader.globalMaximumLOD);
@@ -357,6 +369,12 @@ public class BenchTests : IDisposable
 			MeshFilter mesh = TestGame.Find("MeshFromSprite").GetComponent<MeshFilter>();
 			Assert.Equal(4, mesh.sharedMesh.vertices.Length);
 			Assert.Equal(6, mesh.sharedMesh.triangles.Length);
+			Assert.Equal(new Vector2(1, 1.5f), mesh.sharedMesh.uv[2]);
+			Assert.NotNull(mesh.GetComponent<MeshRenderer>().sharedMaterial);
+			Mesh built = mesh.sharedMesh;
+			Player.Step();
+			Assert.True(built == null);
+			Assert.Equal(4, mesh.sharedMesh.vertices.Length);
 			game.Commands("tap LoadLevelOnClick");
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "PopupsTest", 2f));
 			Assert.Empty(Player.Exceptions);
