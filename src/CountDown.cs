@@ -75,11 +75,14 @@ public class CountDown : IgnoreTimeScale
 			else
 			{
 				// When time runs out the action runs once here. The label then shows 0:00 this
-				// frame.
+				// frame. It is cleared before it runs, so it does not run again in the following
+				// frames, while an action that sets a new timer may set itself again.
 				timerEnabled = false;
 				if (action != null)
 				{
-					action();
+					Action finished = action;
+					action = null;
+					finished();
 				}
 			}
 			// Hours appear only when at least one remains, and hideSeconds applies only then.
@@ -105,10 +108,12 @@ public class CountDown : IgnoreTimeScale
 			myTimer -= num5;
 			if (myTimer <= 0f)
 			{
-				timerEnabled = false;
+				invisibleTimerEnabled = false;
 				if (action != null)
 				{
-					action();
+					Action finished = action;
+					action = null;
+					finished();
 				}
 			}
 			myLabel.text = string.Format("{0:0}:{1}", 0, Utils.Format00(0));
@@ -116,7 +121,9 @@ public class CountDown : IgnoreTimeScale
 		else if (action != null)
 		{
 			Debug.Log("Timer finished - running action!");
-			action();
+			Action finished = action;
+			action = null;
+			finished();
 		}
 	}
 
