@@ -179,7 +179,7 @@ public class GuiSettings : MonoBehaviour
 		{
 			// sin times cos equals half of sin(2πx), so the peak offset is deformationValue/2, not
 			// the full value.
-			float x = (v.x - left) / right;
+			float x = (v.x - left) / (right - left);
 			verts[i] = new Vector3(v.x, v.y + deformationValue * Mathf.Sin(x*Mathf.PI)*Mathf.Cos(x*Mathf.PI), v.z);
 			i++;
 		}
@@ -189,7 +189,7 @@ public class GuiSettings : MonoBehaviour
 		int i=0;
 		foreach (Vector3 v in verts)
 		{
-			float x = (v.x - left) / right;
+			float x = (v.x - left) / (right - left);
 			// Each vertex is lifted by deformationValue times sin(πx), using the same normalised x
 			// as the wave style.
 			verts[i] = new Vector3(v.x, v.y + deformationValue * Mathf.Sin(x * Mathf.PI), v.z);
@@ -228,7 +228,7 @@ public class GuiSettings : MonoBehaviour
 			Vector3 v3 = verts[i + 3];
 			Vector3 lineNormCenter = new Vector3((v0.x + v1.x + v2.x + v3.x) / 4, 0, 0);
 			// Glyphs are placed from angle 90+degree down to 90-degree across the width.
-			float lineAngle = Mathf.Lerp(Mathf.PI / 2 + sideRad, Mathf.PI / 2 - sideRad, lineNormCenter.x / charLen);
+			float lineAngle = Mathf.Lerp(Mathf.PI / 2 + sideRad, Mathf.PI / 2 - sideRad, (lineNormCenter.x - left) / charLen);
 			Vector3 lineCenter = new Vector3(center.x + Mathf.Cos(lineAngle) * rad, Mathf.Sin(lineAngle) * rad);
 			Vector3 diff = lineCenter - lineNormCenter;
 			if (i == 0)
@@ -289,7 +289,7 @@ public class GuiSettings : MonoBehaviour
 		int i = 0;
 		foreach (Vector3 v in verts)
 		{
-			float x = (v.x - left) / right;
+			float x = (v.x - left) / (right - left);
 			// x moves by -dagree*cos(πx) and y by dagree*sin(πx), bending the line into an arch.
 			verts[i] =  new Vector3(v.x - dagree * Mathf.Cos(x * Mathf.PI), v.y + dagree * Mathf.Sin(x * Mathf.PI), v.z);
 			i++;
