@@ -211,9 +211,10 @@ public class ScaleToFill : ScreenSizeListener
                     float manualHeight = uiRoot.minimumHeight;
                     float maximumHeight = uiRoot.maximumHeight;
 
-                    // Screen.height is an int but the divisors are float, so this is float
-                    // division.
-                    var flexScale = System.Math.Min(Screen.height / manualHeight, Screen.height / maximumHeight);
+                    // The root's height is the screen's, held between the minimum and the maximum,
+                    // so the scale is 1 between them. Screen.height is an int but the divisor is
+                    // float, so this is float division.
+                    var flexScale = Screen.height / Mathf.Clamp(Screen.height, manualHeight, maximumHeight);
 
                     scale = flexScale;
                     break;
