@@ -84,9 +84,8 @@ public class LanguageSelectorSmall : MonoBehaviour
 			float totalSize = 180f/secondRadialSize;
 			float secondShift = (float)(secondRadialStart*Math.PI)/180;
 			// Spreads buttons evenly from secondRadialStart across the arc; with three buttons and
-			// a 90 degree arc they sit at 0, 45 and 90 degrees. A single button divides 0 by 0,
-			// giving a NaN angle.
-			float angle = ((float)i/(list.Count-1))*(Mathf.PI/totalSize)+secondShift;
+			// a 90 degree arc they sit at 0, 45 and 90 degrees. A single button sits at the start.
+			float angle = (list.Count > 1 ? (float)i/(list.Count-1) : 0f)*(Mathf.PI/totalSize)+secondShift;
 			float y = secondButtonSizeX*Mathf.Sin(angle);
 			float x = secondButtonSizeY*Mathf.Cos(angle);
 			// Sine goes to x and cosine to y, so angle 0 is straight up and angles grow clockwise.
@@ -100,9 +99,8 @@ public class LanguageSelectorSmall : MonoBehaviour
 		int count = list.Count;
 		foreach(Transform btn in list){
 			float x = (secondButtonSizeX)*i;
-			// y grows with i as x does, so this layout is diagonal unless secondButtonSizeY is
-			// zero.
-			float y = (secondButtonSizeY)*i;
+			// The row is horizontal: every button keeps y at zero.
+			float y = 0;
 			if(alignFromCenter)
 			{
 				// Shifts the row left by half its width so it centres on the origin; three
