@@ -141,8 +141,9 @@ public class Background : MonoBehaviour {
 			LocalCamera = false;
 			Vector3 screenMiddlePoint = Input.mousePosition - new Vector3(Screen.width/2f, Screen.height/2f, 0);
 			Debug.Log(screenMiddlePoint);
-			cameraAbsPosition = cam.ScreenToWorldPoint(screenMiddlePoint);
-			cameraAbsPosition = screenMiddlePoint;
+			// The mouse's point in the world: the camera's position moved by the mouse's offset from
+			// the screen middle, in world units.
+			cameraAbsPosition = cam.ScreenToWorldPoint(Input.mousePosition);
 		}
 
 		localCameraKoef = 0f;
