@@ -74,7 +74,7 @@ public class AutoFocusButton : MonoBehaviour {
 						EventDelegate.Execute(btn.onClick);
 					}
 					UIEventListener evl = autoFocusButton.GetComponent<UIEventListener>();
-					if (evl != null) {
+					if (evl != null && evl.onClick != null) {
 						evl.onClick(autoFocusButton);
 					}
 				}

@@ -22,6 +22,8 @@ public class ButtonScaling : MonoBehaviour
 
 	void StartButtonAnimation () {
 		if (GuiSettings.HasButtonStartBounceAnimation()) {
+			// A new bounce-in starts again only when it finishes, as the first one did.
+			started = false;
 			tweenScale = TweenScale.Begin(gameObject, 0.8f, Vector3.one);
 			gameObject.transform.localScale = Vector3.zero;
 			tweenScale.from = Vector3.zero;

@@ -34,7 +34,7 @@ using UnityEngine;
 		}
 		public static void d (string s)
 		{
-			AddError (s, ErrorKind.Warning);
+			AddError (s, ErrorKind.Debug);
 			Debug.Log (s);
 		}
 		public static void w (string s)

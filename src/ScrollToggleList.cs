@@ -108,7 +108,7 @@ public class ScrollToggleList : MonoBehaviour
         // Callbacks are suppressed around this write so the value change does not select a screen
         // again.
         enabledCallbacks = false;
-        progress.value = (float) current / (float) (count - 1);
+        progress.value = count > 1 ? (float) current / (float) (count - 1) : 0f;
         enabledCallbacks = true;
 
     }
