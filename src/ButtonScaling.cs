@@ -22,7 +22,7 @@ public class ButtonScaling : MonoBehaviour
 
 	void StartButtonAnimation () {
 		if (GuiSettings.HasButtonStartBounceAnimation()) {
-			// A new bounce-in starts again only when it finishes, as the first one did.
+			// The pulse waits for this bounce-in to finish, as it did for the first one.
 			started = false;
 			tweenScale = TweenScale.Begin(gameObject, 0.8f, Vector3.one);
 			gameObject.transform.localScale = Vector3.zero;
