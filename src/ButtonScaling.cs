@@ -22,6 +22,8 @@ public class ButtonScaling : MonoBehaviour
 
 	void StartButtonAnimation () {
 		if (GuiSettings.HasButtonStartBounceAnimation()) {
+			// The pulse waits for this bounce-in to finish, as it did for the first one.
+			started = false;
 			tweenScale = TweenScale.Begin(gameObject, 0.8f, Vector3.one);
 			gameObject.transform.localScale = Vector3.zero;
 			tweenScale.from = Vector3.zero;
