@@ -248,19 +248,19 @@ public class EditorGui
 
         StringField("LevelAuthor", ref level.author, save, x =>
         {
-            x.LimitLength(40);
+            x = x.LimitLength(40);
             return x;
         });
 
         StringField("LevelAuthorEmail", ref level.authorEmail, save, x =>
         {
-            x.LimitLength(50);
+            x = x.LimitLength(50);
             return x;
         });
 
         StringField("LevelDescription", ref level.description, save, x =>
         {
-            x.LimitLength(200);
+            x = x.LimitLength(200);
             return x;
         });
 
@@ -1225,8 +1225,8 @@ public class EditorGui
                 }
                 else
                 {
-                    // The config is created only on the first left click.
-                    if (cell.teleport == null && Event.current.button == 0)
+                    // The config is created on the first click.
+                    if (cell.teleport == null)
                     {
                         //first creation
                         cell.teleport = new TeleportConfig();

@@ -122,6 +122,9 @@ public class EditorTests
 			Assert.Equal(5, Saved("Level1_1").GetCell(3, 0).teleport.column);
 			Gui("#3", 1);
 			Assert.False(cell.TeleportEnabled());
+			// A right click on a cell that never had a teleport turns one on as well.
+			Gui("#4", 1);
+			Assert.True(Level("Level1_1").GetCell(4, 0).TeleportEnabled());
 			Assert.Empty(Player.Exceptions);
 		}
 	}
