@@ -424,6 +424,7 @@ public class CampaignMapUnity : MonoBehaviour
                 if(pressedButton.currentLevel == null)
                 {
                     Debug.LogError("Null level: "+pressedButton.levelIndex);
+                    pressed = false;
                     return;
                 }
 				GuiBase.ShowDifficultySelectorOrLoadLevel(pressedButton.currentLevel);
@@ -605,8 +606,8 @@ public class CampaignMapUnity : MonoBehaviour
         Vector2 maxPos = MaxScrollPos;
         Vector2 currentPos = GetCurrentPosAbsolute();
         // This returns 0–1 between the min and max positions. When the map equals the view on an
-        // axis, the divisor is zero.
-        return new Vector2((currentPos.x - minPos.x) / (maxPos.x - minPos.x), (currentPos.y - minPos.y) / (maxPos.y - minPos.y));
+        // axis, the divisor is zero and that axis reads 0.
+        return new Vector2(maxPos.x != minPos.x ? (currentPos.x - minPos.x) / (maxPos.x - minPos.x) : 0, maxPos.y != minPos.y ? (currentPos.y - minPos.y) / (maxPos.y - minPos.y) : 0);
     }
 
     public Vector2 GetScreenSizePercent()
@@ -624,6 +625,17 @@ public class CampaignMapUnity : MonoBehaviour
         Vector2 pos = obj.transform.position;
     
         Vector2 countedPos = new Vector2(Mathf.Clamp(pos.x, MinScrollPos.x, MaxScrollPos.x), Mathf.Clamp(pos.y, MinScrollPos.y, MaxScrollPos.y));
+        // SetScrollAbsolute keeps the camera on the map's centre across a vertical map, along a
+        // horizontal one and where a zoomed map is smaller than the view, so the target is there too.
+        bool zoomed = mapScrollType == MapScrollType.Both || mapScrollType == MapScrollType.BothVertical;
+        if (mapScrollType == MapScrollType.Vertical || zoomed && MaxScrollPos.x < MinScrollPos.x)
+        {
+            countedPos.x = combinedBounds.center.x;
+        }
+        if (mapScrollType == MapScrollType.Horizontal || zoomed && MaxScrollPos.y < MinScrollPos.y)
+        {
+            countedPos.y = combinedBounds.center.y;
+        }
 
         Vector2 currentPos = GetCurrentPosAbsolute();
         var delta = countedPos - currentPos;

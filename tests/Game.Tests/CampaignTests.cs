@@ -117,6 +117,24 @@ public class CampaignTests
 		}
 	}
 
+	/// <summary>With the map set to scroll to a tapped level, the scroll after a tap on the 1280x720 screen, wider than
+	/// the vertical map, ends, and the next tap is taken.</summary>
+	[Fact]
+	public void WhenTheMapScrollsToATappedLevelTheScrollEndsAndTheNextTapIsTaken()
+	{
+		using (TestGame game = Menu())
+		{
+			ToMap(game);
+			WorldMapLogic.GetInstance().scrollToLevelOnClick = true;
+			GameStart.Tap(Buttons()[1].gameObject);
+			Player.Run(2f);
+			GameStart.Tap(Buttons()[0].gameObject);
+			Player.Run(2f);
+			Assert.Same(Level(1), Object.FindObjectOfType<DifficultySelectorPopup>().currentLevel);
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
 	/// <summary>The lives popup shows the lives and the next life's time; without rubies its buy opens the shop with its packs, logging no error.</summary>
 	[Fact]
 	public void WithoutLivesPlayShowsTheLivesPopup()
