@@ -150,9 +150,12 @@ public class CandyObjectTouch : MonoBehaviour {
 
 		if (!success) {
 			candy.NormalizePosition (null, false, true);
-			The.gameLogic.ResetHintTimer ();
+			// A release without a drag only selects: no move was tried.
+			if (choosen) {
+				The.gameLogic.ResetHintTimer ();
 
-			SoundUtils.PlaySound(SoundFxManager.instance.wrongMoveSound);
+				SoundUtils.PlaySound(SoundFxManager.instance.wrongMoveSound);
+			}
 		}
 
 		choosen = false;

@@ -528,6 +528,27 @@ public class BoardTests
 		}
 	}
 
+	/// <summary>A candy pressed, held and let go without a drag is only selected: no move was tried, so the hint's
+	/// idle time counts from the press.</summary>
+	[Fact]
+	public void AHeldAndReleasedCandyIsOnlySelectedAndTheHintTimeCountsFromThePress()
+	{
+		using (TestGame game = new TestGame(false))
+		{
+			Open(game, 1);
+			Paint(game, 1, 4, 2, 4, 3, 5);
+			Vector3 still = C(0, 0).candy.transform.localScale;
+			CandyObject held = C(5, 5).candy;
+			held.GetComponent<CandyObjectTouch>().OnMouseDown();
+			Player.Run(4f);
+			held.gameObject.SendMessage("OnMouseUp");
+			Assert.Same(held, L.selectedCandy);
+			Player.Run(1.5f);
+			Assert.NotEqual(still, C(3, 5).candy.transform.localScale);
+			Assert.Empty(Player.Exceptions);
+		}
+	}
+
 	[Fact]
 	public void AHintShowsAfterIdleTimeInputIsLockedWhileTheBoardMovesAndAStuckBoardIsShuffled()
 	{
