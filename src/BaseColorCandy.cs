@@ -537,7 +537,7 @@ public abstract class BaseColorCandy : CandyObject
 			}
 		}
 
-		if (totalBurned <= 3)
+		if (totalBurned > 0 && totalBurned <= 3)
 		{
 			The.gameLogic.AddScore(ScoresSetup.normalCandyKill, gameObject, GetColor());
 		}

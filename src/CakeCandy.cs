@@ -132,8 +132,8 @@ public class CakeCandy : CandyObject
 
 	public override int GetScore()
 	{
-		// Value still left in the cake: for example, at full lives this is 8 hurts plus the kill
-		// score.
-		return ScoresSetup.cakeCandyHurt * lives + ScoresSetup.cakeCandyKill;
+		// Value still left in the cake: for example, at full lives this is 7 hurts plus the kill
+		// score, as the last life gives the kill score alone.
+		return ScoresSetup.cakeCandyHurt * (lives - 1) + ScoresSetup.cakeCandyKill;
 	}
 }

@@ -953,6 +953,8 @@ public abstract class CandyObject : MonoBehaviour
         {
             Debug.LogWarning("Destroying locked candy " + this);
         }
+        // The candy's own copy of the material goes with it.
+        Destroy(material);
     }
 
     public virtual bool CanShuffle()

@@ -317,7 +317,7 @@ public class Cell
 
     /// <summary>
     /// A fixed colour is placed once with no check. Otherwise up to 20 random colours are tried,
-    /// and any candy that could burn straight away is thrown out.
+    /// and any candy but the last that could burn straight away is thrown out.
     /// </summary>
     public void AddRandomColorCandy(Action<ColorKind?> addCandy, ColorKind? color)
     {
@@ -338,7 +338,8 @@ public class Cell
             addCandy(color);
             The.gameLogic.Unlock();
 
-            if (!candy.CanBurn())
+            // The last try keeps its candy, so the cell is never left empty.
+            if (!candy.CanBurn() || i == maxAttempts - 1)
             {
                 break;
             }

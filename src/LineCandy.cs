@@ -179,7 +179,7 @@ public class LineCandy : ColorCandy {
         SoundUtils.PlaySound(SoundFxManager.instance.whopSound, 1f);
         if (orientation == LineCandyOrientation.Horizontal) {
             GameObject g = (GameObject)(Instantiate((wide ? GamePrefabs.instance.horWideWavePrefab : GamePrefabs.instance.horWavePrefab), position, Quaternion.identity));
-            Destroy(g, 4f);
+            Destroy(g, 1f);
             iTween.MoveBy(g, new Vector3(18f, (0f), (0f)), 8f);
             GameObject gg = (GameObject)(Instantiate((wide ? GamePrefabs.instance.horWideWavePrefab : GamePrefabs.instance.horWavePrefab), position, Quaternion.identity));
             gg.transform.localEulerAngles = new Vector3(0, 0, 180);
