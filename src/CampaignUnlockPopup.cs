@@ -68,7 +68,11 @@ public class CampaignUnlockPopup : IngamePopup
 			}
 		}
 
-		// Friend text is set here, but ruby text is set only in UpdateRubiesAndFriends.
+		if (levelRequirements.IsRuby())
+		{
+			rubyPanelName.text = string.Format(Localization.Get("rubyPanelName"), Wealth.Get(WealthType.RUBIES), levelRequirements.GetRuby());
+			rubyPanelDescr.text = string.Format(Localization.Get("rubyPanelDescr"), levelRequirements.GetRuby());
+		}
 		if (levelRequirements.IsFriends())
 		{
 			friendsPanelName.text = string.Format(Localization.Get("friendsPanelName"), Friends.GetFriendsCount(), levelRequirements.GetFriends());

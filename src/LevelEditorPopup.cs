@@ -5,7 +5,7 @@ using Object = UnityEngine.Object;
 public class LevelEditorPopup : IngamePopup
 {
     /// <summary>
-    /// onClose is accepted but never assigned.
+    /// onClose runs when the popup closes.
     /// </summary>
     public static void ShowPopup(Action onClose = null)
     {
@@ -13,6 +13,7 @@ public class LevelEditorPopup : IngamePopup
         if (popup != null)
         {
             var popupWindow = NGUITools.AddChild(GuiBase.GetPopupParent(), popup.gameObject).GetComponent<LevelEditorPopup>();
+            popupWindow.onClose = onClose;
             popupWindow.StartAnimation();
         }
         else

@@ -275,6 +275,7 @@ public class LoaderLogic : MonoBehaviour
 			{
 				SetTexture(null);
 			}
+			www.Dispose();
 		}
 		else
 		{

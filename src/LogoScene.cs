@@ -110,6 +110,7 @@ public class LogoScene : Script
         // Запустим все твинны
         StartTweeners();
       }
+      www.Dispose();
     }
     else
     {

@@ -78,8 +78,8 @@ public class ScorePanel : MonoBehaviour {
             
             TweenWidth.Begin(progressBar, 0.3f, currentSize).method = UITweener.Method.EaseOut;
             star1.transform.localPosition = new Vector3(MaxWidth * Star1Progress + StartWidth, star1.transform.localPosition.y, star1.transform.localPosition.z);
-            star2.transform.localPosition = new Vector3(MaxWidth * Star2Progress + StartWidth, star1.transform.localPosition.y, star1.transform.localPosition.z);
-            star3.transform.localPosition = new Vector3(MaxWidth * Star3Progress + StartWidth, star1.transform.localPosition.y, star1.transform.localPosition.z);    
+            star2.transform.localPosition = new Vector3(MaxWidth * Star2Progress + StartWidth, star2.transform.localPosition.y, star2.transform.localPosition.z);
+            star3.transform.localPosition = new Vector3(MaxWidth * Star3Progress + StartWidth, star3.transform.localPosition.y, star3.transform.localPosition.z);    
         }
         
         if (progressBarFilled != null)
@@ -316,13 +316,13 @@ public class ScorePanel : MonoBehaviour {
     }
 
     /// <summary>
-    /// Minutes are floored and seconds are the remainder with two digits. For example, 125.4 gives
-    /// "2:05".
+    /// Minutes are floored and seconds are the floored remainder with two digits. For example,
+    /// 125.4 gives "2:05" and 119.7 gives "1:59".
     /// </summary>
     static string ConvertTime(float time)
     {
         string minutes = Mathf.Floor(time / 60).ToString("0");
-        string seconds = (time % 60).ToString("00");
+        string seconds = Mathf.Floor(time % 60).ToString("00");
 
         return string.Format("{0}:{1}", minutes, seconds);
     }
