@@ -234,18 +234,18 @@ public class pint
     }
 	internal void DecryptFromSave(int a, int b)
 	{
+		// Only the first half sets the value, whether or not the save is checked. The second half
+		// is used only to compare against it when CheckMemoryHacking is on.
+		int ratio = (a ^ a1) - PintHelper.SaveRandom;
 		if (PintHelper.CheckSave)
 		{
-			// Only the first half sets the value. The second half is used only to compare against
-			// it when CheckMemoryHacking is on.
-			int ratio = (a ^ a1) - PintHelper.SaveRandom;
             int secondRatio = (b ^ MemberKey) + a3;
 
             if (PintHelper.CheckMemoryHacking) {
 				PintHelper.Hacking |= ratio ^ secondRatio;
 			}
-            SetValue(ratio);
 		}
+        SetValue(ratio);
 	}
 
 	public override string ToString()
