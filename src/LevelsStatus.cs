@@ -29,8 +29,8 @@ public class LevelsStatus
             LevelsStatus.levels = new DictionaryFixed<Campaign, CampaignInfo>();
             foreach (var kvp in levelsObj)
             {
-                // An empty or unknown campaign name maps to Campaign.None, so several such keys
-                // would collide on Add.
+                // An empty campaign name maps to Campaign.None; an unknown one is skipped, so that
+                // several such keys cannot collide on Add.
                 Campaign campaignKey = Campaign.None;
                 try
                 {
@@ -43,6 +43,7 @@ public class LevelsStatus
                 catch (Exception e)
                 {
                     Debug.LogError("Enum parse error " + e);
+                    continue;
                 }
                 
                 var campaignInfo = CampaignInfo.DeserializeJson(kvp.Value.Obj);

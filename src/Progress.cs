@@ -65,8 +65,8 @@ public class Progress
             res.ProgressByCampaign = new DictionaryFixed<Campaign, CampaignProgress>();
             foreach (var pair in listObject)
             {
-                // An empty or unknown name falls back to Campaign.None after logging, and the
-                // entry is still added under that key.
+                // An empty name falls back to Campaign.None; an unknown one (a campaign of a newer
+                // version) is logged and skipped, so that two such names cannot collide on Add.
                 Campaign key = Campaign.None;
                 try
                 {
@@ -77,6 +77,7 @@ public class Progress
                 catch (Exception ex)
                 {
                     Debug.LogError("Enum parse error " + ex);
+                    continue;
                 }
                 PintHelper.PushMemberName(key.ToString());
                 var value = CampaignProgress.DeserializeJson(pair.Value.Obj);
@@ -93,7 +94,8 @@ public class Progress
             res.Boosters = new DictionaryFixed<SpellKind, pint>();
             foreach (var pair in listObject)
             {
-                // Same fallback as campaigns: unparsable booster names become SpellKind.None.
+                // Same fallback as campaigns: an empty booster name becomes SpellKind.None, an
+                // unparsable one is skipped.
                 SpellKind key = SpellKind.None;
                 try
                 {
@@ -104,6 +106,7 @@ public class Progress
                 catch (Exception ex)
                 {
                     Debug.LogError("Enum parse error " + ex);
+                    continue;
                 }
                 PintHelper.PushMemberName(key.ToString());
                 // Read with pint.Parse, which must accept what EncryptForSave writes below.
