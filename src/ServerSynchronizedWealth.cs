@@ -45,17 +45,19 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 		if (_ResourcesObject != null) {
 			r.Resources = new DictionaryFixed<WealthType, pint>();
 			foreach (var __source in _ResourcesObject) {
-				// An empty or unknown key falls back to RUBIES and can collide with a real RUBIES
-				// entry.
+				// An empty or unknown key (a type of a newer version) is skipped: it would fall back
+				// to RUBIES and collide with, or stand in for, the real RUBIES entry.
 				var _key = WealthType.RUBIES;
 				try
 				{
 					string keyString = Utils.DecodeEncodedNonAsciiCharacters(__source.Key);
 					if ( keyString != string.Empty) _key = (WealthType) Enum.Parse(typeof(WealthType), keyString);
+					else continue;
 				}
 				catch(Exception ex)
 				{
 					Debug.LogError("Enum parse error " + ex);
+					continue;
 				}
 				PintHelper.PushMemberName(_key.ToString());
 				// Values are read with pint.Parse, the counterpart of EncryptForSave in
