@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using Boomlagoon.JSON;
 using UnityEngine;
@@ -97,8 +98,9 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 			try
 			{
 				// The parsed value comes from DateTime.ToString, which carries no offset, so the
-				// UTC kind set in the constructor is not kept.
-				r.lastHeartIncrease = DateTime.Parse(source.GetString("lastHeartIncrease"));
+				// UTC kind set in the constructor is not kept. Both sides use the invariant
+				// culture, so a device with another date format reads the same date.
+				r.lastHeartIncrease = DateTime.Parse(source.GetString("lastHeartIncrease"), CultureInfo.InvariantCulture);
 			}
 			catch(FormatException)
 			{
@@ -114,7 +116,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 		{
 			try
 			{
-				r.LastHeartIncrease = DateTime.Parse(source.GetString("LastHeartIncrease"));
+				r.LastHeartIncrease = DateTime.Parse(source.GetString("LastHeartIncrease"), CultureInfo.InvariantCulture);
 			}
 			catch(FormatException)
 			{
@@ -164,10 +166,10 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 
 		PintHelper.PushMemberName("lastHeartIncrease");
 		// The same timestamp is written under both spellings so either reader finds it.
-		result.Add("lastHeartIncrease", lastHeartIncrease.ToString());
+		result.Add("lastHeartIncrease", lastHeartIncrease.ToString(CultureInfo.InvariantCulture));
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("LastHeartIncrease");
-		result.Add("LastHeartIncrease", LastHeartIncrease.ToString());
+		result.Add("LastHeartIncrease", LastHeartIncrease.ToString(CultureInfo.InvariantCulture));
 		PintHelper.PopMemberName();
 
         return result;
