@@ -85,6 +85,7 @@ public class qfloat : lfloat {
         a = lf.a;
         b = lf.b;
         c = lf.c;
+        curves = new List<Curve>(lf.curves);
     }
 
     /// <summary>
