@@ -219,9 +219,9 @@ public class Artifact
     {
         if (expireDate != null)
         {
-            // Compares against UtcNow while IsExpired uses Now; gives seconds left and a negative
-            // number once passed. 0 if there is no expiry.
-            return (int) (expireDate - DateTime.UtcNow).Value.TotalSeconds;
+            // Compares against Now, as IsExpired does (the date is read back as local time); gives
+            // seconds left and a negative number once passed. 0 if there is no expiry.
+            return (int) (expireDate - DateTime.Now).Value.TotalSeconds;
         }
         return default(int);
     }
