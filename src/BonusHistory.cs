@@ -33,9 +33,9 @@ public class BonusHistory
 		{
 			try
 			{
-				// DateTime.Parse uses the current culture, as does ToString in SerializeJson. A
-				// round trip relies on both sides sharing that culture.
-				r.lastUsed = DateTime.Parse(source.GetString("lastUsed"));
+				// DateTime.Parse uses the invariant culture, as does ToString in SerializeJson, so a
+				// round trip holds when the device's locale changes.
+				r.lastUsed = DateTime.Parse(source.GetString("lastUsed"), System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch(FormatException)
 			{
@@ -58,7 +58,7 @@ public class BonusHistory
 	{
 		return new JsonObject {
 			{ "_t", "BonusHistory" },
-			{ "lastUsed", lastUsed.ToString() },
+			{ "lastUsed", lastUsed.ToString(System.Globalization.CultureInfo.InvariantCulture) },
 			{ "chainedUse", chainedUse },
             { "oneTimeAllowed", oneTimeAllowed },
 		};

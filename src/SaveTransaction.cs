@@ -36,13 +36,13 @@ public class SaveTransaction
         save.LocalSaveHash = source.GetString("LocalSaveHash");
         save.LocalDescription = source.GetString("LocalDescription");
         save.RemoteSaveHash = source.GetString("RemoteSaveHash");
-        // Date is written with the current culture's default format, so parsing back can fail on
-        // another locale; the failure is only logged.
+        // Date is written and read in the invariant culture, so a locale change does not alter
+        // it; a failure is only logged.
         if (!string.IsNullOrEmpty(source.GetString("Date")))
         {
             try
             {
-                save.Date = DateTime.Parse(source.GetString("Date"));
+                save.Date = DateTime.Parse(source.GetString("Date"), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (FormatException)
             {
@@ -65,7 +65,7 @@ public class SaveTransaction
             {"LocalSaveHash", LocalSaveHash},
             {"LocalDescription", LocalDescription},
             {"RemoteSaveHash", RemoteSaveHash},
-            {"Date", Date.ToString()},
+            {"Date", Date.ToString(System.Globalization.CultureInfo.InvariantCulture)},
         };
     }
 
