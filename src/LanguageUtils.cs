@@ -221,11 +221,10 @@ public static class LanguageUtils
 		}
 
 
-		Localization.language = language;
-
 		try
 		{
 			var lang = (Language)Enum.Parse(typeof(Language), language);
+			Localization.language = language;
 			SetLanguage(lang);
 		}
 		catch (System.Exception e)
