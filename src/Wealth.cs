@@ -15,6 +15,13 @@ public static class Wealth
 
 	static string loadedFrom;
 
+	/// <summary>
+	/// True while the saved wealth is read: an error logged meanwhile (its statistic takes the
+	/// rubies) gets the defaults, not a second read, which would clear the member path of the read
+	/// under way.
+	/// </summary>
+	static bool loading;
+
 	static DateTime clock;
 
 	static float lastRealtime;
@@ -52,6 +59,10 @@ public static class Wealth
 	{
 		get
 		{
+			if (loading)
+			{
+				return new ServerSynchronizedWealth();
+			}
 			if (wealth == null || loadedFrom != Application.dataPath)
 			{
 				wealth = null;
@@ -60,7 +71,15 @@ public static class Wealth
 				if (!string.IsNullOrEmpty(saved))
 				{
 					PintHelper.ClearPath();
-					wealth = ServerSynchronizedWealth.Deserialize(saved);
+					loading = true;
+					try
+					{
+						wealth = ServerSynchronizedWealth.Deserialize(saved);
+					}
+					finally
+					{
+						loading = false;
+					}
 				}
 				if (wealth == null)
 				{
