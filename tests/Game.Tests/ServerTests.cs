@@ -1,7 +1,9 @@
 // The game server (sign-in, wealth sync, cloud saves, level results, statistics), from the start.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -114,12 +116,90 @@ public class ServerTests
 			// The menu's star counter shows the loaded stars.
 			Assert.True(ProgressLogic.GetTotalStars() > 0);
 			Assert.True(RunUntil(() => GameStart.Find("MainMenuLogic/StarCounter/Label").GetComponent<UILabel>().text == ProgressLogic.GetTotalStars().ToString()));
-			// Kept on this device as well.
+			// Kept on this device as well, and loaded as well with save checking off.
 			The.progress = null;
 			Saves.LoadSaveOrCreateNew();
 			Assert.Equal(99999, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
+			The.progress = null;
+			PintHelper.CheckSave = false;
+			try
+			{
+				Saves.LoadSaveOrCreateNew();
+			}
+			finally
+			{
+				PintHelper.CheckSave = true;
+			}
+			Assert.Equal(99999, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
 			Assert.Empty(Player.Exceptions);
 			End(start);
+		}
+	}
+
+	[Fact]
+	public void DataFromANewerVersionOnADeviceWithAnotherDateFormatLoads()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			using (var server = new LocalGameServer())
+			{
+				string url = server.Start();
+				string folder = NewFolder();
+				CultureInfo.CurrentCulture = new CultureInfo("en-US");
+				GameStart start = Begin(url, folder);
+				LevelConfig level = LevelConfig.LoadAll().First(l => l.Index == 2);
+				ProgressLogic.SaveLevelResult(level, 99999);
+				Player.Run(30f);
+				Wealth.LoseLife();
+				DateTime lifeLost = Wealth.Current.LastHeartIncrease;
+				int rubies = Wealth.Get(WealthType.RUBIES);
+				Assert.True(RunUntil(() => server.Balance(Device, "LIVES") == RubySetup.MaxLives - 1));
+				End(start);
+
+				// The data moves to a device that writes the day before the month, as saved by a version with two
+				// campaigns, two boosters and a resource that this one lacks.
+				string copy = NewFolder();
+				Directory.CreateDirectory(copy);
+				string[] prefs = File.ReadAllLines(Path.Combine(folder, "PlayerPrefs.txt"));
+				for (int i = 0; i < prefs.Length; i++)
+				{
+					string[] entry = prefs[i].Split('\t');
+					if (entry[0] != "Progress" && entry[0] != "Wealth")
+					{
+						continue;
+					}
+					JsonNode saved = JsonNode.Parse(entry[1]);
+					if (entry[0] == "Progress")
+					{
+						JsonNode campaign = saved["ProgressByCampaign"][level.Campaign.ToString()];
+						saved["ProgressByCampaign"]["SeventhCampaign"] = campaign.DeepClone();
+						saved["ProgressByCampaign"]["EighthCampaign"] = campaign.DeepClone();
+						JsonNode score = campaign["LevelScores"][level.Index.ToString()];
+						saved["Boosters"]["Magnet"] = score.DeepClone();
+						saved["Boosters"]["Lightning"] = score.DeepClone();
+					}
+					else
+					{
+						saved["Resources"]["CRYSTALS"] = saved["Resources"]["GOLD"].DeepClone();
+					}
+					prefs[i] = entry[0] + "\t" + saved.ToJsonString();
+				}
+				File.WriteAllLines(Path.Combine(copy, "PlayerPrefs.txt"), prefs);
+				CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+				start = Begin(url, copy);
+				Assert.Equal(99999, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
+				Assert.Equal(rubies, Wealth.Get(WealthType.RUBIES));
+				Assert.Equal(RubySetup.MaxLives - 1, Wealth.Get(WealthType.LIVES));
+				// The next life comes when it would have on the first device.
+				Assert.Equal(lifeLost.ToString("s"), Wealth.Current.LastHeartIncrease.ToString("s"));
+				Assert.Empty(Player.Exceptions);
+				End(start);
+			}
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 
