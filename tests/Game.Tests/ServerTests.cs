@@ -154,7 +154,9 @@ public class ServerTests
 				Wealth.LoseLife();
 				DateTime lifeLost = Wealth.Current.LastHeartIncrease;
 				int rubies = Wealth.Get(WealthType.RUBIES);
+				// The server has taken the life and its answer is in.
 				Assert.True(RunUntil(() => server.Balance(Device, "LIVES") == RubySetup.MaxLives - 1));
+				Player.Run(1f);
 				End(start);
 
 				// The data moves to a device that writes the day before the month, as saved by a version with two
@@ -181,7 +183,7 @@ public class ServerTests
 					}
 					else
 					{
-						saved["Resources"]["CRYSTALS"] = saved["Resources"]["GOLD"].DeepClone();
+						saved["Resources"]["CRYSTALS"] = saved["Resources"]["RUBIES"].DeepClone();
 					}
 					prefs[i] = entry[0] + "\t" + saved.ToJsonString();
 				}
@@ -200,6 +202,63 @@ public class ServerTests
 		finally
 		{
 			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	/// <summary>A level result as a newer version reports it: in a campaign that this version lacks.</summary>
+	class NewerLevelDone : AbstractRequest
+	{
+		public string campaign;
+
+		public override string Serialize()
+		{
+			return "{\"_t\":\"LevelDoneRequest\",\"level\":1,\"campaign\":\"" + campaign + "\",\"win\":true,\"scores\":700}";
+		}
+
+		public override string url
+		{
+			get { return "game/lvlDone"; }
+		}
+	}
+
+	[Fact]
+	public void AFriendsScoreShowsAlsoWhenTheFriendPlaysCampaignsThatThisVersionLacks()
+	{
+		string root = NewFolder();
+		using (var server = new LocalGameServer())
+		{
+			try
+			{
+				string url = server.Start();
+				// The friend's device, on a newer version, reports level 1 and two levels of campaigns that this one lacks.
+				string friend = Path.Combine(root, "friend");
+				Directory.CreateDirectory(friend);
+				File.WriteAllText(Path.Combine(friend, "device-id"), "friend-device");
+				The.progress = null;
+				GameStart start = GameStart.Begin(friend, 1, url);
+				Assert.True(RunUntil(() => GameStart.Find("MainMenuLogic/mainMenuButton/playButton") != null && server.Received.Contains("account/deviceauth"), 10f));
+				Player.Run(0.5f);
+				Server.SendPostRequest(LevelDoneRequest.GetLevelDoneRequest(1, Campaign.FirstCampaign, true, 1234), null);
+				Server.SendPostRequest(Server.WrapRequest(new NewerLevelDone { campaign = "SeventhCampaign" }), null);
+				Server.SendPostRequest(Server.WrapRequest(new NewerLevelDone { campaign = "EighthCampaign" }), null);
+				Assert.True(RunUntil(() => server.Received.Count(u => u == "game/lvlDone") == 3));
+				End(start);
+
+				string friends = Path.Combine(root, "friends.json");
+				File.WriteAllText(friends, "{\"name\":\"Ann\",\"friends\":[{\"uid\":\"friend-device\",\"name\":\"Bob\"}]}");
+				Environment.SetEnvironmentVariable(SocialNetwork.FriendsFileVariable, friends);
+				start = Begin(url);
+				GameStart.Tap(GameStart.Find("MainMenuLogic/loginPanel/fbLoginButton"));
+				Assert.True(RunUntil(() => server.Received.Contains("integration/syncFriends")));
+				TestGame.OpenStartPopup(1);
+				Assert.True(RunUntil(() => GameStart.Show().Any(s => s.Contains("/score") && s.Contains("\"1234\""))), string.Join("\n", GameStart.Show()));
+				Assert.Empty(Player.Exceptions);
+				End(start);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable(SocialNetwork.FriendsFileVariable, null);
+			}
 		}
 	}
 
