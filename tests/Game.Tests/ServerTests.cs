@@ -1,7 +1,9 @@
 // The game server (sign-in, wealth sync, cloud saves, level results, statistics), from the start.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -114,12 +116,149 @@ public class ServerTests
 			// The menu's star counter shows the loaded stars.
 			Assert.True(ProgressLogic.GetTotalStars() > 0);
 			Assert.True(RunUntil(() => GameStart.Find("MainMenuLogic/StarCounter/Label").GetComponent<UILabel>().text == ProgressLogic.GetTotalStars().ToString()));
-			// Kept on this device as well.
+			// Kept on this device as well, and loaded as well with save checking off.
 			The.progress = null;
 			Saves.LoadSaveOrCreateNew();
 			Assert.Equal(99999, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
+			The.progress = null;
+			PintHelper.CheckSave = false;
+			try
+			{
+				Saves.LoadSaveOrCreateNew();
+			}
+			finally
+			{
+				PintHelper.CheckSave = true;
+			}
+			Assert.Equal(99999, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
 			Assert.Empty(Player.Exceptions);
 			End(start);
+		}
+	}
+
+	[Fact]
+	public void DataFromANewerVersionOnADeviceWithAnotherDateFormatLoads()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			using (var server = new LocalGameServer())
+			{
+				string url = server.Start();
+				string folder = NewFolder();
+				CultureInfo.CurrentCulture = new CultureInfo("en-US");
+				GameStart start = Begin(url, folder);
+				LevelConfig level = LevelConfig.LoadAll().First(l => l.Index == 2);
+				ProgressLogic.SaveLevelResult(level, 99999);
+				Player.Run(30f);
+				Wealth.LoseLife();
+				DateTime lifeLost = Wealth.Current.LastHeartIncrease;
+				int rubies = Wealth.Get(WealthType.RUBIES);
+				// The server has taken the life and its answer is in.
+				Assert.True(RunUntil(() => server.Balance(Device, "LIVES") == RubySetup.MaxLives - 1));
+				Player.Run(1f);
+				End(start);
+
+				// The data moves to a device that writes the day before the month, as saved by a version with two
+				// campaigns, two boosters and a resource that this one lacks.
+				string copy = NewFolder();
+				Directory.CreateDirectory(copy);
+				string[] prefs = File.ReadAllLines(Path.Combine(folder, "PlayerPrefs.txt"));
+				for (int i = 0; i < prefs.Length; i++)
+				{
+					string[] entry = prefs[i].Split('\t');
+					if (entry[0] != "Progress" && entry[0] != "Wealth")
+					{
+						continue;
+					}
+					JsonNode saved = JsonNode.Parse(entry[1]);
+					if (entry[0] == "Progress")
+					{
+						JsonNode campaign = saved["ProgressByCampaign"][level.Campaign.ToString()];
+						saved["ProgressByCampaign"]["SeventhCampaign"] = campaign.DeepClone();
+						saved["ProgressByCampaign"]["EighthCampaign"] = campaign.DeepClone();
+						JsonNode score = campaign["LevelScores"][level.Index.ToString()];
+						saved["Boosters"]["Magnet"] = score.DeepClone();
+						saved["Boosters"]["Lightning"] = score.DeepClone();
+					}
+					else
+					{
+						saved["Resources"]["CRYSTALS"] = saved["Resources"]["RUBIES"].DeepClone();
+					}
+					prefs[i] = entry[0] + "\t" + saved.ToJsonString();
+				}
+				File.WriteAllLines(Path.Combine(copy, "PlayerPrefs.txt"), prefs);
+				CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+				start = Begin(url, copy);
+				Assert.Equal(99999, (int)The.progress.GetCampaignProgress(level.Campaign).LevelScores[level.Index]);
+				Assert.Equal(rubies, Wealth.Get(WealthType.RUBIES));
+				Assert.Equal(RubySetup.MaxLives - 1, Wealth.Get(WealthType.LIVES));
+				// The next life comes when it would have on the first device.
+				Assert.Equal(lifeLost.ToString("s"), Wealth.Current.LastHeartIncrease.ToString("s"));
+				Assert.Empty(Player.Exceptions);
+				End(start);
+			}
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	/// <summary>A level result as a newer version reports it: in a campaign that this version lacks.</summary>
+	class NewerLevelDone : AbstractRequest
+	{
+		public string campaign;
+
+		public override string Serialize()
+		{
+			return "{\"_t\":\"LevelDoneRequest\",\"level\":1,\"campaign\":\"" + campaign + "\",\"win\":true,\"scores\":700}";
+		}
+
+		public override string url
+		{
+			get { return "game/lvlDone"; }
+		}
+	}
+
+	[Fact]
+	public void AFriendsScoreShowsAlsoWhenTheFriendPlaysCampaignsThatThisVersionLacks()
+	{
+		string root = NewFolder();
+		using (var server = new LocalGameServer())
+		{
+			try
+			{
+				string url = server.Start();
+				// The friend's device, on a newer version, reports level 1 and two levels of campaigns that this one lacks.
+				string friend = Path.Combine(root, "friend");
+				Directory.CreateDirectory(friend);
+				File.WriteAllText(Path.Combine(friend, "device-id"), "friend-device");
+				The.progress = null;
+				GameStart start = GameStart.Begin(friend, 1, url);
+				Assert.True(RunUntil(() => GameStart.Find("MainMenuLogic/mainMenuButton/playButton") != null && server.Received.Contains("account/deviceauth"), 10f));
+				Player.Run(0.5f);
+				Server.SendPostRequest(LevelDoneRequest.GetLevelDoneRequest(1, Campaign.FirstCampaign, true, 1234), null);
+				Server.SendPostRequest(Server.WrapRequest(new NewerLevelDone { campaign = "SeventhCampaign" }), null);
+				Server.SendPostRequest(Server.WrapRequest(new NewerLevelDone { campaign = "EighthCampaign" }), null);
+				Assert.True(RunUntil(() => server.Received.Count(u => u == "game/lvlDone") == 3));
+				End(start);
+
+				string friends = Path.Combine(root, "friends.json");
+				File.WriteAllText(friends, "{\"name\":\"Ann\",\"friends\":[{\"uid\":\"friend-device\",\"name\":\"Bob\"}]}");
+				Environment.SetEnvironmentVariable(SocialNetwork.FriendsFileVariable, friends);
+				start = Begin(url);
+				GameStart.Tap(GameStart.Find("MainMenuLogic/loginPanel/fbLoginButton"));
+				Assert.True(RunUntil(() => server.Received.Contains("integration/syncFriends")));
+				TestGame.OpenStartPopup(1);
+				Assert.True(RunUntil(() => GameStart.Show().Any(s => s.Contains("/score") && s.Contains("\"1234\""))), string.Join("\n", GameStart.Show()));
+				Assert.Empty(Player.Exceptions);
+				End(start);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable(SocialNetwork.FriendsFileVariable, null);
+			}
 		}
 	}
 
