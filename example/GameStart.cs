@@ -21,9 +21,10 @@ public class GameStart : IDisposable
 		}
 		Environment.SetEnvironmentVariable(ServerSetup.AddressVariable, serverUrl ?? "");
 		Player.Reset();
-		// A start makes the game's payment service and the campaigns' level lists (filled once a session) anew, as a process's
-		// first start does, whatever an earlier start in it left.
+		// A start makes the game's payment service and the campaigns' level lists (filled once a session) anew, and shows the
+		// invite benefits again, as a process's first start does, whatever an earlier start in it left.
 		The.paymentService = null;
+		InviteFriendsSimplePopup.shownBenefits = false;
 		AllLevels.levelsFilled = false;
 		foreach (CampaignConfig config in CampaignSetup.Campaigns.Values)
 		{

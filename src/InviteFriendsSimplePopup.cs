@@ -5,7 +5,7 @@ public class InviteFriendsSimplePopup : IngamePopup
 {
     public UIButton inviteButton;
 
-    static bool shownBenefits = false;
+    public static bool shownBenefits = false;
 
     public static void ShowPopup(Action onCloseAction = null)
     {
@@ -20,6 +20,7 @@ public class InviteFriendsSimplePopup : IngamePopup
                     popup.onClose = onCloseAction;
                     popup.Init();
                     popup.StartAnimation();
+                    shownBenefits = true;
                 } else {
                     // With no prefab, the game invites directly and skips the benefits screen.
                     Debug.Log("InviteFriendsSimplePopup not found - just inviting!");
