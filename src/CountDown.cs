@@ -75,14 +75,11 @@ public class CountDown : IgnoreTimeScale
 			else
 			{
 				// When time runs out the action runs once here. The label then shows 0:00 this
-				// frame. It is cleared before it runs, so it does not run again in the following
-				// frames, while an action that sets a new timer may set itself again.
+				// frame.
 				timerEnabled = false;
 				if (action != null)
 				{
-					Action finished = action;
-					action = null;
-					finished();
+					RunAction();
 				}
 			}
 			// Hours appear only when at least one remains, and hideSeconds applies only then.
@@ -111,9 +108,7 @@ public class CountDown : IgnoreTimeScale
 				invisibleTimerEnabled = false;
 				if (action != null)
 				{
-					Action finished = action;
-					action = null;
-					finished();
+					RunAction();
 				}
 			}
 			myLabel.text = string.Format("{0:0}:{1}", 0, Utils.Format00(0));
@@ -121,9 +116,7 @@ public class CountDown : IgnoreTimeScale
 		else if (action != null)
 		{
 			Debug.Log("Timer finished - running action!");
-			Action finished = action;
-			action = null;
-			finished();
+			RunAction();
 		}
 	}
 
@@ -156,5 +149,15 @@ public class CountDown : IgnoreTimeScale
 			timerEnabled = false;
 			DisableInvisibleTimer();
 		}
+	}
+
+	/// <summary>
+	/// Runs the action once: it is cleared first, so an action that sets a new timer may set itself again.
+	/// </summary>
+	void RunAction()
+	{
+		Action finished = action;
+		action = null;
+		finished();
 	}
 }
