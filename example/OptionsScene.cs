@@ -24,7 +24,7 @@ public static class OptionsScene
 		ComposeOptions(roots);
 	}
 
-	/// <summary>The options panel of a scene (the menu, the map, a level): its buttons sit in its panel; the music, sound and fullscreen buttons show their state on a sprite.</summary>
+	/// <summary>The options panel of a scene (the menu, the map, a level): its buttons sit in its panel, in a column and an arc; the music, sound and fullscreen buttons show their state on a sprite.</summary>
 	public static void ComposeOptions(List<GameObject> roots)
 	{
 		LanguageSelectorSmall options = roots.Find(r => r.GetComponent<LanguageSelectorSmall>() != null).GetComponent<LanguageSelectorSmall>();
@@ -43,6 +43,15 @@ public static class OptionsScene
 		{
 			button.gameObject.AddComponent<UISprite>();
 		}
+		// The panel's column, and the arc of its group links (placeholder addresses).
+		foreach (Component button in new Component[] { options.smallLanguageButton, options.musicToggleButton, options.soundToggleButton, options.fullscreenButton, options.screenshotButton, options.helpButton, options.exitButton })
+		{
+			options.firstButtonList.Add(button.transform);
+		}
+		options.secondButtonList.Add(options.facebookGroupButton.transform);
+		options.secondButtonList.Add(options.okGroupButton.transform);
+		options.facebookGroupUrl = "https://example.com/facebook-group";
+		options.okGroupUrl = "https://example.com/ok-group";
 		options.optionsButton.gameObject.AddComponent<BoxCollider>();
 		options.smallLanguageButton.gameObject.AddComponent<UIButton>().tweenTarget = options.smallLanguageButton.icon.gameObject;
 	}

@@ -423,6 +423,30 @@ public class LanguageTests
 	}
 
 	[Fact]
+	public void ForTheOkPartnerTheOptionsShowTheOkGroupLinkAtTheArcsStartAndItOpensThePage()
+	{
+		PartnerSetup.partner = PartnerKind.Ok;
+		The.paymentService = null;
+		try
+		{
+			using (StartMenu())
+			{
+				Tap("options/optionsButton");
+				Assert.Null(TestGame.Find("options/optionsPanel/facebookGroupButton"));
+				Assert.Equal(new Vector3(0, 205, 0), TestGame.Find("options/optionsPanel/okGroupButton").transform.localPosition);
+				Assert.Equal(new Vector3(0, -110, 0), TestGame.Find("options/optionsPanel/musicToggleButton").transform.localPosition);
+				Tap("options/optionsPanel/okGroupButton");
+				Assert.Equal("https://example.com/ok-group", Player.LastOpenedUrl);
+			}
+		}
+		finally
+		{
+			PartnerSetup.partner = PartnerSetup.DefaultPartner;
+			The.paymentService = null;
+		}
+	}
+
+	[Fact]
 	public void BackTogglesTheOptionsAndAltReturnTheFullscreen()
 	{
 		using (StartMenu())
