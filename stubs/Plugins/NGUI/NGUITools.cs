@@ -11,7 +11,7 @@ public static class NGUITools
 	/// </summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = (GameObject)Object.Instantiate(prefab);
+		GameObject go = Object.Instantiate(prefab);
 		Transform t = go.transform;
 		Vector3 pos = prefab.transform.localPosition;
 		Quaternion rot = prefab.transform.localRotation;
