@@ -57,19 +57,19 @@ namespace GameServer
 		{
 			for (int attempt = 0; ; attempt++)
 			{
-				int p = port != 0 ? port : FreePort();
-				var l = new HttpListener();
-				l.Prefixes.Add("http://127.0.0.1:" + p + "/");
+				int chosenPort = port != 0 ? port : FreePort();
+				var candidate = new HttpListener();
+				candidate.Prefixes.Add("http://127.0.0.1:" + chosenPort + "/");
 				try
 				{
-					l.Start();
+					candidate.Start();
 				}
 				catch (HttpListenerException) when (port == 0 && attempt < 5)
 				{
 					continue;
 				}
-				listener = l;
-				BaseUrl = "http://127.0.0.1:" + p + "/";
+				listener = candidate;
+				BaseUrl = "http://127.0.0.1:" + chosenPort + "/";
 				break;
 			}
 			loop = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
