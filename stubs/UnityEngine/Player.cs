@@ -311,30 +311,30 @@ namespace UnityEngine
 			}
 		}
 
-		static object Make(Type ft, string name, object current, Transform owner, int depth, List<Type> path)
+		static object Make(Type type, string name, object current, Transform owner, int depth, List<Type> path)
 		{
 			bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || owner == null;
-			bool isList = IsList(ft, out Type et);
+			bool isList = IsList(type, out Type element);
 			if (isList ? current != null && ((IList)current).Count > 0 : current != null)
 			{
 				return null;
 			}
-			if (ft == typeof(string))
+			if (type == typeof(string))
 			{
 				return "";
 			}
-			if (Providers.TryGetValue(isList ? et : ft, out Func<IEnumerable> provider))
+			if (Providers.TryGetValue(isList ? element : type, out Func<IEnumerable> provider))
 			{
 				List<object> items = provider().Cast<object>().ToList();
-				return isList ? MakeList(ft, et, items) : items.FirstOrDefault();
+				return isList ? MakeList(type, element, items) : items.FirstOrDefault();
 			}
 			if (isList)
 			{
 				List<object> items = new List<object>();
-				if (depth < 6 && typeof(Component).IsAssignableFrom(et) && !path.Contains(et) && ConcreteTypes(et).Any(c => c != et))
+				if (depth < 6 && typeof(Component).IsAssignableFrom(element) && !path.Contains(element) && ConcreteTypes(element).Any(c => c != element))
 				{
-					List<Type> inner = new List<Type>(path) { et };
-					foreach (Type c in ConcreteTypes(et))
+					List<Type> inner = new List<Type>(path) { element };
+					foreach (Type c in ConcreteTypes(element))
 					{
 						if (!path.Contains(c))
 						{
@@ -342,51 +342,51 @@ namespace UnityEngine
 						}
 					}
 				}
-				else if (depth < 6 && !path.Contains(et) && (IsSerializableClass(et) || (typeof(ScriptableObject).IsAssignableFrom(et) && !et.IsAbstract)))
+				else if (depth < 6 && !path.Contains(element) && (IsSerializableClass(element) || (typeof(ScriptableObject).IsAssignableFrom(element) && !element.IsAbstract)))
 				{
-					items.Add(Make(et, et.Name, null, owner, depth, path));
+					items.Add(Make(element, element.Name, null, owner, depth, path));
 				}
-				return MakeList(ft, et, items);
+				return MakeList(type, element, items);
 			}
-			if (ft == typeof(Texture) || ft == typeof(Texture2D))
+			if (type == typeof(Texture) || type == typeof(Texture2D))
 			{
 				return new Texture2D(100, 100) { name = name };
 			}
-			if (ft == typeof(Sprite))
+			if (type == typeof(Sprite))
 			{
 				return Sprite.Blank(name);
 			}
-			if (ft == typeof(AudioClip) || ft == typeof(Material) || ft == typeof(Shader))
+			if (type == typeof(AudioClip) || type == typeof(Material) || type == typeof(Shader))
 			{
-				Object art = (Object)Activator.CreateInstance(ft, true);
+				Object art = (Object)Activator.CreateInstance(type, true);
 				art.name = name;
 				return art;
 			}
-			if (depth >= 6 || path.Contains(ft))
+			if (depth >= 6 || path.Contains(type))
 			{
 				return null;
 			}
-			if (ft == typeof(GameObject))
+			if (type == typeof(GameObject))
 			{
 				return NewObject(name, prefab, owner);
 			}
-			if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour))
+			if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour))
 			{
-				return MakeChild(ft, name, prefab, owner, depth + 1, path);
+				return MakeChild(type, name, prefab, owner, depth + 1, path);
 			}
-			if (typeof(ScriptableObject).IsAssignableFrom(ft) && !ft.IsAbstract)
+			if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
 			{
-				ScriptableObject so = Engine.NewScriptable(ft);
+				ScriptableObject so = Engine.NewScriptable(type);
 				so.name = name;
-				Fill(so, null, depth + 1, new List<Type>(path) { ft });
+				Fill(so, null, depth + 1, new List<Type>(path) { type });
 				Engine.CallMessage(so, "Awake", null);
 				Engine.CallMessage(so, "OnEnable", null);
 				return so;
 			}
-			if (IsSerializableClass(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+			if (IsSerializableClass(type) && type.GetConstructor(Type.EmptyTypes) != null)
 			{
-				object o = Activator.CreateInstance(ft);
-				Fill(o, owner, depth + 1, new List<Type>(path) { ft });
+				object o = Activator.CreateInstance(type);
+				Fill(o, owner, depth + 1, new List<Type>(path) { type });
 				return o;
 			}
 			return null;
