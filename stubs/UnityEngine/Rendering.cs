@@ -35,13 +35,13 @@ namespace UnityEngine
 	public sealed class Sprite : Object
 	{
 		Texture2D tex;
-		Rect r;
+		Rect rectValue;
 		Vector2 pivotValue;
 		float ppu = 100f;
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { tex = texture, r = rect, pivotValue = pivot, ppu = pixelsPerUnit, name = texture == null ? "" : texture.name };
+			return new Sprite { tex = texture, rectValue = rect, pivotValue = pivot, ppu = pixelsPerUnit, name = texture == null ? "" : texture.name };
 		}
 
 		internal static Sprite Blank(string name)
@@ -58,7 +58,7 @@ namespace UnityEngine
 
 		public Rect textureRect
 		{
-			get { return r; }
+			get { return rectValue; }
 		}
 
 		public Vector2 textureRectOffset
@@ -70,8 +70,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 size = new Vector3(r.width / ppu, r.height / ppu, 0.2f);
-				Vector3 centre = new Vector3((r.width / 2 - pivotValue.x) / ppu, (r.height / 2 - pivotValue.y) / ppu, 0);
+				Vector3 size = new Vector3(rectValue.width / ppu, rectValue.height / ppu, 0.2f);
+				Vector3 centre = new Vector3((rectValue.width / 2 - pivotValue.x) / ppu, (rectValue.height / 2 - pivotValue.y) / ppu, 0);
 				return new Bounds(centre, size);
 			}
 		}
