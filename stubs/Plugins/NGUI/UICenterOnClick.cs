@@ -19,12 +19,12 @@ public class UICenterOnClick : MonoBehaviour
 		{
 			return;
 		}
-		Transform vt = view.transform;
-		Vector3 target = vt.localPosition - (transform.position - vt.position);
-		target.z = vt.localPosition.z;
+		Transform viewTransform = view.transform;
+		Vector3 target = viewTransform.localPosition - (transform.position - viewTransform.position);
+		target.z = viewTransform.localPosition.z;
 		if (immediate)
 		{
-			vt.localPosition = target;
+			viewTransform.localPosition = target;
 		}
 		else
 		{
