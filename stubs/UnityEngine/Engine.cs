@@ -608,29 +608,29 @@ namespace UnityEngine
 			}
 			if (v is Array a)
 			{
-				Array na = Array.CreateInstance(type.GetElementType(), a.Length);
+				Array arrayCopy = Array.CreateInstance(type.GetElementType(), a.Length);
 				for (int i = 0; i < a.Length; i++)
 				{
-					object e = CopyValue(a.GetValue(i), map, depth + 1);
-					na.SetValue(e == Fresh ? a.GetValue(i) : e, i);
+					object element = CopyValue(a.GetValue(i), map, depth + 1);
+					arrayCopy.SetValue(element == Fresh ? a.GetValue(i) : element, i);
 				}
-				return na;
+				return arrayCopy;
 			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{
-				IList nl = (IList)Activator.CreateInstance(type);
+				IList listCopy = (IList)Activator.CreateInstance(type);
 				foreach (object item in (IList)v)
 				{
-					object e = CopyValue(item, map, depth + 1);
-					nl.Add(e == Fresh ? item : e);
+					object element = CopyValue(item, map, depth + 1);
+					listCopy.Add(element == Fresh ? item : element);
 				}
-				return nl;
+				return listCopy;
 			}
 			if (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && !(v is IEnumerable))
 			{
-				object n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
-				CopyFields(v, n, map, depth + 1);
-				return n;
+				object objectCopy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+				CopyFields(v, objectCopy, map, depth + 1);
+				return objectCopy;
 			}
 			return Fresh;
 		}
