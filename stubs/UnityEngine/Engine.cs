@@ -513,40 +513,40 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
-			GameObject c = new GameObject(src.name);
-			c.asset = false;
-			c.activeValue = src.activeValue;
-			c.layer = src.layer;
-			c.tag = src.tag;
-			map[src] = c;
-			map[src.transform] = c.transform;
-			c.transform.localPosition = src.transform.localPosition;
-			c.transform.localRotation = src.transform.localRotation;
-			c.transform.localScale = src.transform.localScale;
+			GameObject clone = new GameObject(src.name);
+			clone.asset = false;
+			clone.activeValue = src.activeValue;
+			clone.layer = src.layer;
+			clone.tag = src.tag;
+			map[src] = clone;
+			map[src.transform] = clone.transform;
+			clone.transform.localPosition = src.transform.localPosition;
+			clone.transform.localRotation = src.transform.localRotation;
+			clone.transform.localScale = src.transform.localScale;
 			if (parent != null)
 			{
-				roots.Remove(c);
-				c.transform.parentValue = parent;
-				parent.children.Add(c.transform);
+				roots.Remove(clone);
+				clone.transform.parentValue = parent;
+				parent.children.Add(clone.transform);
 			}
-			foreach (Component sc in src.components)
+			foreach (Component component in src.components)
 			{
-				if (sc is Transform || sc.destroyed)
+				if (component is Transform || component.destroyed)
 				{
 					continue;
 				}
-				Component nc = (Component)Activator.CreateInstance(sc.GetType(), true);
-				nc.go = c;
-				c.components.Add(nc);
-				Register(nc);
-				map[sc] = nc;
-				pairs.Add(new KeyValuePair<Component, Component>(sc, nc));
+				Component componentCopy = (Component)Activator.CreateInstance(component.GetType(), true);
+				componentCopy.go = clone;
+				clone.components.Add(componentCopy);
+				Register(componentCopy);
+				map[component] = componentCopy;
+				pairs.Add(new KeyValuePair<Component, Component>(component, componentCopy));
 			}
 			foreach (Transform child in src.transform.children.ToArray())
 			{
-				CloneTree(child.go, c.transform, map, pairs);
+				CloneTree(child.go, clone.transform, map, pairs);
 			}
-			return c;
+			return clone;
 		}
 
 		static readonly object Fresh = new object();
