@@ -157,16 +157,16 @@ namespace UnityEngine
 					i++;
 					continue;
 				}
-				byte m = b[i + 1];
-				if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC)
+				byte marker = b[i + 1];
+				if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
 				{
 					h = (b[i + 5] << 8) | b[i + 6];
 					w = (b[i + 7] << 8) | b[i + 8];
 					return true;
 				}
-				if (m == 0xD8 || m == 0x01 || (m >= 0xD0 && m <= 0xD7) || m == 0xFF)
+				if (marker == 0xD8 || marker == 0x01 || (marker >= 0xD0 && marker <= 0xD7) || marker == 0xFF)
 				{
-					i += m == 0xFF ? 1 : 2;
+					i += marker == 0xFF ? 1 : 2;
 					continue;
 				}
 				i += 2 + ((b[i + 2] << 8) | b[i + 3]);
