@@ -29,15 +29,15 @@ public class AskMassGiftPopup : IngamePopup {
     /// cannot reach this onClose.
     /// </summary>
     public static void ShowPopup(Action onClose = null) {
-        var a = PrefabLibrary.GetPopup(typeof(AskMassGiftPopup));
-        AskMassGiftPopup b = NGUITools.AddChild(GuiBase.GetPopupParent(), a.gameObject).GetComponent<AskMassGiftPopup>();
-        b.UpdateFriendList();
-        b.onClose = onClose;
-        b.StartAnimation();
+        var prefab = PrefabLibrary.GetPopup(typeof(AskMassGiftPopup));
+        AskMassGiftPopup popup = NGUITools.AddChild(GuiBase.GetPopupParent(), prefab.gameObject).GetComponent<AskMassGiftPopup>();
+        popup.UpdateFriendList();
+        popup.onClose = onClose;
+        popup.StartAnimation();
     }
 
     protected override void ManualStart() {
-        UIEventListener.Get(sendGiftsButton.gameObject).onClick = (GameObject a) => {
+        UIEventListener.Get(sendGiftsButton.gameObject).onClick = (GameObject go) => {
             RequestGifts(checkedFriends, Close);
         };
     }
@@ -72,16 +72,16 @@ public class AskMassGiftPopup : IngamePopup {
             }
         } else if (existingFriendsPanel.transform.childCount > 0) {
             Debug.Log("Children found, but list is empty");
-            int x = 0;
+            int slot = 0;
             foreach (FriendButton button in existingFriendsPanel.GetComponentsInChildren<FriendButton>()) {
-                SetPosition(button, x);
+                SetPosition(button, slot);
                 friendButtonsList.Add(button);
                 button.CheckboxCallback(CheckboxCallback);
                 button.SetFriendInfo(GetRandomFriend());
                 button.Reset();
                 CheckboxCallback(button.friendInfo, true);
                 button.CheckboxCheck(checkedFriends);
-                x++;
+                slot++;
             }
         } else {
             AddFriendButtons();
@@ -98,9 +98,9 @@ public class AskMassGiftPopup : IngamePopup {
             return null;
 
         }
-        int x = UnityEngine.Random.Range(0, availableRandomFriends.Count);
+        int index = UnityEngine.Random.Range(0, availableRandomFriends.Count);
         List<FriendInfo> friendInfoList = new List<FriendInfo>(availableRandomFriends.Values);
-        FriendInfo info = friendInfoList[x];
+        FriendInfo info = friendInfoList[index];
         availableRandomFriends.Remove(info.uid);
         return info;
     }
@@ -140,8 +140,8 @@ public class AskMassGiftPopup : IngamePopup {
 
     private void AddFriendButtons() {
         friendButtonsList = new List<FriendButton>();
-        for (int x = 0; x < this.maxItemCount; x++) {
-            AddFriendButton(x);
+        for (int slot = 0; slot < this.maxItemCount; slot++) {
+            AddFriendButton(slot);
         }
     }
 
@@ -155,12 +155,12 @@ public class AskMassGiftPopup : IngamePopup {
         }
     }
 
-    private void AddFriendButton(int x) {
+    private void AddFriendButton(int slot) {
         FriendInfo randomFriend = GetRandomFriend();
 
         if (randomFriend != null) {
             FriendButton friend = NGUITools.AddChild(existingFriendsPanel, extistingFriendButtonPrefab.gameObject).GetComponent<FriendButton>();
-            SetPosition(friend, x);
+            SetPosition(friend, slot);
             friend.CheckboxCallback(CheckboxCallback);
             friend.SetFriendInfo(randomFriend);
             // Every added friend starts checked, so sending at once asks everyone shown.
@@ -169,27 +169,27 @@ public class AskMassGiftPopup : IngamePopup {
 
             friendButtonsList.Add(friend);
         } else {
-            Debug.LogError("Trying to add null friend to position: " + x);
+            Debug.LogError("Trying to add null friend to position: " + slot);
 
         }
     }
 
-    private void SetPosition(FriendButton friend, int x) {
+    private void SetPosition(FriendButton friend, int slot) {
 
         // Buttons form two rows of maxItemCount / 2; with maxItemCount below 2 that is 0, so 3 is
         // used to avoid dividing by zero.
-        int roweSize = maxItemCount / 2;
+        int rowSize = maxItemCount / 2;
 
-        if (roweSize == 0) {
-            roweSize = 3;
+        if (rowSize == 0) {
+            rowSize = 3;
         }
 
         // Example with 6 items, spacing 144, spacingY 190: slot 4 is column 1, row 1, so it sits
         // at (0, -100).
-        friend.transform.localPosition = new Vector3(paddingX + (x % (roweSize)) * spacing, paddingY - (x / roweSize) * spacingY, -1);
+        friend.transform.localPosition = new Vector3(paddingX + (slot % (rowSize)) * spacing, paddingY - (slot / rowSize) * spacingY, -1);
 
 
-        friend.slotNumber = x;
+        friend.slotNumber = slot;
     }
 
     public void SetFriends() {
