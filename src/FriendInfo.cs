@@ -119,12 +119,12 @@ public class FriendInfo : RequestDecoder<FriendInfo>
         }
     }
 
-    private void GetFriendInfoCallback(FriendInfoResponse obj)
+    private void GetFriendInfoCallback(FriendInfoResponse response)
     {
         // Caches the result, including a null one, so the next call without forced fetches again.
-        friendInfoResponse = obj;
+        friendInfoResponse = response;
         if (additionalDataCallback != null)
-            additionalDataCallback(obj, this);
+            additionalDataCallback(response, this);
     }
 
     /// <summary>
