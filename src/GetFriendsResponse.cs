@@ -30,10 +30,10 @@ public class GetFriendsResponse : RequestDecoder<GetFriendsResponse>
         if (friendsArray != null)
         {
             getFriendsResponse.friends = new List<FriendInfo>();
-            foreach (var obj in friendsArray)
+            foreach (var entry in friendsArray)
             {
                 // An entry that is not an object gives a null element in the list.
-                FriendInfo friend = FriendInfo.DeserializeJson(obj.Obj);
+                FriendInfo friend = FriendInfo.DeserializeJson(entry.Obj);
                 getFriendsResponse.friends.Add(friend);
             }
         }
@@ -55,11 +55,11 @@ public class GetFriendsResponse : RequestDecoder<GetFriendsResponse>
         if (friends != null)
         {
             JSONArray friendsArray = new JSONArray();
-            foreach (var obj in friends)
+            foreach (var friend in friends)
             {
                 if (friendsArray != null)
                 {
-                    friendsArray.Add(obj.SerializeJson());
+                    friendsArray.Add(friend.SerializeJson());
                 }
             }
             getFriendsResponse.Add("friends", friendsArray);
