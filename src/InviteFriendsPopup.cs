@@ -79,28 +79,28 @@ public class InviteFriendsPopup : IngamePopup
 
 	}
 
-	private void AddFriendButton(int x, FriendInfo friendInfo)
+	private void AddFriendButton(int slot, FriendInfo friendInfo)
 	{
-		FriendButton b = NGUITools.AddChild(existingFriendsPanel, extistingFriendButtonPrefab.gameObject).GetComponent<FriendButton>();
-		SetPosition(b, x);
-		b.CheckboxCallback(CheckboxCallback);
-		b.SetFriendInfo(friendInfo, MonsterKind.None, 100, 100);
+		FriendButton button = NGUITools.AddChild(existingFriendsPanel, extistingFriendButtonPrefab.gameObject).GetComponent<FriendButton>();
+		SetPosition(button, slot);
+		button.CheckboxCallback(CheckboxCallback);
+		button.SetFriendInfo(friendInfo, MonsterKind.None, 100, 100);
 
 		// Every friend starts checked, so sending without changes invites everyone shown.
-		CheckboxCallback(b.friendInfo, true);
-		b.CheckboxCheck(checkedFriends);
+		CheckboxCallback(button.friendInfo, true);
+		button.CheckboxCheck(checkedFriends);
 
 		// Lets a drag that starts on a friend button scroll the list.
-		UIDragScrollView scrollView = b.gameObject.AddComponent<UIDragScrollView>();
-		scrollView.scrollView = this.scrollView;
+		UIDragScrollView dragScroll = button.gameObject.AddComponent<UIDragScrollView>();
+		dragScroll.scrollView = this.scrollView;
 
-		friendButtonsList.Add(b);
+		friendButtonsList.Add(button);
 	}
 
-	private void SetPosition(FriendButton friend, int x)
+	private void SetPosition(FriendButton friend, int slot)
 	{
-		// For example, x=4 gives column 1, row 1, which places the button at (0, -100).
-		friend.transform.localPosition = new Vector3(paddingX + (x % 3) * spacing, paddingY - (x / 3) * spacingY, -1);
-		friend.slotNumber = x;
+		// For example, slot 4 gives column 1, row 1, which places the button at (0, -100).
+		friend.transform.localPosition = new Vector3(paddingX + (slot % 3) * spacing, paddingY - (slot / 3) * spacingY, -1);
+		friend.slotNumber = slot;
 	}
 }
