@@ -25,10 +25,10 @@ public class ReceivedGiftPopup : IngamePopup {
 	public static void ShowPopup(GiftResponse giftResponse, List<GiftResponse> currentGifts, Action onclose = null){
 		IngamePopup popup = PrefabLibrary.GetPopup(typeof(ReceivedGiftPopup));
 		
-		ReceivedGiftPopup rpopup = NGUITools.AddChild( GuiBase.GetPopupParent(), popup.gameObject ).GetComponent<ReceivedGiftPopup>();
-		rpopup.SetGift(giftResponse, currentGifts);
-		rpopup.onClose = onclose;
-		rpopup.StartAnimation();
+		ReceivedGiftPopup popupWindow = NGUITools.AddChild( GuiBase.GetPopupParent(), popup.gameObject ).GetComponent<ReceivedGiftPopup>();
+		popupWindow.SetGift(giftResponse, currentGifts);
+		popupWindow.onClose = onclose;
+		popupWindow.StartAnimation();
 		
 	}
 	
@@ -72,15 +72,15 @@ public class ReceivedGiftPopup : IngamePopup {
 			NGUITools.SetActive(this.CloseButton.gameObject, false);
 			NGUITools.SetActive(GiftBackButton.gameObject, true);
 			
-			UIEventListener.Get(GiftBackButton.gameObject).onClick = delegate (GameObject a) {
+			UIEventListener.Get(GiftBackButton.gameObject).onClick = delegate (GameObject go) {
 				this.SlowHide(false);
 				// Falls back to the sender alone when no other senders were resolved.
 				if(giftsFromOtherFriends == 0 || friendInfos == null || friendInfos.Count == 0)
 				{
-					List<FriendInfo> fInfos = new List<FriendInfo>();
-					fInfos.Add(friendInfo);
+					List<FriendInfo> recipients = new List<FriendInfo>();
+					recipients.Add(friendInfo);
 
-					SendMassGiftPopup.SendGifts(fInfos, Close);
+					SendMassGiftPopup.SendGifts(recipients, Close);
 				} else {
 					if(!friendInfos.Contains(friendInfo))
 					{
@@ -104,43 +104,43 @@ public class ReceivedGiftPopup : IngamePopup {
 	/// </summary>
 	public void SetGift(GiftResponse giftResponse, List<GiftResponse> currentGifts){
 		
-		string fUID = string.Empty;
+		string senderUid = string.Empty;
 		
 		if(giftResponse != null && giftResponse.uid != null){
-			fUID = giftResponse.uid;
+			senderUid = giftResponse.uid;
 		}
 		
 		giftsFromOtherFriends = 0;
 		
-		foreach(GiftResponse gr in currentGifts){
+		foreach(GiftResponse gift in currentGifts){
 			
 			// The gift itself is skipped by id. Senders who can't be found are counted but left
 			// out of friendInfos.
-			if(giftResponse != null && gr.id != giftResponse.id && gr.type == giftResponse.type){
+			if(giftResponse != null && gift.id != giftResponse.id && gift.type == giftResponse.type){
 				
 				giftsFromOtherFriends++;
 				
-				FriendInfo frInfo = Friends.GetFriendInfo(gr.uid);
+				FriendInfo otherSender = Friends.GetFriendInfo(gift.uid);
 				
-				if(frInfo != null){
-					friendInfos.Add(frInfo);
+				if(otherSender != null){
+					friendInfos.Add(otherSender);
 				}else{
 					Debug.LogError("FriendInfo is null, while adding predefined friends in mass send list!");
 				}
 			}
 		}
 		
-		if(Friends.FriendExists(fUID)){
+		if(Friends.FriendExists(senderUid)){
 			
-			FriendInfo fInfo = Friends.GetFriendInfo(fUID);			
-			SetFriendInfo(fInfo);
+			FriendInfo sender = Friends.GetFriendInfo(senderUid);			
+			SetFriendInfo(sender);
 			
 		} else {
 			
 			// An unknown sender gets a placeholder name built from the uid.
-			SetFriendInfo( new FriendInfo(){ name = string.Empty, lastName = "Secret " + fUID, uid = fUID });
+			SetFriendInfo( new FriendInfo(){ name = string.Empty, lastName = "Secret " + senderUid, uid = senderUid });
 			
-			Debug.Log("Got gift from unknown friend: "+fUID);
+			Debug.Log("Got gift from unknown friend: "+senderUid);
 			Debug.Log("Total friends: "+ Friends.GetFriendsCount());
 		}
 
