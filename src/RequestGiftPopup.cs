@@ -27,10 +27,10 @@ public class RequestGiftPopup : IngamePopup {
 			return;
 		}
 		
-		RequestGiftPopup rpopup = NGUITools.AddChild( GuiBase.GetPopupParent(), popup.gameObject ).GetComponent<RequestGiftPopup>();
-		rpopup.SetGift(giftResponse, currentGifts);
-		rpopup.onClose = onclose;
-		rpopup.StartAnimation();
+		RequestGiftPopup popupWindow = NGUITools.AddChild( GuiBase.GetPopupParent(), popup.gameObject ).GetComponent<RequestGiftPopup>();
+		popupWindow.SetGift(giftResponse, currentGifts);
+		popupWindow.onClose = onclose;
+		popupWindow.StartAnimation();
 	}
 
 	void SetFriendInfo(FriendInfo newFriendInfo){
@@ -54,16 +54,16 @@ public class RequestGiftPopup : IngamePopup {
 			
 			Debug.Log("Gifts accepting to:" + giftsFromOtherFriends);
 			
-			foreach(GiftResponse gr in friendGifts){
+			foreach(GiftResponse gift in friendGifts){
 				
-				FriendInfo frInfo = Friends.GetFriendInfo(gr.uid);
+				FriendInfo otherSender = Friends.GetFriendInfo(gift.uid);
 				
-				if(frInfo != null){
+				if(otherSender != null){
 					
-					List<FriendInfo> _list = new List<FriendInfo>();
-					_list.Add(frInfo);
+					List<FriendInfo> requesters = new List<FriendInfo>();
+					requesters.Add(otherSender);
 
-					Friends.AcceptGiftRequest(_list, gr.id);
+					Friends.AcceptGiftRequest(requesters, gift.id);
 					
 				}else{
 					Debug.LogError("FriendInfo is null, while mass accepting!");
@@ -74,10 +74,10 @@ public class RequestGiftPopup : IngamePopup {
 			
 		} else {
 
-		    List<FriendInfo> _list = new List<FriendInfo>();
-			_list.Add(friendInfo);
+		    List<FriendInfo> requesters = new List<FriendInfo>();
+			requesters.Add(friendInfo);
 
-			Friends.AcceptGiftRequest(_list, giftResponse.id);
+			Friends.AcceptGiftRequest(requesters, giftResponse.id);
 		}
 
 		Close();
@@ -94,16 +94,16 @@ public class RequestGiftPopup : IngamePopup {
 			
 			Debug.Log("Gifts declining to:" + giftsFromOtherFriends);
 			
-			foreach(GiftResponse gr in friendGifts){
+			foreach(GiftResponse gift in friendGifts){
 				
-				FriendInfo frInfo = Friends.GetFriendInfo(gr.uid);
+				FriendInfo otherSender = Friends.GetFriendInfo(gift.uid);
 				
-				if(frInfo != null){
+				if(otherSender != null){
 					
-					List<FriendInfo> _list = new List<FriendInfo>();
-					_list.Add(frInfo);
+					List<FriendInfo> requesters = new List<FriendInfo>();
+					requesters.Add(otherSender);
 					
-					Friends.RejectGiftRequest(_list, gr.id);
+					Friends.RejectGiftRequest(requesters, gift.id);
 					
 				}else{
 					Debug.LogError("FriendInfo is null, while mass declining!");
@@ -114,10 +114,10 @@ public class RequestGiftPopup : IngamePopup {
 			
 		} else {
 
-		    List<FriendInfo> _list = new List<FriendInfo>();
-			_list.Add(friendInfo);
+		    List<FriendInfo> requesters = new List<FriendInfo>();
+			requesters.Add(friendInfo);
 
-			Friends.RejectGiftRequest(_list, giftResponse.id);
+			Friends.RejectGiftRequest(requesters, giftResponse.id);
 		}
 		
 		Close();
@@ -131,36 +131,36 @@ public class RequestGiftPopup : IngamePopup {
 		
 		giftResponse = newGiftResponse;
 		
-		string fUID = string.Empty;
+		string senderUid = string.Empty;
 		
 		if(giftResponse != null && giftResponse.uid != null){
-			fUID = giftResponse.uid;
+			senderUid = giftResponse.uid;
 		}
 		
 		giftsFromOtherFriends = 0;
 		
-		foreach(GiftResponse gr in currentGifts){
+		foreach(GiftResponse gift in currentGifts){
 			
-			if(gr.id != giftResponse.id && gr.type == giftResponse.type){
+			if(gift.id != giftResponse.id && gift.type == giftResponse.type){
 				
 				giftsFromOtherFriends++;
 
-				friendGifts.Add(gr);
+				friendGifts.Add(gift);
 			}
 		}
 
 		Debug.Log("Total same type gifts found:"+giftsFromOtherFriends);
 		
-		if(Friends.FriendExists(fUID)){
+		if(Friends.FriendExists(senderUid)){
 			
-			FriendInfo fInfo = Friends.GetFriendInfo(fUID);			
-			SetFriendInfo(fInfo);
+			FriendInfo sender = Friends.GetFriendInfo(senderUid);			
+			SetFriendInfo(sender);
 			
 		} else {
 			
-			SetFriendInfo( new FriendInfo(){ name = string.Empty, lastName = "Secret", uid = fUID });
+			SetFriendInfo( new FriendInfo(){ name = string.Empty, lastName = "Secret", uid = senderUid });
 			
-			Debug.Log("Got gift request from unknown friend: "+fUID);
+			Debug.Log("Got gift request from unknown friend: "+senderUid);
 			Debug.Log("Total friends: "+ Friends.GetFriendsCount());
 		}
 
