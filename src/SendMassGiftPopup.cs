@@ -145,24 +145,24 @@ public class SendMassGiftPopup : IngamePopup {
         if (friendButtonsList != null && friendButtonsList.Count > 0){
             Debug.Log("friend list not empty!");
             checkedFriends.Clear();
-            foreach (FriendButton f in friendButtonsList){
-                f.SetFriendInfo(GetRandomFriend());
-                f.Reset();
-                CheckboxCallback(f.friendInfo, true);
-                f.CheckboxCheck(checkedFriends);
+            foreach (FriendButton button in friendButtonsList){
+                button.SetFriendInfo(GetRandomFriend());
+                button.Reset();
+                CheckboxCallback(button.friendInfo, true);
+                button.CheckboxCheck(checkedFriends);
             }
         } else if (existingFriendsPanel.transform.childCount > 0){
             Debug.Log("Children found, but list is empty");
-            int x = 0;
-            foreach (FriendButton f in existingFriendsPanel.GetComponentsInChildren<FriendButton>()){
-                SetPosition(f, x);
-                friendButtonsList.Add(f);
-                f.CheckboxCallback(CheckboxCallback);
-                f.SetFriendInfo(GetRandomFriend());
-                f.Reset();
-                CheckboxCallback(f.friendInfo, true);
-                f.CheckboxCheck(checkedFriends);
-                x++;
+            int slot = 0;
+            foreach (FriendButton button in existingFriendsPanel.GetComponentsInChildren<FriendButton>()){
+                SetPosition(button, slot);
+                friendButtonsList.Add(button);
+                button.CheckboxCallback(CheckboxCallback);
+                button.SetFriendInfo(GetRandomFriend());
+                button.Reset();
+                CheckboxCallback(button.friendInfo, true);
+                button.CheckboxCheck(checkedFriends);
+                slot++;
             }
         } else {
             AddFriendButtons();
@@ -237,7 +237,7 @@ public class SendMassGiftPopup : IngamePopup {
             foreach (var friend in Friends.GetFriends()) {
                 FriendInfo friendInfo = friend;
                 if (friendInfo.friendInfoResponse == null && availableRandomFriends.Count < maxItemCount) {
-                    friendInfo.GetAdditionalData((a, b) => {
+                    friendInfo.GetAdditionalData((response, info) => {
                         availableRandomFriends[friendInfo.uid] = friendInfo;
                     }, false);
 
@@ -283,21 +283,21 @@ public class SendMassGiftPopup : IngamePopup {
         }
     }
 
-    void AddFriendButton(int x) {
+    void AddFriendButton(int slot) {
         
         if (extistingFriendButtonPrefab == null){
             Debug.LogError("Friend prefab is null!");
             return;
         }
-        FriendInfo r = GetRandomFriend();
+        FriendInfo randomFriend = GetRandomFriend();
 
-        if ( r != null){
+        if ( randomFriend != null){
             GameObject buttonVisual = NGUITools.AddChild(existingFriendsPanel, extistingFriendButtonPrefab.gameObject);
             FriendButton button = buttonVisual.GetComponent<FriendButton>();
-            SetPosition(button, x);
+            SetPosition(button, slot);
 
             button.CheckboxCallback(CheckboxCallback);
-            button.SetFriendInfo(r);
+            button.SetFriendInfo(randomFriend);
 
             // Marks the friend as checked before syncing the checkbox, so every newly added friend
             // is preselected.
@@ -306,23 +306,23 @@ public class SendMassGiftPopup : IngamePopup {
             
             friendButtonsList.Add(button);
         } else {
-            Debug.LogError("Trying to add null friend to position: " + x);
+            Debug.LogError("Trying to add null friend to position: " + slot);
         }
     }
 
-    private void SetPosition(FriendButton friend, int x)
+    private void SetPosition(FriendButton friend, int slot)
     {
         // Lays buttons out in rows of maxItemCount / 2, using 3 per row if that is 0. With 6
-        // items, x = 4 gives column 1 and row 1: position (paddingX + spacing, paddingY -
+        // items, slot 4 gives column 1 and row 1: position (paddingX + spacing, paddingY -
         // spacingY).
-        int referenceh = maxItemCount / 2;
+        int rowSize = maxItemCount / 2;
 
-        if (referenceh == 0){
-            referenceh = 3;
+        if (rowSize == 0){
+            rowSize = 3;
         }
 
-        friend.transform.localPosition = new Vector3(paddingX + x % referenceh * spacing, paddingY - x / referenceh *  spacingY, -1);
-        friend.slotNumber = x;
+        friend.transform.localPosition = new Vector3(paddingX + slot % rowSize * spacing, paddingY - slot / rowSize *  spacingY, -1);
+        friend.slotNumber = slot;
     }
 
     public void SetFriends()
