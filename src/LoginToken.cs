@@ -32,12 +32,12 @@ public class LoginToken : RequestDecoder<LoginToken>
 		LoginToken r = new LoginToken();
 		r.loginToken = source.GetString("loginToken");
 		r.data = source.GetString("data");
-		JSONArray _bonusesArray = source.GetArray("bonuses");
-		if (_bonusesArray != null) {
+		JSONArray bonusesArray = source.GetArray("bonuses");
+		if (bonusesArray != null) {
 			r.bonuses = new List<BonusResponse>();
-			foreach (JSONValue __value in _bonusesArray) {
-				BonusResponse _bonuses_val = BonusResponse.DeserializeJson(__value.Obj);
-				r.bonuses.Add(_bonuses_val);
+			foreach (JSONValue entry in bonusesArray) {
+				BonusResponse bonus = BonusResponse.DeserializeJson(entry.Obj);
+				r.bonuses.Add(bonus);
 			}
 		}
 
@@ -60,16 +60,16 @@ public class LoginToken : RequestDecoder<LoginToken>
 		result.Add("loginToken", loginToken);
 		result.Add("data", data);
 		if (this.bonuses != null) {
-			JSONArray array_bonuses = new JSONArray();
-			foreach (BonusResponse __value in bonuses)
+			JSONArray bonusesArray = new JSONArray();
+			foreach (BonusResponse bonus in bonuses)
 			{
-				if (array_bonuses != null)
+				if (bonusesArray != null)
 				{
-					array_bonuses.Add(__value.SerializeJson());
+					bonusesArray.Add(bonus.SerializeJson());
 				}
 			}
 
-			result.Add("bonuses", array_bonuses);
+			result.Add("bonuses", bonusesArray);
 		}
 
 		result.Add("giftAfter", giftAfter);
