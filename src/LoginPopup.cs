@@ -22,11 +22,11 @@ public class LoginPopup : IngamePopup {
 
 		IngamePopup popup = PrefabLibrary.GetPopup(typeof(LoginPopup));
 		if(popup != null){
-			LoginPopup lpopup = NGUITools.AddChild(GuiBase.GetPopupParent(), popup.gameObject).GetComponent<LoginPopup>();
+			LoginPopup popupWindow = NGUITools.AddChild(GuiBase.GetPopupParent(), popup.gameObject).GetComponent<LoginPopup>();
 
-			lpopup.SetOnLogin(loginAction);
-			lpopup.onClose = onCloseAction;
-			lpopup.StartAnimation();
+			popupWindow.SetOnLogin(loginAction);
+			popupWindow.onClose = onCloseAction;
+			popupWindow.StartAnimation();
 
 		}else{
 			// With no prefab, onCloseAction runs instead so the caller's flow still continues.

@@ -7,9 +7,9 @@ public class PickAFriendPopup : IngamePopup {
 
 	public static void ShowPopup(System.Action close=null){
 		IngamePopup popup = PrefabLibrary.GetPopup(typeof(PickAFriendPopup));
-		PickAFriendPopup ipopup = NGUITools.AddChild( GuiBase.GetPopupParent(), popup.gameObject ).GetComponent<PickAFriendPopup>();
-		ipopup.onClose = close;
-		ipopup.StartAnimation();
+		PickAFriendPopup popupWindow = NGUITools.AddChild( GuiBase.GetPopupParent(), popup.gameObject ).GetComponent<PickAFriendPopup>();
+		popupWindow.onClose = close;
+		popupWindow.StartAnimation();
 	}
 
 
