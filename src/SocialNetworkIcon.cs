@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class SocialNetworkIcon : MonoBehaviour
 {
-	private UISprite uISprite;
+	private UISprite sprite;
 
 	private void Awake()
 	{
-		this.uISprite = base.GetComponent<UISprite>();
+		this.sprite = base.GetComponent<UISprite>();
 		this.UpdateIcon();
 	}
 
@@ -17,11 +17,11 @@ public class SocialNetworkIcon : MonoBehaviour
 		string partnerShareIcon = Share.GetPartnerShareIcon();
 		if (partnerShareIcon != string.Empty)
 		{
-			SdUtils.SetSpriteName(this.uISprite.transform, partnerShareIcon);
+			SdUtils.SetSpriteName(this.sprite.transform, partnerShareIcon);
 		}
 		else
 		{
-			NGUITools.SetActive(this.uISprite.gameObject, false);
+			NGUITools.SetActive(this.sprite.gameObject, false);
 		}
 	}
 
