@@ -41,44 +41,43 @@ public static class ShareFunctions
 
         // The level-up image is chosen per campaign from the campaign's name, so every campaign
         // needs its own LevelUp file on the server.
-        var str = GetImageFolder() + "LevelUp/LevelUp" + ProgressLogic.GetMaxUnlockedCampaign() + ".png";
-        var share = new ShareObject(ShareActionTypes.LevelUp, str, jsonVarLvl) { currentHeroLevel = level };
-        return share;
+        var imageLink = GetImageFolder() + "LevelUp/LevelUp" + ProgressLogic.GetMaxUnlockedCampaign() + ".png";
+        return new ShareObject(ShareActionTypes.LevelUp, imageLink, jsonVarLvl) { currentHeroLevel = level };
     }
 
 
     /// <summary>
     /// возвращает объект ShareObject с параметрами событий бонусов для формирования (с учетом языка);
     /// </summary>
-    /// <param name="kind"></param>
+    /// <param name="bonus"></param>
     /// <returns></returns>
-    public static ShareObject GetShareObjectBonus(BonusResponse kind)
+    public static ShareObject GetShareObjectBonus(BonusResponse bonus)
     {
         DictionaryFixed<string, string> jsonVar = new DictionaryFixed<string, string>();
-        string imageLink = GetImageFolder() + "Bonus/" + kind.rewardType + ".png";
+        string imageLink = GetImageFolder() + "Bonus/" + bonus.rewardType + ".png";
 
         // day is shifted by one so the text shows a count starting at 1 instead of the zero-based
         // value from the response.
-        jsonVar.Add("day", (kind.day + 1).ToString());
+        jsonVar.Add("day", (bonus.day + 1).ToString());
 
-        switch (kind.rewardType)
+        switch (bonus.rewardType)
         {
             case RewardType.RUBIES:
             case RewardType.GOLD:
             case RewardType.LIFE:
             case RewardType.STARS:
-                jsonVar.Add("bonusAmount", kind.amount + " " + Localization.Get(kind.rewardType.ToString()));
+                jsonVar.Add("bonusAmount", bonus.amount + " " + Localization.Get(bonus.rewardType.ToString()));
                 break;
             case RewardType.ITEM:
-                jsonVar.Add("bonusAmount", Localization.Get(kind.name));
+                jsonVar.Add("bonusAmount", Localization.Get(bonus.name));
                 // Item rewards replace the reward-type image with the artifact's own image, named
                 // after the item.
-                imageLink = GetImageFolder() + "Artifact/" + kind.name + ".png";
+                imageLink = GetImageFolder() + "Artifact/" + bonus.name + ".png";
                 break;
         }
 
 
-        switch (kind.bonusType)
+        switch (bonus.bonusType)
         {
             case BonusType.PER_DAY_CHAINED:
                 return new ShareObject(ShareActionTypes.BonusDaily, imageLink, jsonVar);
@@ -128,8 +127,7 @@ public static class ShareFunctions
         string imageLink = GetImageFolder() + "Items/" + fileName + ".png";
         // itemType is set after construction, so the constructor's texts do not depend on it;
         // GetOgJson reads it later for price and item.
-        var share = new ShareObject(actionKind, imageLink, jsonVar) { itemType = itemType };
-        return share;
+        return new ShareObject(actionKind, imageLink, jsonVar) { itemType = itemType };
     }
 
     /// <summary>
