@@ -67,7 +67,7 @@ public class ShareObject
     /// <summary>
     /// Дополнительные данные для составления текста, обычно содержат какие либо имена, технические названия и т.д.
     /// </summary>
-    private DictionaryFixed<string, string> arr;
+    private DictionaryFixed<string, string> textVariables;
     /// <summary>
     /// тип покупаего предмета использовать как фильтр для событий покупок
     /// </summary>
@@ -78,28 +78,28 @@ public class ShareObject
     /// </summary>
     /// <param name="action">Тип события влияет на тексты для постов</param>
     /// <param name="imageUrl">Ссылка по которой расположена на сервере картинка используемая в посте, картинка выводится одновременно с сообщением</param>
-    /// <param name="arr">Дополнительные данные для составления текста, обычно содержат какие либо имена, технические названия и т.д.</param>
-    public ShareObject(ShareActionTypes action, string imageUrl, DictionaryFixed<string, string> arr)
+    /// <param name="textVariables">Дополнительные данные для составления текста, обычно содержат какие либо имена, технические названия и т.д.</param>
+    public ShareObject(ShareActionTypes action, string imageUrl, DictionaryFixed<string, string> textVariables)
     {
         // The campaign is read once here and passed to every text builder, so all texts of one
         // post agree on the same campaign even if progress changes later.
         currentCampaign = ProgressLogic.GetMaxUnlockedCampaign();
-        this.arr = arr;
+        this.textVariables = textVariables;
 
         // The JSON is built from the same substitution values used in the texts, so the server log
         // carries exactly the names and numbers shown to the player.
-        var shareJson = new JsonObject(arr);
+        var shareJson = new JsonObject(textVariables);
         json = shareJson.ToString();
 
         // Title and imageText come from the same call but each call picks its own random template,
         // so with several templates they could differ; today every action has at most one title
         // template.
-        title = GetShareImageTitle(action, currentCampaign, arr);
-        name = GetShareName(action, arr);
-        message = GetShareText(action, currentCampaign, arr);
+        title = GetShareImageTitle(action, currentCampaign, textVariables);
+        name = GetShareName(action, textVariables);
+        message = GetShareText(action, currentCampaign, textVariables);
         this.imageUrl = imageUrl;
-        imageText = GetShareImageTitle(action, currentCampaign, arr);
-        actionText = GetShareButtonText(action, currentCampaign, arr);
+        imageText = GetShareImageTitle(action, currentCampaign, textVariables);
+        actionText = GetShareButtonText(action, currentCampaign, textVariables);
         // Both links point to the partner page; actionHref and imageHref are assigned the same
         // string.
         actionHref = imageHref = The.paymentService.GetPartnerUrl();
@@ -112,9 +112,9 @@ public class ShareObject
     /// Indexes the substitution values directly, so a key that was never added is not turned into
     /// null here; callers must ask only for keys the factory method supplied.
     /// </summary>
-    public string GetArrData(string key)
+    public string GetTextVariable(string key)
     {
-        return arr[key];
+        return textVariables[key];
     }
 
     /// <summary>
@@ -315,16 +315,16 @@ public class ShareObject
     /// <summary>
     /// Выбирает случайный текст из переданного списка вариантов и заменяет в нем все вхождения переданных переменных
     /// </summary>
-    /// <param name="arr">список вариантов текста</param>
+    /// <param name="templates">список вариантов текста</param>
     /// <param name="jsonVar">список переменных текста для замены</param>
     /// <returns></returns>
-    private static string GetRandomText(List<string> arr, DictionaryFixed<string, string> jsonVar)
+    private static string GetRandomText(List<string> templates, DictionaryFixed<string, string> jsonVar)
     {
         string randomTitleTemplate = string.Empty;
 
-        if (arr.Count > 0)
+        if (templates.Count > 0)
         {
-            randomTitleTemplate = arr[Random.Range(0, arr.Count)];
+            randomTitleTemplate = templates[Random.Range(0, templates.Count)];
 
             // Each placeholder is written as the key wrapped in dollar signs, e.g. key "level"
             // with value "7" turns "$level$" into "7"; placeholders with no matching key stay in
@@ -373,8 +373,7 @@ public class ShareObject
             sb.Append("&item=" + itemType);
         }
 
-        var strJSON = sb.ToString();
-        return strJSON;
+        return sb.ToString();
     }
 
     /// <summary>
