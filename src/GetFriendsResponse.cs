@@ -47,7 +47,7 @@ public class GetFriendsResponse : RequestDecoder<GetFriendsResponse>
 
     new public JsonObject SerializeJson()
     {
-        JsonObject getFriendsResponse = new JsonObject
+        JsonObject json = new JsonObject
         {
             {"_t", "GetFriendsResponse"},
         };
@@ -62,8 +62,8 @@ public class GetFriendsResponse : RequestDecoder<GetFriendsResponse>
                     friendsArray.Add(friend.SerializeJson());
                 }
             }
-            getFriendsResponse.Add("friends", friendsArray);
+            json.Add("friends", friendsArray);
         }
-        return getFriendsResponse;
+        return json;
     }
 }
