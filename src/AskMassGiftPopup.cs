@@ -145,8 +145,8 @@ public class AskMassGiftPopup : IngamePopup {
         }
     }
 
-    private void CheckboxCallback(FriendInfo friendInfo, bool Checked) {
-        if (Checked) {
+    private void CheckboxCallback(FriendInfo friendInfo, bool isChecked) {
+        if (isChecked) {
             if (!checkedFriends.Contains(friendInfo)) {
                 checkedFriends.Add(friendInfo);
             }

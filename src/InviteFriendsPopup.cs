@@ -64,9 +64,9 @@ public class InviteFriendsPopup : IngamePopup
 	/// Keeps checkedFriends free of duplicates. Unchecking a friend who is not in the list does
 	/// nothing.
 	/// </summary>
-	private void CheckboxCallback(FriendInfo friendInfo, bool Checked)
+	private void CheckboxCallback(FriendInfo friendInfo, bool isChecked)
 	{
-		if (Checked)
+		if (isChecked)
 		{
 			if (!checkedFriends.Contains(friendInfo)) 
 			{

@@ -44,7 +44,7 @@ public class SendGiftPopup : IngamePopup {
     #endregion
 
     protected override void ManualStart() {
-        UIEventListener.Get(SendGiftButton.gameObject).onClick = (a) =>
+        UIEventListener.Get(SendGiftButton.gameObject).onClick = (go) =>
         {
 
             var list = new System.Collections.Generic.List<FriendInfo>();

@@ -74,11 +74,11 @@ public class SendMassGiftPopup : IngamePopup {
     #region overrides
     protected override void ManualStart() {
         if (reloadButton != null) {
-            UIEventListener.Get(reloadButton.gameObject).onClick = (a) => {
+            UIEventListener.Get(reloadButton.gameObject).onClick = (go) => {
                 ReloadFriends();
             };
         }
-        UIEventListener.Get(sendGiftsButton.gameObject).onClick = (a) =>
+        UIEventListener.Get(sendGiftsButton.gameObject).onClick = (go) =>
         {
             SendGifts(checkedFriends, Close);
         };
@@ -264,10 +264,10 @@ public class SendMassGiftPopup : IngamePopup {
 
     }
 
-    void CheckboxCallback(FriendInfo friendInfo, bool Checked)
+    void CheckboxCallback(FriendInfo friendInfo, bool isChecked)
     {
         
-        if (Checked)
+        if (isChecked)
         {
             if (!checkedFriends.Contains(friendInfo))
             {
