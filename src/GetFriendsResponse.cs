@@ -30,10 +30,10 @@ public class GetFriendsResponse : RequestDecoder<GetFriendsResponse>
         if (friendsArray != null)
         {
             getFriendsResponse.friends = new List<FriendInfo>();
-            foreach (var obj in friendsArray)
+            foreach (var entry in friendsArray)
             {
                 // An entry that is not an object gives a null element in the list.
-                FriendInfo friend = FriendInfo.DeserializeJson(obj.Obj);
+                FriendInfo friend = FriendInfo.DeserializeJson(entry.Obj);
                 getFriendsResponse.friends.Add(friend);
             }
         }
@@ -47,7 +47,7 @@ public class GetFriendsResponse : RequestDecoder<GetFriendsResponse>
 
     new public JsonObject SerializeJson()
     {
-        JsonObject getFriendsResponse = new JsonObject
+        JsonObject json = new JsonObject
         {
             {"_t", "GetFriendsResponse"},
         };
@@ -55,15 +55,15 @@ public class GetFriendsResponse : RequestDecoder<GetFriendsResponse>
         if (friends != null)
         {
             JSONArray friendsArray = new JSONArray();
-            foreach (var obj in friends)
+            foreach (var friend in friends)
             {
                 if (friendsArray != null)
                 {
-                    friendsArray.Add(obj.SerializeJson());
+                    friendsArray.Add(friend.SerializeJson());
                 }
             }
-            getFriendsResponse.Add("friends", friendsArray);
+            json.Add("friends", friendsArray);
         }
-        return getFriendsResponse;
+        return json;
     }
 }
