@@ -38,21 +38,21 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
         if (source == null) return null;
         // Starts from the constructor defaults. A present "Resources" object replaces the whole
         // dictionary, so types it lacks read as 0 through Get rather than keeping their defaults.
-        ServerSynchronizedWealth r = new ServerSynchronizedWealth();
+        ServerSynchronizedWealth wealth = new ServerSynchronizedWealth();
 		// Every PushMemberName is matched by a PopMemberName. Keep them paired when adding or
 		// reordering members.
 		PintHelper.PushMemberName("Resources");
-		JsonObject _ResourcesObject = source.GetObject("Resources");
-		if (_ResourcesObject != null) {
-			r.Resources = new DictionaryFixed<WealthType, pint>();
-			foreach (var __source in _ResourcesObject) {
+		JsonObject resourcesObject = source.GetObject("Resources");
+		if (resourcesObject != null) {
+			wealth.Resources = new DictionaryFixed<WealthType, pint>();
+			foreach (var entry in resourcesObject) {
 				// An empty or unknown key (a type of a newer version) is skipped: it would fall back
 				// to RUBIES and collide with, or stand in for, the real RUBIES entry.
-				var _key = WealthType.RUBIES;
+				var type = WealthType.RUBIES;
 				try
 				{
-					string keyString = Utils.DecodeEncodedNonAsciiCharacters(__source.Key);
-					if ( keyString != string.Empty) _key = (WealthType) Enum.Parse(typeof(WealthType), keyString);
+					string keyString = Utils.DecodeEncodedNonAsciiCharacters(entry.Key);
+					if ( keyString != string.Empty) type = (WealthType) Enum.Parse(typeof(WealthType), keyString);
 					else continue;
 				}
 				catch(Exception ex)
@@ -60,34 +60,34 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 					Debug.LogError("Enum parse error " + ex);
 					continue;
 				}
-				PintHelper.PushMemberName(_key.ToString());
+				PintHelper.PushMemberName(type.ToString());
 				// Values are read with pint.Parse, the counterpart of EncryptForSave in
 				// SerializeJson.
-				pint _Resources_val = pint.Parse(__source.Value);
+				pint amount = pint.Parse(entry.Value);
 				PintHelper.PopMemberName();
-				r.Resources.Add(_key, _Resources_val);
+				wealth.Resources.Add(type, amount);
 			}
 		}
 		PintHelper.PopMemberName();
 
 		PintHelper.PushMemberName("enchants");
-		JSONArray _enchantsArray = source.GetArray("enchants");
-		if (_enchantsArray != null) {
+		JSONArray enchantsArray = source.GetArray("enchants");
+		if (enchantsArray != null) {
 			// A present "enchants" array replaces the set. Unknown names are added as RUBIES.
-			r.enchants = new HashSet<WealthType>();
-			foreach (JSONValue __value in _enchantsArray) {
-				WealthType _enchants_val = WealthType.RUBIES;
+			wealth.enchants = new HashSet<WealthType>();
+			foreach (JSONValue value in enchantsArray) {
+				WealthType enchant = WealthType.RUBIES;
 
 				try
 				{
-					string valueStr = Utils.DecodeEncodedNonAsciiCharacters(__value.Str);
-					if ( valueStr != string.Empty) _enchants_val = (WealthType) Enum.Parse(typeof(WealthType), valueStr);
+					string valueStr = Utils.DecodeEncodedNonAsciiCharacters(value.Str);
+					if ( valueStr != string.Empty) enchant = (WealthType) Enum.Parse(typeof(WealthType), valueStr);
 				}
 				catch(Exception ex)
 				{
 					Debug.LogError("Enum parse error " + ex);
 				}
-				r.enchants.Add(_enchants_val);
+				wealth.enchants.Add(enchant);
 			}
 		}
 		PintHelper.PopMemberName();
@@ -100,7 +100,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 				// The parsed value comes from DateTime.ToString, which carries no offset, so the
 				// UTC kind set in the constructor is not kept. Both sides use the invariant
 				// culture, so a device with another date format reads the same date.
-				r.lastHeartIncrease = DateTime.Parse(source.GetString("lastHeartIncrease"), CultureInfo.InvariantCulture);
+				wealth.lastHeartIncrease = DateTime.Parse(source.GetString("lastHeartIncrease"), CultureInfo.InvariantCulture);
 			}
 			catch(FormatException)
 			{
@@ -116,7 +116,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 		{
 			try
 			{
-				r.LastHeartIncrease = DateTime.Parse(source.GetString("LastHeartIncrease"), CultureInfo.InvariantCulture);
+				wealth.LastHeartIncrease = DateTime.Parse(source.GetString("LastHeartIncrease"), CultureInfo.InvariantCulture);
 			}
 			catch(FormatException)
 			{
@@ -125,7 +125,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 		}
 		PintHelper.PopMemberName();
 
-        return r;
+        return wealth;
     }
 
     public override String Serialize()
@@ -139,28 +139,28 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
         result.Add("_t", "ServerSynchronizedWealth");
 		PintHelper.PushMemberName("Resources");
 		if (this.Resources != null) {
-			JsonObject object_Resources = new JsonObject();
-			foreach (KeyValuePair<WealthType, pint> _pair in this.Resources) 
+			JsonObject resourcesObject = new JsonObject();
+			foreach (KeyValuePair<WealthType, pint> pair in this.Resources) 
 			{
-				if (object_Resources != null)
+				if (resourcesObject != null)
                 {
-					PintHelper.PushMemberName(_pair.Key.ToString());
-					object_Resources.Add(_pair.Key.ToString(), _pair.Value.EncryptForSave());
+					PintHelper.PushMemberName(pair.Key.ToString());
+					resourcesObject.Add(pair.Key.ToString(), pair.Value.EncryptForSave());
 					PintHelper.PopMemberName();
                 }
 			}
-			result.Add("Resources", object_Resources);
+			result.Add("Resources", resourcesObject);
 		}
 		PintHelper.PopMemberName();
 
 		PintHelper.PushMemberName("enchants");
 		if (this.enchants != null) {
-			JSONArray array_enchants = new JSONArray();
-			foreach (WealthType __value in enchants)
+			JSONArray enchantsArray = new JSONArray();
+			foreach (WealthType value in enchants)
 			{
-				array_enchants.Add(__value.ToString());
+				enchantsArray.Add(value.ToString());
 			}
-			result.Add("enchants", array_enchants);
+			result.Add("enchants", enchantsArray);
 		}
 		PintHelper.PopMemberName();
 
@@ -199,9 +199,9 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 	/// </summary>
 	public int Get(WealthType resourceType)
 	{
-		pint val;
-		if(Resources.TryGetValue(resourceType, out val))
-			return val;
+		pint amount;
+		if(Resources.TryGetValue(resourceType, out amount))
+			return amount;
 		return 0;
 	}
 	
@@ -249,13 +249,13 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 			Resources.Add(resourceType, 0);
 		}
 		
-		int val = Resources[resourceType] + amount;
+		int total = Resources[resourceType] + amount;
         if (resourceType == WealthType.LIVES)
         {
             // With a cap of 5 and 4 lives, adding 3 stores 5. The excess is dropped.
-            val = Mathf.Min(RubySetup.MaxLives, val);
+            total = Mathf.Min(RubySetup.MaxLives, total);
         } 
         
-        Resources[resourceType] = val;
+        Resources[resourceType] = total;
 	}
 }
