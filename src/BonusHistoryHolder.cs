@@ -49,18 +49,18 @@ public class BonusHistoryHolder
 	public static BonusHistoryHolder DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
 	{
 	    if (source == null) return null;
-		BonusHistoryHolder r = new BonusHistoryHolder();
-		JsonObject _historiesObject = source.GetObject("histories");
+		BonusHistoryHolder holder = new BonusHistoryHolder();
+		JsonObject historiesObject = source.GetObject("histories");
 		// A missing "histories" key leaves the collection null, which GetHistory already handles.
-		if (_historiesObject != null) {
-			r.histories = new DictionaryFixed<string, BonusHistory>();
-			foreach (var __source in _historiesObject) {
-				string _key = __source.Key;
-				BonusHistory _histories_val = BonusHistory.DeserializeJson(__source.Value.Obj);
-				r.histories.Add(_key, _histories_val);
+		if (historiesObject != null) {
+			holder.histories = new DictionaryFixed<string, BonusHistory>();
+			foreach (var entry in historiesObject) {
+				string bonusId = entry.Key;
+				BonusHistory history = BonusHistory.DeserializeJson(entry.Value.Obj);
+				holder.histories.Add(bonusId, history);
 			}
 		}
-		return r;
+		return holder;
 	}
 
 	public String Serialize()
@@ -73,17 +73,17 @@ public class BonusHistoryHolder
 		JsonObject result = new JsonObject();
 		result.Add("_t", "BonusHistoryHolder");
 		if (this.histories != null) {
-			JsonObject object_histories = new JsonObject();
-			foreach (KeyValuePair<string, BonusHistory> _pair in this.histories) 
+			JsonObject historiesObject = new JsonObject();
+			foreach (KeyValuePair<string, BonusHistory> pair in this.histories) 
 			{
-				if (object_histories != null)
+				if (historiesObject != null)
 	            {
 					// Keys are the bonus ids that ChainedBonus looks up through GetHistory.
-					object_histories.Add(_pair.Key.ToString(), _pair.Value.SerializeJson());
+					historiesObject.Add(pair.Key.ToString(), pair.Value.SerializeJson());
 	            }
 			}
 
-			result.Add("histories", object_histories);
+			result.Add("histories", historiesObject);
 		}
 
 		return result;
