@@ -37,8 +37,8 @@ public class SyncFriendsRequest : AbstractRequest
             {
                 // The nested SyncFriend carries its own "_t" tag, but the tag is not checked when
                 // reading.
-                SyncFriend newFriends = SyncFriend.DeserializeJson(el.Obj);
-                ret.friends.Add(newFriends);
+                SyncFriend friend = SyncFriend.DeserializeJson(el.Obj);
+                ret.friends.Add(friend);
             }
         }
         return ret;
@@ -187,8 +187,8 @@ public class IsFriendsRegisteredRequest : AbstractRequest
             foreach (JSONValue el in array)
             {
                 // Elements are taken as strings; non-string entries are not filtered out.
-                string newUids = el.Str;
-                ret.uids.Add(newUids);
+                string uid = el.Str;
+                ret.uids.Add(uid);
             }
         }
         return ret;
@@ -478,8 +478,8 @@ public class GiftRequest : AbstractRequest
             ret.uids = new List<string>();
             foreach (JSONValue el in array)
             {
-                string newUids = el.Str;
-                ret.uids.Add(newUids);
+                string uid = el.Str;
+                ret.uids.Add(uid);
             }
         }
         ret.source = source.GetString("source");
@@ -928,8 +928,8 @@ public class TransactionContainer : RequestDecoder<TransactionContainer>
             {
                 // A null element object yields a null entry in the queue, which then counts toward
                 // the unreported total.
-                Transaction newTransactionQueue = Transaction.DeserializeJson(el.Obj);
-                ret.transactionQueue.Add(newTransactionQueue);
+                Transaction transaction = Transaction.DeserializeJson(el.Obj);
+                ret.transactionQueue.Add(transaction);
             }
         }
 
@@ -1118,11 +1118,11 @@ public class Transaction : AbstractRequest
 
     public Transaction() { }
 
-    public Transaction(WealthType type1, int value, int balance1, TransactionType txType)
+    public Transaction(WealthType type, int delta, int balance, TransactionType txType)
     {
-        type = type1;
-        delta = value;
-        balance = balance1;
+        this.type = type;
+        this.delta = delta;
+        this.balance = balance;
         // Stored as the enum name string, which makes it round-trip through JSON as text.
         this.txType = txType.ToString();
     }
@@ -1211,22 +1211,21 @@ public class P : RequestDecoder<P>
             {
                 // Each element is read as an object; a null from DeserializeJson is added to the
                 // list as is.
-                GiftResponse newGifts = GiftResponse.DeserializeJson(el.Obj);
-                ret.gifts.Add(newGifts);
+                GiftResponse gift = GiftResponse.DeserializeJson(el.Obj);
+                ret.gifts.Add(gift);
             }
         }
         // "sl" is read as a long and cast to int, so values above int.MaxValue wrap.
         ret.sl = (int)source.GetLong("sl");
-        // A separate variable from the gifts array; same rule applies, so a missing key leaves
-        // bonuses null.
-        JSONArray array1 = source.GetArray("bonuses");
-        if (array1 != null)
+        // Same rule as for gifts: a missing key leaves bonuses null.
+        JSONArray bonusesArray = source.GetArray("bonuses");
+        if (bonusesArray != null)
         {
             ret.bonuses = new List<BonusResponse>();
-            foreach (JSONValue el in array1)
+            foreach (JSONValue el in bonusesArray)
             {
-                BonusResponse newBonuses = BonusResponse.DeserializeJson(el.Obj);
-                ret.bonuses.Add(newBonuses);
+                BonusResponse bonus = BonusResponse.DeserializeJson(el.Obj);
+                ret.bonuses.Add(bonus);
             }
         }
         return ret;
