@@ -29,12 +29,12 @@ public class SaveTransactions : RequestDecoder<SaveTransactions>
     {
         if (source == null)
             return null;
-        var SaveTransactions = new SaveTransactions();
-        SaveTransactions.lastTransactionNumber = (int)source.GetLong("lastTransactionNumber");
+        var journal = new SaveTransactions();
+        journal.lastTransactionNumber = (int)source.GetLong("lastTransactionNumber");
         JsonObject transactionsObj = source.GetObject("transactions");
         if (transactionsObj != null)
         {
-            SaveTransactions.transactions = new DictionaryFixed<int, SaveTransaction>();
+            journal.transactions = new DictionaryFixed<int, SaveTransaction>();
             foreach (var kvp in transactionsObj)
             {
                 int transactionNo;
@@ -42,10 +42,10 @@ public class SaveTransactions : RequestDecoder<SaveTransactions>
                 // 0, so two bad keys would collide on Add.
                 int.TryParse(kvp.Key.TrimStart('+'), out transactionNo);
                 var transaction = SaveTransaction.DeserializeJson(kvp.Value.Obj);
-                SaveTransactions.transactions.Add(transactionNo, transaction);
+                journal.transactions.Add(transactionNo, transaction);
             }
         }
-        return SaveTransactions;
+        return journal;
     }
 
     override public string Serialize()
@@ -63,16 +63,16 @@ public class SaveTransactions : RequestDecoder<SaveTransactions>
         };
         if (transactions != null)
         {
-            JsonObject downloadedTransactions = new JsonObject();
+            JsonObject transactionsObject = new JsonObject();
             foreach (var kvp in transactions)
             {
-                if (downloadedTransactions != null)
+                if (transactionsObject != null)
                 {
                     // Keys are written as decimal strings to match the parsing above.
-                    downloadedTransactions.Add(kvp.Key.ToString(), kvp.Value.SerializeJson());
+                    transactionsObject.Add(kvp.Key.ToString(), kvp.Value.SerializeJson());
                 }
             }
-            saveTransactions.Add("transactions", downloadedTransactions);
+            saveTransactions.Add("transactions", transactionsObject);
         }
         return saveTransactions;
     }
@@ -89,11 +89,11 @@ public class SaveTransactions : RequestDecoder<SaveTransactions>
         return lastTransactionNumber;
     }
 
-    public void FinishTransaction(int transaction)
+    public void FinishTransaction(int number)
     {
         // Removing a number that is not present is passed straight to the dictionary; Save runs
         // either way.
-        transactions.Remove(transaction);
+        transactions.Remove(number);
         Save();
     }
 
