@@ -22,11 +22,11 @@ public class LevelsStatus
     {
         if (source == null)
             return null;
-        LevelsStatus LevelsStatus = new LevelsStatus();
+        LevelsStatus status = new LevelsStatus();
         JsonObject levelsObj = source.GetObject("levels");
         if (levelsObj != null)
         {
-            LevelsStatus.levels = new DictionaryFixed<Campaign, CampaignInfo>();
+            status.levels = new DictionaryFixed<Campaign, CampaignInfo>();
             foreach (var kvp in levelsObj)
             {
                 // An empty campaign name maps to Campaign.None; an unknown one is skipped, so that
@@ -47,10 +47,10 @@ public class LevelsStatus
                 }
                 
                 var campaignInfo = CampaignInfo.DeserializeJson(kvp.Value.Obj);
-                LevelsStatus.levels.Add(campaignKey, campaignInfo);
+                status.levels.Add(campaignKey, campaignInfo);
             }
         }
-        return LevelsStatus;
+        return status;
     }
 }
 
@@ -75,22 +75,22 @@ public class CampaignInfo
     {
         if (source == null)
             return null;
-        CampaignInfo levelsStatus = new CampaignInfo();
-        levelsStatus.lastLevel = (int)source.GetLong("lastLevel");
-        JsonObject levelsObj = source.GetObject("levelScores");
+        CampaignInfo info = new CampaignInfo();
+        info.lastLevel = (int)source.GetLong("lastLevel");
+        JsonObject scoresObj = source.GetObject("levelScores");
         // Missing "levelScores" leaves the dictionary null.
-        if (levelsObj != null)
+        if (scoresObj != null)
         {
-            levelsStatus.levelScores = new DictionaryFixed<int, int>();
-            foreach (var kvp in levelsObj)
+            info.levelScores = new DictionaryFixed<int, int>();
+            foreach (var kvp in scoresObj)
             {
                 int levelNumber;
                 // A leading '+' is stripped; an unparsable key becomes level 0.
                 int.TryParse(kvp.Key.TrimStart('+'), out levelNumber);
                 int levelScore = (int)kvp.Value.Long;
-                levelsStatus.levelScores.Add(levelNumber, levelScore);
+                info.levelScores.Add(levelNumber, levelScore);
             }
         }
-        return levelsStatus;
+        return info;
     }
 }
