@@ -71,10 +71,8 @@ public class SaveInfo : GameStat
         }
         if (StatisticsSetup.statisticEnabled)
         {
-            // The local variable shares the class name; inside this block SaveInfo refers to the
-            // instance, not the type.
-            SaveInfo SaveInfo = new SaveInfo(localHash, lastKnownServerHash, serverHash, description, type);
-            StatisticCollector.Add(SaveInfo);
+            SaveInfo stat = new SaveInfo(localHash, lastKnownServerHash, serverHash, description, type);
+            StatisticCollector.Add(stat);
             StatisticCollector.Apply();
         }
     }
