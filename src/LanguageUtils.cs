@@ -81,36 +81,36 @@ public static class LanguageUtils
 	/// Seconds are truncated, not rounded. Example: 3725.9 gives 1 hour, 2 minutes, 5 seconds. Zero
 	/// minutes and seconds are left out, but a total under one second still prints 0 seconds.
 	/// </summary>
-	public static string ToFullStringTime(float getGameDuration)
+	public static string ToFullStringTime(float totalSeconds)
 	{
-		int gameDurationHours = (int)(getGameDuration / 60 / 60);
-		int gameDurationMinutes = (int)((getGameDuration % 3600) / 60);
-		int gameDurationSeconds = (int)((getGameDuration % 60));
+		int hours = (int)(totalSeconds / 60 / 60);
+		int minutes = (int)((totalSeconds % 3600) / 60);
+		int seconds = (int)((totalSeconds % 60));
 
-		if (gameDurationHours > 0)
+		if (hours > 0)
 		{
-			return (GetUnits(gameDurationHours, gameDurationHours.ToString(), "Hours", "{0} {1}") +
-				(gameDurationMinutes > 0 ? GetUnits(gameDurationMinutes, "Minutes", " {0} {1}") : string.Empty) +
-				(gameDurationSeconds > 0 ? GetUnits(gameDurationSeconds, "Seconds", " {0} {1}") : string.Empty)).Trim();
+			return (GetUnits(hours, hours.ToString(), "Hours", "{0} {1}") +
+				(minutes > 0 ? GetUnits(minutes, "Minutes", " {0} {1}") : string.Empty) +
+				(seconds > 0 ? GetUnits(seconds, "Seconds", " {0} {1}") : string.Empty)).Trim();
 		}
-		else if (gameDurationMinutes > 0)
+		else if (minutes > 0)
 		{
 			return
-				GetUnits(gameDurationMinutes, "Minutes", "{0} {1}") +
-				(gameDurationSeconds > 0 ? GetUnits(gameDurationSeconds, "Seconds", " {0} {1}") : string.Empty);
+				GetUnits(minutes, "Minutes", "{0} {1}") +
+				(seconds > 0 ? GetUnits(seconds, "Seconds", " {0} {1}") : string.Empty);
 		}
 		else
 		{
-			return GetUnits(gameDurationSeconds, gameDurationSeconds.ToString(), "Seconds", "{0} {1}");
+			return GetUnits(seconds, seconds.ToString(), "Seconds", "{0} {1}");
 		}
 	}
 
-	public static string GetUnits(int num, string key, string format = null)
+	public static string GetUnits(int count, string key, string format = null)
 	{
-		return GetUnits(num, num.ToString(), key, format);
+		return GetUnits(count, count.ToString(), key, format);
 	}
 
-	public static string GetUnits(int num, string strNum, string key, string format)
+	public static string GetUnits(int count, string countText, string key, string format)
 	{
 		// Expects three keys per unit, e.g. HoursNom, HoursGen and HoursPlu.
 		string one = Localization.Get(key + "Nom");
@@ -119,12 +119,12 @@ public static class LanguageUtils
 
 		// 1, 21 and 101 take Nom. 2-4 and 22-24 take Gen, but 12-14 take Plu. 0, 5-20 and 11 also
 		// take Plu. Negative numbers always take Plu.
-		string result = (num % 10 == 1 && num % 100 != 11 ? one : ( num % 10 >= 2 && num % 10 <= 4 && (num % 100 < 10 || num % 100 >= 20) ? less : more ) );
+		string result = (count % 10 == 1 && count % 100 != 11 ? one : ( count % 10 >= 2 && count % 10 <= 4 && (count % 100 < 10 || count % 100 >= 20) ? less : more ) );
 
 		if (!string.IsNullOrEmpty(format))
 		{
-			// {0} receives strNum and {1} receives the chosen unit word.
-			result = string.Format(format, strNum, result);
+			// {0} receives countText and {1} receives the chosen unit word.
+			result = string.Format(format, countText, result);
 		}
 
 		return result;
