@@ -178,7 +178,7 @@ public static class QualityDetection
 
 		// Default when the estimate is below every threshold: 0 on screens wider than 1000 pixels,
 		// otherwise 1.
-		int detQual = Screen.width > 1000 ? 0 : 1;
+		int detectedLevel = Screen.width > 1000 ? 0 : 1;
 
 		for (int i = 0; i < thresholds.Length; ++i)
 		{
@@ -187,10 +187,10 @@ public static class QualityDetection
 			if (thresholds[i] > estimation) {
 				break;
 			}
-			detQual = i;
+			detectedLevel = i;
 		}
 
-		return (Quality)Mathf.Clamp(detQual, (int)QualityLevel.MinQualityLevel, (int)QualityLevel.MaxQualityLevel);
+		return (Quality)Mathf.Clamp(detectedLevel, (int)QualityLevel.MinQualityLevel, (int)QualityLevel.MaxQualityLevel);
 	}
 
 	public static float GetEstimation() {
@@ -226,9 +226,9 @@ public static class QualityDetection
 		int height = Screen.height;
 		// E.g. 1280x720: (921600 + 120000) * 0.00003 = 31.248. A fill rate of 2000 then gives 2000
 		// / 31.248 * 1.5 ≈ 96.
-		float pixelMulScreenRatio = (float)(width * height + 120000) * 0.00003f;
+		float pixelMulScreenRatio = (width * height + 120000) * 0.00003f;
 
-		float estimatedFps = (float)graphicsPixelFill / pixelMulScreenRatio;
+		float estimatedFps = graphicsPixelFill / pixelMulScreenRatio;
 		estimatedFps *= 1.5f;
 
 		return estimatedFps;
@@ -323,10 +323,10 @@ public static class QualityDetection
 					lastDecreaseTime = Time.realtimeSinceStartup;
 					qualitySetting -= 1;
 					SetQuality(qualitySetting);
-					string s = "Setting quality level to " + (Quality)qualitySetting + " because of low fps " + fpsLow + " (Time: " + lastDecreaseTime + "/" + lastIncreaseTime + ")";
+					string message = "Setting quality level to " + (Quality)qualitySetting + " because of low fps " + fpsLow + " (Time: " + lastDecreaseTime + "/" + lastIncreaseTime + ")";
 					QualitySettings.vSyncCount = Mathf.Max(QualitySettings.vSyncCount, 1);
 					
-					Debug.Log(s);
+					Debug.Log(message);
 				} else {
 					QualitySettings.vSyncCount = 0;
 				}
@@ -349,10 +349,10 @@ public static class QualityDetection
 				lastIncreaseTime = Time.realtimeSinceStartup;
 				IncreaseMigration((Quality)qualitySetting);
 				SetQuality(qualitySetting);
-				string s = "Setting quality level " + (Quality)old + " -> " + (Quality)qualitySetting + " because of high fps " + fpsHigh;
+				string message = "Setting quality level " + (Quality)old + " -> " + (Quality)qualitySetting + " because of high fps " + fpsHigh;
 				QualitySettings.vSyncCount = Mathf.Max(QualitySettings.vSyncCount, 1);
 				
-				Debug.Log(s);
+				Debug.Log(message);
 			}
 		}
 	}
