@@ -46,17 +46,17 @@ class PhpReporter : AbstractStatisticReporter
     /// </summary>
     public override void Write(GameUpdate gameUpdate)
     {
-        string parseString = gameUpdate.Serialize();
+        string serialized = gameUpdate.Serialize();
 
-        string WWWstring =  string.Format("{0}?s={1}&clientid={2}&partner={3}",
+        string url =  string.Format("{0}?s={1}&clientid={2}&partner={3}",
             StatisticsSetup.PhpUrl,
-            WWW.EscapeURL(parseString),
+            WWW.EscapeURL(serialized),
             WWW.EscapeURL(Auth.GetClientUid()),
             WWW.EscapeURL(PartnerSetup.partner.ToString()));
 
         // The request is fire-and-forget: the coroutine only waits for completion and never reads
         // the response or its error.
-        Integration.StartCoroutine(SendRequest(WWWstring));
+        Integration.StartCoroutine(SendRequest(url));
 
     }
 
@@ -87,8 +87,8 @@ class SplunkUdpReporter : AbstractStatisticReporter
 
     public override void Write(GameUpdate gameUpdate)
     {
-        string parseString = gameUpdate.Serialize();
-        byte[] bytes = Encoding.UTF8.GetBytes(parseString.ToCharArray());
+        string serialized = gameUpdate.Serialize();
+        byte[] bytes = Encoding.UTF8.GetBytes(serialized.ToCharArray());
         try
         {
             // UDP gives no delivery guarantee; only local send failures reach the catch, and any
