@@ -75,10 +75,10 @@ public class Artifact
         instance.ArtifactKind = ArtifactKind.None;
         try
         {
-            string additive = Boomlagoon.JSON.Utils.DecodeEncodedNonAsciiCharacters(source.GetString("ArtifactKind"));
-            if (additive != String.Empty)
+            string kindName = Boomlagoon.JSON.Utils.DecodeEncodedNonAsciiCharacters(source.GetString("ArtifactKind"));
+            if (kindName != String.Empty)
             {
-                instance.ArtifactKind = (ArtifactKind)(Enum.Parse(typeof(ArtifactKind), additive));
+                instance.ArtifactKind = (ArtifactKind)(Enum.Parse(typeof(ArtifactKind), kindName));
             }
         }
         catch (Exception e)
@@ -186,7 +186,7 @@ public class Artifact
 
     public int GetSellPrice()
     {
-        float price = (int)Config.SellPriceGold;
+        float price = Config.SellPriceGold;
 
         // Scales by durability and rounds to tens, with 100 as the floor; a price of 1000 at
         // durability 0.37 gives 370.
@@ -195,12 +195,12 @@ public class Artifact
 
     public int GetRepairPriceRubies()
     {
-        return Mathf.FloorToInt((float)Config.RepairCostRubies.GetValue((int)Level));
+        return Mathf.FloorToInt(Config.RepairCostRubies.GetValue((int)Level));
     }
 
     public int GetRepairPriceGold()
     {
-        float price = (int) Config.SellPriceGold;
+        float price = Config.SellPriceGold;
         // Uses the sell price as the gold repair cost, with the same floor of 100.
         return  Mathf.Max(100, Mathf.RoundToInt(price));
     }
@@ -250,13 +250,13 @@ public class Artifact
         LastDurabilityCheck = Time.time;
     }
 
-    public void SetLevelLabel(UILabel lvlLabel, GameObject lvlLabelgameObject)
+    public void SetLevelLabel(UILabel lvlLabel, GameObject lvlLabelObject)
     {
         // Level 1 hides the label; the max level shows a "[level]" prefix instead of the "n/max"
         // form.
         if (Level != 1)
         {
-            NGUITools.SetActive(lvlLabelgameObject, true);
+            NGUITools.SetActive(lvlLabelObject, true);
             if (Level != Config.MaxArtifactLevel)
             {
                 lvlLabel.text = Level + "/" + Config.MaxArtifactLevel;
@@ -268,7 +268,7 @@ public class Artifact
         }
         else
         {
-            NGUITools.SetActive(lvlLabelgameObject, false);
+            NGUITools.SetActive(lvlLabelObject, false);
         }
     }
 
