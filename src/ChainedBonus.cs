@@ -29,12 +29,12 @@ public class ChainedBonus : Bonus
     public override void Process(BonusHistoryHolder historyHolder)
     {
         var chainedUseUntilNow = 0; //фактически с нуля
-		var _bonusHistory = historyHolder.GetHistory(bonusId);
+		var history = historyHolder.GetHistory(bonusId);
         // Resume the chain only when 0 < chainedUse < days. Otherwise start at 0. With days = 5, a
         // chainedUse of 3 gives reward index 3, and 5 restarts at 0.
-        if (_bonusHistory != null && _bonusHistory.chainedUse > 0 && _bonusHistory.chainedUse < days)
+        if (history != null && history.chainedUse > 0 && history.chainedUse < days)
         {
-			chainedUseUntilNow = _bonusHistory.chainedUse;
+			chainedUseUntilNow = history.chainedUse;
         }
         // Requires Auth.loginData and its bonuses list to be set. The reward is only queued here,
         // not applied.

@@ -49,7 +49,7 @@ public class LevelStat : GameStat
     /// Unlike the other events, this one ignores the statistic level and the enabled flag and
     /// always flushes.
     /// </summary>
-    public static void CollectLevelStat(int score, int stars, string comment, bool win, bool wasComplteted, int usedBoosters)
+    public static void CollectLevelStat(int score, int stars, string comment, bool win, bool wasCompleted, int usedBoosters)
     {
         // raw reads like "bundle/Level3/win2" or "bundle/Level3/lose" + comment; without a config
         // the bundle part is "Unknown".
@@ -59,7 +59,7 @@ public class LevelStat : GameStat
             stars = stars,
             comment = comment,
             win = win,
-            wasCompleted = wasComplteted,
+            wasCompleted = wasCompleted,
             usedBoosters = usedBoosters,
             raw = string.Format("{2}/{0}/{1}", The.level.Name, win ? "win" + stars : "lose" + comment, The.config != null ? The.config.bundleID : "Unknown")
         };

@@ -19,11 +19,11 @@ public class TransactionReport : GameStat
     {
     }
 
-    public TransactionReport(WealthType wType, int delta, int balance, string txDesc): base("transaction")
+    public TransactionReport(WealthType type, int delta, int balance, string txDesc): base("transaction")
     {
         // The enum is stored as its name, so the JSON carries a readable currency type rather than
         // a number.
-        this.wealthType = wType.ToString();
+        this.wealthType = type.ToString();
         this.delta = delta;
         this.balance = balance;
         this.txDesc = txDesc;
