@@ -71,9 +71,9 @@ public static class RubySetup
 	/// <summary>
 	/// Rubies for one pack of the booster.
 	/// </summary>
-	public static int GetBoosterPrice(SpellKind k)
+	public static int GetBoosterPrice(SpellKind kind)
 	{
-		switch (k)
+		switch (kind)
 		{
 			case SpellKind.Shuffle:
 				return 5;
@@ -87,11 +87,11 @@ public static class RubySetup
 	/// <summary>
 	/// Boosters in one pack: the SpellSetup count for the level's campaign (1 outside a level).
 	/// </summary>
-	public static int GetBoosterCount(SpellKind k)
+	public static int GetBoosterCount(SpellKind kind)
 	{
 		int count;
 		DictionaryFixed<SpellKind, int> counts;
-		if (The.level != null && SpellSetup.AvailableSpells.TryGetValue(The.level.Campaign, out counts) && counts.TryGetValue(k, out count))
+		if (The.level != null && SpellSetup.AvailableSpells.TryGetValue(The.level.Campaign, out counts) && counts.TryGetValue(kind, out count))
 		{
 			return count;
 		}
@@ -102,7 +102,7 @@ public static class RubySetup
 	/// Short of rubies for a booster: the smallest ruby pack is bought at once where the store
 	/// sells it; false sends the player to the shop.
 	/// </summary>
-	public static bool UseFastPurchase(SpellKind k, out PurchaseKind cheapestPack)
+	public static bool UseFastPurchase(SpellKind kind, out PurchaseKind cheapestPack)
 	{
 		cheapestPack = PurchaseKind.purchase_rubies;
 		return Payments.PaymentServiceExists();
