@@ -182,8 +182,8 @@ public static class Integration
 		}
 		reporting = true;
 		int count = queue.transactionQueue.Count;
-		var list = new List<AbstractRequest>(queue.transactionQueue.ToArray());
-		Server.SendPostRequest(ReportTransactionsRequest.GetReportTransactionsRequest(list), reply =>
+		var transactions = new List<AbstractRequest>(queue.transactionQueue.ToArray());
+		Server.SendPostRequest(ReportTransactionsRequest.GetReportTransactionsRequest(transactions), reply =>
 		{
 			reporting = false;
 			TransactionContainer left = LoadTransactions();

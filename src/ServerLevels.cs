@@ -65,7 +65,7 @@ public static class ServerLevels
 			bool written = false;
 			foreach (var entry in entries)
 			{
-				if (entry.TryGetProperty("name", out var n) && n.GetString() == level.name)
+				if (entry.TryGetProperty("name", out var name) && name.GetString() == level.name)
 				{
 					written = true;
 					WriteLevel(writer, level);
