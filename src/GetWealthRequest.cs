@@ -17,8 +17,7 @@ public class GetWealthRequest : AbstractRequest
 	 public static GetWealthRequest DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
 	 {
 	     if (source == null) return null;
-		 GetWealthRequest r = new GetWealthRequest();
-		 return r;
+		 return new GetWealthRequest();
 	 }
  
 	 public override String Serialize()

@@ -246,8 +246,7 @@ public class IsFriendsOnlineRequest : AbstractRequest
         if (source == null)
             return null;
 
-        IsFriendsOnlineRequest ret = new IsFriendsOnlineRequest();
-        return ret;
+        return new IsFriendsOnlineRequest();
     }
     
     public override string Serialize()
@@ -563,8 +562,7 @@ public class PlayerInfoRequest : AbstractRequest
         if (source == null)
             return null;
 
-        var ret = new PlayerInfoRequest();
-        return ret;
+        return new PlayerInfoRequest();
     }
     
     public override string Serialize()
@@ -689,7 +687,7 @@ public class PlayerInfoResponse : RequestDecoder<PlayerInfoResponse>
         if (source == null)
             return null;
 
-        var ret = new PlayerInfoResponse
+        return new PlayerInfoResponse
         {
             rating = source.GetLong("rating"),
             leagueId = source.GetLong("leagueId"),
@@ -697,7 +695,6 @@ public class PlayerInfoResponse : RequestDecoder<PlayerInfoResponse>
             nick = source.GetString("nick"),
             photo = source.GetString("photo")
         };
-        return ret;
     }
     
     public override string Serialize()
@@ -1072,8 +1069,7 @@ public class ReportTransactionsRequest : AbstractRequest
         if (source == null)
             return null;
 
-        ReportTransactionsRequest ret = new ReportTransactionsRequest();
-        return ret;
+        return new ReportTransactionsRequest();
     }
     
     public override string Serialize()
