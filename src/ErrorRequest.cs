@@ -4,7 +4,7 @@ using Boomlagoon.JSON;
 /// <summary>
 /// Server error body carrying a numeric code and message.
 /// </summary>
-public class ErrorRequest : RequestDecoder<GameUpdate>
+public class ErrorRequest : RequestDecoder<ErrorRequest>
 {
     public int code;
     public string error;
