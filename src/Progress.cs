@@ -25,8 +25,7 @@ public class Progress
 
     public static Progress Deserialize(string s)
     {
-        var jsonObj = Boomlagoon.JSON.JsonObject.Parse(s);
-        return DeserializeJson(jsonObj);
+        return DeserializeJson(Boomlagoon.JSON.JsonObject.Parse(s));
     }
 
     public static Progress DeserializeJson(Boomlagoon.JSON.JsonObject source)
@@ -212,12 +211,12 @@ public class Progress
 
     public string GetPackedNiceDescription()
     {
-        System.Text.StringBuilder b = new System.Text.StringBuilder();
+        System.Text.StringBuilder description = new System.Text.StringBuilder();
         // The field order here must match the token indices in GetDescriptionFromText.
-        Utils.AppendSemicolon(b, String.Format("{0:yyyy-MM-dd HH:mm}", DateTime.Now));
-        Utils.AppendSemicolon(b, Utils.GetDeviceName());
-        Utils.AppendSemicolon(b, ProgressLogic.GetTotalCompletedLevelsCount(this).ToString());
-        return b.ToString();
+        Utils.AppendSemicolon(description, String.Format("{0:yyyy-MM-dd HH:mm}", DateTime.Now));
+        Utils.AppendSemicolon(description, Utils.GetDeviceName());
+        Utils.AppendSemicolon(description, ProgressLogic.GetTotalCompletedLevelsCount(this).ToString());
+        return description.ToString();
     }
 
     public string GetDescription()
