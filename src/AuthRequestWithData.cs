@@ -27,9 +27,7 @@ public class AuthRequestWithData : AuthRequest
 
     public static new AuthRequestWithData Deserialize(string s)
     {
-        JsonObject jsonObject = JsonObject.Parse(s);
-
-        return DeserializeJson(jsonObject);
+        return DeserializeJson(JsonObject.Parse(s));
     }
 
     public static new AuthRequestWithData DeserializeJson(JsonObject source)

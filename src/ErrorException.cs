@@ -31,9 +31,7 @@ public class ErrorException : Exception
 
     public static ErrorException Deserialize(string s)
     {
-        JsonObject jsonObject = JsonObject.Parse(s);
-
-        return DeserializeJson(jsonObject);
+        return DeserializeJson(JsonObject.Parse(s));
     }
 
     public static ErrorException DeserializeJson(JsonObject source)

@@ -21,9 +21,7 @@ public class ErrorRequest : RequestDecoder<ErrorRequest>
 
     public static ErrorRequest Deserialize(string s)
     {
-        JsonObject jsonObject = JsonObject.Parse(s);
-
-        return DeserializeJson(jsonObject);
+        return DeserializeJson(JsonObject.Parse(s));
     }
 
     public static ErrorRequest DeserializeJson(JsonObject source)

@@ -13,9 +13,7 @@ public class LevelsStatus
 
     public static LevelsStatus Deserialize(string s)
     {
-        JsonObject jsonObject = JsonObject.Parse(s);
-
-        return DeserializeJson(jsonObject);
+        return DeserializeJson(JsonObject.Parse(s));
     }
 
     public static LevelsStatus DeserializeJson(JsonObject source)
@@ -66,9 +64,7 @@ public class CampaignInfo
 
     public static CampaignInfo Deserialize(string s)
     {
-        JsonObject jsonObject = JsonObject.Parse(s);
-
-        return DeserializeJson(jsonObject);
+        return DeserializeJson(JsonObject.Parse(s));
     }
 
     public static CampaignInfo DeserializeJson(JsonObject source)

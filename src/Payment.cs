@@ -18,9 +18,7 @@ public class Payment : RequestDecoder<Payment>
 
     public static Payment Deserialize(string s)
     {
-        JsonObject jsonObject = JsonObject.Parse(s);
-
-        return DeserializeJson(jsonObject);
+        return DeserializeJson(JsonObject.Parse(s));
     }
 
     public static Payment DeserializeJson(JsonObject source)

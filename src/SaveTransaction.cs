@@ -23,9 +23,7 @@ public class SaveTransaction
 
     public static SaveTransaction Deserialize(string s)
     {
-        JsonObject jsonObject = JsonObject.Parse(s);
-
-        return DeserializeJson(jsonObject);
+        return DeserializeJson(JsonObject.Parse(s));
     }
 
     public static SaveTransaction DeserializeJson(JsonObject source)

@@ -20,9 +20,7 @@ public class SaveTransactions : RequestDecoder<SaveTransactions>
 
     public static SaveTransactions Deserialize(string s)
     {
-        JsonObject jsonObject = JsonObject.Parse(s);
-
-        return DeserializeJson(jsonObject);
+        return DeserializeJson(JsonObject.Parse(s));
     }
 
     public static SaveTransactions DeserializeJson(JsonObject source)
