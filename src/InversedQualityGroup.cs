@@ -12,9 +12,9 @@ public class InversedQualityGroup : MonoBehaviour {
 			groups[i] = new HashSet<GameObject>();
 			// Qualities needs QualityCount entries, each with a non-null list, or Awake throws
 			// before any filtering.
-			foreach (GameObject obj in Qualities[i].objects) {
-				AllObjects.Add(obj);
-				groups[i].Add(obj);
+			foreach (GameObject member in Qualities[i].objects) {
+				AllObjects.Add(member);
+				groups[i].Add(member);
 			}
 		}
 		CheckFilter();
@@ -24,13 +24,13 @@ public class InversedQualityGroup : MonoBehaviour {
 		int currentQuality = QualityLevel.GetLevel();
 		HashSet<GameObject> filteredSet = groups[currentQuality];
 		
-		foreach (GameObject obj in AllObjects)
+		foreach (GameObject member in AllObjects)
 		{
 			// Objects listed for the current level are hidden and every other listed object is
 			// shown. Objects in no list are never touched.
-			bool desiredValue = !filteredSet.Contains(obj);
-			if (desiredValue != obj.activeSelf)
-				obj.SetActive(desiredValue);
+			bool desiredValue = !filteredSet.Contains(member);
+			if (desiredValue != member.activeSelf)
+				member.SetActive(desiredValue);
 		}
 	}
 }

@@ -15,9 +15,9 @@ public class QualityGroup : MonoBehaviour {
 	void Awake() {
 		for (int i = 0; i < (int)QualityLevel.QualityCount; ++i) {
 			groups[i] = new HashSet<GameObject>();
-			foreach (GameObject obj in Qualities[i].objects) {
-				AllObjects.Add(obj);
-				groups[i].Add(obj);
+			foreach (GameObject member in Qualities[i].objects) {
+				AllObjects.Add(member);
+				groups[i].Add(member);
 			}
 		}
 		CheckFilter();
@@ -29,14 +29,14 @@ public class QualityGroup : MonoBehaviour {
 		// shown at each of those levels.
 		HashSet<GameObject> filteredSet = groups[currentQuality];
 
-		foreach (GameObject obj in AllObjects)
+		foreach (GameObject member in AllObjects)
 		{
 			// Only objects listed for the current level stay active. Every other grouped object is
 			// hidden.
-			bool desiredValue = filteredSet.Contains(obj);
-			if (desiredValue != obj.activeSelf)
+			bool desiredValue = filteredSet.Contains(member);
+			if (desiredValue != member.activeSelf)
 			{
-				obj.SetActive(desiredValue);
+				member.SetActive(desiredValue);
 			}
 		}
 	}
