@@ -42,14 +42,14 @@ class DateTimeTimer  {
 
 	public string LeftString() {
 		// E.g. 125 s left gives 2 minutes and 5 seconds.
-		int valueSec = (int)Left();
-		return string.Format("{0}:{1}", valueSec / 60, Utils.Format00(valueSec % 60));
+		int secondsLeft = (int)Left();
+		return string.Format("{0}:{1}", secondsLeft / 60, Utils.Format00(secondsLeft % 60));
 	}
 
 	/// <summary>
 	/// A negative value moves the end earlier.
 	/// </summary>
-	public void Shift(float timeAdd) {
-		this.endTime = this.endTime.AddSeconds(timeAdd);
+	public void Shift(float seconds) {
+		this.endTime = this.endTime.AddSeconds(seconds);
 	}
 }
