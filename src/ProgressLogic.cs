@@ -15,11 +15,11 @@ public static class ProgressLogic
 	/// <summary>
 	/// The best kept score of the level; 0 for a level not won yet.
 	/// </summary>
-	public static int GetLevelScores(Campaign c, int levelIndex)
+	public static int GetLevelScores(Campaign campaign, int levelIndex)
 	{
 		Saves.CheckProgress();
 		pint best;
-		return The.progress.GetCampaignProgress(c).LevelScores.TryGetValue(levelIndex, out best) ? (int)best : 0;
+		return The.progress.GetCampaignProgress(campaign).LevelScores.TryGetValue(levelIndex, out best) ? (int)best : 0;
 	}
 
 	/// <summary>
@@ -47,13 +47,13 @@ public static class ProgressLogic
 	/// Unlocked when every required campaign is completed, the campaign is allowed, and its level
 	/// requirements fit.
 	/// </summary>
-	public static UnlockState GetCampaignUnlockState(Campaign c)
+	public static UnlockState GetCampaignUnlockState(Campaign campaign)
 	{
-		if (!CampaignSetup.Campaigns.ContainsKey(c) || !GlobalSetup.AllowedCampaigns.Contains(c))
+		if (!CampaignSetup.Campaigns.ContainsKey(campaign) || !GlobalSetup.AllowedCampaigns.Contains(campaign))
 		{
 			return UnlockState.PreviousNotCompleted;
 		}
-		CampaignConfig config = CampaignConfig.GetCampaign(c);
+		CampaignConfig config = CampaignConfig.GetCampaign(campaign);
 		foreach (Campaign required in config.Requirements)
 		{
 			if (!IsCampaignCompleted(required))
@@ -61,21 +61,21 @@ public static class ProgressLogic
 				return UnlockState.PreviousNotCompleted;
 			}
 		}
-		return config.levelRequirements.Fits(c) ? UnlockState.Unlocked : UnlockState.RequirementsNotMet;
+		return config.levelRequirements.Fits(campaign) ? UnlockState.Unlocked : UnlockState.RequirementsNotMet;
 	}
 
-	public static bool IsCampaignUnlocked(Campaign c)
+	public static bool IsCampaignUnlocked(Campaign campaign)
 	{
-		return GetCampaignUnlockState(c) == UnlockState.Unlocked;
+		return GetCampaignUnlockState(campaign) == UnlockState.Unlocked;
 	}
 
 	/// <summary>
 	/// A campaign is completed when it has levels and every one of them is won; an empty one never is.
 	/// </summary>
-	public static bool IsCampaignCompleted(Campaign c)
+	public static bool IsCampaignCompleted(Campaign campaign)
 	{
-		List<LevelConfig> levels = CampaignConfig.GetCampaign(c).Levels;
-		return levels.Count > 0 && levels.TrueForAll(level => GetLevelScores(c, level.Index) > 0);
+		List<LevelConfig> levels = CampaignConfig.GetCampaign(campaign).Levels;
+		return levels.Count > 0 && levels.TrueForAll(level => GetLevelScores(campaign, level.Index) > 0);
 	}
 
 	/// <summary>
@@ -104,11 +104,11 @@ public static class ProgressLogic
 	public static Campaign GetMaxUnlockedCampaign()
 	{
 		Campaign result = Campaign.FirstCampaign;
-		foreach (Campaign c in CampaignSetup.Campaigns.Keys)
+		foreach (Campaign campaign in CampaignSetup.Campaigns.Keys)
 		{
-			if (c > result && IsCampaignUnlocked(c))
+			if (campaign > result && IsCampaignUnlocked(campaign))
 			{
-				result = c;
+				result = campaign;
 			}
 		}
 		return result;
@@ -121,18 +121,18 @@ public static class ProgressLogic
 	public static CampaignLevelIndex GetMaxUnlockedLevelAndCampaign()
 	{
 		LevelConfig last = null;
-		for (Campaign c = GetMaxUnlockedCampaign(); c > Campaign.None && last == null; c = EnumHelper.GetPrevCampaign(c))
+		for (Campaign campaign = GetMaxUnlockedCampaign(); campaign > Campaign.None && last == null; campaign = EnumHelper.GetPrevCampaign(campaign))
 		{
-			if (!IsCampaignUnlocked(c))
+			if (!IsCampaignUnlocked(campaign))
 			{
 				continue;
 			}
-			List<LevelConfig> levels = new List<LevelConfig>(CampaignConfig.GetCampaign(c).Levels);
+			List<LevelConfig> levels = new List<LevelConfig>(CampaignConfig.GetCampaign(campaign).Levels);
 			levels.Sort((a, b) => a.Index - b.Index);
 			foreach (LevelConfig level in levels)
 			{
 				last = level;
-				if (GetLevelScores(c, level.Index) <= 0)
+				if (GetLevelScores(campaign, level.Index) <= 0)
 				{
 					break;
 				}
@@ -141,10 +141,10 @@ public static class ProgressLogic
 		return last == null ? null : CampaignLevelIndex.ConvertLevelConfig(last);
 	}
 
-	public static int GetStarsInCampaign(Campaign c)
+	public static int GetStarsInCampaign(Campaign campaign)
 	{
 		int stars = 0;
-		foreach (LevelConfig level in CampaignConfig.GetCampaign(c).Levels)
+		foreach (LevelConfig level in CampaignConfig.GetCampaign(campaign).Levels)
 		{
 			stars += GetStars(level);
 		}
@@ -154,9 +154,9 @@ public static class ProgressLogic
 	public static int GetTotalStars()
 	{
 		int stars = 0;
-		foreach (Campaign c in CampaignSetup.Campaigns.Keys)
+		foreach (Campaign campaign in CampaignSetup.Campaigns.Keys)
 		{
-			stars += GetStarsInCampaign(c);
+			stars += GetStarsInCampaign(campaign);
 		}
 		return stars;
 	}
