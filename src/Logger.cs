@@ -14,43 +14,43 @@ using UnityEngine;
 
 		public static System.Collections.Generic.List<ErrorWithKind> errors = new System.Collections.Generic.List<ErrorWithKind> ();
 
-		public static void LogError (string s)
+		public static void LogError (string message)
 		{
-			AddError (s, ErrorKind.Error);
-			Debug.LogError (s);
+			AddError (message, ErrorKind.Error);
+			Debug.LogError (message);
 		}
-		public static void e (string s)
+		public static void e (string message)
 		{
-			AddError (s, ErrorKind.Error);
-			Debug.LogError (s);
-		}
-
-
-
-		public static void Log (string s)
-		{
-			AddError (s, ErrorKind.Debug);
-			Debug.Log (s);
-		}
-		public static void d (string s)
-		{
-			AddError (s, ErrorKind.Debug);
-			Debug.Log (s);
-		}
-		public static void w (string s)
-		{
-			AddError (s, ErrorKind.Warning);
-			Debug.LogWarning (s);
-		}
-		public static void LogWarning (string s)
-		{
-			AddError (s, ErrorKind.Warning);
-			Debug.LogWarning (s);
+			AddError (message, ErrorKind.Error);
+			Debug.LogError (message);
 		}
 
 
 
-        static void AddError (string s, ErrorKind kind)
+		public static void Log (string message)
+		{
+			AddError (message, ErrorKind.Debug);
+			Debug.Log (message);
+		}
+		public static void d (string message)
+		{
+			AddError (message, ErrorKind.Debug);
+			Debug.Log (message);
+		}
+		public static void w (string message)
+		{
+			AddError (message, ErrorKind.Warning);
+			Debug.LogWarning (message);
+		}
+		public static void LogWarning (string message)
+		{
+			AddError (message, ErrorKind.Warning);
+			Debug.LogWarning (message);
+		}
+
+
+
+        static void AddError (string message, ErrorKind kind)
 		{
 			// The list is trimmed before adding, so it holds at most 11 entries: trimmed to 10,
 			// then one more.
@@ -60,11 +60,11 @@ using UnityEngine;
 			}
 			// Only an exact repeat of the last message is skipped. The same text after a different
 			// message is stored again.
-			if (errors.Count == 0 || errors[errors.Count - 1].Message != s)
+			if (errors.Count == 0 || errors[errors.Count - 1].Message != message)
 			{
 				errors.Add (new ErrorWithKind
 				{
-					Message = s,
+					Message = message,
 					ErrorKind = kind
 				});
 			}
