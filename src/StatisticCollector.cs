@@ -124,7 +124,7 @@ class SplunkUdpReporter : AbstractStatisticReporter
 
 public class StatisticCollector
 {
-    private static AbstractStatisticReporter client;
+    private static AbstractStatisticReporter reporter;
 
     
     /// <summary>
@@ -153,17 +153,17 @@ public class StatisticCollector
             switch (StatisticsSetup.statisticsKind)
             {
                 case StatisticsKind.Splunk:
-                    client = new SplunkUdpReporter();
-                    client.Init();
+                    reporter = new SplunkUdpReporter();
+                    reporter.Init();
                     Debug.Log("Statistic enabled");
                     break;
                 case StatisticsKind.PHP:
-                    client = new PhpReporter();
-                    client.Init();
+                    reporter = new PhpReporter();
+                    reporter.Init();
                     break;
 
                 default:
-                    client = new EmptyStatisticCollector();
+                    reporter = new EmptyStatisticCollector();
                     Debug.Log("Statistic disabled for flash");
                     break;
             }
@@ -171,10 +171,10 @@ public class StatisticCollector
         catch (System.Exception ex)
         {
             UnityEngine.Debug.Log("Failed to init stat client:" + ex);
-            if (client != null)
+            if (reporter != null)
             {
-                client.Shutdown();
-                client = null;    
+                reporter.Shutdown();
+                reporter = null;    
             }
         }
     }
@@ -195,7 +195,7 @@ public class StatisticCollector
     /// </summary>
     public static void EarlyFlush()
     {
-        if (StatisticsSetup.statisticEnabled && client != null && Application.internetReachability != NetworkReachability.NotReachable)
+        if (StatisticsSetup.statisticEnabled && reporter != null && Application.internetReachability != NetworkReachability.NotReachable)
         {
 
             string deviceId = string.Format("{0}", GlobalSetup.deviceID);
@@ -205,14 +205,14 @@ public class StatisticCollector
                 return;
             }
             GameUpdate sessionData = new GameUpdate(requests, deviceId, UnityEngine.SystemInfo.processorType, UnityEngine.SystemInfo.graphicsDeviceName, Auth.GetClientUid());
-            client.Write(sessionData);
+            reporter.Write(sessionData);
             requests.Clear();
         }
     }
 
     public static void Flush()
     {
-        if (!StatisticsSetup.statisticEnabled || Application.internetReachability == NetworkReachability.NotReachable || client == null)
+        if (!StatisticsSetup.statisticEnabled || Application.internetReachability == NetworkReachability.NotReachable || reporter == null)
         {
             return;
         }
@@ -225,7 +225,7 @@ public class StatisticCollector
                 return;
             }
             GameUpdate sessionData = new GameUpdate(requests, deviceId, UnityEngine.SystemInfo.processorType, UnityEngine.SystemInfo.graphicsDeviceName, Auth.GetClientUid());
-            client.Write(sessionData);
+            reporter.Write(sessionData);
             requests.Clear();
         }
     }
@@ -262,7 +262,7 @@ public class StatisticCollector
             return;
         }
 
-        if (StatisticsSetup.statisticEnabled && client != null)
+        if (StatisticsSetup.statisticEnabled && reporter != null)
         {
             // Errors are deduplicated by type plus message for the whole session, so a repeated
             // error is sent once even if its stack trace differs.
