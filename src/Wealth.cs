@@ -232,22 +232,22 @@ public static class Wealth
 	/// </summary>
 	static void RestoreLives()
 	{
-		ServerSynchronizedWealth w = Current;
+		ServerSynchronizedWealth playerWealth = Current;
 		DateTime now = Now;
-		if (w.Get(WealthType.LIVES) >= RubySetup.MaxLives || w.LastHeartIncrease > now)
+		if (playerWealth.Get(WealthType.LIVES) >= RubySetup.MaxLives || playerWealth.LastHeartIncrease > now)
 		{
-			w.LastHeartIncrease = now;
+			playerWealth.LastHeartIncrease = now;
 			return;
 		}
-		int lives = (int)((now - w.LastHeartIncrease).TotalSeconds / RubySetup.LifeRestoreSeconds);
+		int lives = (int)((now - playerWealth.LastHeartIncrease).TotalSeconds / RubySetup.LifeRestoreSeconds);
 		if (lives <= 0)
 		{
 			return;
 		}
-		int before = w.Get(WealthType.LIVES);
-		w.AddLocally(WealthType.LIVES, lives, TransactionType.LifeRestored, now);
-		w.LastHeartIncrease = w.Get(WealthType.LIVES) >= RubySetup.MaxLives ? now : w.LastHeartIncrease.AddSeconds(lives * RubySetup.LifeRestoreSeconds);
-		Changed(WealthType.LIVES, w.Get(WealthType.LIVES) - before, TransactionType.LifeRestored);
+		int before = playerWealth.Get(WealthType.LIVES);
+		playerWealth.AddLocally(WealthType.LIVES, lives, TransactionType.LifeRestored, now);
+		playerWealth.LastHeartIncrease = playerWealth.Get(WealthType.LIVES) >= RubySetup.MaxLives ? now : playerWealth.LastHeartIncrease.AddSeconds(lives * RubySetup.LifeRestoreSeconds);
+		Changed(WealthType.LIVES, playerWealth.Get(WealthType.LIVES) - before, TransactionType.LifeRestored);
 		if (IntegrationCallbacks.OnLiveGained != null)
 		{
 			IntegrationCallbacks.OnLiveGained();
