@@ -59,12 +59,12 @@ public class AuthRequest : AbstractRequest
 	public static AuthRequest DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
 	{
 	    if (source == null) return null;
-		AuthRequest r = new AuthRequest();
-		r.uid = source.GetString("uid");
-		r.email = source.GetString("email");
-		r.password = source.GetString("password");
-		r.game = source.GetString("game");
-		return r;
+		AuthRequest request = new AuthRequest();
+		request.uid = source.GetString("uid");
+		request.email = source.GetString("email");
+		request.password = source.GetString("password");
+		request.game = source.GetString("game");
+		return request;
 	}
 
 	public override String Serialize()

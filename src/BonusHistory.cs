@@ -28,14 +28,14 @@ public class BonusHistory
 	public static BonusHistory DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
 	{
 	    if (source == null) return null;
-        BonusHistory r = new BonusHistory();
+        BonusHistory history = new BonusHistory();
 		if (!string.IsNullOrEmpty(source.GetString("lastUsed")))
 		{
 			try
 			{
 				// DateTime.Parse uses the invariant culture, as does ToString in SerializeJson, so a
 				// round trip holds when the device's locale changes.
-				r.lastUsed = DateTime.Parse(source.GetString("lastUsed"), System.Globalization.CultureInfo.InvariantCulture);
+				history.lastUsed = DateTime.Parse(source.GetString("lastUsed"), System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch(FormatException)
 			{
@@ -44,9 +44,9 @@ public class BonusHistory
 			}
 		}
 		// The JSON number is read as long and truncated to int.
-		r.chainedUse = (int)source.GetLong("chainedUse");
-		r.oneTimeAllowed = source.GetBoolean("oneTimeAllowed");
-		return r;
+		history.chainedUse = (int)source.GetLong("chainedUse");
+		history.oneTimeAllowed = source.GetBoolean("oneTimeAllowed");
+		return history;
 	}
 
 	public String Serialize()

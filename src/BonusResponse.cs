@@ -78,39 +78,39 @@ public class BonusResponse : RequestDecoder<BonusResponse>
 	public static BonusResponse DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
 	{
 	    if (source == null) return null;
-		BonusResponse r = new BonusResponse();
+		BonusResponse response = new BonusResponse();
 		// Defaults to PER_DAY when the field is empty or unparsable. Parse errors are logged, not
 		// rethrown.
-		r.bonusType = BonusType.PER_DAY;
+		response.bonusType = BonusType.PER_DAY;
 		try
 		{
 			// SerializeJson writes the enum name through EncodeNonAsciiCharacters, so it is
 			// decoded before parsing.
 			string bonusTypeString = Utils.DecodeEncodedNonAsciiCharacters(source.GetString("bonusType"));
 			// Enum.Parse is case-sensitive, so the name must match the member exactly.
-			if ( bonusTypeString != string.Empty) r.bonusType = (BonusType) Enum.Parse(typeof(BonusType), bonusTypeString);
+			if ( bonusTypeString != string.Empty) response.bonusType = (BonusType) Enum.Parse(typeof(BonusType), bonusTypeString);
 		}
 		catch(Exception ex)
 		{
 			Debug.LogError("Enum parse error " + ex);
 		}
 		// Defaults to RUBIES under the same rules as bonusType.
-		r.rewardType = RewardType.RUBIES;
+		response.rewardType = RewardType.RUBIES;
 		try
 		{
 			string rewardTypeString = Utils.DecodeEncodedNonAsciiCharacters(source.GetString("rewardType"));
-			if ( rewardTypeString!=string.Empty) r.rewardType = (RewardType) Enum.Parse(typeof(RewardType), rewardTypeString);
+			if ( rewardTypeString!=string.Empty) response.rewardType = (RewardType) Enum.Parse(typeof(RewardType), rewardTypeString);
 		}
 		catch(Exception ex)
 		{
 			Debug.LogError("Enum parse error " + ex);
 		}
-		r.completed = source.GetBoolean("completed");
+		response.completed = source.GetBoolean("completed");
 		// amount and day arrive as long and are truncated to int.
-		r.amount = (int)source.GetLong("amount");
-		r.name = source.GetString("name");
-		r.day = (int)source.GetLong("day");
-		return r;
+		response.amount = (int)source.GetLong("amount");
+		response.name = source.GetString("name");
+		response.day = (int)source.GetLong("day");
+		return response;
 	}
 
 	public override String Serialize()

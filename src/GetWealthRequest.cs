@@ -35,11 +35,11 @@ public class GetWealthRequest : AbstractRequest
      public override string url { get { return "wealth/info"; } }
 	 
 	 /// <summary>
-	 /// Send the returned value. Server.WrapRequest may return something other than r.
+	 /// Send the returned value. Server.WrapRequest may return something other than request.
 	 /// </summary>
 	 public static AbstractRequest CreateWealthRequest()
      {
-		 GetWealthRequest r = new GetWealthRequest();
-		 return Server.WrapRequest(r);
+		 GetWealthRequest request = new GetWealthRequest();
+		 return Server.WrapRequest(request);
      }
 }

@@ -30,11 +30,11 @@ public class InitPayment : AbstractRequest
 	public static InitPayment DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
 	{
 	    if (source == null) return null;
-		InitPayment r = new InitPayment();
-		r.type = source.GetString("type");
-		r.source = source.GetString("source");
-		r.lang = source.GetString("lang");
-		return r;
+		InitPayment payment = new InitPayment();
+		payment.type = source.GetString("type");
+		payment.source = source.GetString("source");
+		payment.lang = source.GetString("lang");
+		return payment;
 	}
 
 	public override String Serialize()

@@ -23,14 +23,14 @@ public class SaveLogInfo : RequestDecoder<SaveLogInfo>
 	public static SaveLogInfo DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
 	{
 	    if (source == null) return null;
-		SaveLogInfo r = new SaveLogInfo();
-		r.description = source.GetString("description");
-		r.saveHash = source.GetString("saveHash");
+		SaveLogInfo info = new SaveLogInfo();
+		info.description = source.GetString("description");
+		info.saveHash = source.GetString("saveHash");
 		// createdAt is kept as the raw number received, and its unit is not interpreted here.
-		r.createdAt = source.GetLong("createdAt");
+		info.createdAt = source.GetLong("createdAt");
 		// format arrives as long and is truncated to int.
-		r.format = (int)source.GetLong("format");
-		return r;
+		info.format = (int)source.GetLong("format");
+		return info;
 	}
 
 	public override String Serialize()
