@@ -15,12 +15,12 @@ public class ErrorException : Exception
     }
 
     /// <summary>
-    /// errorObj must not be null.
+    /// errorRequest must not be null.
     /// </summary>
-    public ErrorException(ErrorRequest errorObj)
+    public ErrorException(ErrorRequest errorRequest)
     {
-        code = errorObj.code;
-        error = errorObj.error;
+        code = errorRequest.code;
+        error = errorRequest.error;
     }
 
     public ErrorException(int code, string error)
