@@ -15,12 +15,12 @@ public class ErrorException : Exception
     }
 
     /// <summary>
-    /// errorObj must not be null.
+    /// errorRequest must not be null.
     /// </summary>
-    public ErrorException(ErrorRequest errorObj)
+    public ErrorException(ErrorRequest errorRequest)
     {
-        code = errorObj.code;
-        error = errorObj.error;
+        code = errorRequest.code;
+        error = errorRequest.error;
     }
 
     public ErrorException(int code, string error)
@@ -31,9 +31,7 @@ public class ErrorException : Exception
 
     public static ErrorException Deserialize(string s)
     {
-        JsonObject jsonObject = JsonObject.Parse(s);
-
-        return DeserializeJson(jsonObject);
+        return DeserializeJson(JsonObject.Parse(s));
     }
 
     public static ErrorException DeserializeJson(JsonObject source)

@@ -4,7 +4,7 @@ using Boomlagoon.JSON;
 /// <summary>
 /// Server error body carrying a numeric code and message.
 /// </summary>
-public class ErrorRequest : RequestDecoder<GameUpdate>
+public class ErrorRequest : RequestDecoder<ErrorRequest>
 {
     public int code;
     public string error;
@@ -21,9 +21,7 @@ public class ErrorRequest : RequestDecoder<GameUpdate>
 
     public static ErrorRequest Deserialize(string s)
     {
-        JsonObject jsonObject = JsonObject.Parse(s);
-
-        return DeserializeJson(jsonObject);
+        return DeserializeJson(JsonObject.Parse(s));
     }
 
     public static ErrorRequest DeserializeJson(JsonObject source)
