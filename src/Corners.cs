@@ -22,39 +22,39 @@ public class Corners
 	{
 		for (int i = 0; i <= numberOfColumns; i++)
 		{
-			for (int num = 0; num <= numberOfRows; num++)
+			for (int row = 0; row <= numberOfRows; row++)
 			{
-				bool arg = isAvailable(i, num - 1);
-				bool arg2 = isAvailable(i, num);
-				bool arg3 = isAvailable(i - 1, num);
-				bool arg4 = isAvailable(i - 1, num - 1);
-				// Bit 1 is (i,num-1), 2 is (i,num), 4 is (i-1,num), 8 is (i-1,num-1). Only column
+				bool thisColumnPrevRow = isAvailable(i, row - 1);
+				bool thisColumnThisRow = isAvailable(i, row);
+				bool prevColumnThisRow = isAvailable(i - 1, row);
+				bool prevColumnPrevRow = isAvailable(i - 1, row - 1);
+				// Bit 1 is (i,row-1), 2 is (i,row), 4 is (i-1,row), 8 is (i-1,row-1). Only column
 				// i available gives 3. Full coverage needs 16 corners.
-				int num2 = ((!arg) ? 0 : 1) + ((!arg2) ? 0 : 2) + ((!arg3) ? 0 : 4) + ((!arg4) ? 0 : 8);
-				if (num2 >= corners.Length)
+				int cornerIndex = ((!thisColumnPrevRow) ? 0 : 1) + ((!thisColumnThisRow) ? 0 : 2) + ((!prevColumnThisRow) ? 0 : 4) + ((!prevColumnPrevRow) ? 0 : 8);
+				if (cornerIndex >= corners.Length)
 				{
-					Debug.LogError("Not corner with index " + num2);
+					Debug.LogError("Not corner with index " + cornerIndex);
 					continue;
 				}
-				Corner corner = corners[num2];
+				Corner corner = corners[cornerIndex];
 				if (corner.variants.Length == 0)
 				{
-					Debug.LogError("Not corner with index " + num2);
+					Debug.LogError("Not corner with index " + cornerIndex);
 					continue;
 				}
-				int num3 = 0;
+				int variantIndex = 0;
 				switch (fillKind)
 				{
 				case CornerFillKind.Default:
 				case CornerFillKind.Random:
-					num3 = UnityEngine.Random.Range(0, corner.variants.Length);
+					variantIndex = UnityEngine.Random.Range(0, corner.variants.Length);
 					break;
 				case CornerFillKind.Anternation:
 					// With 3 variants, vertex (2,2) gets variant 4 % 3 = 1.
-					num3 = (i + num) % corner.variants.Length;
+					variantIndex = (i + row) % corner.variants.Length;
 					break;
 				}
-				result(i, num, Utils.GetArrayElement(corner.variants, num3, true));
+				result(i, row, Utils.GetArrayElement(corner.variants, variantIndex, true));
 			}
 		}
 	}
