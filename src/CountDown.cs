@@ -60,17 +60,17 @@ public class CountDown : IgnoreTimeScale
 	{
 		if (timerEnabled)
 		{
-			float num = UpdateRealTimeDelta();
-			myTimer -= num;
-			int num2 = 0;
-			int num3 = 0;
-			int num4 = 0;
+			float delta = UpdateRealTimeDelta();
+			myTimer -= delta;
+			int hours = 0;
+			int minutes = 0;
+			int seconds = 0;
 			if (myTimer > 0f)
 			{
 				// 3725 seconds splits into 1 hour, 2 minutes, 5 seconds.
-				num2 = Mathf.FloorToInt(myTimer / 3600f);
-				num3 = Mathf.FloorToInt(myTimer / 60f - (float)(num2 * 60));
-				num4 = Mathf.FloorToInt(myTimer - (float)(num3 * 60) - (float)(num2 * 3600));
+				hours = Mathf.FloorToInt(myTimer / 3600f);
+				minutes = Mathf.FloorToInt(myTimer / 60f - hours * 60);
+				seconds = Mathf.FloorToInt(myTimer - minutes * 60 - hours * 3600);
 			}
 			else
 			{
@@ -83,26 +83,26 @@ public class CountDown : IgnoreTimeScale
 				}
 			}
 			// Hours appear only when at least one remains, and hideSeconds applies only then.
-			if (num2 > 0)
+			if (hours > 0)
 			{
 				if (hideSeconds)
 				{
-					myLabel.text = string.Format("{0:0}:{1}", num2, Utils.Format00(num3));
+					myLabel.text = string.Format("{0:0}:{1}", hours, Utils.Format00(minutes));
 				}
 				else
 				{
-					myLabel.text = string.Format("{0:0}:{1}:{2}", num2, Utils.Format00(num3), Utils.Format00(num4));
+					myLabel.text = string.Format("{0:0}:{1}:{2}", hours, Utils.Format00(minutes), Utils.Format00(seconds));
 				}
 			}
 			else
 			{
-				myLabel.text = string.Format("{0:0}:{1}", num3, Utils.Format00(num4));
+				myLabel.text = string.Format("{0:0}:{1}", minutes, Utils.Format00(seconds));
 			}
 		}
 		else if (invisibleTimerEnabled)
 		{
-			float num5 = UpdateRealTimeDelta();
-			myTimer -= num5;
+			float delta = UpdateRealTimeDelta();
+			myTimer -= delta;
 			if (myTimer <= 0f)
 			{
 				invisibleTimerEnabled = false;
