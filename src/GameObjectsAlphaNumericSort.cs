@@ -15,17 +15,17 @@ public class GameObjectsAlphaNumericSort : MonoBehaviour
 
 	private void Sort()
 	{
-		List<Transform> list = new List<Transform>();
-		foreach (Transform item2 in base.transform)
+		List<Transform> children = new List<Transform>();
+		foreach (Transform child in base.transform)
 		{
-			list.Add(item2);
+			children.Add(child);
 		}
-		list.Sort(TransformComparable);
-		int num = 0;
-		foreach (Transform item in list)
+		children.Sort(TransformComparable);
+		int index = 0;
+		foreach (Transform child in children)
 		{
-			item.SetSiblingIndex(num);
-			num++;
+			child.SetSiblingIndex(index);
+			index++;
 		}
 	}
 
