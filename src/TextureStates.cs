@@ -46,26 +46,26 @@ public class TextureStates : MonoBehaviour
 	private void UpdateDics()
 	{
 		statesDics.Clear();
-		int num = 0;
+		int index = 0;
 		if (statesList != null)
 		{
-			foreach (TextureColorState states in statesList)
+			foreach (TextureColorState entry in statesList)
 			{
-				WidgetState widgetState = states.state;
+				WidgetState widgetState = entry.state;
 				if (statesDics.ContainsKey(widgetState))
 				{
-					statesList[num].state = GetNewState(widgetState);
-					widgetState = statesList[num].state;
+					statesList[index].state = GetNewState(widgetState);
+					widgetState = statesList[index].state;
 				}
 				if (!statesDics.ContainsKey(widgetState))
 				{
-					statesDics.Add(widgetState, states);
+					statesDics.Add(widgetState, entry);
 				}
 				else
 				{
 					Debug.LogWarning("No other states found :(");
 				}
-				num++;
+				index++;
 			}
 		}
 	}
@@ -78,15 +78,15 @@ public class TextureStates : MonoBehaviour
 		Array values = Enum.GetValues(typeof(WidgetState));
 		foreach (WidgetState item in values)
 		{
-			bool flag = false;
-			foreach (TextureColorState states in statesList)
+			bool taken = false;
+			foreach (TextureColorState entry in statesList)
 			{
-				if (states.state == item)
+				if (entry.state == item)
 				{
-					flag = true;
+					taken = true;
 				}
 			}
-			if (!flag)
+			if (!taken)
 			{
 				return item;
 			}
