@@ -51,12 +51,12 @@ public abstract class ScreenSizeListener : MonoBehaviour
 	public static bool Fits(IngamePopup ingamePopup)
 	{
 		float uIRootWidth = GuiBase.GetUIRootWidth();
-		bool flag = ScreenSizeListener.IsWide();
-		bool flag2 = uIRootWidth >= (float)ingamePopup.minWideScreenWidth;
-		bool flag3 = ingamePopup.minWideScreenWidth > 0;
-		bool flag4 = ingamePopup.wideScreen == flag;
-		bool flag5 = flag3 && flag2;
-		return (flag4 && flag2) || flag5;
+		bool isWide = ScreenSizeListener.IsWide();
+		bool wideEnough = uIRootWidth >= ingamePopup.minWideScreenWidth;
+		bool hasMinimum = ingamePopup.minWideScreenWidth > 0;
+		bool orientationMatches = ingamePopup.wideScreen == isWide;
+		bool minimumMet = hasMinimum && wideEnough;
+		return (orientationMatches && wideEnough) || minimumMet;
 	}
 
 	protected abstract void OnResize();

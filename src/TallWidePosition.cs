@@ -29,7 +29,7 @@ public class TallWidePosition : ScreenSizeListener
 	/// </summary>
 	protected override void OnResize()
 	{
-		bool flag = ScreenSizeListener.IsWide();
+		bool isWide = ScreenSizeListener.IsWide();
 		if (this.DisableAfterKoef)
 		{
 			if (ScreenSizeListener.GetScreenKoef() > this.DisableKoef)
@@ -41,7 +41,7 @@ public class TallWidePosition : ScreenSizeListener
 				NGUITools.SetActive(base.gameObject, true);
 			}
 		}
-		if (flag)
+		if (isWide)
 		{
 			if (this.DisableOnWide)
 			{

@@ -30,8 +30,8 @@ public class UIRootWide : ScreenSizeListener
 	{
 		if (this.uiRoot != null)
 		{
-			bool flag = ScreenSizeListener.IsWide();
-			if (flag)
+			bool isWide = ScreenSizeListener.IsWide();
+			if (isWide)
 			{
 				this.uiRoot.manualHeight = this.wideHeight;
 				this.uiRoot.manualWidth = this.wideWidth;
