@@ -46,14 +46,14 @@ internal class WindowBackgroundCloser : ScreenSizeListener
 	{
 		base.transform.localScale = Vector3.one;
 		base.transform.localPosition = Vector3.zero;
-		UIWidget component = base.transform.GetComponent<UIWidget>();
-		if (component != null)
+		UIWidget widget = base.transform.GetComponent<UIWidget>();
+		if (widget != null)
 		{
-			component.autoResizeBoxCollider = true;
+			widget.autoResizeBoxCollider = true;
 			// Three times the UI root size keeps the screen covered whatever the backdrop's
 			// placement.
-			component.width = (int)(GuiBase.GetUIRootWidth() * 3f);
-			component.height = (int)(GuiBase.GetUIRootHeight() * 3f);
+			widget.width = (int)(GuiBase.GetUIRootWidth() * 3f);
+			widget.height = (int)(GuiBase.GetUIRootHeight() * 3f);
 		}
 		if (boxCollider != null)
 		{
@@ -95,10 +95,10 @@ internal class WindowBackgroundCloser : ScreenSizeListener
 	{
 		if (guiSettings != null)
 		{
-			UIWidget component = GetComponent<UIWidget>();
-			if (component != null)
+			UIWidget widget = GetComponent<UIWidget>();
+			if (widget != null)
 			{
-				component.color = guiSettings.GetBackgroundColor();
+				widget.color = guiSettings.GetBackgroundColor();
 			}
 		}
 	}
