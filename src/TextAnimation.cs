@@ -41,18 +41,18 @@ public class TextAnimation : MonoBehaviour
 		{
 			Color color = new Color(0f, 0f, 0f, 0.3f);
 			Color to = new Color(0f, 0f, 0f, 0f);
-			float num = 1f;
-			float num2 = 0f;
-			textNgui.alpha = num;
+			float startAlpha = 1f;
+			float endAlpha = 0f;
+			textNgui.alpha = startAlpha;
 			float duration = 0.4f;
-			TweenAlpha tweenAlpha = TweenAlpha.Begin(textNgui.gameObject, duration, num2);
-			tweenAlpha.from = num;
+			TweenAlpha tweenAlpha = TweenAlpha.Begin(textNgui.gameObject, duration, endAlpha);
+			tweenAlpha.from = startAlpha;
 			// Fades are delayed so they end with the animation. A 1 s animation with a 0.4 s fade
 			// waits 0.6 s.
 			tweenAlpha.delay = animDuration - duration;
 			if (back != null)
 			{
-				TweenAlpha tweenAlpha2 = TweenAlpha.Begin(back.gameObject, duration, num2);
+				TweenAlpha tweenAlpha2 = TweenAlpha.Begin(back.gameObject, duration, endAlpha);
 				tweenAlpha2.delay = animDuration - duration;
 			}
 			TweenLabelEffectColor tweenLabelEffectColor = TweenLabelEffectColor.Begin(textNgui.gameObject, duration, to);
@@ -67,7 +67,7 @@ public class TextAnimation : MonoBehaviour
 					onFinished = null;
 				}
 			}, true);
-			textNgui.alpha = num;
+			textNgui.alpha = startAlpha;
 			textNgui.effectColor = color;
 		}
 	}
@@ -113,9 +113,9 @@ public class TextAnimation : MonoBehaviour
 
 	public void SetPosition(Vector3 position)
 	{
-		Vector3 position2 = Camera.main.WorldToScreenPoint(position);
-		Vector3 position3 = GuiBase.GuiCamera.ScreenToWorldPoint(position2);
-		base.transform.position = position3;
+		Vector3 screenPoint = Camera.main.WorldToScreenPoint(position);
+		Vector3 guiPoint = GuiBase.GuiCamera.ScreenToWorldPoint(screenPoint);
+		base.transform.position = guiPoint;
 		// Maps the world point through the screen into the GUI camera. It then zeroes local z to
 		// keep the text on the UI plane.
 		base.transform.localPosition = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y);
@@ -135,14 +135,14 @@ public class TextAnimation : MonoBehaviour
 	private Vector3 GetPositionOffset()
 	{
 		count++;
-		int num = 4;
-		int num2 = 8;
-		int num3 = 12;
+		int slotCount = 4;
+		int slotSpacing = 8;
+		int colorLift = 12;
 		// Four slots 8 apart centred on zero: -12, -4, 4, 12. count is static, so texts across all
 		// instances stagger, and each colour kind lifts the text 12 more.
-		Vector3 a = new Vector3(0f, (float)(count % num * num2) - (float)((num - 1) * num2) / 2f, 0f);
-		Vector3 b = new Vector3(0f, colorKind * num3, 0f);
-		return a + b;
+		Vector3 slotOffset = new Vector3(0f, count % slotCount * slotSpacing - (slotCount - 1) * slotSpacing / 2f, 0f);
+		Vector3 colorOffset = new Vector3(0f, colorKind * colorLift, 0f);
+		return slotOffset + colorOffset;
 	}
 
 	public void SetColor(int newColor)
@@ -152,9 +152,9 @@ public class TextAnimation : MonoBehaviour
 		textNgui.gradientBottom = colors[colorKind % colors.Count];
 	}
 
-	public void UpdateInitialPosition(Vector3 vector3)
+	public void UpdateInitialPosition(Vector3 position)
 	{
-		SetPosition(vector3);
+		SetPosition(position);
 	}
 
 	/// <summary>
