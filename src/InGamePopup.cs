@@ -242,8 +242,7 @@ public class IngamePopup : MonoBehaviour
 			panels.Add(mainUIPanel);
 		}
 		UIPanel[] componentsInChildren = base.transform.GetComponentsInChildren<UIPanel>(true);
-		UIPanel[] array = componentsInChildren;
-		foreach (UIPanel uIPanel in array)
+		foreach (UIPanel uIPanel in componentsInChildren)
 		{
 			if (!panels.Contains(uIPanel))
 			{
@@ -280,12 +279,12 @@ public class IngamePopup : MonoBehaviour
 
 	internal void PrepareDepth(bool calculateDepth = true)
 	{
-		int num = 0;
+		int depth = 0;
 		if (calculateDepth)
 		{
 			// New depth is the top shown dialog's main panel depth plus the offset, e.g. 500 + 290
 			// = 790 for the first dialog over an empty stack.
-			num = GetLastDepth() + 290;
+			depth = GetLastDepth() + PopupDepthOffset;
 		}
 		UICamera.selectedObject = null;
 		if (AutoFocusButton != null)
@@ -310,34 +309,34 @@ public class IngamePopup : MonoBehaviour
 		}
 		// Depth is added, not assigned; reopening an instance without a reset raises its panels by
 		// the offset again.
-		ApplyDepth(num);
+		ApplyDepth(depth);
 		postEffect = GuiSettings.AddPostEffect(postEffect);
 	}
 
 	private void StartAutoFocusButtonAnimation()
 	{
-		GameObject gameObject = AutoFocusButton;
+		GameObject focusTarget = AutoFocusButton;
 		// Falls back to the close button, then the cross, when no usable focus target is active.
-		if (gameObject == null || (gameObject != null && (!gameObject.activeSelf || !gameObject.activeInHierarchy)))
+		if (focusTarget == null || (focusTarget != null && (!focusTarget.activeSelf || !focusTarget.activeInHierarchy)))
 		{
 			if (CloseButton != null)
 			{
-				gameObject = CloseButton.gameObject;
+				focusTarget = CloseButton.gameObject;
 			}
 			else if (CloseCross != null)
 			{
-				gameObject = CloseCross.gameObject;
+				focusTarget = CloseCross.gameObject;
 			}
 			else
 			{
-				gameObject = null;
+				focusTarget = null;
 			}
 		}
-		if (gameObject != null)
+		if (focusTarget != null)
 		{
 			// Adds a new AutoFocusButton every call; called on each open and for every stacked
 			// dialog when the stack changes.
-			autoFocusButtonComponent = gameObject.AddComponent<AutoFocusButton>();
+			autoFocusButtonComponent = focusTarget.AddComponent<AutoFocusButton>();
 		}
 	}
 
@@ -345,12 +344,12 @@ public class IngamePopup : MonoBehaviour
 	{
 		// Input stays blocked until the slide-in finishes; the onFinished handler re-enables it.
 		DisableButtons();
-		Vector3 vector = GetAnimationObject().transform.localPosition;
+		Vector3 restPosition = GetAnimationObject().transform.localPosition;
 		// Subtracting a negative offset places the start 520 units above the resting position,
 		// e.g. y 0 starts at y 520.
-		Vector3 vector2 = vector - new Vector3(0f, -520f, 0f);
-		GetAnimationObject().transform.localPosition = vector2;
-		TweenPosition tweenPosition = TweenPosition.Begin(GetAnimationObject(), 0.3f, vector);
+		Vector3 startPosition = restPosition - new Vector3(0f, -520f, 0f);
+		GetAnimationObject().transform.localPosition = startPosition;
+		TweenPosition tweenPosition = TweenPosition.Begin(GetAnimationObject(), 0.3f, restPosition);
 		tweenPosition.method = UITweener.Method.BubblingIn;
 		tweenPosition.animationCurve = null;
 		if (GuiSettings.HasPopupScaleAnimation())
@@ -360,7 +359,7 @@ public class IngamePopup : MonoBehaviour
 			tweenScale.method = UITweener.Method.BubblingIn;
 			tweenScale.animationCurve = null;
 		}
-		tweenPosition.from = vector2;
+		tweenPosition.from = startPosition;
 		Vector3 sidePanelStartScale = Vector3.one;
 		if (sidePanelForAnimation != null)
 		{
@@ -408,11 +407,10 @@ public class IngamePopup : MonoBehaviour
 		}
 	}
 
-	public void ApplyDepth(Transform trans1)
+	public void ApplyDepth(Transform root)
 	{
-		UIPanel[] componentsInChildren = trans1.GetComponentsInChildren<UIPanel>();
-		UIPanel[] array = componentsInChildren;
-		foreach (UIPanel uIPanel in array)
+		UIPanel[] componentsInChildren = root.GetComponentsInChildren<UIPanel>();
+		foreach (UIPanel uIPanel in componentsInChildren)
 		{
 			if (!panels.Contains(uIPanel))
 			{
@@ -447,76 +445,74 @@ public class IngamePopup : MonoBehaviour
 
 	private void AddUIButtonKeys()
 	{
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> buttons = new List<GameObject>();
 		UIButton[] componentsInChildren = base.transform.GetComponentsInChildren<UIButton>();
-		UIButton[] array = componentsInChildren;
-		foreach (UIButton uIButton in array)
+		foreach (UIButton uIButton in componentsInChildren)
 		{
 			// Close controls are skipped here and appended last so navigation ends on them.
-			if ((CloseCross == null || uIButton.gameObject != CloseCross.gameObject) && (CloseButton == null || uIButton.gameObject != CloseButton.gameObject) && !list.Contains(uIButton.gameObject))
+			if ((CloseCross == null || uIButton.gameObject != CloseCross.gameObject) && (CloseButton == null || uIButton.gameObject != CloseButton.gameObject) && !buttons.Contains(uIButton.gameObject))
 			{
-				list.Add(uIButton.gameObject);
+				buttons.Add(uIButton.gameObject);
 			}
 		}
 		UIImageButton[] componentsInChildren2 = base.transform.GetComponentsInChildren<UIImageButton>();
-		UIImageButton[] array2 = componentsInChildren2;
-		foreach (UIImageButton uIImageButton in array2)
+		foreach (UIImageButton uIImageButton in componentsInChildren2)
 		{
-			if ((CloseCross == null || uIImageButton.gameObject != CloseCross.gameObject) && (CloseButton == null || uIImageButton.gameObject != CloseButton.gameObject) && !list.Contains(uIImageButton.gameObject))
+			if ((CloseCross == null || uIImageButton.gameObject != CloseCross.gameObject) && (CloseButton == null || uIImageButton.gameObject != CloseButton.gameObject) && !buttons.Contains(uIImageButton.gameObject))
 			{
-				list.Add(uIImageButton.gameObject);
+				buttons.Add(uIImageButton.gameObject);
 			}
 		}
 		if (CloseButton != null)
 		{
-			list.Add(CloseButton.gameObject);
+			buttons.Add(CloseButton.gameObject);
 		}
 		if (CloseCross != null)
 		{
-			list.Add(CloseCross.gameObject);
+			buttons.Add(CloseCross.gameObject);
 		}
-		GameObject gameObject = null;
-		foreach (GameObject item in list)
+		GameObject previousButton = null;
+		foreach (GameObject button in buttons)
 		{
-			Debug.Log(item.name);
-			UIButtonKeys uIButtonKeys = item.GetComponent<UIButtonKeys>() ?? item.AddComponent<UIButtonKeys>();
-			if (gameObject != null)
+			Debug.Log(button.name);
+			UIButtonKeys uIButtonKeys = button.GetComponent<UIButtonKeys>() ?? button.AddComponent<UIButtonKeys>();
+			if (previousButton != null)
 			{
-				UIButtonKeys component = gameObject.GetComponent<UIButtonKeys>();
+				UIButtonKeys previousKeys = previousButton.GetComponent<UIButtonKeys>();
 				// Chains each button to the previous one for keyboard navigation without
 				// overwriting links already set by hand.
 				if (uIButtonKeys.selectOnRight == null && uIButtonKeys.selectOnDown == null)
 				{
-					uIButtonKeys.selectOnRight = component;
-					uIButtonKeys.selectOnDown = component;
+					uIButtonKeys.selectOnRight = previousKeys;
+					uIButtonKeys.selectOnDown = previousKeys;
 				}
-				if (component.selectOnLeft == null && component.selectOnUp == null)
+				if (previousKeys.selectOnLeft == null && previousKeys.selectOnUp == null)
 				{
-					component.selectOnLeft = item.GetComponent<UIButtonKeys>();
-					component.selectOnUp = item.GetComponent<UIButtonKeys>();
+					previousKeys.selectOnLeft = button.GetComponent<UIButtonKeys>();
+					previousKeys.selectOnUp = button.GetComponent<UIButtonKeys>();
 				}
 			}
-			gameObject = item;
+			previousButton = button;
 		}
-		foreach (GameObject item2 in list)
+		foreach (GameObject button in buttons)
 		{
 			// Only the first button whose collider is enabled gets focus; the break stops after
 			// it.
-			if (item2.GetComponent<Collider>().enabled)
+			if (button.GetComponent<Collider>().enabled)
 			{
-				Debug.Log("Activew: " + item2.name);
-				item2.GetComponent<UIButtonKeys>().startsSelected = true;
+				Debug.Log("Activew: " + button.name);
+				button.GetComponent<UIButtonKeys>().startsSelected = true;
 				// Toggling enabled makes UIButtonKeys re-run its enable logic so startsSelected
 				// takes effect.
-				item2.GetComponent<UIButtonKeys>().enabled = false;
-				item2.GetComponent<UIButtonKeys>().enabled = true;
+				button.GetComponent<UIButtonKeys>().enabled = false;
+				button.GetComponent<UIButtonKeys>().enabled = true;
 				if (!NGUITools.GetActive(UICamera.selectedObject))
 				{
-					UICamera.selectedObject = item2;
+					UICamera.selectedObject = button;
 				}
 				else
 				{
-					UICamera.Notify(item2, "OnHover", true);
+					UICamera.Notify(button, "OnHover", true);
 				}
 				break;
 			}
@@ -559,11 +555,11 @@ public class IngamePopup : MonoBehaviour
 					TweenAlpha.Begin(panel.gameObject, 0.3f, 0f);
 				}
 			}
-			Vector3 vector = GetAnimationObject().transform.localPosition;
-			Vector3 vector2 = vector + new Vector3(0f, 520f, 0f);
+			Vector3 shownPosition = GetAnimationObject().transform.localPosition;
+			Vector3 hiddenPosition = shownPosition + new Vector3(0f, 520f, 0f);
 			// Slide-out target is 520 units up, clamped to the UI root height so the tween never
 			// leaves far off screen.
-			vector2.y = Mathf.Min(vector2.y, GuiBase.GetUIRootHeight());
+			hiddenPosition.y = Mathf.Min(hiddenPosition.y, GuiBase.GetUIRootHeight());
 			if (sidePanelForAnimation != null)
 			{
 				TweenScale tweenScale = TweenScale.Begin(sidePanelForAnimation.gameObject, 0.3f, sidePanelForAnimation.GetZeroScale());
@@ -571,8 +567,8 @@ public class IngamePopup : MonoBehaviour
 				tweenScale.method = UITweener.Method.BubblingOut;
 				tweenScale.animationCurve = null;
 			}
-			TweenPosition tweenPosition = TweenPosition.Begin(GetAnimationObject(), 0.3f, vector2);
-			tweenPosition.from = vector;
+			TweenPosition tweenPosition = TweenPosition.Begin(GetAnimationObject(), 0.3f, hiddenPosition);
+			tweenPosition.from = shownPosition;
 			tweenPosition.method = UITweener.Method.BubblingOut;
 			tweenPosition.animationCurve = null;
 			if (GuiSettings.HasPopupScaleAnimation())
@@ -674,11 +670,11 @@ public class IngamePopup : MonoBehaviour
 			}
 			if (!ingamePopup.popupShown || ingamePopup.popupInHidingProcess)
 			{
-				return 500;
+				return PopupStartDepth;
 			}
 			return ingamePopup.mainUIPanel.depth;
 		}
-		return 500;
+		return PopupStartDepth;
 	}
 
 	private static void CloseLast()
@@ -728,15 +724,15 @@ public class IngamePopup : MonoBehaviour
 		{
 			return 0;
 		}
-		int num = 0;
+		int count = 0;
 		foreach (IngamePopup popup in popups)
 		{
 			if (popup.popupShown)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public static IngamePopup GetLastVisiblePopup()
