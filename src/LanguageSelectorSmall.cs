@@ -86,10 +86,10 @@ public class LanguageSelectorSmall : MonoBehaviour
 			// Spreads buttons evenly from secondRadialStart across the arc; with three buttons and
 			// a 90 degree arc they sit at 0, 45 and 90 degrees. A single button sits at the start.
 			float angle = (list.Count > 1 ? (float)i/(list.Count-1) : 0f)*(Mathf.PI/totalSize)+secondShift;
-			float y = secondButtonSizeX*Mathf.Sin(angle);
-			float x = secondButtonSizeY*Mathf.Cos(angle);
+			float x = secondButtonSizeX*Mathf.Sin(angle);
+			float y = secondButtonSizeY*Mathf.Cos(angle);
 			// Sine goes to x and cosine to y, so angle 0 is straight up and angles grow clockwise.
-			btn.localPosition = new Vector3(y, x, 0);
+			btn.localPosition = new Vector3(x, y, 0);
 			i++;
 		}
 	}
@@ -459,10 +459,10 @@ public class LanguageSelectorSmall : MonoBehaviour
 		RealignButtons();
 	}
 	
-	public void SetPosition(GameObject panel, Vector2 vector2)
+	public void SetPosition(GameObject panel, Vector2 offset)
 	{
-		var point = GetComponent<UIAnchor>();
-		point.container = panel;
-		point.pixelOffset = vector2;
+		var anchor = GetComponent<UIAnchor>();
+		anchor.container = panel;
+		anchor.pixelOffset = offset;
 	}
 }
