@@ -284,17 +284,17 @@ public class ResourcesListenerSmall : IResourcesListener
 						// The rotation is reset here so the label is upright again after VIP ends.
 						this.labelSmall.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 					}
-					int num = Wealth.Get(WealthType.LIVES);
+					int lives = Wealth.Get(WealthType.LIVES);
 					// Below the maximum, the countdown shows the delay until the next life. When
 					// it expires, the action refreshes, restarts the countdown with the new delay
 					// and then calls onTimerEnd. Each refresh replaces the previous action.
-					if (num < RubySetup.MaxLives)
+					if (lives < RubySetup.MaxLives)
 					{
 						if (this.labelTimer != null)
 						{
 							NGUITools.SetActive(this.labelTimer.gameObject, true);
 						}
-						this.SetText(num, instant);
+						this.SetText(lives, instant);
 						if (this.labelTimer != null && this.labelCountdown != null)
 						{
 							this.labelCountdown.SetTimer(Wealth.GetNextWealthUpdateDelay(WealthType.LIVES), RubySetup.WealthUpdateTimeout, false, this.errorButton);
@@ -315,7 +315,7 @@ public class ResourcesListenerSmall : IResourcesListener
 						{
 							NGUITools.SetActive(this.labelTimer.gameObject, false);
 						}
-						this.SetText(num, instant);
+						this.SetText(lives, instant);
 					}
 					NGUITools.SetActive(base.gameObject, true);
 				}
