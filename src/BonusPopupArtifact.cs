@@ -9,16 +9,16 @@ public class BonusPopupArtifact : IngamePopup {
     /// that case.
     /// </summary>
     public static void ShowPopup(BonusResponse bonusResponse, System.Action onClose = null) {
-        var gameObject = PrefabLibrary.GetPopup(typeof(BonusPopupArtifact));
-        if (gameObject == null) {
+        var prefab = PrefabLibrary.GetPopup(typeof(BonusPopupArtifact));
+        if (prefab == null) {
             Debug.LogWarning("Popup not found: BonusPopupArtifact");
 
             return;
         }
-        var b = NGUITools.AddChild(GuiBase.GetPopupParent(), gameObject.gameObject).GetComponent<BonusPopupArtifact>();
-        b.SetBonus(bonusResponse);
-        b.onClose = onClose;
-        b.StartAnimation();
+        var popup = NGUITools.AddChild(GuiBase.GetPopupParent(), prefab.gameObject).GetComponent<BonusPopupArtifact>();
+        popup.SetBonus(bonusResponse);
+        popup.onClose = onClose;
+        popup.StartAnimation();
     }
 
     public void SetBonus(BonusResponse bonusResponse) {

@@ -7,16 +7,16 @@ public class BonusPopupGold : IngamePopup {
     /// Shows nothing and never calls close when the prefab is missing.
     /// </summary>
     public static void ShowPopup(BonusResponse bonusResponse, System.Action close = null) {
-        var gameObject = PrefabLibrary.GetPopup(typeof(BonusPopupGold));
-        if (gameObject == null) {
+        var prefab = PrefabLibrary.GetPopup(typeof(BonusPopupGold));
+        if (prefab == null) {
             Debug.LogWarning("Popup not found: BonusPopupGold");
 
             return;
         }
-        var b = NGUITools.AddChild(GuiBase.GetPopupParent(), gameObject.gameObject).GetComponent<BonusPopupGold>();
-        b.SetBonus(bonusResponse);
-        b.onClose = close;
-        b.StartAnimation();
+        var popup = NGUITools.AddChild(GuiBase.GetPopupParent(), prefab.gameObject).GetComponent<BonusPopupGold>();
+        popup.SetBonus(bonusResponse);
+        popup.onClose = close;
+        popup.StartAnimation();
     }
 
     public void SetBonus(BonusResponse bonusResponse) {

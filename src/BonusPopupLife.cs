@@ -7,16 +7,16 @@ public class BonusPopupLife : IngamePopup {
     /// Shows nothing and never calls onClose when the prefab is missing.
     /// </summary>
     public static void ShowPopup(BonusResponse bonusResponse, System.Action onClose = null) {
-        var gameObject = PrefabLibrary.GetPopup(typeof(BonusPopupLife));
-        if (gameObject == null) {
+        var prefab = PrefabLibrary.GetPopup(typeof(BonusPopupLife));
+        if (prefab == null) {
             Debug.LogWarning("Popup not found: BonusPopupLife");
 
             return;
         }
-        var b = NGUITools.AddChild(GuiBase.GetPopupParent(), gameObject.gameObject).GetComponent<BonusPopupLife>();
-        b.SetBonus(bonusResponse);
-        b.onClose = onClose;
-        b.StartAnimation();
+        var popup = NGUITools.AddChild(GuiBase.GetPopupParent(), prefab.gameObject).GetComponent<BonusPopupLife>();
+        popup.SetBonus(bonusResponse);
+        popup.onClose = onClose;
+        popup.StartAnimation();
     }
 
     /// <summary>

@@ -7,16 +7,16 @@ public class BonusPopupRuby : IngamePopup {
     /// Shows nothing and never calls onClose when the prefab is missing.
     /// </summary>
     public static void ShowPopup(BonusResponse bonusResponse, System.Action onClose = null) {
-        var gameObject = PrefabLibrary.GetPopup(typeof(BonusPopupRuby));
-        if (gameObject == null) {
+        var prefab = PrefabLibrary.GetPopup(typeof(BonusPopupRuby));
+        if (prefab == null) {
             Debug.LogWarning("Popup not found: BonusPopupRuby");
 
             return;
         }
-        var b = NGUITools.AddChild(GuiBase.GetPopupParent(), gameObject.gameObject).GetComponent<BonusPopupRuby>();
-        b.SetBonus(bonusResponse);
-        b.onClose = onClose;
-        b.StartAnimation();
+        var popup = NGUITools.AddChild(GuiBase.GetPopupParent(), prefab.gameObject).GetComponent<BonusPopupRuby>();
+        popup.SetBonus(bonusResponse);
+        popup.onClose = onClose;
+        popup.StartAnimation();
     }
 
     public void SetBonus(BonusResponse bonusResponse) {

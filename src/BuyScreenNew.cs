@@ -24,8 +24,8 @@ public class BuyScreenNew : IngamePopup {
         if (PartnerSetup.currentPartnerConfig.realMoneyPurchaseDisabled) {
             ConfirmPopup.ShowPopup(string.Format(Localization.Get("CompleteMissionsForGold"), Wealth.Get(WealthType.RUBIES)) + " [ruby]", null, null, onClose);
         } else {
-            var gameObject = PrefabLibrary.GetPopup(typeof(BuyScreenNew));
-            GuiBase.paymentWindow = NGUITools.AddChild(GuiBase.GetPopupParent(), gameObject.gameObject).GetComponent<BuyScreenNew>();
+            var prefab = PrefabLibrary.GetPopup(typeof(BuyScreenNew));
+            GuiBase.paymentWindow = NGUITools.AddChild(GuiBase.GetPopupParent(), prefab.gameObject).GetComponent<BuyScreenNew>();
             GuiBase.paymentWindow.StartAnimation();
             GuiBase.paymentWindow.onClose = onClose;
         }

@@ -5,9 +5,9 @@ public class CompletedGamePopup : IngamePopup {
     /// When no prefab is found, a plain confirm message stands in, and onClose is not passed to it.
     /// </summary>
     public static void ShowPopup(System.Action onClose = null) {
-        var gameObject = PrefabLibrary.GetPopup(typeof(CompletedGamePopup));
-        if (gameObject != null) {
-            CompletedGamePopup popup = NGUITools.AddChild(GuiBase.GetPopupParent(), gameObject.gameObject).GetComponent<CompletedGamePopup>();
+        var prefab = PrefabLibrary.GetPopup(typeof(CompletedGamePopup));
+        if (prefab != null) {
+            CompletedGamePopup popup = NGUITools.AddChild(GuiBase.GetPopupParent(), prefab.gameObject).GetComponent<CompletedGamePopup>();
             popup.onClose = onClose;
             popup.StartAnimation();
         } else {

@@ -16,17 +16,17 @@ public class DailyBonusPopup : IngamePopup {
     private BonusResponse bonus;
 
     public static void ShowPopup(BonusResponse bonusResponse, System.Action onCloseAction = null) {
-        var gameObject = PrefabLibrary.GetPopup(typeof(DailyBonusPopup));
-        if (gameObject == null) {
+        var prefab = PrefabLibrary.GetPopup(typeof(DailyBonusPopup));
+        if (prefab == null) {
             Debug.LogWarning("Popup not found: DailyBonusPopup");
 
             return;
         }
-        var b = NGUITools.AddChild(GuiBase.GetPopupParent(), gameObject.gameObject).GetComponent<DailyBonusPopup>();
-        b.SetBonus(bonusResponse);
+        var popup = NGUITools.AddChild(GuiBase.GetPopupParent(), prefab.gameObject).GetComponent<DailyBonusPopup>();
+        popup.SetBonus(bonusResponse);
 
-        b.onClose = onCloseAction;
-        b.StartAnimation();
+        popup.onClose = onCloseAction;
+        popup.StartAnimation();
     }
 
     public void ShareAction() {
