@@ -32,17 +32,17 @@ public class Curve
         this.difficultyLevel = difficultyLevel;
     }
 
-    public float GetValue(int level, DifficultyLevel difficultyLevel1)
+    public float GetValue(int level, DifficultyLevel difficulty)
     {
-        if (from <= level && level <= to && (!difficultyLevel.HasValue || difficultyLevel.Value == difficultyLevel1))
+        if (from <= level && level <= to && (!difficultyLevel.HasValue || difficultyLevel.Value == difficulty))
             return add + (level - from) * addPerLevel;
 
         return 0;
     }
 
-    public int? GetNullableValue(int level, DifficultyLevel difficultyLevel1)
+    public int? GetNullableValue(int level, DifficultyLevel difficulty)
     {
-        if (from <= level && level <= to && (!difficultyLevel.HasValue || difficultyLevel.Value == difficultyLevel1))
+        if (from <= level && level <= to && (!difficultyLevel.HasValue || difficultyLevel.Value == difficulty))
             return (int)(add + (level - from) * addPerLevel);
         else
             return null;
