@@ -303,7 +303,7 @@ public class IngamePopup : MonoBehaviour
 			foreach (UIPanel panel in panels)
 			{
 				panel.alpha = 0f;
-				TweenAlpha tweenAlpha = TweenAlpha.Begin(panel.gameObject, 0.3f, GetStartAlpha(panel));
+				TweenAlpha tweenAlpha = TweenAlpha.Begin(panel.gameObject, GuiSettings.ShowHideTime, GetStartAlpha(panel));
 				tweenAlpha.from = 0f;
 			}
 		}
@@ -347,14 +347,14 @@ public class IngamePopup : MonoBehaviour
 		Vector3 restPosition = GetAnimationObject().transform.localPosition;
 		// Subtracting a negative offset places the start 520 units above the resting position,
 		// e.g. y 0 starts at y 520.
-		Vector3 startPosition = restPosition - new Vector3(0f, -520f, 0f);
+		Vector3 startPosition = restPosition - new Vector3(0f, GuiSettings.ShowHidePosition, 0f);
 		GetAnimationObject().transform.localPosition = startPosition;
-		TweenPosition tweenPosition = TweenPosition.Begin(GetAnimationObject(), 0.3f, restPosition);
+		TweenPosition tweenPosition = TweenPosition.Begin(GetAnimationObject(), GuiSettings.ShowHideTime, restPosition);
 		tweenPosition.method = UITweener.Method.BubblingIn;
 		tweenPosition.animationCurve = null;
 		if (GuiSettings.HasPopupScaleAnimation())
 		{
-			TweenScale tweenScale = TweenScale.Begin(GetAnimationObject(), 0.3f, Vector3.one);
+			TweenScale tweenScale = TweenScale.Begin(GetAnimationObject(), GuiSettings.ShowHideTime, Vector3.one);
 			tweenScale.from = new Vector3(0.7f, 1f, 1f);
 			tweenScale.method = UITweener.Method.BubblingIn;
 			tweenScale.animationCurve = null;
@@ -371,7 +371,7 @@ public class IngamePopup : MonoBehaviour
 		{
 			if (sidePanelForAnimation != null)
 			{
-				TweenScale tweenScale2 = TweenScale.Begin(sidePanelForAnimation.gameObject, 0.3f, sidePanelStartScale);
+				TweenScale tweenScale2 = TweenScale.Begin(sidePanelForAnimation.gameObject, GuiSettings.ShowHideTime, sidePanelStartScale);
 				tweenScale2.from = sidePanelForAnimation.GetZeroScale();
 				tweenScale2.method = UITweener.Method.BubblingIn;
 				tweenScale2.animationCurve = null;
@@ -549,31 +549,31 @@ public class IngamePopup : MonoBehaviour
 			DisableButtons();
 			if (GlobalSetup.alphaAnimationsPopups)
 			{
-				TweenAlpha.Begin(GetGameObject(), 0.3f, 0f).from = 1f;
+				TweenAlpha.Begin(GetGameObject(), GuiSettings.ShowHideTime, 0f).from = 1f;
 				foreach (UIPanel panel in panels)
 				{
-					TweenAlpha.Begin(panel.gameObject, 0.3f, 0f);
+					TweenAlpha.Begin(panel.gameObject, GuiSettings.ShowHideTime, 0f);
 				}
 			}
 			Vector3 shownPosition = GetAnimationObject().transform.localPosition;
-			Vector3 hiddenPosition = shownPosition + new Vector3(0f, 520f, 0f);
+			Vector3 hiddenPosition = shownPosition + new Vector3(0f, GuiSettings.ShowHidePositionClose, 0f);
 			// Slide-out target is 520 units up, clamped to the UI root height so the tween never
 			// leaves far off screen.
 			hiddenPosition.y = Mathf.Min(hiddenPosition.y, GuiBase.GetUIRootHeight());
 			if (sidePanelForAnimation != null)
 			{
-				TweenScale tweenScale = TweenScale.Begin(sidePanelForAnimation.gameObject, 0.3f, sidePanelForAnimation.GetZeroScale());
+				TweenScale tweenScale = TweenScale.Begin(sidePanelForAnimation.gameObject, GuiSettings.ShowHideTime, sidePanelForAnimation.GetZeroScale());
 				tweenScale.from = sidePanelForAnimation.transform.localScale;
 				tweenScale.method = UITweener.Method.BubblingOut;
 				tweenScale.animationCurve = null;
 			}
-			TweenPosition tweenPosition = TweenPosition.Begin(GetAnimationObject(), 0.3f, hiddenPosition);
+			TweenPosition tweenPosition = TweenPosition.Begin(GetAnimationObject(), GuiSettings.ShowHideTime, hiddenPosition);
 			tweenPosition.from = shownPosition;
 			tweenPosition.method = UITweener.Method.BubblingOut;
 			tweenPosition.animationCurve = null;
 			if (GuiSettings.HasPopupScaleAnimation())
 			{
-				TweenScale tweenScale2 = TweenScale.Begin(GetAnimationObject(), 0.3f, new Vector3(0.7f, 1f, 1f));
+				TweenScale tweenScale2 = TweenScale.Begin(GetAnimationObject(), GuiSettings.ShowHideTime, new Vector3(0.7f, 1f, 1f));
 				tweenScale2.method = UITweener.Method.BubblingOut;
 				tweenScale2.animationCurve = null;
 			}
