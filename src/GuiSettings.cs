@@ -344,13 +344,13 @@ public class GuiSettings : MonoBehaviour
 				float blurSize = blurEffect.blurSize;
 				// The fade runs on its own object, which is destroyed when the tween finishes.
 				GameObject go = new GameObject("BlurRemover");
-				TweenDelegate.Begin(go, 0.2f, (float f2, bool finished) => {
+				TweenDelegate.Begin(go, 0.2f, (float progress, bool finished) => {
 					if (blurEffect != null) // prevent from slow start-stop blurring-unblurring
 					{
 						// Counts the blur down from its current size; the int cast makes it drop
 						// in whole steps.
-						float f = 1 - f2;
-						blurEffect.blurSize = (int)(f * blurSize);
+						float remaining = 1 - progress;
+						blurEffect.blurSize = (int)(remaining * blurSize);
 						if (finished)
 						{
 							blurEffect.enabled = false;
@@ -379,12 +379,12 @@ public class GuiSettings : MonoBehaviour
 		GuiSettings gui = GuiSettings.GetInstance();
 		if (gui != null)
 		{
-			ParticleSystem starParticles2 = gui.starParticles;
-			if (starParticles2 != null)
+			ParticleSystem particlesPrefab = gui.starParticles;
+			if (particlesPrefab != null)
 			{
 				// Each call adds a new particle child under the icon and emits 30 particles at
 				// once.
-				ParticleSystem ps = NGUITools.AddChild(icon, starParticles2.gameObject).GetComponent<ParticleSystem>();
+				ParticleSystem ps = NGUITools.AddChild(icon, particlesPrefab.gameObject).GetComponent<ParticleSystem>();
 				ps.Emit(30);
 			}
 		}
