@@ -42,11 +42,11 @@ public class SidePanel : MonoBehaviour
 			{
 				// Rect fields act only as offsets: x left, y right, height top, width bottom. With
 				// size 360 this is a 360-unit strip from the left edge over the full height.
-				Rect rect = new Rect(0f, (float)this.size, 0f, 0f);
-				this.panelSprite.leftAnchor.Set(0f, rect.x);
-				this.panelSprite.rightAnchor.Set(0f, rect.y);
-				this.panelSprite.topAnchor.Set(1f, rect.height);
-				this.panelSprite.bottomAnchor.Set(0f, rect.width);
+				Rect offsets = new Rect(0f, this.size, 0f, 0f);
+				this.panelSprite.leftAnchor.Set(0f, offsets.x);
+				this.panelSprite.rightAnchor.Set(0f, offsets.y);
+				this.panelSprite.topAnchor.Set(1f, offsets.height);
+				this.panelSprite.bottomAnchor.Set(0f, offsets.width);
 				this.panelSprite.pivot = UIWidget.Pivot.Left;
 				break;
 			}
@@ -54,32 +54,32 @@ public class SidePanel : MonoBehaviour
 			{
 				// Both horizontal anchors sit on the right edge, the left one 360 units inward by
 				// default.
-				Rect rect2 = new Rect((float)(-(float)this.size), 0f, 0f, 0f);
-				this.panelSprite.leftAnchor.Set(1f, rect2.x);
-				this.panelSprite.rightAnchor.Set(1f, rect2.y);
-				this.panelSprite.topAnchor.Set(1f, rect2.height);
-				this.panelSprite.bottomAnchor.Set(0f, rect2.width);
+				Rect offsets = new Rect(-this.size, 0f, 0f, 0f);
+				this.panelSprite.leftAnchor.Set(1f, offsets.x);
+				this.panelSprite.rightAnchor.Set(1f, offsets.y);
+				this.panelSprite.topAnchor.Set(1f, offsets.height);
+				this.panelSprite.bottomAnchor.Set(0f, offsets.width);
 				this.panelSprite.pivot = UIWidget.Pivot.Right;
 				break;
 			}
 			case SidePanel.PanelPosition.Top:
 			{
 				// The bottom anchor sits size units below the top edge.
-				Rect rect3 = new Rect(0f, 0f, (float)(-(float)this.size), 0f);
-				this.panelSprite.leftAnchor.Set(0f, rect3.x);
-				this.panelSprite.rightAnchor.Set(1f, rect3.y);
-				this.panelSprite.topAnchor.Set(1f, rect3.height);
-				this.panelSprite.bottomAnchor.Set(1f, rect3.width);
+				Rect offsets = new Rect(0f, 0f, -this.size, 0f);
+				this.panelSprite.leftAnchor.Set(0f, offsets.x);
+				this.panelSprite.rightAnchor.Set(1f, offsets.y);
+				this.panelSprite.topAnchor.Set(1f, offsets.height);
+				this.panelSprite.bottomAnchor.Set(1f, offsets.width);
 				this.panelSprite.pivot = UIWidget.Pivot.Top;
 				break;
 			}
 			case SidePanel.PanelPosition.Bottom:
 			{
-				Rect rect4 = new Rect(0f, 0f, 0f, (float)this.size);
-				this.panelSprite.leftAnchor.Set(0f, rect4.x);
-				this.panelSprite.rightAnchor.Set(1f, rect4.y);
-				this.panelSprite.topAnchor.Set(0f, rect4.height);
-				this.panelSprite.bottomAnchor.Set(0f, rect4.width);
+				Rect offsets = new Rect(0f, 0f, 0f, this.size);
+				this.panelSprite.leftAnchor.Set(0f, offsets.x);
+				this.panelSprite.rightAnchor.Set(1f, offsets.y);
+				this.panelSprite.topAnchor.Set(0f, offsets.height);
+				this.panelSprite.bottomAnchor.Set(0f, offsets.width);
 				this.panelSprite.pivot = UIWidget.Pivot.Bottom;
 				break;
 			}
