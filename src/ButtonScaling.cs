@@ -58,11 +58,11 @@ public class ButtonScaling : MonoBehaviour
 			// 1.03) peak at different times.
 			float sin = (Mathf.Sin (runningTime * Speed + creationTime) + 1) / 2;
 			float cos = (Mathf.Cos (runningTime * Speed + creationTime) + 1) / 2;
-			float maxScale = 1.02f;
-			float maxScale2 = 1.03f;
-			float scale = Mathf.Lerp (1f, maxScale, sin);
-			float scale2 = Mathf.Lerp (1f, maxScale2, cos);
-			transform.localScale = new Vector3 (scale, scale2, 1f);
+			float maxScaleX = 1.02f;
+			float maxScaleY = 1.03f;
+			float scaleX = Mathf.Lerp (1f, maxScaleX, sin);
+			float scaleY = Mathf.Lerp (1f, maxScaleY, cos);
+			transform.localScale = new Vector3 (scaleX, scaleY, 1f);
 		}
 	}
 
