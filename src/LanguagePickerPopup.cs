@@ -49,7 +49,7 @@ public class LanguagePickerPopup : IngamePopup
                 languageList.Add(language);
             }
         }
-        var count1 = 0;
+        var index = 0;
         var total = languageList.Count - 1;
 
         languageButtonList = new List<LanguageButton>();
@@ -62,8 +62,8 @@ public class LanguagePickerPopup : IngamePopup
             languageButton.SetButtonLanguage(allowedLanguage, ChangeLanguage);
             // Centres the row on zero: with 3 languages total is 2, giving positions -93, 0 and 93
             // at the default width.
-            languageButton.transform.localPosition = new Vector2(buttonWidth*(count1 - total/2.0f), 0);
-            count1++;
+            languageButton.transform.localPosition = new Vector2(buttonWidth*(index - total/2.0f), 0);
+            index++;
         }
 
         // Widens the window by one button per extra language: 230 for one language, 416 for three.
