@@ -118,17 +118,17 @@ public class BuyScreenNew : IngamePopup {
             foreach (BuyScreenButton btn in buyRubyButtonList) {
                 NGUITools.SetActive(btn.gameObject, true);
                 if (!horizontalButtons) {
-                    TweenPosition p1 = TweenPosition.Begin(btn.gameObject, AnimTime, btn.transform.localPosition);
-                    p1.from = new Vector3(0, 0, -10);
-                    p1.method = UITweener.Method.EaseOut;
+                    TweenPosition slideIn = TweenPosition.Begin(btn.gameObject, AnimTime, btn.transform.localPosition);
+                    slideIn.from = new Vector3(0, 0, -10);
+                    slideIn.method = UITweener.Method.EaseOut;
 
                     // Buttons appear one after another, 0.1 s apart.
-                    p1.delay = Delay * (i);
+                    slideIn.delay = Delay * (i);
                 }
 
-                TweenAlpha p2 = TweenAlpha.Begin(btn.gameObject, AnimTime, 0.95f);
-                p2.from = 0;
-                p2.delay = Delay * (i);
+                TweenAlpha fadeIn = TweenAlpha.Begin(btn.gameObject, AnimTime, 0.95f);
+                fadeIn.from = 0;
+                fadeIn.delay = Delay * (i);
 
                 i++;
             }
