@@ -66,7 +66,7 @@ public class BuyScreenButton : MonoBehaviour
 	}
 	
 	public void Init(        PurchaseKind itemType,
-	                     	 int ii,
+	                     	 int index,
 	                 		 float lowestRatio,
 	                 		 int total, bool horizontalButtons = false)
 	{
@@ -99,16 +99,16 @@ public class BuyScreenButton : MonoBehaviour
 			{
 				cols = 2;
 			}
-			// Items are laid out in a grid. With two columns, ii = 3 is column 1, row 1, which is
+			// Items are laid out in a grid. With two columns, index = 3 is column 1, row 1, which is
 			// (260, -290).
-			transform.localPosition = new Vector3( 0      	   + (ii % cols)*horizontalWidth,
-			                                       0           - (ii / cols)*horizontalHeight,
+			transform.localPosition = new Vector3( 0      	   + (index % cols)*horizontalWidth,
+			                                       0           - (index / cols)*horizontalHeight,
 			                                       0
 			                                     );
 		}
 		else
 			transform.localPosition = new Vector3( 0,
-			                                       -(ii - (total-1)/2.0f)*90,
+			                                       -(index - (total-1)/2.0f)*90,
 			                                       0
 			                                     );
 		
@@ -216,7 +216,7 @@ public class BuyScreenButton : MonoBehaviour
 		
 		// The last button always shows the red dialog, which replaces the blue one even on the
 		// popular pack.
-		if(total-1 == ii)
+		if(total-1 == index)
 		{
 			isLast = true;
 			NGUITools.SetActive(dialogBlue, false);
