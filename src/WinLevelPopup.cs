@@ -157,7 +157,6 @@ public class WinLevelPopup : IngamePopup {
 
         starsWidget.SetLevelConfig(currentLevel, (int)The.gameLogic.score, true);
 
-        UIButton ShareButton = this.ShareButton;
         // Share(), the method, is passed as the click handler; global:: reaches the static Share
         // class hidden by that method name.
         global::Share.ChooseShareButton(Share, ShareButton, ShareButtonFb, ShareButtonOk, ShareButtonGoogle);
