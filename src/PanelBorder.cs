@@ -12,9 +12,9 @@ public class PanelBorder : MonoBehaviour {
 	/// </summary>
 	public void ApplyGuiSettings(GuiSettings g)
 	{
-		UISprite thiss = GetComponent<UISprite>();
-		thiss.centerType = g.PanelBorderCenter;
-		thiss.type = g.PanelBorderType;
+		UISprite border = GetComponent<UISprite>();
+		border.centerType = g.PanelBorderCenter;
+		border.type = g.PanelBorderType;
 
 		switch (g.PanelBorderType)
 		{
@@ -27,10 +27,10 @@ public class PanelBorder : MonoBehaviour {
 			case UIBasicSprite.Type.Filled:
                 break;
             case UIBasicSprite.Type.Advanced:
-                thiss.leftType = UIBasicSprite.AdvancedType.Tiled;
-                thiss.rightType = UIBasicSprite.AdvancedType.Tiled;
-                thiss.topType = UIBasicSprite.AdvancedType.Tiled;
-                thiss.bottomType = UIBasicSprite.AdvancedType.Tiled;
+                border.leftType = UIBasicSprite.AdvancedType.Tiled;
+                border.rightType = UIBasicSprite.AdvancedType.Tiled;
+                border.topType = UIBasicSprite.AdvancedType.Tiled;
+                border.bottomType = UIBasicSprite.AdvancedType.Tiled;
 				break;
 				
 		}
