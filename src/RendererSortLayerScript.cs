@@ -14,8 +14,8 @@ public class RendererSortLayerScript : MonoBehaviour {
 	}
 	
 	void SetSorting(){
-		Renderer particleRenderer =GetComponent<Renderer>();
-		particleRenderer.sortingLayerName = sortingLayerName;
-		particleRenderer.sortingOrder = sortingOrder;
+		Renderer targetRenderer =GetComponent<Renderer>();
+		targetRenderer.sortingLayerName = sortingLayerName;
+		targetRenderer.sortingOrder = sortingOrder;
 	}
 }
