@@ -22,12 +22,12 @@ public class MissionPopup : IngamePopup
         popup.StartAnimation();
     }
 
-    public void SetText(string getShortTargetText)
+    public void SetText(string targetText)
     {
         if (levelName != null)
             levelName.text = string.Format(Localization.Get("LevelName"), CampaignLevelIndex.GetLevelNumber(currentLevel.Campaign, currentLevel.Index));
         if (text != null)
-            text.text = getShortTargetText;
+            text.text = targetText;
 
         // Bot runs shorten the auto-close to 800 ms. The new value stays on this instance.
         if (GlobalSetup.bot) closeTimeout = 800;
