@@ -9,7 +9,7 @@ public class TextureOffsetAnimation : MonoBehaviour
 {
 	private Renderer thisRenderer;
 
-	private Material renderer2;
+	private Material material;
 
 	public Vector2 offsetAnimation = new Vector2(0f, 0f);
 
@@ -18,19 +18,19 @@ public class TextureOffsetAnimation : MonoBehaviour
 	private void Awake()
 	{
 		this.thisRenderer = base.GetComponent<Renderer>();
-		this.renderer2 = this.thisRenderer.sharedMaterial;
+		this.material = this.thisRenderer.sharedMaterial;
 	}
 
 	private void Update()
 	{
-		if (this.renderer2 == null && this.thisRenderer != null)
+		if (this.material == null && this.thisRenderer != null)
 		{
-			this.renderer2 = this.thisRenderer.sharedMaterial;
+			this.material = this.thisRenderer.sharedMaterial;
 		}
-		if (this.renderer2 != null)
+		if (this.material != null)
 		{
 			this.offset += this.offsetAnimation * Time.deltaTime;
-			this.renderer2.SetTextureOffset("_MainTex", this.offset);
+			this.material.SetTextureOffset("_MainTex", this.offset);
 		}
 	}
 }
