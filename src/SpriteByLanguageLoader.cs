@@ -10,11 +10,11 @@ public class SpriteByLanguageLoader : MonoBehaviour
 {
 	public SpriteByLanguage textureByLanguage;
 
-	private SpriteRenderer texture;
+	private SpriteRenderer spriteRenderer;
 
 	private void Awake()
 	{
-		this.texture = base.gameObject.GetComponent<SpriteRenderer>();
+		this.spriteRenderer = base.gameObject.GetComponent<SpriteRenderer>();
 		this.UpdateLanguage();
 		GuiBase.onLanguageChange += new GuiBase.OnLanguageChange(this.UpdateLanguage);
 	}
@@ -33,7 +33,7 @@ public class SpriteByLanguageLoader : MonoBehaviour
 	{
 		if (this.textureByLanguage != null)
 		{
-			this.textureByLanguage.UpdateLanguage(this.texture);
+			this.textureByLanguage.UpdateLanguage(this.spriteRenderer);
 		}
 	}
 }
