@@ -12,8 +12,8 @@ public class WaitingRubyPopup : IngamePopup {
 	
 	private static WaitingRubyPopup waitingRubyPopup;
 
-	public void SetRubies(int get) {
-		rubyCount = get;
+	public void SetRubies(int rubies) {
+		rubyCount = rubies;
 	}
 
 	protected override void ManualAwake() {
