@@ -56,12 +56,12 @@ public class LoseLevelPopup : IngamePopup
     private void Init()
     {
         // The fail counter and event use The.level, while the labels use currentLevel.
-        int levelN = CampaignLevelIndex.GetLevelNumber(The.level);
+        int levelNumber = CampaignLevelIndex.GetLevelNumber(The.level);
 
         // The per-level key is "level{N}failed". A missing key reads as 0, so the first failure
         // stores 1.
-        PlayerPrefs.SetInt("level" + levelN + "failed", PlayerPrefs.GetInt("level" + levelN + "failed") + 1);
-        ZenmerexHelper.SendEventHit("Levels", levelN.ToString(), "Failed");
+        PlayerPrefs.SetInt("level" + levelNumber + "failed", PlayerPrefs.GetInt("level" + levelNumber + "failed") + 1);
+        ZenmerexHelper.SendEventHit("Levels", levelNumber.ToString(), "Failed");
 
         levelLabel.text = string.Format(Localization.Get("LevelFailed"), CampaignLevelIndex.GetLevelNumber(currentLevel));
         failedMissionLabel.text = currentLevel.GetLostTargetText(lostCondition);
