@@ -151,7 +151,7 @@ public class MeshFromSprite : MonoBehaviour
         {
             DestroyImmediate(GetSharedMesh());
         }
-        var mf = GetMeshFilter().mesh = new Mesh();
+        GetMeshFilter().mesh = new Mesh();
 
         var mm = GetSharedMesh();
         mm.name = "GeneratedMesh";
