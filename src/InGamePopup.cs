@@ -242,11 +242,11 @@ public class IngamePopup : MonoBehaviour
 			panels.Add(mainUIPanel);
 		}
 		UIPanel[] componentsInChildren = base.transform.GetComponentsInChildren<UIPanel>(true);
-		foreach (UIPanel uIPanel in componentsInChildren)
+		foreach (UIPanel childPanel in componentsInChildren)
 		{
-			if (!panels.Contains(uIPanel))
+			if (!panels.Contains(childPanel))
 			{
-				panels.Add(uIPanel);
+				panels.Add(childPanel);
 			}
 		}
 	}
@@ -410,14 +410,14 @@ public class IngamePopup : MonoBehaviour
 	public void ApplyDepth(Transform root)
 	{
 		UIPanel[] componentsInChildren = root.GetComponentsInChildren<UIPanel>();
-		foreach (UIPanel uIPanel in componentsInChildren)
+		foreach (UIPanel childPanel in componentsInChildren)
 		{
-			if (!panels.Contains(uIPanel))
+			if (!panels.Contains(childPanel))
 			{
 				// Child panels added later are shifted by the main panel's depth so they sit
 				// inside this dialog's range.
-				uIPanel.depth += mainUIPanel.depth;
-				panels.Add(uIPanel);
+				childPanel.depth += mainUIPanel.depth;
+				panels.Add(childPanel);
 			}
 		}
 	}
@@ -447,20 +447,20 @@ public class IngamePopup : MonoBehaviour
 	{
 		List<GameObject> buttons = new List<GameObject>();
 		UIButton[] componentsInChildren = base.transform.GetComponentsInChildren<UIButton>();
-		foreach (UIButton uIButton in componentsInChildren)
+		foreach (UIButton childButton in componentsInChildren)
 		{
 			// Close controls are skipped here and appended last so navigation ends on them.
-			if ((CloseCross == null || uIButton.gameObject != CloseCross.gameObject) && (CloseButton == null || uIButton.gameObject != CloseButton.gameObject) && !buttons.Contains(uIButton.gameObject))
+			if ((CloseCross == null || childButton.gameObject != CloseCross.gameObject) && (CloseButton == null || childButton.gameObject != CloseButton.gameObject) && !buttons.Contains(childButton.gameObject))
 			{
-				buttons.Add(uIButton.gameObject);
+				buttons.Add(childButton.gameObject);
 			}
 		}
 		UIImageButton[] componentsInChildren2 = base.transform.GetComponentsInChildren<UIImageButton>();
-		foreach (UIImageButton uIImageButton in componentsInChildren2)
+		foreach (UIImageButton imageButton in componentsInChildren2)
 		{
-			if ((CloseCross == null || uIImageButton.gameObject != CloseCross.gameObject) && (CloseButton == null || uIImageButton.gameObject != CloseButton.gameObject) && !buttons.Contains(uIImageButton.gameObject))
+			if ((CloseCross == null || imageButton.gameObject != CloseCross.gameObject) && (CloseButton == null || imageButton.gameObject != CloseButton.gameObject) && !buttons.Contains(imageButton.gameObject))
 			{
-				buttons.Add(uIImageButton.gameObject);
+				buttons.Add(imageButton.gameObject);
 			}
 		}
 		if (CloseButton != null)
@@ -475,16 +475,16 @@ public class IngamePopup : MonoBehaviour
 		foreach (GameObject button in buttons)
 		{
 			Debug.Log(button.name);
-			UIButtonKeys uIButtonKeys = button.GetComponent<UIButtonKeys>() ?? button.AddComponent<UIButtonKeys>();
+			UIButtonKeys keys = button.GetComponent<UIButtonKeys>() ?? button.AddComponent<UIButtonKeys>();
 			if (previousButton != null)
 			{
 				UIButtonKeys previousKeys = previousButton.GetComponent<UIButtonKeys>();
 				// Chains each button to the previous one for keyboard navigation without
 				// overwriting links already set by hand.
-				if (uIButtonKeys.selectOnRight == null && uIButtonKeys.selectOnDown == null)
+				if (keys.selectOnRight == null && keys.selectOnDown == null)
 				{
-					uIButtonKeys.selectOnRight = previousKeys;
-					uIButtonKeys.selectOnDown = previousKeys;
+					keys.selectOnRight = previousKeys;
+					keys.selectOnDown = previousKeys;
 				}
 				if (previousKeys.selectOnLeft == null && previousKeys.selectOnUp == null)
 				{

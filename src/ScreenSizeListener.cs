@@ -50,9 +50,9 @@ public abstract class ScreenSizeListener : MonoBehaviour
 	/// </summary>
 	public static bool Fits(IngamePopup ingamePopup)
 	{
-		float uIRootWidth = GuiBase.GetUIRootWidth();
+		float rootWidth = GuiBase.GetUIRootWidth();
 		bool isWide = ScreenSizeListener.IsWide();
-		bool wideEnough = uIRootWidth >= ingamePopup.minWideScreenWidth;
+		bool wideEnough = rootWidth >= ingamePopup.minWideScreenWidth;
 		bool hasMinimum = ingamePopup.minWideScreenWidth > 0;
 		bool orientationMatches = ingamePopup.wideScreen == isWide;
 		bool minimumMet = hasMinimum && wideEnough;
