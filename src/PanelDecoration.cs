@@ -33,20 +33,20 @@ public class PanelDecoration : MonoBehaviour
 	/// </summary>
 	public void ApplyGuiSettings()
 	{
-		UISprite sprites = GetComponent<UISprite>();
-		PanelBorder border = sprites.gameObject.GetComponentInParent<PanelBorder>();
+		UISprite decoration = GetComponent<UISprite>();
+		PanelBorder border = decoration.gameObject.GetComponentInParent<PanelBorder>();
 		if(border == null)
 		{
-			Debug.LogError("PanelBorder not found!", sprites.gameObject);
+			Debug.LogError("PanelBorder not found!", decoration.gameObject);
 			return;
 		}
 
 		// Big panels use their own rect.
-		Rect r = anchorRect;
+		Rect offsets = anchorRect;
         if(border.PanelType == PanelBorder.Type.Big)
-		    r = anchorRectBig;
+		    offsets = anchorRectBig;
 		
-		sprites.SetAnchor(border.gameObject);
+		decoration.SetAnchor(border.gameObject);
 		
 		float left = 0;
 		float right = 0;
@@ -129,10 +129,10 @@ public class PanelDecoration : MonoBehaviour
 		// The rect fields are edge offsets: x is left, y right, width bottom, height top. For
 		// example, Right/Top with (-40, 40, -40, 40) gives an 80 by 80 box centred on the
 		// top-right corner.
-		sprites.leftAnchor.Set(left, r.x);
-		sprites.bottomAnchor.Set(bottom, r.width);
-		sprites.rightAnchor.Set(right, r.y);
-		sprites.topAnchor.Set(top, r.height);
+		decoration.leftAnchor.Set(left, offsets.x);
+		decoration.bottomAnchor.Set(bottom, offsets.width);
+		decoration.rightAnchor.Set(right, offsets.y);
+		decoration.topAnchor.Set(top, offsets.height);
 
 		// Child depths are raised by the border's depth so they draw relative to the frame. This
 		// is added again on every call, this sprite included.
