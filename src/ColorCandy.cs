@@ -39,10 +39,10 @@ public abstract class ColorCandy : BaseColorCandy
 
 	protected override int GetBurnLineLength()
 	{
-		int num = this.GetMaxLine(this.Color, true);
+		int matchingNeighbours = this.GetMaxLine(this.Color, true);
 		// GetMaxLine excludes this piece; adding 1 counts it, so two matching neighbors give
 		// length 3.
-		return 1 + num;
+		return 1 + matchingNeighbours;
 	}
 
 	protected override List<CandyObject> GetBurnAffectedCandies()
@@ -61,11 +61,11 @@ public abstract class ColorCandy : BaseColorCandy
 
 	protected void BringToFrontRenderer()
 	{
-		SpriteRenderer component = UICamera.FindInParents<SpriteRenderer>(base.gameObject);
-		if (component != null)
+		SpriteRenderer spriteRenderer = UICamera.FindInParents<SpriteRenderer>(base.gameObject);
+		if (spriteRenderer != null)
 		{
-			component.sortingLayerName = "Effects";
-			component.sortingOrder = 10;
+			spriteRenderer.sortingLayerName = "Effects";
+			spriteRenderer.sortingOrder = 10;
 		}
 	}
 }
