@@ -22,8 +22,8 @@ public class ScreenManager : MonoBehaviour
 
 	private void Update()
 	{
-		Vector2 vector = new Vector2((float)Screen.width, (float)Screen.height);
-		if (this.lastScreenSize != vector || this.lastScreenState != Screen.fullScreen)
+		Vector2 screenSize = new Vector2(Screen.width, Screen.height);
+		if (this.lastScreenSize != screenSize || this.lastScreenState != Screen.fullScreen)
 		{
 			this.ResizeScreen();
 		}
@@ -31,8 +31,8 @@ public class ScreenManager : MonoBehaviour
 
 	public void ResizeScreen()
 	{
-		Vector2 vector = new Vector2((float)Screen.width, (float)Screen.height);
-		this.lastScreenSize = vector;
+		Vector2 screenSize = new Vector2(Screen.width, Screen.height);
+		this.lastScreenSize = screenSize;
 		this.lastScreenState = Screen.fullScreen;
 		if (this.onScreenSizeChanged != null)
 		{
