@@ -870,10 +870,10 @@ public class GameLogic : MonoBehaviour
 		AddScoreNoMult(value * Mathf.Min(matchesThisTurn, 5), source, color);
 	}
 
-	public void AddScoreNoMult(int value, GameObject source, ColorKind color, bool flag = false)
+	public void AddScoreNoMult(int value, GameObject source, ColorKind color, bool showScore = false)
 	{
 		score = score + value;
-		if (flag)
+		if (showScore)
 		{
 			ShowScore(value, source, color);
 		}
