@@ -468,11 +468,11 @@ public class EditorGui
             // TryParse leaves 0 for text that does not parse, so an emptied field stores 0 before
             // check runs.
             int.TryParse(newStr, out value);
-            if ((object)check != null)
+            if (check != null)
             {
                 value = check(value);
             }
-            if ((object)save != null)
+            if (save != null)
             {
                 save();
             }
@@ -496,7 +496,7 @@ public class EditorGui
         if (oldValue != newValue)
         {
             value = newValue;
-            if ((object)save != null)
+            if (save != null)
             {
                 save();
             }
@@ -518,11 +518,11 @@ public class EditorGui
         {
             // Same rule as IntField: unparsable text stores 0.
             float.TryParse(newStr, out value);
-            if ((object)check != null)
+            if (check != null)
             {
                 value = check(value);
             }
-            if ((object)save != null)
+            if (save != null)
             {
                 save();
             }
@@ -544,11 +544,11 @@ public class EditorGui
         if (str != newStr)
         {
             value = newStr;
-            if ((object)check != null)
+            if (check != null)
             {
                 value = check(value);
             }
-            if ((object)save != null)
+            if (save != null)
             {
                 save();
             }
