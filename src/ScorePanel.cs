@@ -35,9 +35,9 @@ public class ScorePanel : MonoBehaviour {
     public void Sync()
     {
         int currentScore = (int)The.gameLogic.score;
-        int scoreStar1 = (int)The.level.GetNeededScoreFor(1);
-        int scoreStar2 = (int)The.level.GetNeededScoreFor(2);
-        int scoreStar3 = (int)The.level.GetNeededScoreFor(3);
+        int scoreStar1 = The.level.GetNeededScoreFor(1);
+        int scoreStar2 = The.level.GetNeededScoreFor(2);
+        int scoreStar3 = The.level.GetNeededScoreFor(3);
         
         SetScore(score, currentScore);
         
@@ -105,9 +105,9 @@ public class ScorePanel : MonoBehaviour {
     /// <summary>
     /// Writes the time at once as minutes:seconds, without a tween.
     /// </summary>
-    public static void SetTimeScore(UILabel score, float currentScore, string format = null)
+    public static void SetTimeScore(UILabel score, float time, string format = null)
     {
-        score.text = ConvertTime(currentScore);
+        score.text = ConvertTime(time);
     }
 
     /// <summary>
@@ -242,12 +242,12 @@ public class ScorePanel : MonoBehaviour {
     /// from star 3 down. Losses are recorded in the same gotStarN sets that SetStarsActive uses, so
     /// each loss animates once per level. Sprite names are always used, whatever the atlas holds.
     /// </summary>
-    public static void SetStarsActiveReverse(LevelConfig currentLevel, float levelScores, UISprite star1, UISprite star2, UISprite star3)
+    public static void SetStarsActiveReverse(LevelConfig currentLevel, float time, UISprite star1, UISprite star2, UISprite star3)
     {
         Color active = new Color(1, 1, 1, 1);
         Color notActive = new Color(0.5f, 0.5f, 0.5f, 0.5f);
         
-        if (levelScores < currentLevel.GetNeededScoreFor(3))
+        if (time < currentLevel.GetNeededScoreFor(3))
         {
 
             if (!ProgressLogic.gotStar3.Contains(currentLevel))
@@ -256,7 +256,7 @@ public class ScorePanel : MonoBehaviour {
                 SetSpriteColor(star3, notActive, "star-passive", true);
                 ProgressLogic.gotStar3.Add(currentLevel);
             }
-            if (levelScores < currentLevel.GetNeededScoreFor(2))
+            if (time < currentLevel.GetNeededScoreFor(2))
             {
                 if (!ProgressLogic.gotStar2.Contains(currentLevel))
                 {
@@ -264,7 +264,7 @@ public class ScorePanel : MonoBehaviour {
                     SetSpriteColor(star2, notActive, "star-passive", true);
                     ProgressLogic.gotStar2.Add(currentLevel);
                 }
-                if (levelScores < currentLevel.GetNeededScoreFor(1))
+                if (time < currentLevel.GetNeededScoreFor(1))
                 {
                     if (!ProgressLogic.gotStar1.Contains(currentLevel))
                     {
@@ -333,16 +333,14 @@ public class ScorePanel : MonoBehaviour {
     /// </summary>
     public void SyncTime(float time)
     {
-        float currentScore = time;
+        int scoreStar1 = The.level.GetNeededScoreFor(1);
+        float scoreStar2 = The.level.GetNeededScoreFor(2);
+        float scoreStar3 = The.level.GetNeededScoreFor(3);
+        float timeLimit = The.level.TimeLimit;
 
-        int scoreStar1 = (int)The.level.GetNeededScoreFor(1);
-        float scoreStar2 = (float)The.level.GetNeededScoreFor(2);
-        float scoreStar3 = (float)The.level.GetNeededScoreFor(3);
-        float timeLimit = (float)The.level.TimeLimit;
+        SetTimeScore(score, time);
 
-        SetTimeScore(score, currentScore);
-
-        SetStarsActiveReverse(The.level, currentScore, star1, star2, star3);
+        SetStarsActiveReverse(The.level, time, star1, star2, star3);
 
         if (progressBarReal != null)
         {
@@ -352,7 +350,7 @@ public class ScorePanel : MonoBehaviour {
             MaxWidth = progressBarReal.foregroundWidget.width - GlowWidth;
 
 
-            float CurrentProgress = (currentScore / timeLimit);
+            float CurrentProgress = (time / timeLimit);
             float Star1Progress = (scoreStar1 / timeLimit);
             float Star2Progress = (scoreStar2 / timeLimit);
             float Star3Progress = (scoreStar3 / timeLimit);
