@@ -115,43 +115,43 @@ public abstract class BaseColorCandy : CandyObject
 
 	public override bool CanSwap(CandyObject b)
 	{
-		var color = b as BaseColorCandy;
-		if (color != null)
+		var other = b as BaseColorCandy;
+		if (other != null)
 		{
 			// Called twice with the same pair, with the checks in between. No return may come
 			// between the two calls.
 			The.gameLogic.SpawnCandyTemp(this, b);
-			bool a1 = CanBurnLine();
-			bool b1 = color.CanBurnLine();
+			bool thisBurns = CanBurnLine();
+			bool otherBurns = other.CanBurnLine();
 			The.gameLogic.SpawnCandyTemp(this, b);
-			return a1 || b1;
+			return thisBurns || otherBurns;
 		}
 		// Against a HarvestCandy only this candy's own line counts.
 		var cage = b as HarvestCandy;
 		if (cage != null)
 		{
 			The.gameLogic.SpawnCandyTemp(this, b);
-			bool a1 = CanBurnLine();
+			bool thisBurns = CanBurnLine();
 			The.gameLogic.SpawnCandyTemp(this, b);
-			return a1;
+			return thisBurns;
 		}
 		return false;
 	}
 
 	public override int GetSwapEstimation(CandyObject b)
 	{
-		var color = b as BaseColorCandy;
-		if (color != null)
+		var other = b as BaseColorCandy;
+		if (other != null)
 		{
 			The.gameLogic.SpawnCandyTemp(this, b);
-			int x1 = GetBurnLineLength();
-			int x2 = color.GetBurnLineLength();
-			List<CandyObject> a = GetBurnAffectedCandies();
-			List<CandyObject> aa = color.GetBurnAffectedCandies();
-			int a1 = CanBurnLine() ? GetSpawEstimation(x1, a) : 0;
-			int b1 = color.CanBurnLine() ? GetSpawEstimation(x2, aa) : 0;
+			int thisLength = GetBurnLineLength();
+			int otherLength = other.GetBurnLineLength();
+			List<CandyObject> thisAffected = GetBurnAffectedCandies();
+			List<CandyObject> otherAffected = other.GetBurnAffectedCandies();
+			int thisEstimation = CanBurnLine() ? GetLineSwapEstimation(thisLength, thisAffected) : 0;
+			int otherEstimation = other.CanBurnLine() ? GetLineSwapEstimation(otherLength, otherAffected) : 0;
 			The.gameLogic.SpawnCandyTemp(this, b);
-			return Mathf.Max(a1, b1);
+			return Mathf.Max(thisEstimation, otherEstimation);
 		}
 		return 0;
 	}
@@ -161,7 +161,7 @@ public abstract class BaseColorCandy : CandyObject
 	/// adds its cell's score, and each distinct neighbouring cell that holds no affected candy adds
 	/// its neighbour score once.
 	/// </summary>
-	private int GetSpawEstimation(int maxLine, List<CandyObject> a)
+	private int GetLineSwapEstimation(int maxLine, List<CandyObject> affected)
 	{
 		int estimation = 0;
 		if (maxLine < 3)
@@ -177,7 +177,7 @@ public abstract class BaseColorCandy : CandyObject
 			estimation += 400;
 		}
 		HashSet<Cell> visitedCells = new HashSet<Cell>();
-		foreach (CandyObject candyObject in a)
+		foreach (CandyObject candyObject in affected)
 		{
 			estimation += candyObject.Cell.GetEstimatedScore();
 			foreach (GameLogic.XY xy in GameLogic.Neighbours)
@@ -187,7 +187,7 @@ public abstract class BaseColorCandy : CandyObject
 				{
 					continue;
 				}
-				if (cell.candy != null && a.Contains(cell.candy))
+				if (cell.candy != null && affected.Contains(cell.candy))
 				{
 					continue;
 				}
@@ -265,11 +265,11 @@ public abstract class BaseColorCandy : CandyObject
 				{
 					continue;
 				}
-				int st = colorCandy.GetBurnEstimation(color);
-				if (st > maxStatus)
+				int estimation = colorCandy.GetBurnEstimation(color);
+				if (estimation > maxStatus)
 				{
 					colorCandy.ScheduleCheckBurn();
-					maxStatus = st;
+					maxStatus = estimation;
 				}
 			}
 		}
@@ -470,16 +470,16 @@ public abstract class BaseColorCandy : CandyObject
 		}
 	}
 
-	private IEnumerator ActivateLine(int dx, int dy, int a, int b, ColorKind color, bool kill, int comboId)
+	private IEnumerator ActivateLine(int dx, int dy, int from, int to, ColorKind color, bool kill, int comboId)
 	{
 		Lock();
 
 		// The count is of cells, not candies. For example, the range -2..-1 gives 2. Only runs of
 		// 4 or more merge toward this cell.
-		int totalBurned = b - a + 1;
+		int totalBurned = to - from + 1;
 		Cell flyTo = totalBurned >= 4 ? Cell : null;
 		List<CandyObject> candies = new List<CandyObject>();
-		for (int i = a; i <= b; i++)
+		for (int i = from; i <= to; i++)
 		{
 			CandyObject baseColorCandy = GetNeighbour(dx * i, dy * i);
 			// Candies locked at this point, such as ones held by another combo, neither fly nor
@@ -524,7 +524,7 @@ public abstract class BaseColorCandy : CandyObject
 		}
 
 		List<Cell> possibleCells = new List<Cell>() { Cell };
-		for (int i = a; i <= b; i++)
+		for (int i = from; i <= to; i++)
 		{
 			CandyObject baseColorCandy = GetNeighbour(dx * i, dy * i);
 			if (baseColorCandy != null)
