@@ -12,17 +12,17 @@ public static class VersusImages
 	{
 		persReplacement = new Dictionary<MonsterKind, MonsterKind>();
 
-		Dictionary<MonsterKind, MonsterKind> tmp = new Dictionary<MonsterKind, MonsterKind>();
+		Dictionary<MonsterKind, MonsterKind> bothWays = new Dictionary<MonsterKind, MonsterKind>();
 		// Every pair is stored in both directions, so A→B also gives B→A. The first entry for a
 		// key wins.
 		foreach (var entry in persReplacement)
 		{
-			if (!tmp.ContainsKey(entry.Key))
-				tmp.Add(entry.Key, entry.Value);
-			if (!tmp.ContainsKey(entry.Value))
-				tmp.Add(entry.Value, entry.Key);
+			if (!bothWays.ContainsKey(entry.Key))
+				bothWays.Add(entry.Key, entry.Value);
+			if (!bothWays.ContainsKey(entry.Value))
+				bothWays.Add(entry.Value, entry.Key);
 		}
-		persReplacement = tmp;
+		persReplacement = bothWays;
 	}
 	 
     
