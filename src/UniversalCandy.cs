@@ -246,37 +246,37 @@ public class UniversalCandy : CandyObject {
         Vector3 tp = target.position;
         Vector3 bp = transform.position;
         Vector3 mid = (bp + tp) * 0.5f + new Vector3(0, 0, -1);
-        GameObject temp = (GameObject) GameObject.Instantiate (GamePrefabs.instance.electricFieldPrefab, mid, Quaternion.identity);
-        temp.transform.localScale = new Vector3(Vector2.Distance(bp, tp), temp.transform.localScale.y, temp.transform.localScale.z);
-        temp.transform.rotation = Quaternion.LookRotation(bp - tp);
-        float angle = temp.transform.localEulerAngles.x;
+        GameObject bolt = (GameObject) GameObject.Instantiate (GamePrefabs.instance.electricFieldPrefab, mid, Quaternion.identity);
+        bolt.transform.localScale = new Vector3(Vector2.Distance(bp, tp), bolt.transform.localScale.y, bolt.transform.localScale.z);
+        bolt.transform.rotation = Quaternion.LookRotation(bp - tp);
+        float angle = bolt.transform.localEulerAngles.x;
         // When the target is to the left, the angle is mirrored, for example 30 becomes 150.
         if (tp.x < bp.x)
             angle = 180 - angle;
-        temp.transform.localEulerAngles = new Vector3(0, 0, angle);
+        bolt.transform.localEulerAngles = new Vector3(0, 0, angle);
 
         // Flips alternate axes at 60, 120, 180 and 240 ms, then destroys the bolt at 300 ms. The
         // null checks cover callbacks that run after destruction.
         float time = 0.3f;
 
         UIUtils.SetTimeout (() => {
-            if(temp != null)
-                temp.transform.localScale = new Vector3(-temp.transform.localScale.x, temp.transform.localScale.y);
+            if(bolt != null)
+                bolt.transform.localScale = new Vector3(-bolt.transform.localScale.x, bolt.transform.localScale.y);
         }, (int)(time / 5f * 1f * 1000));
         UIUtils.SetTimeout (() => {
-            if(temp != null)
-                temp.transform.localScale = new Vector3(temp.transform.localScale.x, -temp.transform.localScale.y);
+            if(bolt != null)
+                bolt.transform.localScale = new Vector3(bolt.transform.localScale.x, -bolt.transform.localScale.y);
         }, (int)(time / 5f * 2f * 1000));
         UIUtils.SetTimeout (() => {
-            if(temp != null)
-                temp.transform.localScale = new Vector3(-temp.transform.localScale.x, temp.transform.localScale.y);
+            if(bolt != null)
+                bolt.transform.localScale = new Vector3(-bolt.transform.localScale.x, bolt.transform.localScale.y);
         }, (int)(time / 5f * 3f * 1000));
         UIUtils.SetTimeout (() => {
-            if(temp != null)
-                temp.transform.localScale = new Vector3(temp.transform.localScale.x, -temp.transform.localScale.y);
+            if(bolt != null)
+                bolt.transform.localScale = new Vector3(bolt.transform.localScale.x, -bolt.transform.localScale.y);
         }, (int)(time / 5f * 4f * 1000));
 
-        Destroy(temp, time);
+        Destroy(bolt, time);
     }
 
 	public override int GetScore() {
