@@ -234,12 +234,12 @@ public class Background : MonoBehaviour {
 		cameraAbsPosition = Vector3.zero;
 		// Nested Background components throw, but only when LocalCamera is already false.
 		if (!LocalCamera) {
-			Transform tmp = transform.parent;
-			while (tmp != null) {
-				if (tmp.GetComponent<Background>() != null) {
-					throw new Exception(string.Format("Nested background components in {0} and {1}", tmp.name, name));
+			Transform ancestor = transform.parent;
+			while (ancestor != null) {
+				if (ancestor.GetComponent<Background>() != null) {
+					throw new Exception(string.Format("Nested background components in {0} and {1}", ancestor.name, name));
 				}
-				tmp = tmp.parent;
+				ancestor = ancestor.parent;
 			}
 		}
 		SetCollider();
