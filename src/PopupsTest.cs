@@ -149,9 +149,9 @@ public class PopupsTest : MonoBehaviour {
 		SetPrefabConfig(prefabConfig[0]);
 	}
 
-	void InvitedFriendsTestReturn(List<FriendInfo> obj) {
+	void InvitedFriendsTestReturn(List<FriendInfo> friends) {
 		Debug.LogError("Returned:");
-		obj.ForEach(Debug.Log);
+		friends.ForEach(Debug.Log);
 	}
 
 	/// <summary>
