@@ -10,14 +10,14 @@ public class MovesPanel : MonoBehaviour {
 	{
         // Clamped at zero, so a limit of 20 with 23 moves shows 0. Either text target may be
         // unset.
-        string lef = Math.Max(0, (int)The.gameLogic.MoveLimit - (int)The.gameLogic.moves).ToString();
+        string movesLeft = Math.Max(0, (int)The.gameLogic.MoveLimit - (int)The.gameLogic.moves).ToString();
         if(leftMoves != null)
         {
-            leftMoves.text = lef;
+            leftMoves.text = movesLeft;
         }
         if(leftMovesTextMesh != null)
         {
-            leftMovesTextMesh.text = lef;
+            leftMovesTextMesh.text = movesLeft;
         }
 	}
 	

@@ -9,14 +9,14 @@ public class TimeMovesPanel : MonoBehaviour {
     public void Sync()
     {
         // Clamped at zero, so a limit of 20 with 23 moves shows 0.
-        string lef = Math.Max(0, (int)The.gameLogic.MoveLimit - (int)The.gameLogic.moves).ToString();
+        string movesLeft = Math.Max(0, (int)The.gameLogic.MoveLimit - (int)The.gameLogic.moves).ToString();
         if(leftMoves != null)
         {
-            leftMoves.text = lef;
+            leftMoves.text = movesLeft;
         }
         if(leftMovesTextMesh != null)
         {
-            leftMovesTextMesh.text = lef;
+            leftMovesTextMesh.text = movesLeft;
         }
     }
     
