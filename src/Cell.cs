@@ -153,11 +153,11 @@ public class Cell
         return targetCell != null ? targetCell.candy : null;
     }
 
-    public static Vector3 GetTargetPosition(int columnn, int row)
+    public static Vector3 GetTargetPosition(int column, int row)
     {
         // The column offset is half the board width, so odd and even sizes both centre. For
         // example, 8 columns give offset 3.5.
-        float xp = columnn - (The.level.numberOfColumns - 1) * 0.5f;
+        float xp = column - (The.level.numberOfColumns - 1) * 0.5f;
         float yp = -(row - (The.level.numberOfRows - 1) * 0.5f);
         return new Vector3(xp, yp, yp / 100);
     }
