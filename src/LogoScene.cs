@@ -131,15 +131,15 @@ public class LogoScene : Script
   void SetTexture(Texture2D mTex) {
     Logo.mainTexture = mTex;
 
-    var color = TweenColor.Begin(Logo.gameObject, 1, Color.white);
-    color.from = Color.black;
+    var fadeIn = TweenColor.Begin(Logo.gameObject, 1, Color.white);
+    fadeIn.from = Color.black;
 
-    EventDelegate.Set(color.onFinished, (() =>
+    EventDelegate.Set(fadeIn.onFinished, (() =>
     {
-      var col2 = TweenColor.Begin(Logo.gameObject, 1, Color.black);
-      col2.delay = 5;
+      var fadeOut = TweenColor.Begin(Logo.gameObject, 1, Color.black);
+      fadeOut.delay = 5;
       // изменим цвет обратно на черный
-      EventDelegate.Set(col2.onFinished, StartTweeners, true);
+      EventDelegate.Set(fadeOut.onFinished, StartTweeners, true);
 
     }), true);
   }
