@@ -281,10 +281,10 @@ public class CampaignMapUnity : MonoBehaviour
 
         if(Levels != null)
         {
-            var rts = Levels.GetComponentsInChildren<LevelButtonNewLoaderUnity>();
-            foreach (var rt in rts)
+            var loaders = Levels.GetComponentsInChildren<LevelButtonNewLoaderUnity>();
+            foreach (var loader in loaders)
             {
-                levelButtonNewLoaders.Add(rt);
+                levelButtonNewLoaders.Add(loader);
             }
         }
 
@@ -390,10 +390,10 @@ public class CampaignMapUnity : MonoBehaviour
             var b2colliders = Physics2D.OverlapPointAll(point);
             foreach (var coll in b2colliders)
             {
-                var but = coll.GetComponent<LevelButtonNewUnity>();
-                if (but != null)
+                var button = coll.GetComponent<LevelButtonNewUnity>();
+                if (button != null)
                 {
-                    pressedButton = but;
+                    pressedButton = button;
                 }
             }
         }
