@@ -33,15 +33,15 @@ public class CandyObjectTouch : MonoBehaviour {
 	/// fails, the tapped candy becomes the new selection.
 	/// </summary>
 	internal void ObjectSelected() {
-		CandyObject s = The.gameLogic.selectedCandy;
-		if (s == null) {
+		CandyObject selectedCandy = The.gameLogic.selectedCandy;
+		if (selectedCandy == null) {
 			// Nothing focused yet
 			SelectCandy ();
 		}
 		else {
 			// There's already focused candy, try to swap with current one
 			UnselectCandy ();
-			if (The.gameLogic.Swap (candy, s)) {
+			if (The.gameLogic.Swap (candy, selectedCandy)) {
 				return;
 			} else {
 				SelectCandy ();
@@ -106,8 +106,8 @@ public class CandyObjectTouch : MonoBehaviour {
 				float real_dy = -sy * delta.y;
 				// This is the drag distance projected onto the chosen direction, used as the lerp
 				// fraction. A value of 0 means both candies sit in their own cells.
-				float l = real_dx + real_dy;
-				SwapTween (candy, candyToSwap, l);
+				float dragAlong = real_dx + real_dy;
+				SwapTween (candy, candyToSwap, dragAlong);
 			}
 		}
 	}
@@ -132,11 +132,11 @@ public class CandyObjectTouch : MonoBehaviour {
 				float real_dx = sx * delta.x;
 				float real_dy = -sy * delta.y;
 
-				float l = real_dx + real_dy;
+				float dragAlong = real_dx + real_dy;
 
 				// The swap is only attempted if the drag moved more than 0.1 units toward the
 				// neighbour. Otherwise both candies snap back.
-				if (l > 0.1f) {
+				if (dragAlong > 0.1f) {
 					success = The.gameLogic.Swap (candy, candyToSwap);
 				}
 
