@@ -178,21 +178,21 @@ public class LineCandy : ColorCandy {
         Vector3 position = The.gameLogic.GetGlobalPositionFromLocal(cell.position);
         SoundUtils.PlaySound(SoundFxManager.instance.whopSound, 1f);
         if (orientation == LineCandyOrientation.Horizontal) {
-            GameObject g = (GameObject)(Instantiate((wide ? GamePrefabs.instance.horWideWavePrefab : GamePrefabs.instance.horWavePrefab), position, Quaternion.identity));
-            Destroy(g, 1f);
-            iTween.MoveBy(g, new Vector3(18f, (0f), (0f)), 8f);
-            GameObject gg = (GameObject)(Instantiate((wide ? GamePrefabs.instance.horWideWavePrefab : GamePrefabs.instance.horWavePrefab), position, Quaternion.identity));
-            gg.transform.localEulerAngles = new Vector3(0, 0, 180);
-            Destroy(gg, 1f);
-            iTween.MoveBy(gg, new Vector3(18f, (0f), (0f)), 8f);
+            GameObject wave = (GameObject)(Instantiate((wide ? GamePrefabs.instance.horWideWavePrefab : GamePrefabs.instance.horWavePrefab), position, Quaternion.identity));
+            Destroy(wave, 1f);
+            iTween.MoveBy(wave, new Vector3(18f, 0f, 0f), 8f);
+            GameObject backWave = (GameObject)(Instantiate((wide ? GamePrefabs.instance.horWideWavePrefab : GamePrefabs.instance.horWavePrefab), position, Quaternion.identity));
+            backWave.transform.localEulerAngles = new Vector3(0, 0, 180);
+            Destroy(backWave, 1f);
+            iTween.MoveBy(backWave, new Vector3(18f, 0f, 0f), 8f);
         } else {
-            GameObject g = (GameObject)(Instantiate((wide ? GamePrefabs.instance.verWideWavePrefab : GamePrefabs.instance.verWavePrefab), position, Quaternion.identity));
-            Destroy(g, 1f);
-            iTween.MoveBy(g, new Vector3((0f), 18f, (0f)), 8f);
-            GameObject gg = (GameObject)(Instantiate((wide ? GamePrefabs.instance.verWideWavePrefab : GamePrefabs.instance.verWavePrefab), position, Quaternion.identity));
-            gg.transform.localEulerAngles = new Vector3(0, 0, 180);
-            Destroy(gg, 1f);
-            iTween.MoveBy(gg, new Vector3((0f), 18f, (0f)), 8f);
+            GameObject wave = (GameObject)(Instantiate((wide ? GamePrefabs.instance.verWideWavePrefab : GamePrefabs.instance.verWavePrefab), position, Quaternion.identity));
+            Destroy(wave, 1f);
+            iTween.MoveBy(wave, new Vector3(0f, 18f, 0f), 8f);
+            GameObject backWave = (GameObject)(Instantiate((wide ? GamePrefabs.instance.verWideWavePrefab : GamePrefabs.instance.verWavePrefab), position, Quaternion.identity));
+            backWave.transform.localEulerAngles = new Vector3(0, 0, 180);
+            Destroy(backWave, 1f);
+            iTween.MoveBy(backWave, new Vector3(0f, 18f, 0f), 8f);
         }
     }
 
