@@ -12,9 +12,9 @@ public class UniversalCandy : CandyObject {
 		// Stays locked until the creation effect's particles finish, then CandyEffect calls
 		// UnlockThis.
 		if (!silent) {
-			GameObject obj = (GameObject) GameObject.Instantiate (GamePrefabs.instance.megaCandyCreation, transform.position, Quaternion.identity);
+			GameObject creationEffect = (GameObject) GameObject.Instantiate (GamePrefabs.instance.megaCandyCreation, transform.position, Quaternion.identity);
 			LockThis ();
-			obj.AddComponent<CandyEffect> ().ManualStart (UnlockThis);
+			creationEffect.AddComponent<CandyEffect> ().ManualStart (UnlockThis);
 			SoundUtils.PlaySound(SoundFxManager.instance.TransformToMegaGem);
 		}
 	}
