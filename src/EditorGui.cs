@@ -556,7 +556,7 @@ public class EditorGui
         GUILayout.EndHorizontal();
     }
 
-    static Texture2D GetTexture(Func<GameObject> getObj, string key, GamePrefabs prefabs, Func<GameObject, Texture2D> getTexture2D)
+    static Texture2D GetTexture(Func<GameObject> getPrefab, string key, GamePrefabs prefabs, Func<GameObject, Texture2D> getTexture2D)
     {
         Texture2D texture = null;
         // Cache keys must be unique per look. Nothing is cached when prefabs or the prefab is
@@ -566,10 +566,10 @@ public class EditorGui
         {
             if (prefabs != null)
             {
-                var obj = getObj();
-                if (obj != null)
+                var prefab = getPrefab();
+                if (prefab != null)
                 {
-                    texture = getTexture2D(obj);
+                    texture = getTexture2D(prefab);
                     textures.Add(key, texture);
                 }
             }
@@ -588,14 +588,14 @@ public class EditorGui
     {
         if (brushes == null)
         {
-            FillBushes(getTexture2D, prefabs);
+            FillBrushes(getTexture2D, prefabs);
         }
         if (brushes != null)
         {
             // Height is the number of rows, rounded up, times cellSize. Example: 40 brushes at 7
             // per row give (40 + 6) / 7 = 6 rows, 420 pixels at cellSize 70.
             selectedBrush = GUI.SelectionGrid(new Rect(rectSize.x - paletteWidth, 0, paletteWidth, (brushes.Length + brushPerRow - 1) / brushPerRow * cellSize), selectedBrush, brushes, brushPerRow);
-            // selectedBrush indexes the parallel lists filled by FillBushes.
+            // selectedBrush indexes the parallel lists filled by FillBrushes.
             currentBrush = brushKinds[selectedBrush];
             currentBrushColor = brushColors[selectedBrush];
             currentBrushCandy = brushCandies[selectedBrush];
@@ -862,9 +862,9 @@ public class EditorGui
     /// </summary>
     private static bool Crosses(int a1, int a2, int b1, int b2)
     {
-        var c1 = Math.Max(a1, b1);
-        var c2 = Math.Min(a2, b2);
-        return c1 <= c2;
+        var overlapStart = Math.Max(a1, b1);
+        var overlapEnd = Math.Min(a2, b2);
+        return overlapStart <= overlapEnd;
     }
 
     /// <summary>
@@ -939,7 +939,7 @@ public class EditorGui
         return true;
     }
 
-    private static void FillBushes(Func<GameObject, Texture2D> getTexture2D, GamePrefabs prefabs)
+    private static void FillBrushes(Func<GameObject, Texture2D> getTexture2D, GamePrefabs prefabs)
     {
         var brushList = new List<GUIContent>();
         brushKinds = new List<BrushKind>();
@@ -1092,7 +1092,7 @@ public class EditorGui
                     cell.cellKind = CellKind.MovingJelly;
                     break;
                 case BrushKind.Gravity:
-                    // candy carries the direction index set in FillBushes.
+                    // candy carries the direction index set in FillBrushes.
                     cell.gravity = (GravityDirection)candy;
                     break;
                 case BrushKind.Candy:
@@ -1284,7 +1284,7 @@ public class EditorGui
         newLevel.rows = new List<Row>();
         for (int row = 0; row < rows; row++)
         {
-            var rr = new Row()
+            var newRow = new Row()
             {
                 cells = new List<CellConfig>()
             };
@@ -1295,9 +1295,9 @@ public class EditorGui
                     isAvalable = true,
                     startItem = ItemKind.Normal,
                 };
-                rr.cells.Add(cell);
+                newRow.cells.Add(cell);
             }
-            newLevel.rows.Add(rr);
+            newLevel.rows.Add(newRow);
         }
         return newLevel;
     }
@@ -1392,8 +1392,8 @@ public class EditorGui
                     }
                     if (cell.TeleportEnabled())
                     {
-                        var rr = new Rect(left + 5, top + cellSize - 35, cellSize - 5, cellSize);
-                        GUI.Label(rr, new GUIContent(GetTexture(() => prefabs.teleportIn, "teleportIn", prefabs, getTexture2D)));
+                        var teleportRect = new Rect(left + 5, top + cellSize - 35, cellSize - 5, cellSize);
+                        GUI.Label(teleportRect, new GUIContent(GetTexture(() => prefabs.teleportIn, "teleportIn", prefabs, getTexture2D)));
                     }
                     if (cell.gravity != GravityDirection.None)
                     {
