@@ -741,17 +741,17 @@ public class EditorGui
         }
     }
 
-    public static void ClearRow(int i)
+    public static void ClearRow(int row)
     {
-        foreach (var cell in currentSection.rows[i + currentSection.offsetY].cells)
+        foreach (var cell in currentSection.rows[row + currentSection.offsetY].cells)
         {
             cell.Clear();
         }
     }
 
-    public static void SetDefaultRow(int i)
+    public static void SetDefaultRow(int row)
     {
-        foreach (var cell in currentSection.rows[i + currentSection.offsetY].cells)
+        foreach (var cell in currentSection.rows[row + currentSection.offsetY].cells)
         {
             cell.SetDefault();
         }
@@ -1484,15 +1484,15 @@ public class EditorGui
     {
     }
 
-    private static int LimitNumberOfColors(int x)
+    private static int LimitNumberOfColors(int count)
     {
         // Example: 3 becomes 4, 8 becomes 6.
-        return Mathf.Clamp(x, 4, 6);
+        return Mathf.Clamp(count, 4, 6);
     }
 
-    public static void OnLevelChanged(LevelConfig level1)
+    public static void OnLevelChanged(LevelConfig newLevel)
     {
-        level = level1;
+        level = newLevel;
     }
 
     /// <summary>
