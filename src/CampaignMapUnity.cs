@@ -465,9 +465,9 @@ public class CampaignMapUnity : MonoBehaviour
         }
     }
 
-    private void ScrollCameraBy(Vector2 f)
+    private void ScrollCameraBy(Vector2 offset)
     {
-        var posAbs = GetCurrentPosAbsolute() + f;
+        var posAbs = GetCurrentPosAbsolute() + offset;
         SetScrollAbsolute(posAbs);
     }
 
