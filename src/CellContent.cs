@@ -288,9 +288,9 @@ public class Chocolate : CellContent
 		return !cell.cage;
 	}
 
-	private static bool CanEat(CandyObject n)
+	private static bool CanEat(CandyObject candy)
 	{
-		return n != null && n.CanMove() && !(n is HarvestCandy);
+		return candy != null && candy.CanMove() && !(candy is HarvestCandy);
 	}
 
 	public static void CheckChocolate()
