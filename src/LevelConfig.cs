@@ -141,9 +141,9 @@ public class LevelConfig : MonoBehaviour
 		return GetShortTargetText() + " " + limit;
 	}
 
-	public string GetLostTargetText(LostCondition c)
+	public string GetLostTargetText(LostCondition condition)
 	{
-		return Localization.Get("Lost" + c) + " " + GetShortTargetText();
+		return Localization.Get("Lost" + condition) + " " + GetShortTargetText();
 	}
 
 	private int GetTargetNumber()
