@@ -120,19 +120,19 @@ public abstract class BaseColorCandy : CandyObject
 		{
 			// Called twice with the same pair, with the checks in between. No return may come
 			// between the two calls.
-			The.gameLogic.SpawnCandyTemp(this, b);
+			The.gameLogic.SwapCandyTemp(this, b);
 			bool thisBurns = CanBurnLine();
 			bool otherBurns = other.CanBurnLine();
-			The.gameLogic.SpawnCandyTemp(this, b);
+			The.gameLogic.SwapCandyTemp(this, b);
 			return thisBurns || otherBurns;
 		}
 		// Against a HarvestCandy only this candy's own line counts.
 		var cage = b as HarvestCandy;
 		if (cage != null)
 		{
-			The.gameLogic.SpawnCandyTemp(this, b);
+			The.gameLogic.SwapCandyTemp(this, b);
 			bool thisBurns = CanBurnLine();
-			The.gameLogic.SpawnCandyTemp(this, b);
+			The.gameLogic.SwapCandyTemp(this, b);
 			return thisBurns;
 		}
 		return false;
@@ -143,14 +143,14 @@ public abstract class BaseColorCandy : CandyObject
 		var other = b as BaseColorCandy;
 		if (other != null)
 		{
-			The.gameLogic.SpawnCandyTemp(this, b);
+			The.gameLogic.SwapCandyTemp(this, b);
 			int thisLength = GetBurnLineLength();
 			int otherLength = other.GetBurnLineLength();
 			List<CandyObject> thisAffected = GetBurnAffectedCandies();
 			List<CandyObject> otherAffected = other.GetBurnAffectedCandies();
 			int thisEstimation = CanBurnLine() ? GetLineSwapEstimation(thisLength, thisAffected) : 0;
 			int otherEstimation = other.CanBurnLine() ? GetLineSwapEstimation(otherLength, otherAffected) : 0;
-			The.gameLogic.SpawnCandyTemp(this, b);
+			The.gameLogic.SwapCandyTemp(this, b);
 			return Mathf.Max(thisEstimation, otherEstimation);
 		}
 		return 0;

@@ -90,7 +90,7 @@ public abstract class CandyObject : MonoBehaviour
         The.gameLogic.ResetLoseTimer();
     }
 
-    public bool ActvateOnSwap(CandyObject b)
+    public bool ActivateOnSwap(CandyObject b)
     {
         return ActivateOnSwapPrivate(b);
     }

@@ -609,9 +609,9 @@ public class GameLogic : MonoBehaviour
 		moves = moves + 1;
 		timeSpent -= level.addTimeForEveryMove;
 		turnInProgress = true;
-		if (!a.ActvateOnSwap(b))
+		if (!a.ActivateOnSwap(b))
 		{
-			b.ActvateOnSwap(a);
+			b.ActivateOnSwap(a);
 		}
 		NextTutorialStep();
 		ResetLoseTimer();
@@ -622,7 +622,7 @@ public class GameLogic : MonoBehaviour
 	/// <summary>
 	/// Swaps the two candies' cells without moving them, for a trial; a second call undoes it.
 	/// </summary>
-	public void SpawnCandyTemp(CandyObject a, CandyObject b)
+	public void SwapCandyTemp(CandyObject a, CandyObject b)
 	{
 		Cell cellA = a.Cell;
 		Cell cellB = b.Cell;
