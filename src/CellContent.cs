@@ -6,9 +6,9 @@ using System.Collections.Generic;
 /// </summary>
 public abstract class AbstractJelly : CellContent
 {
-	public override void ManualStart(Cell cell1)
+	public override void ManualStart(Cell cell)
 	{
-		base.ManualStart(cell1);
+		base.ManualStart(cell);
 		The.gameLogic.TotalNoOfJellies++;
 	}
 
@@ -183,9 +183,9 @@ public class Chocolate : CellContent
 	/// </summary>
 	private static bool anyChocolateKilled;
 
-	public override void ManualStart(Cell cell1)
+	public override void ManualStart(Cell cell)
 	{
-		base.ManualStart(cell1);
+		base.ManualStart(cell);
 		The.gameLogic.TotalNoOfChocolate++;
 		SoundUtils.PlaySound(SoundFxManager.instance.ChocolateSpawn, 1);
 	}

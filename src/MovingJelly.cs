@@ -6,8 +6,8 @@ public class MovingJelly : CellContent
 {
 	static List<Cell> dirtyCells = new List<Cell>();
 
-	public override void ManualStart(Cell cell1) {
-		base.ManualStart(cell1);
+	public override void ManualStart(Cell cell) {
+		base.ManualStart(cell);
 		The.gameLogic.TotalNoOfMovingJellies++;
 	}
 
