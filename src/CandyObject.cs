@@ -156,20 +156,20 @@ public abstract class CandyObject : MonoBehaviour
         {
             // The pulse runs from 1/1.2 to 1.2 of the initial scale over 0.8 s each way; at scale
             // 1, that is 0.83 to 1.2. It loops until StopAnimating.
-            Vector3 newScale = initialScale * 1.2f;
-            Vector3 newScale2 = initialScale / 1.2f;
+            Vector3 grownScale = initialScale * 1.2f;
+            Vector3 shrunkScale = initialScale / 1.2f;
 
             Timer timer = new Timer(0.8f);
             while (!timer.IsEnded())
             {
-                transform.localScale = Vector3.Lerp(newScale2, newScale, timer.GetCompletePercent());
+                transform.localScale = Vector3.Lerp(shrunkScale, grownScale, timer.GetCompletePercent());
                 yield return null;
             }
 
             timer = new Timer(0.8f);
             while (!timer.IsEnded())
             {
-                transform.localScale = Vector3.Lerp(newScale, newScale2, timer.GetCompletePercent());
+                transform.localScale = Vector3.Lerp(grownScale, shrunkScale, timer.GetCompletePercent());
                 yield return null;
             }
 
@@ -622,21 +622,21 @@ public abstract class CandyObject : MonoBehaviour
         //wait for each candy with downfall possibility on "fabric realm"
         foreach (GravityDirection g in Enum.GetValues(typeof(GravityDirection)))
         {
-            int _dx, _dy;
-            g.GetOffset(out _dx, out _dy);
+            int gravityDx, gravityDy;
+            g.GetOffset(out gravityDx, out gravityDy);
 
             for (int i = 1; i < The.level.MaxSize; ++i)
             {
-                Cell cell1 = The.gameLogic.GetCell(Cell.column + dx - _dx*i, Cell.row + dy - _dy*i);
-                if (cell1 == null || !cell1.CanMove())
+                Cell upstreamCell = The.gameLogic.GetCell(Cell.column + dx - gravityDx*i, Cell.row + dy - gravityDy*i);
+                if (upstreamCell == null || !upstreamCell.CanMove())
                 {
                     break;
                 }
-                if (cell1.cellConfig.gravity != g)
+                if (upstreamCell.cellConfig.gravity != g)
                 {
                     break;
                 }
-                if (cell1.candy != null && cell1.candy.CanFallDown())
+                if (upstreamCell.candy != null && upstreamCell.candy.CanFallDown())
                 {
                     return false;
                 }
