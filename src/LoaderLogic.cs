@@ -69,7 +69,7 @@ public class LoaderLogic : MonoBehaviour
 	private void Update()
 	{
 		// Maps sine from -1..1 to 0..1, a pulse about 2*PI seconds long on unscaled time.
-		float f = (Mathf.Sin(Time.realtimeSinceStartup) + 1) / 2;
+		float alpha = (Mathf.Sin(Time.realtimeSinceStartup) + 1) / 2;
 		
 		if(rotatingObject != null)
 		{
@@ -79,7 +79,7 @@ public class LoaderLogic : MonoBehaviour
 		
 		if(alphaObject != null)
 		{
-			alphaObject.color = new Color(1.0f, 1.0f, 1.0f, f);
+			alphaObject.color = new Color(1.0f, 1.0f, 1.0f, alpha);
 		}
 	}
 	
