@@ -40,11 +40,11 @@ public class GameUpdate : RequestDecoder<GameUpdate>
         if (stats != null)
         {
             JSONArray jsonStats = new JSONArray();
-            foreach (var obj in stats)
+            foreach (var stat in stats)
             {
                 if (jsonStats != null)
                 {
-                    jsonStats.Add(obj.SerializeJson());
+                    jsonStats.Add(stat.SerializeJson());
                 }
             }
             gameUpdate.Add("stats", jsonStats);
