@@ -56,7 +56,7 @@ public class CommonScript : MonoBehaviour
         // about 59.8, shown as "FPS: 60".
         if (realTime > UpdateInterval)
         {
-            fps = (float) frames/realTime;
+            fps = frames / realTime;
             stringFPS = string.Format("FPS: {0}", Mathf.RoundToInt(fps));
 
             lastUpdate = Time.realtimeSinceStartup;
