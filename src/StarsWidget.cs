@@ -36,9 +36,9 @@ public class StarsWidget : MonoBehaviour
     private List<Vector3> starPos = new List<Vector3>();
     private int newAnimatedStarsCount;
 
-    public void SetLevelConfig(LevelConfig newcurrentLevel, int newCurrentScore = 0, bool animation = false)
+    public void SetLevelConfig(LevelConfig level, int newCurrentScore = 0, bool animation = false)
     {
-        currentLevel = newcurrentLevel;
+        currentLevel = level;
         currentScore = newCurrentScore;
         int levelScores = ProgressLogic.GetLevelScores(currentLevel.Campaign, currentLevel.Index);
 
@@ -94,8 +94,8 @@ public class StarsWidget : MonoBehaviour
         if (timeScore)
         {
             // In time mode star 1 uses score 0, so its label shows the full TimeLimit.
-            int timeScoreScore = stars == 1 ? 0 : currentLevel.GetNeededScoreFor(stars);
-            return GetScoreText(currentLevel, timeScoreScore, true);
+            int neededScore = stars == 1 ? 0 : currentLevel.GetNeededScoreFor(stars);
+            return GetScoreText(currentLevel, neededScore, true);
         }
         return currentLevel.GetNeededScoreFor(stars).ToString();
     }
@@ -220,10 +220,10 @@ public class StarsWidget : MonoBehaviour
         }
     }
 
-    private static void SetSpriteColor(UISprite star1, Color spriteColor, string spriteName)
+    private static void SetSpriteColor(UISprite star, Color spriteColor, string spriteName)
     {
-        star1.spriteName = spriteName;
-        star1.color = spriteColor;
+        star.spriteName = spriteName;
+        star.color = spriteColor;
     }
 
     private void SetCurrentTarget()
