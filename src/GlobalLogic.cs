@@ -74,7 +74,7 @@ public static class GlobalLogic
 	}
 
 	/// <summary>
-	/// The cheat hook that the menu and the campaign screen run every frame. The code names no
+	/// The cheat hook that the menu and the campaign screen run every frame. It holds no
 	/// cheat of its own here: F6 (save the progress) is each caller's, the map's with cheats on only.
 	/// </summary>
 	public static void Cheats()
