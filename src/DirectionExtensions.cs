@@ -30,8 +30,8 @@ public static class DirectionExtensions
 
 	public static bool Vertical(this GravityDirection g)
 	{
-		var e = Effective(g);
-		return e == GravityDirection.Down || e == GravityDirection.Up;
+		var effective = Effective(g);
+		return effective == GravityDirection.Down || effective == GravityDirection.Up;
 	}
 
 	/// <summary>
@@ -67,7 +67,7 @@ public static class DirectionExtensions
 	/// </summary>
 	public static bool HasPriorityOver(this GravityDirection g, GravityDirection other)
 	{
-		return (int)Effective(g) < (int)Effective(other);
+		return Effective(g) < Effective(other);
 	}
 
 	/// <summary>
