@@ -274,12 +274,12 @@ public class Chocolate : CellContent
 
 		if (candidates.Count > 0)
 		{
-			int chooice = Random.Range(0, candidates.Count);
-			CandyObject destroyCandy = new List<CandyObject>(candidates)[chooice];
+			int choice = Random.Range(0, candidates.Count);
+			CandyObject destroyCandy = new List<CandyObject>(candidates)[choice];
 			// The cell is read before the candy is killed.
-			Cell chocolatExit = destroyCandy.Cell;
+			Cell chocolateCell = destroyCandy.Cell;
 			destroyCandy.KillSilent(true, false);
-			chocolatExit.AddChocolate();
+			chocolateCell.AddChocolate();
 		}
 	}
 
