@@ -214,7 +214,7 @@ public class LevelConfig : MonoBehaviour
 
 	public static LevelConfig FromJson(JsonElement json)
 	{
-		var go = new GameObject(json.TryGetProperty("name", out var n) ? n.GetString() : "Level");
+		var go = new GameObject(json.TryGetProperty("name", out var levelName) ? levelName.GetString() : "Level");
 		go.SetActive(false);
 		DontDestroyOnLoad(go);
 		var level = go.AddComponent<LevelConfig>();
