@@ -63,9 +63,9 @@ public class CampaignSelectionButton : MonoBehaviour
     public void Disable()
     {
         UIButtonScale[] scales = GetComponents<UIButtonScale>();
-        foreach (var UIButtonScale in scales)
+        foreach (var scale in scales)
         {
-            UIButtonScale.enabled = false;
+            scale.enabled = false;
         }
         UIUtils.SetEnabled(transform, false);
     }
