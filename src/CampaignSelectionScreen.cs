@@ -21,9 +21,9 @@ public class CampaignSelectionScreen : IngamePopup {
     public static void ShowPopup(bool moveToMainMenu = false) {
         Saves.CheckProgress();
         Campaign campaign = ProgressLogic.GetMaxUnlockedCampaign();
-        var gameObject = PrefabLibrary.GetPopup(typeof(CampaignSelectionScreen), false);
-        if (gameObject != null) {
-            CampaignSelectionScreen popup = NGUITools.AddChild(GuiBase.GetPopupParent(), gameObject.gameObject).GetComponent<CampaignSelectionScreen>();
+        var prefab = PrefabLibrary.GetPopup(typeof(CampaignSelectionScreen), false);
+        if (prefab != null) {
+            CampaignSelectionScreen popup = NGUITools.AddChild(GuiBase.GetPopupParent(), prefab.gameObject).GetComponent<CampaignSelectionScreen>();
             popup.moveToMainMenu = moveToMainMenu;
             popup.StartAnimation();
         } else {
