@@ -35,11 +35,11 @@ public class ScreenshotEditor : MonoBehaviour
 			
 			#region IngamePopup type name
 			
-			IngamePopup c = t.GetComponent<IngamePopup>();
+			IngamePopup popup = t.GetComponent<IngamePopup>();
 			
-			if (c != null) // Not all children have an IngamePopup component attached
+			if (popup != null) // Not all children have an IngamePopup component attached
 			{
-				Filename = c.GetType().ToString();
+				Filename = popup.GetType().ToString();
 				
 			}
 			
