@@ -791,25 +791,25 @@ public class EditorGui
         if (tutorialStep < level.tutorial.Count && level.tutorial[tutorialStep].rows.Count > y && level.tutorial[tutorialStep].rows[y].cells.Count > x)
         {
             Rect rect;
-            var tCell = level.tutorial[tutorialStep].rows[y].cells[x];
+            var tutorialCell = level.tutorial[tutorialStep].rows[y].cells[x];
             if (cell.isAvalable)
             {
                 rect = new Rect(left, top, cellSize, 15);
                 // The second toggle sits 20 pixels below the first.
                 top += 20;
-                var oldB = tCell.isVisible;
-                var newB = GUI.Toggle(rect, oldB, "visible");
-                if (oldB != newB)
+                var oldValue = tutorialCell.isVisible;
+                var newValue = GUI.Toggle(rect, oldValue, "visible");
+                if (oldValue != newValue)
                 {
-                    tCell.isVisible = newB;
+                    tutorialCell.isVisible = newValue;
                     save();
                 }
                 rect = new Rect(left, top, cellSize, 15);
-                oldB = tCell.canMove;
-                newB = GUI.Toggle(rect, oldB, "can move");
-                if (oldB != newB)
+                oldValue = tutorialCell.canMove;
+                newValue = GUI.Toggle(rect, oldValue, "can move");
+                if (oldValue != newValue)
                 {
-                    tCell.canMove = newB;
+                    tutorialCell.canMove = newValue;
                     save();
                 }
             }
@@ -986,7 +986,7 @@ public class EditorGui
         AddBrush(brushList, getTexture2D, prefabs, prefabs.GetPrefab(ItemKind.Mega, ColorKind.Random, false), BrushKind.Candy, ItemKind.Mega, removeNull: true);
         AddBrush(brushList, getTexture2D, prefabs, prefabs.GetPrefab(ItemKind.Joker, ColorKind.Random, false), BrushKind.Candy, ItemKind.Joker, removeNull: true);
 
-        // Four gravity brushes. The direction index travels in the candy slot, and PainCell casts
+        // Four gravity brushes. The direction index travels in the candy slot, and PaintCell casts
         // it back to GravityDirection.
         for (int i = 0; i < 4; i++)
         {
@@ -1012,7 +1012,7 @@ public class EditorGui
         brushes = brushList.ToArray();
     }
 
-    private static void PainCell(CellConfig cell, BrushKind brush, ItemKind candy, ColorKind color)
+    private static void PaintCell(CellConfig cell, BrushKind brush, ItemKind candy, ColorKind color)
     {
         // Available, Pasable and the generator brushes toggle a state; every other brush first
         // makes the cell available.
@@ -1432,7 +1432,7 @@ public class EditorGui
                             // CheckItem may clear nearby cells first.
                             if (currentBrush != BrushKind.Candy || CheckItem(x, y, currentBrushCandy))
                             {
-                                PainCell(cell, currentBrush, currentBrushCandy, currentBrushColor);
+                                PaintCell(cell, currentBrush, currentBrushCandy, currentBrushColor);
                                 save();
                             }
                         }
