@@ -1159,9 +1159,9 @@ public class EditorGui
                 var cell = level.GetCell(x, y);
                 if (cell.TeleportEnabled())
                 {
-                    var tempX = cell.teleport.column * cellSize + 10;
-                    var tempY = cell.teleport.row * cellSize + 10;
-                    GUI.Label(new Rect(tempX + 5, tempY - 10, cellSize - 5, cellSize + 10), new GUIContent(GetTexture(() => prefabs.teleportOut, "teleportOut", prefabs, getTexture2D)));
+                    var markerLeft = cell.teleport.column * cellSize + 10;
+                    var markerTop = cell.teleport.row * cellSize + 10;
+                    GUI.Label(new Rect(markerLeft + 5, markerTop - 10, cellSize - 5, cellSize + 10), new GUIContent(GetTexture(() => prefabs.teleportOut, "teleportOut", prefabs, getTexture2D)));
                 }
             }
         }
@@ -1214,8 +1214,8 @@ public class EditorGui
             int height = 15;
             // While a teleport is on, the click area moves down 15 pixels so it does not cover the
             // coordinate fields.
-            int temp = cell.TeleportEnabled() ? top + height : top;
-            if (GUI.Button(new Rect(left, temp, cellSize, cellSize), String.Empty))
+            int buttonTop = cell.TeleportEnabled() ? top + height : top;
+            if (GUI.Button(new Rect(left, buttonTop, cellSize, cellSize), String.Empty))
             {
                 // Event.current.button is 1 for the right mouse button. A right click turns an
                 // enabled teleport off; any other click turns it on.
