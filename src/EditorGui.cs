@@ -1240,28 +1240,28 @@ public class EditorGui
             {
                 // Column field on the left half, row field on the right half.
                 Rect rect = new Rect(left, top, cellSize / 2, height);
-                var tempStr = GUI.TextField(rect, cell.teleport.column.ToString());
-                int tempInt;
+                var text = GUI.TextField(rect, cell.teleport.column.ToString());
+                int newColumn;
                 // Unparsable text, such as an emptied field, is dropped, and the field shows the
                 // stored number again next frame. Returning true makes EditCells skip the rest of
                 // this cell.
-                if (!int.TryParse(tempStr, out tempInt))
+                if (!int.TryParse(text, out newColumn))
                 {
                     return true;
                 }
 
                 rect = new Rect(left + cellSize / 2, top, cellSize / 2, height);
-                tempStr = GUI.TextField(rect, cell.teleport.row.ToString());
-                int tempInt2;
-                if (!int.TryParse(tempStr, out tempInt2))
+                text = GUI.TextField(rect, cell.teleport.row.ToString());
+                int newRow;
+                if (!int.TryParse(text, out newRow))
                 {
                     return true;
                 }
 
-                if (tempInt != cell.teleport.column || tempInt2 != cell.teleport.row)
+                if (newColumn != cell.teleport.column || newRow != cell.teleport.row)
                 {
-                    cell.teleport.column = tempInt;
-                    cell.teleport.row = tempInt2;
+                    cell.teleport.column = newColumn;
+                    cell.teleport.row = newRow;
                     save();
                 }
             }
@@ -1360,10 +1360,10 @@ public class EditorGui
                 int left = x * cellSize;
                 int top = y * cellSize;
                 //get textures
-                Texture2D cellTemp = GetTexture(() => prefabs.GetPrefab(cell.cellKind, true), string.Format("{0}x{1}x{2}x{3}xJelly", cell.startItem, cell.startColor, cell.cellKind, currentMode), prefabs, getTexture2D);
+                Texture2D cellTexture = GetTexture(() => prefabs.GetPrefab(cell.cellKind, true), string.Format("{0}x{1}x{2}x{3}xJelly", cell.startItem, cell.startColor, cell.cellKind, currentMode), prefabs, getTexture2D);
                 // Keys include the mode as well as item, colour and cell kind, so each combination
                 // is fetched once per mode.
-                Texture2D candyTemp = GetTexture(() => prefabs.GetPrefab(cell.startItem, cell.startColor, true), string.Format("{0}x{1}x{2}x{3}xCandy", cell.startItem, cell.startColor, cell.cellKind, currentMode), prefabs, getTexture2D);
+                Texture2D candyTexture = GetTexture(() => prefabs.GetPrefab(cell.startItem, cell.startColor, true), string.Format("{0}x{1}x{2}x{3}xCandy", cell.startItem, cell.startColor, cell.cellKind, currentMode), prefabs, getTexture2D);
                 //draw cell and image
                 var originalColor = GUI.backgroundColor;
                 // Labels and the click-catching buttons draw without background; the colour is
@@ -1376,11 +1376,11 @@ public class EditorGui
                     CandyHelper.GetCandyDimensions(cell.startItem, out width, out height);
                     // Draw order matters: later labels (cage, collector, teleport, gravity,
                     // generator) cover earlier ones.
-                    GUI.Label(cellRect, new GUIContent(cellTemp));
+                    GUI.Label(cellRect, new GUIContent(cellTexture));
                     if (!cell.IsCellOverCandy())
                     {
                         // Multi-cell items span width × height cells from their anchor.
-                        GUI.Label(new Rect(left, top, cellSize * width, cellSize * height), new GUIContent(candyTemp));
+                        GUI.Label(new Rect(left, top, cellSize * width, cellSize * height), new GUIContent(candyTexture));
                     }
                     if (cell.cage)
                     {
