@@ -77,12 +77,12 @@ public class EditorGui
         enumToWin = new DictionaryFixed<int, WinCondition>();
         winToEnum = new DictionaryFixed<WinCondition, int>();
         int j = 0;
-        foreach (WinCondition val in Enum.GetValues(typeof(WinCondition)))
+        foreach (WinCondition winCondition in Enum.GetValues(typeof(WinCondition)))
         {
-            var key = string.Format("Win{0}", val);
+            var key = string.Format("Win{0}", winCondition);
             winConditions.Add(Localization.Get(key));
-            enumToWin[j] = val;
-            winToEnum[val] = j;
+            enumToWin[j] = winCondition;
+            winToEnum[winCondition] = j;
             j++;
         }
 
@@ -384,20 +384,20 @@ public class EditorGui
                 intToKindColor[kind] = toKind;
 
                 int i = 0;
-                foreach (ColorKind val in Enum.GetValues(typeof(ColorKind)))
+                foreach (ColorKind colorKind in Enum.GetValues(typeof(ColorKind)))
                 {
                     // Copies give each lambda its own value, since in C# before 5 a foreach
                     // variable is one variable for the whole loop.
                     var cachedKind = kind;
-                    var cachedVal = val;
+                    var cachedColor = colorKind;
                     // A missing prefab adds a null texture but still takes an index. This keeps
                     // textures, toInt and toKind aligned with the ColorKind order.
-                    textures.Add(GetTexture(() => prefabs.GetPrefab(cachedKind, cachedVal, false),
-                        String.Format("EditItemColor{0}x{1}", kind, val),
+                    textures.Add(GetTexture(() => prefabs.GetPrefab(cachedKind, cachedColor, false),
+                        String.Format("EditItemColor{0}x{1}", kind, colorKind),
                         prefabs,
                         getTexture2D));
-                    toInt[val] = i;
-                    toKind[i] = val;
+                    toInt[colorKind] = i;
+                    toKind[i] = colorKind;
                     i++;
                 }
 
@@ -417,7 +417,7 @@ public class EditorGui
         }
     }
 
-    private static void EditItemKind(Func<GameObject, Texture2D> getTexture2D, GamePrefabs prefabs, ref ItemKind color)
+    private static void EditItemKind(Func<GameObject, Texture2D> getTexture2D, GamePrefabs prefabs, ref ItemKind itemKind)
     {
         // Built once from GetAllowedItemKindsForTarget. A change to that list shows only after
         // countKinds is reset.
@@ -443,9 +443,9 @@ public class EditorGui
         // An item kind not in the allowed list reads as index 0 and is written back as
         // ItemKind.Normal, the first entry.
         int value = 0;
-        kindToInt.TryGetValue(color, out value);
+        kindToInt.TryGetValue(itemKind, out value);
         var newValue = GUILayout.SelectionGrid(value, countKindsArray, 5);
-        intToKind.TryGetValue(newValue, out color);
+        intToKind.TryGetValue(newValue, out itemKind);
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
     }
