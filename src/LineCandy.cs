@@ -6,8 +6,8 @@ public class LineCandy : ColorCandy {
     internal LineCandyOrientation orientation;
     private bool effect;
 
-    public void ManualStart(Cell cell, ColorKind color, LineCandyOrientation orientation1, bool silent, bool effect) {
-        orientation = orientation1; 
+    public void ManualStart(Cell cell, ColorKind color, LineCandyOrientation orientation, bool silent, bool effect) {
+        this.orientation = orientation; 
         this.effect = effect;
         ManualStart(cell, color);
         if (!silent) {
@@ -40,13 +40,13 @@ public class LineCandy : ColorCandy {
 	/// 0.05 s pause happens only after a step that burned something, so steps past the board edge
 	/// add no delay.
 	/// </summary>
-	IEnumerator BurnCross(CandyObject b, int comboId) {
+	IEnumerator BurnCross(CandyObject otherLine, int comboId) {
         BringToFrontRenderer();
         CreateEffect(Cell, LineCandyOrientation.Vertical, false);
         CreateEffect(Cell, LineCandyOrientation.Horizontal, false);
         Cell cell = Cell;
         Lock();                
-        b.Kill();
+        otherLine.Kill();
         CandyKill(true, false, true, comboId);
         for (int i = 1; i < The.level.MaxSize; i++) {
             int burned = 0;
@@ -61,8 +61,8 @@ public class LineCandy : ColorCandy {
         Unlock();
     }
 
-    public void StartBurnFantik(CandyObject b, Cell origin, int comboId) {
-        StartCoroutine(BurnFantik(b, origin, comboId));
+    public void StartBurnFantik(CandyObject bomb, Cell origin, int comboId) {
+        StartCoroutine(BurnFantik(bomb, origin, comboId));
     }
 
     /// <summary>
@@ -70,11 +70,11 @@ public class LineCandy : ColorCandy {
     /// origin row 4 burns rows 3, 4 and 5. The origin's neighbours across the band are burned
     /// before the outward sweep.
     /// </summary>
-    IEnumerator BurnFantik(CandyObject b, Cell cell, int comboId) {
+    IEnumerator BurnFantik(CandyObject bomb, Cell cell, int comboId) {
         BringToFrontRenderer();
         BlockInput();
         LockThis();
-        b.CandyKill(true, true, true, comboId);
+        bomb.CandyKill(true, true, true, comboId);
         CandyKill(true, false, true, comboId);
         CreateEffect(cell, LineCandyOrientation.Horizontal, true);
         {
