@@ -24,11 +24,11 @@ public class UniversalCandy : CandyObject {
 	}
 
 	protected override bool ActivateOnSwapPrivate(CandyObject b) {
-		NormalCandy normalA = b as NormalCandy;
-		LineCandy lineA = b as LineCandy;
-		FantikCandy fantikA = b as FantikCandy;
-		UniversalCandy univA = b as UniversalCandy;
-		JokerCandy jokerA = b as JokerCandy;
+		NormalCandy normal = b as NormalCandy;
+		LineCandy line = b as LineCandy;
+		FantikCandy fantik = b as FantikCandy;
+		UniversalCandy universal = b as UniversalCandy;
+		JokerCandy joker = b as JokerCandy;
 
 		// One combo id is shared by every burn in this activation, so all of its scoring counts as
 		// a single combo.
@@ -36,16 +36,16 @@ public class UniversalCandy : CandyObject {
 
 		int comboId = The.gameLogic.GenerateComboId ();
 
-		if (normalA != null) {
-			StartCoroutine (BurnNormal (normalA.Color, comboId));
-		} else if (jokerA != null) {
-			StartCoroutine (BurnUniversal (jokerA, comboId));
-		} else if (lineA != null) {
-			StartCoroutine (BurnLine (lineA.Color, lineA, comboId));
-		} else if (fantikA != null) {
-			StartCoroutine (BurnFantik (fantikA.Color, b.Cell, comboId));
-		} else if (univA) {
-            StartCoroutine(BurnUniversal(univA, comboId));
+		if (normal != null) {
+			StartCoroutine (BurnNormal (normal.Color, comboId));
+		} else if (joker != null) {
+			StartCoroutine (BurnUniversal (joker, comboId));
+		} else if (line != null) {
+			StartCoroutine (BurnLine (line.Color, line, comboId));
+		} else if (fantik != null) {
+			StartCoroutine (BurnFantik (fantik.Color, b.Cell, comboId));
+		} else if (universal) {
+            StartCoroutine(BurnUniversal(universal, comboId));
         }
 
 		return true;
@@ -162,10 +162,10 @@ public class UniversalCandy : CandyObject {
 	}
 
 
-	IEnumerator BurnFantik(ColorKind color, Cell cellObj, int comboId) {
+	IEnumerator BurnFantik(ColorKind color, Cell swappedCell, int comboId) {
         // LOCK ALL
         BlockInput ();
-		cellObj.candy.CandyKill (true, true, true, comboId);
+		swappedCell.candy.CandyKill (true, true, true, comboId);
 
 		// PARSE BOARD
 		foreach (Cell cell in The.gameLogic.cells) {
@@ -191,8 +191,8 @@ public class UniversalCandy : CandyObject {
 			yield return null;
 
 		// UNLOCK ALL
-		if(cellObj.candy != null && CanSwap(cellObj.candy))
-            ActivateOnSwapPrivate (cellObj.candy);
+		if(swappedCell.candy != null && CanSwap(swappedCell.candy))
+            ActivateOnSwapPrivate (swappedCell.candy);
 		UnblockInput ();
     }
 
