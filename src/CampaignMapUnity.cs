@@ -246,7 +246,7 @@ public class CampaignMapUnity : MonoBehaviour
             instance = FindObjectOfType(typeof(CampaignMapUnity)) as CampaignMapUnity;
         }
     
-        return instance as CampaignMapUnity;
+        return instance;
 	}
 
 	private void OnDestroy()
@@ -387,8 +387,8 @@ public class CampaignMapUnity : MonoBehaviour
             pressedButton = null;
 
             var point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            var b2colliders = Physics2D.OverlapPointAll(point);
-            foreach (var coll in b2colliders)
+            var colliders = Physics2D.OverlapPointAll(point);
+            foreach (var coll in colliders)
             {
                 var button = coll.GetComponent<LevelButtonNewUnity>();
                 if (button != null)
