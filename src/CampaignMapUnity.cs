@@ -557,10 +557,10 @@ public class CampaignMapUnity : MonoBehaviour
 
 			// ignoreCallbacks stays set while the scrollbars are written, so their change events
 			// do not call back into the scroll code.
-			Vector2 p = GetScrollPercent();
+			Vector2 scrollPercent = GetScrollPercent();
 
-			WorldMapLogic.SetHorizontalScrollValue(p.x);
-			WorldMapLogic.SetVerticalScrollValue(1f - p.y);	//Да, баг в нгуи или я что-то не так делаю. Тут устанавливается значение локальное для скроллбаров.
+			WorldMapLogic.SetHorizontalScrollValue(scrollPercent.x);
+			WorldMapLogic.SetVerticalScrollValue(1f - scrollPercent.y);	//Да, баг в нгуи или я что-то не так делаю. Тут устанавливается значение локальное для скроллбаров.
 
 			WorldMapLogic.GetInstance().ignoreCallbacks = false;
 		}
@@ -620,9 +620,9 @@ public class CampaignMapUnity : MonoBehaviour
         return Camera.main.orthographicSize * 2f;
     }
 
-    public void ScrollToObject(GameObject obj)
+    public void ScrollToObject(GameObject target)
     {
-        Vector2 pos = obj.transform.position;
+        Vector2 pos = target.transform.position;
     
         Vector2 countedPos = new Vector2(Mathf.Clamp(pos.x, MinScrollPos.x, MaxScrollPos.x), Mathf.Clamp(pos.y, MinScrollPos.y, MaxScrollPos.y));
         // SetScrollAbsolute keeps the camera on the map's centre across a vertical map, along a
