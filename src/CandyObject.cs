@@ -28,7 +28,7 @@ public abstract class CandyObject : MonoBehaviour
     bool checkBurnScheduled = false;
     internal bool killed = false;
     float velocity = 0f;
-    int lastvecolityFrame = 0;
+    int lastVelocityFrame = 0;
     Vector3 lastDirection;
     bool killEffectPlayed = false;
     private bool animated = false;
@@ -336,7 +336,7 @@ public abstract class CandyObject : MonoBehaviour
 
         // Speed carries over only when the previous drop ended in the last frame, which keeps a
         // continuous fall accelerating across cells.
-        if (lastvecolityFrame + 1 < Time.frameCount)
+        if (lastVelocityFrame + 1 < Time.frameCount)
         {
             velocity = 0;
         }
@@ -396,7 +396,7 @@ public abstract class CandyObject : MonoBehaviour
             }
         }
 
-        lastvecolityFrame = Time.frameCount;
+        lastVelocityFrame = Time.frameCount;
 
         if (Cell == null) { yield break; }
 
@@ -435,7 +435,7 @@ public abstract class CandyObject : MonoBehaviour
         if (Cell == null) { yield break; }
 
         transform.localPosition = Cell.position;
-        lastvecolityFrame = Time.frameCount;
+        lastVelocityFrame = Time.frameCount;
 
         if (Cell == null) { yield break; }
 
