@@ -768,7 +768,7 @@ public class Cell
         int offsetY;
         DirectionExtensions.GetOffset(cellConfig.gravity, out offsetX, out offsetY);
 
-        for(int l = 1; l < The.level.MaxSize; l++)
+        for(int step = 1; step < The.level.MaxSize; step++)
         {
             int xTarget;
             int yTarget;
@@ -777,11 +777,11 @@ public class Cell
             if (DirectionExtensions.Vertical(cellConfig.gravity))
             {
                 xTarget = column + offsetX;
-                yTarget = row + offsetY * l;
+                yTarget = row + offsetY * step;
             }
             else
             {
-                xTarget = column + offsetX * l;
+                xTarget = column + offsetX * step;
                 yTarget = row + offsetY;
             }
 
