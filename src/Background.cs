@@ -159,10 +159,10 @@ public class Background : MonoBehaviour {
 			localCameraKoef = 1.0f;
 		}
 		
-		float yTmp = initialTileAbsPosition.y;
+		float tileY = initialTileAbsPosition.y;
 		//vertical movement by koef
 		if (VerticalMovement) {
-			yTmp = (cameraAbsPosition.y - initialTileAbsPosition.y - GetYOffset()) * (scale * localCameraKoef) + initialTileAbsPosition.y;
+			tileY = (cameraAbsPosition.y - initialTileAbsPosition.y - GetYOffset()) * (scale * localCameraKoef) + initialTileAbsPosition.y;
 		}
 		
 		if (flare != null) {
@@ -172,7 +172,7 @@ public class Background : MonoBehaviour {
 		}
 		
 		//new position = abs + (camera - abs) * koef
-		SetPosition(new Vector3((cameraAbsPosition.x - initialTileAbsPosition.x - GetXOffset()) * (scale * localCameraKoef) + initialTileAbsPosition.x, yTmp, initialTileAbsPosition.z));
+		SetPosition(new Vector3((cameraAbsPosition.x - initialTileAbsPosition.x - GetXOffset()) * (scale * localCameraKoef) + initialTileAbsPosition.x, tileY, initialTileAbsPosition.z));
 	}
 	
 	bool IsTileVisible() {
