@@ -47,13 +47,11 @@ public class CampaignLevelIndex
 
 	public static CampaignLevelIndex ConvertLevelConfig(LevelConfig level)
 	{
-		CampaignLevelIndex result = new CampaignLevelIndex(level.Campaign, level.Index);
-		return result;
+		return new CampaignLevelIndex(level.Campaign, level.Index);
 	}
 
 	public static CampaignLevelIndex GetNextLevelConfig(LevelConfig level)
 	{
-		CampaignLevelIndex result = new CampaignLevelIndex(level.Campaign, level.Index + 1);
-		return result;
+		return new CampaignLevelIndex(level.Campaign, level.Index + 1);
 	}
 }
