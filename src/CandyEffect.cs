@@ -5,16 +5,16 @@ using System.Collections;
 /// Needs a ParticleSystem on the same object. The callback runs before the object is destroyed.
 /// </summary>
 public class CandyEffect : MonoBehaviour {
-	private System.Action OnDestory;
+	private System.Action onDestroy;
 
 	public void ManualStart(System.Action onDestroy) {
-		this.OnDestory = onDestroy;
+		this.onDestroy = onDestroy;
 		StartCoroutine (Delete (gameObject.GetComponent<ParticleSystem>().duration));
 	}
 
 	IEnumerator Delete(float duration) {
 		yield return new WaitForSeconds (duration);
-		OnDestory ();
+		onDestroy ();
 		Destroy (gameObject);
 	}
 }
