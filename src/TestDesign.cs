@@ -9,6 +9,6 @@ public class TestDesign : MonoBehaviour {
 	void Update ()
 	{
 		// Swings between -5 and +5 every 2π seconds of real time, in edit mode too.
-		label.deformationStyleValue = Mathf.Sin(Time.realtimeSinceStartup) * (5);
+		label.deformationStyleValue = Mathf.Sin(Time.realtimeSinceStartup) * 5;
 	}
 }
