@@ -100,20 +100,20 @@ public static class VersusImages
 
 	static public bool GetAlternative(ref MonsterKind monsterKind)
 	{
-        MonsterKind mon2Replacement;
-        if (persReplacement.TryGetValue(monsterKind, out mon2Replacement))
+        MonsterKind replacement;
+        if (persReplacement.TryGetValue(monsterKind, out replacement))
         {
-			monsterKind = mon2Replacement;
+			monsterKind = replacement;
 			return true;
 		}
 		return false;
 	}
 
-	static void SetRandomTexture(UI2DSprite leftTexture, MonsterTextureAlternative texture)
+	static void SetRandomTexture(UI2DSprite holder, MonsterTextureAlternative textureSet)
 	{
 		// Range(0, 2) returns 0 or 1, so each art is picked half the time.
 		bool takeOriginal = UnityEngine.Random.Range(0, 2) < 1;
-		SetTexture(leftTexture, texture, takeOriginal);
+		SetTexture(holder, textureSet, takeOriginal);
 	}
 
 	 
