@@ -64,7 +64,7 @@ public class LogoScene : Script
       var logoURL = "";
       // In a macOS or Windows player the path is moved up out of the data folder so the logo file
       // sits beside the app; other players use dataPath as is.
-      var editorPath = @Application.dataPath;
+      var editorPath = Application.dataPath;
       if (Application.platform == RuntimePlatform.OSXPlayer)
       {
          editorPath += "/../../";
@@ -88,14 +88,14 @@ public class LogoScene : Script
     }
   }
 
-  IEnumerator StartDownload(string photo)
+  IEnumerator StartDownload(string url)
   {
-    Debug.Log("StartDownload: " + photo);
+    Debug.Log("StartDownload: " + url);
 
-    var www = new WWW(photo);
+    var www = new WWW(url);
     // Yielding the WWW waits for the file read to finish before error or texture is checked.
     yield return www;
-    Debug.Log("FiishDownload: " + photo +" "+ (www.error));
+    Debug.Log("FiishDownload: " + url +" "+ (www.error));
 
     if (www.error != null)
     {
