@@ -8,10 +8,10 @@ public class NormalCandy : ColorCandy
 	{
 	}
 
-	public void ManualStart(Cell cell, ColorKind color, CellConfig initialConfig2)
+	public void ManualStart(Cell cell, ColorKind color, CellConfig initialConfig)
 	{
 		// Stored before the base start so ReplaceOnShuffle can read it.
-		initialConfig = initialConfig2;
+		this.initialConfig = initialConfig;
 		ManualStart(cell, color);
 	}
 
