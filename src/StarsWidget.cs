@@ -147,26 +147,26 @@ public class StarsWidget : MonoBehaviour
 
     private void SetStarsPassive()
     {
-        UIAtlas sat = star1.atlas;
+        UIAtlas atlas = star1.atlas;
 
         if (medals)
         {
             // StarAnimTime doubles as the alpha here, so stars are 0.4 opaque: black if not
             // earned, white if earned.
-            Color h = new Color(0, 0, 0, StarAnimTime);
-            Color a = new Color(1, 1, 1, StarAnimTime);
-            SetSpriteColor(star1, GotStar(1) ? a : h, "medal-bronze");
-            SetSpriteColor(star2, GotStar(2) ? a : h, "medal-silver");
-            SetSpriteColor(star3, GotStar(3) ? a : h, "medal-gold");
+            Color notEarned = new Color(0, 0, 0, StarAnimTime);
+            Color earned = new Color(1, 1, 1, StarAnimTime);
+            SetSpriteColor(star1, GotStar(1) ? earned : notEarned, "medal-bronze");
+            SetSpriteColor(star2, GotStar(2) ? earned : notEarned, "medal-silver");
+            SetSpriteColor(star3, GotStar(3) ? earned : notEarned, "medal-gold");
         }
         else
         {
-            Color h = new Color(0, 0, 0, StarAnimTime);
-            Color a = new Color(1, 1, 1, StarAnimTime);
+            Color notEarned = new Color(0, 0, 0, StarAnimTime);
+            Color earned = new Color(1, 1, 1, StarAnimTime);
             // The pressed and disabled sprites are used only when the atlas has both. Otherwise
             // tinting is used.
-            if (sat.GetSprite("star__disabled") != null
-                && sat.GetSprite("star__pressed") != null)
+            if (atlas.GetSprite("star__disabled") != null
+                && atlas.GetSprite("star__pressed") != null)
             {
                 SetSpriteColor(star1, Color.white, GotStar(1) ? "star__pressed" : "star__disabled");
                 SetSpriteColor(star2, Color.white, GotStar(2) ? "star__pressed" : "star__disabled");
@@ -175,9 +175,9 @@ public class StarsWidget : MonoBehaviour
             }
             else
             {
-                SetSpriteColor(star1, GotStar(1) ? a : h, "star");
-                SetSpriteColor(star2, GotStar(2) ? a : h, "star");
-                SetSpriteColor(star3, GotStar(3) ? a : h, "star");
+                SetSpriteColor(star1, GotStar(1) ? earned : notEarned, "star");
+                SetSpriteColor(star2, GotStar(2) ? earned : notEarned, "star");
+                SetSpriteColor(star3, GotStar(3) ? earned : notEarned, "star");
             }
         }
     }
@@ -191,19 +191,19 @@ public class StarsWidget : MonoBehaviour
             return;
         }
 
-        Color h = new Color(0, 0, 0, StarAnimTime);
-        Color a = Color.white;
+        Color notEarned = new Color(0, 0, 0, StarAnimTime);
+        Color earned = Color.white;
 
-        UIAtlas sat = star1.atlas;
+        UIAtlas atlas = star1.atlas;
         if (medals)
         {
-            SetSpriteColor(star1, GotStar(1) ? a : h, "medal-bronze");
-            SetSpriteColor(star2, GotStar(2) ? a : h, "medal-silver");
-            SetSpriteColor(star3, GotStar(3) ? a : h, "medal-gold");
+            SetSpriteColor(star1, GotStar(1) ? earned : notEarned, "medal-bronze");
+            SetSpriteColor(star2, GotStar(2) ? earned : notEarned, "medal-silver");
+            SetSpriteColor(star3, GotStar(3) ? earned : notEarned, "medal-gold");
         }
         else
         {
-            if (sat.GetSprite("star__disabled") != null)
+            if (atlas.GetSprite("star__disabled") != null)
             {
                 SetSpriteColor(star1, Color.white, GotStar(1) ? "star" : "star__disabled");
                 SetSpriteColor(star2, Color.white, GotStar(2) ? "star" : "star__disabled");
@@ -213,9 +213,9 @@ public class StarsWidget : MonoBehaviour
             else
             {
                 
-                SetSpriteColor(star1, GotStar(1) ? a : h, "star");
-                SetSpriteColor(star2, GotStar(2) ? a : h, "star");
-                SetSpriteColor(star3, GotStar(3) ? a : h, "star");
+                SetSpriteColor(star1, GotStar(1) ? earned : notEarned, "star");
+                SetSpriteColor(star2, GotStar(2) ? earned : notEarned, "star");
+                SetSpriteColor(star3, GotStar(3) ? earned : notEarned, "star");
             }
         }
     }
