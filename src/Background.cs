@@ -159,10 +159,10 @@ public class Background : MonoBehaviour {
 			localCameraKoef = 1.0f;
 		}
 		
-		float yTmp = initialTileAbsPosition.y;
+		float tileY = initialTileAbsPosition.y;
 		//vertical movement by koef
 		if (VerticalMovement) {
-			yTmp = (cameraAbsPosition.y - initialTileAbsPosition.y - GetYOffset()) * (scale * localCameraKoef) + initialTileAbsPosition.y;
+			tileY = (cameraAbsPosition.y - initialTileAbsPosition.y - GetYOffset()) * (scale * localCameraKoef) + initialTileAbsPosition.y;
 		}
 		
 		if (flare != null) {
@@ -172,7 +172,7 @@ public class Background : MonoBehaviour {
 		}
 		
 		//new position = abs + (camera - abs) * koef
-		SetPosition(new Vector3((cameraAbsPosition.x - initialTileAbsPosition.x - GetXOffset()) * (scale * localCameraKoef) + initialTileAbsPosition.x, yTmp, initialTileAbsPosition.z));
+		SetPosition(new Vector3((cameraAbsPosition.x - initialTileAbsPosition.x - GetXOffset()) * (scale * localCameraKoef) + initialTileAbsPosition.x, tileY, initialTileAbsPosition.z));
 	}
 	
 	bool IsTileVisible() {
@@ -234,12 +234,12 @@ public class Background : MonoBehaviour {
 		cameraAbsPosition = Vector3.zero;
 		// Nested Background components throw, but only when LocalCamera is already false.
 		if (!LocalCamera) {
-			Transform tmp = transform.parent;
-			while (tmp != null) {
-				if (tmp.GetComponent<Background>() != null) {
-					throw new Exception(string.Format("Nested background components in {0} and {1}", tmp.name, name));
+			Transform ancestor = transform.parent;
+			while (ancestor != null) {
+				if (ancestor.GetComponent<Background>() != null) {
+					throw new Exception(string.Format("Nested background components in {0} and {1}", ancestor.name, name));
 				}
-				tmp = tmp.parent;
+				ancestor = ancestor.parent;
 			}
 		}
 		SetCollider();

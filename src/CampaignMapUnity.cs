@@ -246,7 +246,7 @@ public class CampaignMapUnity : MonoBehaviour
             instance = FindObjectOfType(typeof(CampaignMapUnity)) as CampaignMapUnity;
         }
     
-        return instance as CampaignMapUnity;
+        return instance;
 	}
 
 	private void OnDestroy()
@@ -281,10 +281,10 @@ public class CampaignMapUnity : MonoBehaviour
 
         if(Levels != null)
         {
-            var rts = Levels.GetComponentsInChildren<LevelButtonNewLoaderUnity>();
-            foreach (var rt in rts)
+            var loaders = Levels.GetComponentsInChildren<LevelButtonNewLoaderUnity>();
+            foreach (var loader in loaders)
             {
-                levelButtonNewLoaders.Add(rt);
+                levelButtonNewLoaders.Add(loader);
             }
         }
 
@@ -387,13 +387,13 @@ public class CampaignMapUnity : MonoBehaviour
             pressedButton = null;
 
             var point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            var b2colliders = Physics2D.OverlapPointAll(point);
-            foreach (var coll in b2colliders)
+            var colliders = Physics2D.OverlapPointAll(point);
+            foreach (var coll in colliders)
             {
-                var but = coll.GetComponent<LevelButtonNewUnity>();
-                if (but != null)
+                var button = coll.GetComponent<LevelButtonNewUnity>();
+                if (button != null)
                 {
-                    pressedButton = but;
+                    pressedButton = button;
                 }
             }
         }
@@ -465,9 +465,9 @@ public class CampaignMapUnity : MonoBehaviour
         }
     }
 
-    private void ScrollCameraBy(Vector2 f)
+    private void ScrollCameraBy(Vector2 offset)
     {
-        var posAbs = GetCurrentPosAbsolute() + f;
+        var posAbs = GetCurrentPosAbsolute() + offset;
         SetScrollAbsolute(posAbs);
     }
 
@@ -557,10 +557,10 @@ public class CampaignMapUnity : MonoBehaviour
 
 			// ignoreCallbacks stays set while the scrollbars are written, so their change events
 			// do not call back into the scroll code.
-			Vector2 p = GetScrollPercent();
+			Vector2 scrollPercent = GetScrollPercent();
 
-			WorldMapLogic.SetHorizontalScrollValue(p.x);
-			WorldMapLogic.SetVerticalScrollValue(1f - p.y);	//Да, баг в нгуи или я что-то не так делаю. Тут устанавливается значение локальное для скроллбаров.
+			WorldMapLogic.SetHorizontalScrollValue(scrollPercent.x);
+			WorldMapLogic.SetVerticalScrollValue(1f - scrollPercent.y);	//Да, баг в нгуи или я что-то не так делаю. Тут устанавливается значение локальное для скроллбаров.
 
 			WorldMapLogic.GetInstance().ignoreCallbacks = false;
 		}
@@ -620,9 +620,9 @@ public class CampaignMapUnity : MonoBehaviour
         return Camera.main.orthographicSize * 2f;
     }
 
-    public void ScrollToObject(GameObject obj)
+    public void ScrollToObject(GameObject target)
     {
-        Vector2 pos = obj.transform.position;
+        Vector2 pos = target.transform.position;
     
         Vector2 countedPos = new Vector2(Mathf.Clamp(pos.x, MinScrollPos.x, MaxScrollPos.x), Mathf.Clamp(pos.y, MinScrollPos.y, MaxScrollPos.y));
         // SetScrollAbsolute keeps the camera on the map's centre across a vertical map, along a

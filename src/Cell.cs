@@ -153,11 +153,11 @@ public class Cell
         return targetCell != null ? targetCell.candy : null;
     }
 
-    public static Vector3 GetTargetPosition(int columnn, int row)
+    public static Vector3 GetTargetPosition(int column, int row)
     {
         // The column offset is half the board width, so odd and even sizes both centre. For
         // example, 8 columns give offset 3.5.
-        float xp = columnn - (The.level.numberOfColumns - 1) * 0.5f;
+        float xp = column - (The.level.numberOfColumns - 1) * 0.5f;
         float yp = -(row - (The.level.numberOfRows - 1) * 0.5f);
         return new Vector3(xp, yp, yp / 100);
     }
@@ -768,7 +768,7 @@ public class Cell
         int offsetY;
         DirectionExtensions.GetOffset(cellConfig.gravity, out offsetX, out offsetY);
 
-        for(int l = 1; l < The.level.MaxSize; l++)
+        for(int step = 1; step < The.level.MaxSize; step++)
         {
             int xTarget;
             int yTarget;
@@ -777,11 +777,11 @@ public class Cell
             if (DirectionExtensions.Vertical(cellConfig.gravity))
             {
                 xTarget = column + offsetX;
-                yTarget = row + offsetY * l;
+                yTarget = row + offsetY * step;
             }
             else
             {
-                xTarget = column + offsetX * l;
+                xTarget = column + offsetX * step;
                 yTarget = row + offsetY;
             }
 

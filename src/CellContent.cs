@@ -6,9 +6,9 @@ using System.Collections.Generic;
 /// </summary>
 public abstract class AbstractJelly : CellContent
 {
-	public override void ManualStart(Cell cell1)
+	public override void ManualStart(Cell cell)
 	{
-		base.ManualStart(cell1);
+		base.ManualStart(cell);
 		The.gameLogic.TotalNoOfJellies++;
 	}
 
@@ -183,9 +183,9 @@ public class Chocolate : CellContent
 	/// </summary>
 	private static bool anyChocolateKilled;
 
-	public override void ManualStart(Cell cell1)
+	public override void ManualStart(Cell cell)
 	{
-		base.ManualStart(cell1);
+		base.ManualStart(cell);
 		The.gameLogic.TotalNoOfChocolate++;
 		SoundUtils.PlaySound(SoundFxManager.instance.ChocolateSpawn, 1);
 	}
@@ -274,12 +274,12 @@ public class Chocolate : CellContent
 
 		if (candidates.Count > 0)
 		{
-			int chooice = Random.Range(0, candidates.Count);
-			CandyObject destroyCandy = new List<CandyObject>(candidates)[chooice];
+			int choice = Random.Range(0, candidates.Count);
+			CandyObject destroyCandy = new List<CandyObject>(candidates)[choice];
 			// The cell is read before the candy is killed.
-			Cell chocolatExit = destroyCandy.Cell;
+			Cell chocolateCell = destroyCandy.Cell;
 			destroyCandy.KillSilent(true, false);
-			chocolatExit.AddChocolate();
+			chocolateCell.AddChocolate();
 		}
 	}
 
@@ -288,9 +288,9 @@ public class Chocolate : CellContent
 		return !cell.cage;
 	}
 
-	private static bool CanEat(CandyObject n)
+	private static bool CanEat(CandyObject candy)
 	{
-		return n != null && n.CanMove() && !(n is HarvestCandy);
+		return candy != null && candy.CanMove() && !(candy is HarvestCandy);
 	}
 
 	public static void CheckChocolate()

@@ -77,12 +77,12 @@ public class EditorGui
         enumToWin = new DictionaryFixed<int, WinCondition>();
         winToEnum = new DictionaryFixed<WinCondition, int>();
         int j = 0;
-        foreach (WinCondition val in Enum.GetValues(typeof(WinCondition)))
+        foreach (WinCondition winCondition in Enum.GetValues(typeof(WinCondition)))
         {
-            var key = string.Format("Win{0}", val);
+            var key = string.Format("Win{0}", winCondition);
             winConditions.Add(Localization.Get(key));
-            enumToWin[j] = val;
-            winToEnum[val] = j;
+            enumToWin[j] = winCondition;
+            winToEnum[winCondition] = j;
             j++;
         }
 
@@ -384,20 +384,20 @@ public class EditorGui
                 intToKindColor[kind] = toKind;
 
                 int i = 0;
-                foreach (ColorKind val in Enum.GetValues(typeof(ColorKind)))
+                foreach (ColorKind colorKind in Enum.GetValues(typeof(ColorKind)))
                 {
                     // Copies give each lambda its own value, since in C# before 5 a foreach
                     // variable is one variable for the whole loop.
                     var cachedKind = kind;
-                    var cachedVal = val;
+                    var cachedColor = colorKind;
                     // A missing prefab adds a null texture but still takes an index. This keeps
                     // textures, toInt and toKind aligned with the ColorKind order.
-                    textures.Add(GetTexture(() => prefabs.GetPrefab(cachedKind, cachedVal, false),
-                        String.Format("EditItemColor{0}x{1}", kind, val),
+                    textures.Add(GetTexture(() => prefabs.GetPrefab(cachedKind, cachedColor, false),
+                        String.Format("EditItemColor{0}x{1}", kind, colorKind),
                         prefabs,
                         getTexture2D));
-                    toInt[val] = i;
-                    toKind[i] = val;
+                    toInt[colorKind] = i;
+                    toKind[i] = colorKind;
                     i++;
                 }
 
@@ -417,7 +417,7 @@ public class EditorGui
         }
     }
 
-    private static void EditItemKind(Func<GameObject, Texture2D> getTexture2D, GamePrefabs prefabs, ref ItemKind color)
+    private static void EditItemKind(Func<GameObject, Texture2D> getTexture2D, GamePrefabs prefabs, ref ItemKind itemKind)
     {
         // Built once from GetAllowedItemKindsForTarget. A change to that list shows only after
         // countKinds is reset.
@@ -443,9 +443,9 @@ public class EditorGui
         // An item kind not in the allowed list reads as index 0 and is written back as
         // ItemKind.Normal, the first entry.
         int value = 0;
-        kindToInt.TryGetValue(color, out value);
+        kindToInt.TryGetValue(itemKind, out value);
         var newValue = GUILayout.SelectionGrid(value, countKindsArray, 5);
-        intToKind.TryGetValue(newValue, out color);
+        intToKind.TryGetValue(newValue, out itemKind);
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
     }
@@ -468,11 +468,11 @@ public class EditorGui
             // TryParse leaves 0 for text that does not parse, so an emptied field stores 0 before
             // check runs.
             int.TryParse(newStr, out value);
-            if ((object)check != null)
+            if (check != null)
             {
                 value = check(value);
             }
-            if ((object)save != null)
+            if (save != null)
             {
                 save();
             }
@@ -496,7 +496,7 @@ public class EditorGui
         if (oldValue != newValue)
         {
             value = newValue;
-            if ((object)save != null)
+            if (save != null)
             {
                 save();
             }
@@ -518,11 +518,11 @@ public class EditorGui
         {
             // Same rule as IntField: unparsable text stores 0.
             float.TryParse(newStr, out value);
-            if ((object)check != null)
+            if (check != null)
             {
                 value = check(value);
             }
-            if ((object)save != null)
+            if (save != null)
             {
                 save();
             }
@@ -544,11 +544,11 @@ public class EditorGui
         if (str != newStr)
         {
             value = newStr;
-            if ((object)check != null)
+            if (check != null)
             {
                 value = check(value);
             }
-            if ((object)save != null)
+            if (save != null)
             {
                 save();
             }
@@ -556,7 +556,7 @@ public class EditorGui
         GUILayout.EndHorizontal();
     }
 
-    static Texture2D GetTexture(Func<GameObject> getObj, string key, GamePrefabs prefabs, Func<GameObject, Texture2D> getTexture2D)
+    static Texture2D GetTexture(Func<GameObject> getPrefab, string key, GamePrefabs prefabs, Func<GameObject, Texture2D> getTexture2D)
     {
         Texture2D texture = null;
         // Cache keys must be unique per look. Nothing is cached when prefabs or the prefab is
@@ -566,10 +566,10 @@ public class EditorGui
         {
             if (prefabs != null)
             {
-                var obj = getObj();
-                if (obj != null)
+                var prefab = getPrefab();
+                if (prefab != null)
                 {
-                    texture = getTexture2D(obj);
+                    texture = getTexture2D(prefab);
                     textures.Add(key, texture);
                 }
             }
@@ -588,14 +588,14 @@ public class EditorGui
     {
         if (brushes == null)
         {
-            FillBushes(getTexture2D, prefabs);
+            FillBrushes(getTexture2D, prefabs);
         }
         if (brushes != null)
         {
             // Height is the number of rows, rounded up, times cellSize. Example: 40 brushes at 7
             // per row give (40 + 6) / 7 = 6 rows, 420 pixels at cellSize 70.
             selectedBrush = GUI.SelectionGrid(new Rect(rectSize.x - paletteWidth, 0, paletteWidth, (brushes.Length + brushPerRow - 1) / brushPerRow * cellSize), selectedBrush, brushes, brushPerRow);
-            // selectedBrush indexes the parallel lists filled by FillBushes.
+            // selectedBrush indexes the parallel lists filled by FillBrushes.
             currentBrush = brushKinds[selectedBrush];
             currentBrushColor = brushColors[selectedBrush];
             currentBrushCandy = brushCandies[selectedBrush];
@@ -741,17 +741,17 @@ public class EditorGui
         }
     }
 
-    public static void ClearRow(int i)
+    public static void ClearRow(int row)
     {
-        foreach (var cell in currentSection.rows[i + currentSection.offsetY].cells)
+        foreach (var cell in currentSection.rows[row + currentSection.offsetY].cells)
         {
             cell.Clear();
         }
     }
 
-    public static void SetDefaultRow(int i)
+    public static void SetDefaultRow(int row)
     {
-        foreach (var cell in currentSection.rows[i + currentSection.offsetY].cells)
+        foreach (var cell in currentSection.rows[row + currentSection.offsetY].cells)
         {
             cell.SetDefault();
         }
@@ -791,25 +791,25 @@ public class EditorGui
         if (tutorialStep < level.tutorial.Count && level.tutorial[tutorialStep].rows.Count > y && level.tutorial[tutorialStep].rows[y].cells.Count > x)
         {
             Rect rect;
-            var tCell = level.tutorial[tutorialStep].rows[y].cells[x];
+            var tutorialCell = level.tutorial[tutorialStep].rows[y].cells[x];
             if (cell.isAvalable)
             {
                 rect = new Rect(left, top, cellSize, 15);
                 // The second toggle sits 20 pixels below the first.
                 top += 20;
-                var oldB = tCell.isVisible;
-                var newB = GUI.Toggle(rect, oldB, "visible");
-                if (oldB != newB)
+                var oldValue = tutorialCell.isVisible;
+                var newValue = GUI.Toggle(rect, oldValue, "visible");
+                if (oldValue != newValue)
                 {
-                    tCell.isVisible = newB;
+                    tutorialCell.isVisible = newValue;
                     save();
                 }
                 rect = new Rect(left, top, cellSize, 15);
-                oldB = tCell.canMove;
-                newB = GUI.Toggle(rect, oldB, "can move");
-                if (oldB != newB)
+                oldValue = tutorialCell.canMove;
+                newValue = GUI.Toggle(rect, oldValue, "can move");
+                if (oldValue != newValue)
                 {
-                    tCell.canMove = newB;
+                    tutorialCell.canMove = newValue;
                     save();
                 }
             }
@@ -862,9 +862,9 @@ public class EditorGui
     /// </summary>
     private static bool Crosses(int a1, int a2, int b1, int b2)
     {
-        var c1 = Math.Max(a1, b1);
-        var c2 = Math.Min(a2, b2);
-        return c1 <= c2;
+        var overlapStart = Math.Max(a1, b1);
+        var overlapEnd = Math.Min(a2, b2);
+        return overlapStart <= overlapEnd;
     }
 
     /// <summary>
@@ -939,7 +939,7 @@ public class EditorGui
         return true;
     }
 
-    private static void FillBushes(Func<GameObject, Texture2D> getTexture2D, GamePrefabs prefabs)
+    private static void FillBrushes(Func<GameObject, Texture2D> getTexture2D, GamePrefabs prefabs)
     {
         var brushList = new List<GUIContent>();
         brushKinds = new List<BrushKind>();
@@ -986,7 +986,7 @@ public class EditorGui
         AddBrush(brushList, getTexture2D, prefabs, prefabs.GetPrefab(ItemKind.Mega, ColorKind.Random, false), BrushKind.Candy, ItemKind.Mega, removeNull: true);
         AddBrush(brushList, getTexture2D, prefabs, prefabs.GetPrefab(ItemKind.Joker, ColorKind.Random, false), BrushKind.Candy, ItemKind.Joker, removeNull: true);
 
-        // Four gravity brushes. The direction index travels in the candy slot, and PainCell casts
+        // Four gravity brushes. The direction index travels in the candy slot, and PaintCell casts
         // it back to GravityDirection.
         for (int i = 0; i < 4; i++)
         {
@@ -1012,7 +1012,7 @@ public class EditorGui
         brushes = brushList.ToArray();
     }
 
-    private static void PainCell(CellConfig cell, BrushKind brush, ItemKind candy, ColorKind color)
+    private static void PaintCell(CellConfig cell, BrushKind brush, ItemKind candy, ColorKind color)
     {
         // Available, Pasable and the generator brushes toggle a state; every other brush first
         // makes the cell available.
@@ -1092,7 +1092,7 @@ public class EditorGui
                     cell.cellKind = CellKind.MovingJelly;
                     break;
                 case BrushKind.Gravity:
-                    // candy carries the direction index set in FillBushes.
+                    // candy carries the direction index set in FillBrushes.
                     cell.gravity = (GravityDirection)candy;
                     break;
                 case BrushKind.Candy:
@@ -1159,9 +1159,9 @@ public class EditorGui
                 var cell = level.GetCell(x, y);
                 if (cell.TeleportEnabled())
                 {
-                    var tempX = cell.teleport.column * cellSize + 10;
-                    var tempY = cell.teleport.row * cellSize + 10;
-                    GUI.Label(new Rect(tempX + 5, tempY - 10, cellSize - 5, cellSize + 10), new GUIContent(GetTexture(() => prefabs.teleportOut, "teleportOut", prefabs, getTexture2D)));
+                    var markerLeft = cell.teleport.column * cellSize + 10;
+                    var markerTop = cell.teleport.row * cellSize + 10;
+                    GUI.Label(new Rect(markerLeft + 5, markerTop - 10, cellSize - 5, cellSize + 10), new GUIContent(GetTexture(() => prefabs.teleportOut, "teleportOut", prefabs, getTexture2D)));
                 }
             }
         }
@@ -1214,8 +1214,8 @@ public class EditorGui
             int height = 15;
             // While a teleport is on, the click area moves down 15 pixels so it does not cover the
             // coordinate fields.
-            int temp = cell.TeleportEnabled() ? top + height : top;
-            if (GUI.Button(new Rect(left, temp, cellSize, cellSize), String.Empty))
+            int buttonTop = cell.TeleportEnabled() ? top + height : top;
+            if (GUI.Button(new Rect(left, buttonTop, cellSize, cellSize), String.Empty))
             {
                 // Event.current.button is 1 for the right mouse button. A right click turns an
                 // enabled teleport off; any other click turns it on.
@@ -1240,28 +1240,28 @@ public class EditorGui
             {
                 // Column field on the left half, row field on the right half.
                 Rect rect = new Rect(left, top, cellSize / 2, height);
-                var tempStr = GUI.TextField(rect, cell.teleport.column.ToString());
-                int tempInt;
+                var text = GUI.TextField(rect, cell.teleport.column.ToString());
+                int newColumn;
                 // Unparsable text, such as an emptied field, is dropped, and the field shows the
                 // stored number again next frame. Returning true makes EditCells skip the rest of
                 // this cell.
-                if (!int.TryParse(tempStr, out tempInt))
+                if (!int.TryParse(text, out newColumn))
                 {
                     return true;
                 }
 
                 rect = new Rect(left + cellSize / 2, top, cellSize / 2, height);
-                tempStr = GUI.TextField(rect, cell.teleport.row.ToString());
-                int tempInt2;
-                if (!int.TryParse(tempStr, out tempInt2))
+                text = GUI.TextField(rect, cell.teleport.row.ToString());
+                int newRow;
+                if (!int.TryParse(text, out newRow))
                 {
                     return true;
                 }
 
-                if (tempInt != cell.teleport.column || tempInt2 != cell.teleport.row)
+                if (newColumn != cell.teleport.column || newRow != cell.teleport.row)
                 {
-                    cell.teleport.column = tempInt;
-                    cell.teleport.row = tempInt2;
+                    cell.teleport.column = newColumn;
+                    cell.teleport.row = newRow;
                     save();
                 }
             }
@@ -1284,7 +1284,7 @@ public class EditorGui
         newLevel.rows = new List<Row>();
         for (int row = 0; row < rows; row++)
         {
-            var rr = new Row()
+            var newRow = new Row()
             {
                 cells = new List<CellConfig>()
             };
@@ -1295,9 +1295,9 @@ public class EditorGui
                     isAvalable = true,
                     startItem = ItemKind.Normal,
                 };
-                rr.cells.Add(cell);
+                newRow.cells.Add(cell);
             }
-            newLevel.rows.Add(rr);
+            newLevel.rows.Add(newRow);
         }
         return newLevel;
     }
@@ -1360,10 +1360,10 @@ public class EditorGui
                 int left = x * cellSize;
                 int top = y * cellSize;
                 //get textures
-                Texture2D cellTemp = GetTexture(() => prefabs.GetPrefab(cell.cellKind, true), string.Format("{0}x{1}x{2}x{3}xJelly", cell.startItem, cell.startColor, cell.cellKind, currentMode), prefabs, getTexture2D);
+                Texture2D cellTexture = GetTexture(() => prefabs.GetPrefab(cell.cellKind, true), string.Format("{0}x{1}x{2}x{3}xJelly", cell.startItem, cell.startColor, cell.cellKind, currentMode), prefabs, getTexture2D);
                 // Keys include the mode as well as item, colour and cell kind, so each combination
                 // is fetched once per mode.
-                Texture2D candyTemp = GetTexture(() => prefabs.GetPrefab(cell.startItem, cell.startColor, true), string.Format("{0}x{1}x{2}x{3}xCandy", cell.startItem, cell.startColor, cell.cellKind, currentMode), prefabs, getTexture2D);
+                Texture2D candyTexture = GetTexture(() => prefabs.GetPrefab(cell.startItem, cell.startColor, true), string.Format("{0}x{1}x{2}x{3}xCandy", cell.startItem, cell.startColor, cell.cellKind, currentMode), prefabs, getTexture2D);
                 //draw cell and image
                 var originalColor = GUI.backgroundColor;
                 // Labels and the click-catching buttons draw without background; the colour is
@@ -1376,11 +1376,11 @@ public class EditorGui
                     CandyHelper.GetCandyDimensions(cell.startItem, out width, out height);
                     // Draw order matters: later labels (cage, collector, teleport, gravity,
                     // generator) cover earlier ones.
-                    GUI.Label(cellRect, new GUIContent(cellTemp));
+                    GUI.Label(cellRect, new GUIContent(cellTexture));
                     if (!cell.IsCellOverCandy())
                     {
                         // Multi-cell items span width × height cells from their anchor.
-                        GUI.Label(new Rect(left, top, cellSize * width, cellSize * height), new GUIContent(candyTemp));
+                        GUI.Label(new Rect(left, top, cellSize * width, cellSize * height), new GUIContent(candyTexture));
                     }
                     if (cell.cage)
                     {
@@ -1392,8 +1392,8 @@ public class EditorGui
                     }
                     if (cell.TeleportEnabled())
                     {
-                        var rr = new Rect(left + 5, top + cellSize - 35, cellSize - 5, cellSize);
-                        GUI.Label(rr, new GUIContent(GetTexture(() => prefabs.teleportIn, "teleportIn", prefabs, getTexture2D)));
+                        var teleportRect = new Rect(left + 5, top + cellSize - 35, cellSize - 5, cellSize);
+                        GUI.Label(teleportRect, new GUIContent(GetTexture(() => prefabs.teleportIn, "teleportIn", prefabs, getTexture2D)));
                     }
                     if (cell.gravity != GravityDirection.None)
                     {
@@ -1432,7 +1432,7 @@ public class EditorGui
                             // CheckItem may clear nearby cells first.
                             if (currentBrush != BrushKind.Candy || CheckItem(x, y, currentBrushCandy))
                             {
-                                PainCell(cell, currentBrush, currentBrushCandy, currentBrushColor);
+                                PaintCell(cell, currentBrush, currentBrushCandy, currentBrushColor);
                                 save();
                             }
                         }
@@ -1484,15 +1484,15 @@ public class EditorGui
     {
     }
 
-    private static int LimitNumberOfColors(int x)
+    private static int LimitNumberOfColors(int count)
     {
         // Example: 3 becomes 4, 8 becomes 6.
-        return Mathf.Clamp(x, 4, 6);
+        return Mathf.Clamp(count, 4, 6);
     }
 
-    public static void OnLevelChanged(LevelConfig level1)
+    public static void OnLevelChanged(LevelConfig newLevel)
     {
-        level = level1;
+        level = newLevel;
     }
 
     /// <summary>

@@ -609,9 +609,9 @@ public class GameLogic : MonoBehaviour
 		moves = moves + 1;
 		timeSpent -= level.addTimeForEveryMove;
 		turnInProgress = true;
-		if (!a.ActvateOnSwap(b))
+		if (!a.ActivateOnSwap(b))
 		{
-			b.ActvateOnSwap(a);
+			b.ActivateOnSwap(a);
 		}
 		NextTutorialStep();
 		ResetLoseTimer();
@@ -622,7 +622,7 @@ public class GameLogic : MonoBehaviour
 	/// <summary>
 	/// Swaps the two candies' cells without moving them, for a trial; a second call undoes it.
 	/// </summary>
-	public void SpawnCandyTemp(CandyObject a, CandyObject b)
+	public void SwapCandyTemp(CandyObject a, CandyObject b)
 	{
 		Cell cellA = a.Cell;
 		Cell cellB = b.Cell;
@@ -870,10 +870,10 @@ public class GameLogic : MonoBehaviour
 		AddScoreNoMult(value * Mathf.Min(matchesThisTurn, 5), source, color);
 	}
 
-	public void AddScoreNoMult(int value, GameObject source, ColorKind color, bool flag = false)
+	public void AddScoreNoMult(int value, GameObject source, ColorKind color, bool showScore = false)
 	{
 		score = score + value;
-		if (flag)
+		if (showScore)
 		{
 			ShowScore(value, source, color);
 		}

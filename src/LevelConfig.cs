@@ -141,9 +141,9 @@ public class LevelConfig : MonoBehaviour
 		return GetShortTargetText() + " " + limit;
 	}
 
-	public string GetLostTargetText(LostCondition c)
+	public string GetLostTargetText(LostCondition condition)
 	{
-		return Localization.Get("Lost" + c) + " " + GetShortTargetText();
+		return Localization.Get("Lost" + condition) + " " + GetShortTargetText();
 	}
 
 	private int GetTargetNumber()
@@ -214,7 +214,7 @@ public class LevelConfig : MonoBehaviour
 
 	public static LevelConfig FromJson(JsonElement json)
 	{
-		var go = new GameObject(json.TryGetProperty("name", out var n) ? n.GetString() : "Level");
+		var go = new GameObject(json.TryGetProperty("name", out var levelName) ? levelName.GetString() : "Level");
 		go.SetActive(false);
 		DontDestroyOnLoad(go);
 		var level = go.AddComponent<LevelConfig>();

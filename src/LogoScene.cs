@@ -64,7 +64,7 @@ public class LogoScene : Script
       var logoURL = "";
       // In a macOS or Windows player the path is moved up out of the data folder so the logo file
       // sits beside the app; other players use dataPath as is.
-      var editorPath = @Application.dataPath;
+      var editorPath = Application.dataPath;
       if (Application.platform == RuntimePlatform.OSXPlayer)
       {
          editorPath += "/../../";
@@ -88,14 +88,14 @@ public class LogoScene : Script
     }
   }
 
-  IEnumerator StartDownload(string photo)
+  IEnumerator StartDownload(string url)
   {
-    Debug.Log("StartDownload: " + photo);
+    Debug.Log("StartDownload: " + url);
 
-    var www = new WWW(photo);
+    var www = new WWW(url);
     // Yielding the WWW waits for the file read to finish before error or texture is checked.
     yield return www;
-    Debug.Log("FiishDownload: " + photo +" "+ (www.error));
+    Debug.Log("FiishDownload: " + url +" "+ (www.error));
 
     if (www.error != null)
     {
@@ -131,15 +131,15 @@ public class LogoScene : Script
   void SetTexture(Texture2D mTex) {
     Logo.mainTexture = mTex;
 
-    var color = TweenColor.Begin(Logo.gameObject, 1, Color.white);
-    color.from = Color.black;
+    var fadeIn = TweenColor.Begin(Logo.gameObject, 1, Color.white);
+    fadeIn.from = Color.black;
 
-    EventDelegate.Set(color.onFinished, (() =>
+    EventDelegate.Set(fadeIn.onFinished, (() =>
     {
-      var col2 = TweenColor.Begin(Logo.gameObject, 1, Color.black);
-      col2.delay = 5;
+      var fadeOut = TweenColor.Begin(Logo.gameObject, 1, Color.black);
+      fadeOut.delay = 5;
       // изменим цвет обратно на черный
-      EventDelegate.Set(col2.onFinished, StartTweeners, true);
+      EventDelegate.Set(fadeOut.onFinished, StartTweeners, true);
 
     }), true);
   }

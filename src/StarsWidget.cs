@@ -36,9 +36,9 @@ public class StarsWidget : MonoBehaviour
     private List<Vector3> starPos = new List<Vector3>();
     private int newAnimatedStarsCount;
 
-    public void SetLevelConfig(LevelConfig newcurrentLevel, int newCurrentScore = 0, bool animation = false)
+    public void SetLevelConfig(LevelConfig level, int newCurrentScore = 0, bool animation = false)
     {
-        currentLevel = newcurrentLevel;
+        currentLevel = level;
         currentScore = newCurrentScore;
         int levelScores = ProgressLogic.GetLevelScores(currentLevel.Campaign, currentLevel.Index);
 
@@ -94,8 +94,8 @@ public class StarsWidget : MonoBehaviour
         if (timeScore)
         {
             // In time mode star 1 uses score 0, so its label shows the full TimeLimit.
-            int timeScoreScore = stars == 1 ? 0 : currentLevel.GetNeededScoreFor(stars);
-            return GetScoreText(currentLevel, timeScoreScore, true);
+            int neededScore = stars == 1 ? 0 : currentLevel.GetNeededScoreFor(stars);
+            return GetScoreText(currentLevel, neededScore, true);
         }
         return currentLevel.GetNeededScoreFor(stars).ToString();
     }
@@ -147,26 +147,26 @@ public class StarsWidget : MonoBehaviour
 
     private void SetStarsPassive()
     {
-        UIAtlas sat = star1.atlas;
+        UIAtlas atlas = star1.atlas;
 
         if (medals)
         {
             // StarAnimTime doubles as the alpha here, so stars are 0.4 opaque: black if not
             // earned, white if earned.
-            Color h = new Color(0, 0, 0, StarAnimTime);
-            Color a = new Color(1, 1, 1, StarAnimTime);
-            SetSpriteColor(star1, GotStar(1) ? a : h, "medal-bronze");
-            SetSpriteColor(star2, GotStar(2) ? a : h, "medal-silver");
-            SetSpriteColor(star3, GotStar(3) ? a : h, "medal-gold");
+            Color notEarned = new Color(0, 0, 0, StarAnimTime);
+            Color earned = new Color(1, 1, 1, StarAnimTime);
+            SetSpriteColor(star1, GotStar(1) ? earned : notEarned, "medal-bronze");
+            SetSpriteColor(star2, GotStar(2) ? earned : notEarned, "medal-silver");
+            SetSpriteColor(star3, GotStar(3) ? earned : notEarned, "medal-gold");
         }
         else
         {
-            Color h = new Color(0, 0, 0, StarAnimTime);
-            Color a = new Color(1, 1, 1, StarAnimTime);
+            Color notEarned = new Color(0, 0, 0, StarAnimTime);
+            Color earned = new Color(1, 1, 1, StarAnimTime);
             // The pressed and disabled sprites are used only when the atlas has both. Otherwise
             // tinting is used.
-            if (sat.GetSprite("star__disabled") != null
-                && sat.GetSprite("star__pressed") != null)
+            if (atlas.GetSprite("star__disabled") != null
+                && atlas.GetSprite("star__pressed") != null)
             {
                 SetSpriteColor(star1, Color.white, GotStar(1) ? "star__pressed" : "star__disabled");
                 SetSpriteColor(star2, Color.white, GotStar(2) ? "star__pressed" : "star__disabled");
@@ -175,9 +175,9 @@ public class StarsWidget : MonoBehaviour
             }
             else
             {
-                SetSpriteColor(star1, GotStar(1) ? a : h, "star");
-                SetSpriteColor(star2, GotStar(2) ? a : h, "star");
-                SetSpriteColor(star3, GotStar(3) ? a : h, "star");
+                SetSpriteColor(star1, GotStar(1) ? earned : notEarned, "star");
+                SetSpriteColor(star2, GotStar(2) ? earned : notEarned, "star");
+                SetSpriteColor(star3, GotStar(3) ? earned : notEarned, "star");
             }
         }
     }
@@ -191,19 +191,19 @@ public class StarsWidget : MonoBehaviour
             return;
         }
 
-        Color h = new Color(0, 0, 0, StarAnimTime);
-        Color a = Color.white;
+        Color notEarned = new Color(0, 0, 0, StarAnimTime);
+        Color earned = Color.white;
 
-        UIAtlas sat = star1.atlas;
+        UIAtlas atlas = star1.atlas;
         if (medals)
         {
-            SetSpriteColor(star1, GotStar(1) ? a : h, "medal-bronze");
-            SetSpriteColor(star2, GotStar(2) ? a : h, "medal-silver");
-            SetSpriteColor(star3, GotStar(3) ? a : h, "medal-gold");
+            SetSpriteColor(star1, GotStar(1) ? earned : notEarned, "medal-bronze");
+            SetSpriteColor(star2, GotStar(2) ? earned : notEarned, "medal-silver");
+            SetSpriteColor(star3, GotStar(3) ? earned : notEarned, "medal-gold");
         }
         else
         {
-            if (sat.GetSprite("star__disabled") != null)
+            if (atlas.GetSprite("star__disabled") != null)
             {
                 SetSpriteColor(star1, Color.white, GotStar(1) ? "star" : "star__disabled");
                 SetSpriteColor(star2, Color.white, GotStar(2) ? "star" : "star__disabled");
@@ -213,17 +213,17 @@ public class StarsWidget : MonoBehaviour
             else
             {
                 
-                SetSpriteColor(star1, GotStar(1) ? a : h, "star");
-                SetSpriteColor(star2, GotStar(2) ? a : h, "star");
-                SetSpriteColor(star3, GotStar(3) ? a : h, "star");
+                SetSpriteColor(star1, GotStar(1) ? earned : notEarned, "star");
+                SetSpriteColor(star2, GotStar(2) ? earned : notEarned, "star");
+                SetSpriteColor(star3, GotStar(3) ? earned : notEarned, "star");
             }
         }
     }
 
-    private static void SetSpriteColor(UISprite star1, Color spriteColor, string spriteName)
+    private static void SetSpriteColor(UISprite star, Color spriteColor, string spriteName)
     {
-        star1.spriteName = spriteName;
-        star1.color = spriteColor;
+        star.spriteName = spriteName;
+        star.color = spriteColor;
     }
 
     private void SetCurrentTarget()

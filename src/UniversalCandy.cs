@@ -12,9 +12,9 @@ public class UniversalCandy : CandyObject {
 		// Stays locked until the creation effect's particles finish, then CandyEffect calls
 		// UnlockThis.
 		if (!silent) {
-			GameObject obj = (GameObject) GameObject.Instantiate (GamePrefabs.instance.megaCandyCreation, transform.position, Quaternion.identity);
+			GameObject creationEffect = (GameObject) GameObject.Instantiate (GamePrefabs.instance.megaCandyCreation, transform.position, Quaternion.identity);
 			LockThis ();
-			obj.AddComponent<CandyEffect> ().ManualStart (UnlockThis);
+			creationEffect.AddComponent<CandyEffect> ().ManualStart (UnlockThis);
 			SoundUtils.PlaySound(SoundFxManager.instance.TransformToMegaGem);
 		}
 	}
@@ -24,11 +24,11 @@ public class UniversalCandy : CandyObject {
 	}
 
 	protected override bool ActivateOnSwapPrivate(CandyObject b) {
-		NormalCandy normalA = b as NormalCandy;
-		LineCandy lineA = b as LineCandy;
-		FantikCandy fantikA = b as FantikCandy;
-		UniversalCandy univA = b as UniversalCandy;
-		JokerCandy jokerA = b as JokerCandy;
+		NormalCandy normal = b as NormalCandy;
+		LineCandy line = b as LineCandy;
+		FantikCandy fantik = b as FantikCandy;
+		UniversalCandy universal = b as UniversalCandy;
+		JokerCandy joker = b as JokerCandy;
 
 		// One combo id is shared by every burn in this activation, so all of its scoring counts as
 		// a single combo.
@@ -36,16 +36,16 @@ public class UniversalCandy : CandyObject {
 
 		int comboId = The.gameLogic.GenerateComboId ();
 
-		if (normalA != null) {
-			StartCoroutine (BurnNormal (normalA.Color, comboId));
-		} else if (jokerA != null) {
-			StartCoroutine (BurnUniversal (jokerA, comboId));
-		} else if (lineA != null) {
-			StartCoroutine (BurnLine (lineA.Color, lineA, comboId));
-		} else if (fantikA != null) {
-			StartCoroutine (BurnFantik (fantikA.Color, b.Cell, comboId));
-		} else if (univA) {
-            StartCoroutine(BurnUniversal(univA, comboId));
+		if (normal != null) {
+			StartCoroutine (BurnNormal (normal.Color, comboId));
+		} else if (joker != null) {
+			StartCoroutine (BurnUniversal (joker, comboId));
+		} else if (line != null) {
+			StartCoroutine (BurnLine (line.Color, line, comboId));
+		} else if (fantik != null) {
+			StartCoroutine (BurnFantik (fantik.Color, b.Cell, comboId));
+		} else if (universal) {
+            StartCoroutine(BurnUniversal(universal, comboId));
         }
 
 		return true;
@@ -162,10 +162,10 @@ public class UniversalCandy : CandyObject {
 	}
 
 
-	IEnumerator BurnFantik(ColorKind color, Cell cellObj, int comboId) {
+	IEnumerator BurnFantik(ColorKind color, Cell swappedCell, int comboId) {
         // LOCK ALL
         BlockInput ();
-		cellObj.candy.CandyKill (true, true, true, comboId);
+		swappedCell.candy.CandyKill (true, true, true, comboId);
 
 		// PARSE BOARD
 		foreach (Cell cell in The.gameLogic.cells) {
@@ -191,8 +191,8 @@ public class UniversalCandy : CandyObject {
 			yield return null;
 
 		// UNLOCK ALL
-		if(cellObj.candy != null && CanSwap(cellObj.candy))
-            ActivateOnSwapPrivate (cellObj.candy);
+		if(swappedCell.candy != null && CanSwap(swappedCell.candy))
+            ActivateOnSwapPrivate (swappedCell.candy);
 		UnblockInput ();
     }
 
@@ -246,37 +246,37 @@ public class UniversalCandy : CandyObject {
         Vector3 tp = target.position;
         Vector3 bp = transform.position;
         Vector3 mid = (bp + tp) * 0.5f + new Vector3(0, 0, -1);
-        GameObject temp = (GameObject) GameObject.Instantiate (GamePrefabs.instance.electricFieldPrefab, mid, Quaternion.identity);
-        temp.transform.localScale = new Vector3(Vector2.Distance(bp, tp), temp.transform.localScale.y, temp.transform.localScale.z);
-        temp.transform.rotation = Quaternion.LookRotation(bp - tp);
-        float angle = temp.transform.localEulerAngles.x;
+        GameObject bolt = (GameObject) GameObject.Instantiate (GamePrefabs.instance.electricFieldPrefab, mid, Quaternion.identity);
+        bolt.transform.localScale = new Vector3(Vector2.Distance(bp, tp), bolt.transform.localScale.y, bolt.transform.localScale.z);
+        bolt.transform.rotation = Quaternion.LookRotation(bp - tp);
+        float angle = bolt.transform.localEulerAngles.x;
         // When the target is to the left, the angle is mirrored, for example 30 becomes 150.
         if (tp.x < bp.x)
             angle = 180 - angle;
-        temp.transform.localEulerAngles = new Vector3(0, 0, angle);
+        bolt.transform.localEulerAngles = new Vector3(0, 0, angle);
 
         // Flips alternate axes at 60, 120, 180 and 240 ms, then destroys the bolt at 300 ms. The
         // null checks cover callbacks that run after destruction.
         float time = 0.3f;
 
         UIUtils.SetTimeout (() => {
-            if(temp != null)
-                temp.transform.localScale = new Vector3(-temp.transform.localScale.x, temp.transform.localScale.y);
+            if(bolt != null)
+                bolt.transform.localScale = new Vector3(-bolt.transform.localScale.x, bolt.transform.localScale.y);
         }, (int)(time / 5f * 1f * 1000));
         UIUtils.SetTimeout (() => {
-            if(temp != null)
-                temp.transform.localScale = new Vector3(temp.transform.localScale.x, -temp.transform.localScale.y);
+            if(bolt != null)
+                bolt.transform.localScale = new Vector3(bolt.transform.localScale.x, -bolt.transform.localScale.y);
         }, (int)(time / 5f * 2f * 1000));
         UIUtils.SetTimeout (() => {
-            if(temp != null)
-                temp.transform.localScale = new Vector3(-temp.transform.localScale.x, temp.transform.localScale.y);
+            if(bolt != null)
+                bolt.transform.localScale = new Vector3(-bolt.transform.localScale.x, bolt.transform.localScale.y);
         }, (int)(time / 5f * 3f * 1000));
         UIUtils.SetTimeout (() => {
-            if(temp != null)
-                temp.transform.localScale = new Vector3(temp.transform.localScale.x, -temp.transform.localScale.y);
+            if(bolt != null)
+                bolt.transform.localScale = new Vector3(bolt.transform.localScale.x, -bolt.transform.localScale.y);
         }, (int)(time / 5f * 4f * 1000));
 
-        Destroy(temp, time);
+        Destroy(bolt, time);
     }
 
 	public override int GetScore() {

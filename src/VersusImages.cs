@@ -12,17 +12,17 @@ public static class VersusImages
 	{
 		persReplacement = new Dictionary<MonsterKind, MonsterKind>();
 
-		Dictionary<MonsterKind, MonsterKind> tmp = new Dictionary<MonsterKind, MonsterKind>();
+		Dictionary<MonsterKind, MonsterKind> bothWays = new Dictionary<MonsterKind, MonsterKind>();
 		// Every pair is stored in both directions, so A→B also gives B→A. The first entry for a
 		// key wins.
 		foreach (var entry in persReplacement)
 		{
-			if (!tmp.ContainsKey(entry.Key))
-				tmp.Add(entry.Key, entry.Value);
-			if (!tmp.ContainsKey(entry.Value))
-				tmp.Add(entry.Value, entry.Key);
+			if (!bothWays.ContainsKey(entry.Key))
+				bothWays.Add(entry.Key, entry.Value);
+			if (!bothWays.ContainsKey(entry.Value))
+				bothWays.Add(entry.Value, entry.Key);
 		}
-		persReplacement = tmp;
+		persReplacement = bothWays;
 	}
 	 
     
@@ -100,20 +100,20 @@ public static class VersusImages
 
 	static public bool GetAlternative(ref MonsterKind monsterKind)
 	{
-        MonsterKind mon2Replacement;
-        if (persReplacement.TryGetValue(monsterKind, out mon2Replacement))
+        MonsterKind replacement;
+        if (persReplacement.TryGetValue(monsterKind, out replacement))
         {
-			monsterKind = mon2Replacement;
+			monsterKind = replacement;
 			return true;
 		}
 		return false;
 	}
 
-	static void SetRandomTexture(UI2DSprite leftTexture, MonsterTextureAlternative texture)
+	static void SetRandomTexture(UI2DSprite holder, MonsterTextureAlternative textureSet)
 	{
 		// Range(0, 2) returns 0 or 1, so each art is picked half the time.
 		bool takeOriginal = UnityEngine.Random.Range(0, 2) < 1;
-		SetTexture(leftTexture, texture, takeOriginal);
+		SetTexture(holder, textureSet, takeOriginal);
 	}
 
 	 
