@@ -29,20 +29,20 @@ public class LoginToken : RequestDecoder<LoginToken>
 	public static LoginToken DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
 	{
 	    if (source == null) return null;
-		LoginToken r = new LoginToken();
-		r.loginToken = source.GetString("loginToken");
-		r.data = source.GetString("data");
+		LoginToken token = new LoginToken();
+		token.loginToken = source.GetString("loginToken");
+		token.data = source.GetString("data");
 		JSONArray bonusesArray = source.GetArray("bonuses");
 		if (bonusesArray != null) {
-			r.bonuses = new List<BonusResponse>();
+			token.bonuses = new List<BonusResponse>();
 			foreach (JSONValue entry in bonusesArray) {
 				BonusResponse bonus = BonusResponse.DeserializeJson(entry.Obj);
-				r.bonuses.Add(bonus);
+				token.bonuses.Add(bonus);
 			}
 		}
 
-		r.giftAfter = source.GetLong("giftAfter");
-		return r;
+		token.giftAfter = source.GetLong("giftAfter");
+		return token;
 	}
 
 	public override String Serialize()

@@ -20,9 +20,9 @@ public class ReferralRequest : AbstractRequest
 	public static ReferralRequest DeserializeJson(global::Boomlagoon.JSON.JsonObject source)
 	{
 	    if (source == null) return null;
-		ReferralRequest r = new ReferralRequest();
-		r.uid = source.GetString("uid");
-		return r;
+		ReferralRequest referral = new ReferralRequest();
+		referral.uid = source.GetString("uid");
+		return referral;
 	}
 
 	public override String Serialize()
@@ -46,8 +46,8 @@ public class ReferralRequest : AbstractRequest
     public static AbstractRequest ReportReferer(string uid)
     {
         // The request is built through Server.WrapRequest, like the other calls.
-        ReferralRequest r = new ReferralRequest(uid);
-        return Server.WrapRequest(r);
+        ReferralRequest request = new ReferralRequest(uid);
+        return Server.WrapRequest(request);
     }
 
     public static void ReportRefererRequest(string referer)
