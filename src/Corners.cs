@@ -30,7 +30,7 @@ public class Corners
 				bool prevColumnPrevRow = isAvailable(i - 1, row - 1);
 				// Bit 1 is (i,row-1), 2 is (i,row), 4 is (i-1,row), 8 is (i-1,row-1). Only column
 				// i available gives 3. Full coverage needs 16 corners.
-				int cornerIndex = ((!thisColumnPrevRow) ? 0 : 1) + ((!thisColumnThisRow) ? 0 : 2) + ((!prevColumnThisRow) ? 0 : 4) + ((!prevColumnPrevRow) ? 0 : 8);
+				int cornerIndex = (thisColumnPrevRow ? 1 : 0) + (thisColumnThisRow ? 2 : 0) + (prevColumnThisRow ? 4 : 0) + (prevColumnPrevRow ? 8 : 0);
 				if (cornerIndex >= corners.Length)
 				{
 					Debug.LogError("Not corner with index " + cornerIndex);
